@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Microsoft.Extensions.Logging;
+using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Document.Depot;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
+using PELDEBEX.Client.Language;
+using PELDEBEX.Library.BaseTreeList;
+using PELDEBEX.Library.ClientLibrary;
+using PELDEBEX.Library.FormLibrary;
+using PELDEBEX.ServerCluster.CustomException;
+using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.ServerCluster.Relation;
+using PELDEBEX.Utils.Common;
+using Entity = PELDEBEX.Library.ClientLibrary.Entity;
+using Documents.Depot.Association;
+using DocumentCaching;
+using StringResources;
+
+namespace Documents.Depot.Association
+{
+    internal class AssociatedFileItem : PELDEBEX.Client.Document.Depot.AssociateItem
+    {
+        public PELDEBEX.ServerCluster.Object.Entity TargetEntity; public PELDEBEX.ServerCluster.Document.FolderShort TargetFolder;
+
+        public AssociatedFileItem(string name, string path, long size, System.Guid id, PELDEBEX.ServerCluster.Object.Entity entity, PELDEBEX.ServerCluster.Document.FolderShort folder
+          , PELDEBEX.ServerCluster.Object.Entity targetEntity, PELDEBEX.ServerCluster.Document.FolderShort targetFolder)
+          : base(name, path, size, id, entity, folder)
+        { this.TargetEntity = targetEntity; this.TargetFolder = targetFolder; }
+        public AssociatedFileItem(string name, string path, long size, System.Guid id, PELDEBEX.ServerCluster.Object.Entity entity, PELDEBEX.ServerCluster.Document.Document document
+          , PELDEBEX.ServerCluster.Document.FolderShort folder, PELDEBEX.ServerCluster.Object.Entity targetEntity, PELDEBEX.ServerCluster.Document.FolderShort targetFolder)
+          : base(name, path, size, id, entity, document, folder)
+        { this.TargetEntity = targetEntity; this.TargetFolder = targetFolder; }
+    }
+}
+
+namespace Documents.Depot.Transfer
+{
+    /// <summary>
+    /// Moves each file item to its target entity and folder and collects the moved documents.
+    /// Problems are shown per item, and the batch goes on, except when cancelled or the user
+    /// aborts.
+    /// </summary>
+    internal class FileMoveWorker : AsyncWorker<IList<AssociatedFileItem>, DocumentListCache>
+    {
+        private readonly IFolderDB folderDB; private readonly IDocumentDB documentDB;
+        protected CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> depotTree;
+
+        public FileMoveWorker(CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> ctrlBaseTreeList)
+        {
+            this.depotTree = ctrlBaseTreeList; this.documentDB = ServerProvider.Server.DocumentDB; folderDB = ServerProvider.Server.FolderDB;
+        }
+
+        protected override DocumentListCache _Run(IList<AssociatedFileItem> list)
+        {
+            DocumentListCache r = new DocumentListCache(); var documentList = r.GetDocuments();
+            int num = 0, count = list.Count; bool flag = false;
+            // A single file reports byte-level progress from documentDB instead of item counts, so
+            // the handler is attached only in that case and detached again in the finally block.
+            if (count == 1 && !Disk.IsFolder(list[0].Path))
+            { documentDB.OnProgress += OnTransferProgress; flag = true; }
+            foreach (var docItem in list)
+            {
+                // Cancelling returns the documents moved so far rather than an empty result.
+                if (IfCancel) return r;
+                // Item-count progress, such as 3 of 10, is used only when byte progress is not
+                // hooked up.
+                if (!flag) OnWorkerProgress(++num, count, string.Format(LanguageService.GetString(StringTable.fbxopNOPHA(24596)), num, count));
+                try
+                {
+                    // A missing local file warns and skips the item, so the returned list can be
+                    // shorter than the input.
+                    if (!File.Exists(docItem.Path))
+                    { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(24664), LanguageService.GetString(StringTable.fbxopNOPHA(2340))), LanguageService.GetString(StringTable.fbxopNOPHA(24720)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
+                    //批次匯入中檔名重複的會跳過
+                    var entityType = docItem.Entity.EntityType;
+                    if (entityType == EntityType.Person || entityType == EntityType.Client ||
+                        entityType == EntityType.Department || entityType == EntityType.Engineering)
+                    {
+                        // Duplicate-name checking applies only to these four entity types. A name
+                        // clash skips the item, and the batch goes on.
+                        if (FileNameExists(docItem.Folder.FolderId, docItem.Filename))
+                        { PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringTable.fbxopNOPHA(11114)), docItem.Filename), LanguageService.GetString(StringTable.fbxopNOPHA(11200)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
+                    }
+                    // A size of long.MinValue means the size is unknown, so it is read from the
+                    // file on disk before the move.
+                    if (docItem.Size == long.MinValue)
+                    { FileInfo fi = new FileInfo(docItem.Path); docItem.Size = fi.Length; }
+                    // Items without a Document are never moved and never appear in the returned
+                    // list.
+                    if (docItem.Document != null)
+                    {
+                        DocumentLong docLong = new DocumentLong() { Document = docItem.Document, FolderShort = docItem.Folder, TempLoc = docItem.Path };
+                        ItemRelation r2 = new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docItem.Document.Id);
+                        docLong.ItemRelation = new ItemRelation[] { r2 };
+                        // When the target entity differs and this entity already has the document
+                        // linked, the item is skipped with a warning and is not moved.
+                        if (docItem.TargetEntity != docItem.Entity && documentDB.Contains(new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docLong.Document.Id)))
+                        { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(24862), LanguageService.GetString(StringTable.fbxopNOPHA(2340)).ToLower(), docItem.Filename, Entity.GetEntityName(docItem.Entity.EntityType, true), PELDEBEX.Client.Access.Cache.Shared.GetEntityName(docItem.Entity)), LanguageService.GetString(StringTable.fbxopNOPHA(24938)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
+                        documentDB.MoveSpecial(docLong, docItem.TargetEntity, docItem.TargetFolder);
+                        documentList.Add(docLong);
+                    }
+                }
+                catch (FileTransferException e)
+                {
+                    m_logger.LogError(e, StringTable.fbxopNOPHA(0));
+                    // A user abort stops the whole batch. Any other transfer failure only warns,
+                    // and the loop goes on with the next item.
+                    if (e.Type == FileTransferException.ExceptionType.USER_ABORT) break;
+                    PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(9822), LanguageService.GetString(StringTable.fbxopNOPHA(2340)).ToLower()), LanguageService.GetString(StringTable.fbxopNOPHA(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                catch (System.Exception e)
+                {
+                    m_logger.LogError(e, StringTable.fbxopNOPHA(25122));
+                    PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(9822), LanguageService.GetString(StringTable.fbxopNOPHA(2340)).ToLower()), LanguageService.GetString(StringTable.fbxopNOPHA(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                finally { if (flag) documentDB.OnProgress -= OnTransferProgress; }
+            }
+            return r;
+        }
+
+        /// <summary>
+        /// Values are bytes. For example, 5120 of 10240 bytes means half transferred.
+        /// </summary>
+        private void OnTransferProgress(object sender, PELDEBEX.ServerCluster.Common.FileTransferEventArgs e) => OnWorkerProgress(e.BytesTransferred, e.BytesTotal, e.Message);
+
+        //用以判斷是否有重複檔名
+        private bool FileNameExists(System.Guid folderId, string filename)
+        {
+            var namelist = GetDocumentNames(folderId);
+            var r = false;
+            foreach (var name in namelist)
+                if (name == filename) { r = true; break; }
+            return r;
+        }
+        //FolderId取得該節點檔案之文件檔名集合
+        private string[] GetDocumentNames(System.Guid folderId)
+        {
+            // This fetches the folder's documents from the server once per checked item.
+            IList<PELDEBEX.ServerCluster.Document.Document> d = folderDB.DocumentItemsFromFolderId(folderId);
+            string[] namelist = new string[d.Count];
+            var nameCount = 0;
+            foreach (var doc in d)
+            {
+                namelist[nameCount] = doc.Name;
+                nameCount++;
+            }
+            return namelist;
+        }
+    }
+}

@@ -1,0 +1,473 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using CheckOutWorkers;
+using Compression;
+using DevExpress.XtraBars;
+using DevExpress.XtraEditors;
+using DevExpress.XtraGrid;
+using DevExpress.XtraTreeList.Nodes;
+using DragDropWorkers;
+using Microsoft.Extensions.Logging;
+using PELDEBEX.Client.Access.Cache.Shared;
+using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Framework;
+using PELDEBEX.Client.Framework.Attributes;
+using PELDEBEX.Client.Framework.Business;
+using PELDEBEX.Client.Framework.Business.Permission.EventArgs;
+using PELDEBEX.Client.Framework.Business.Permission.Types;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
+using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
+using PELDEBEX.Client.Framework.Main.RibbonClasses;
+using PELDEBEX.Client.Framework.Preference.EventArgs;
+using PELDEBEX.Client.Framework.Preference.Types;
+using PELDEBEX.Client.Global;
+using PELDEBEX.Client.Icon;
+using PELDEBEX.Client.Language;
+using PELDEBEX.Library.BaseTreeList;
+using PELDEBEX.Library.FormLibrary;
+using PELDEBEX.Library.FormLibrary.TextEditor;
+using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Entity;
+using PELDEBEX.Utils.Common;
+using PELDEBEX.Utils.Common.Expression;
+using PELDEBEX.Utils.Zip;
+
+namespace PELDEBEX.Client.Document.Depot;
+
+public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<DepotItem>
+{
+		private void DeleteItems()
+			{
+				IList<DepotItem> array = TreeList.SelectionArgs;
+				// Only selections of more than three items ask for confirmation. Smaller
+				// selections are deleted without a prompt.
+				if (array.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString(LanguageString.FrmStrDocumentDepotDeleteConfirmMore), ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				{
+					return;
+				}
+				try
+				{
+					CheckOutWorker deleteWorker = new CheckOutWorker(TreeList);
+					deleteWorker.Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+				}
+				catch (Exception exception)
+				{
+					logger.LogError(exception, "PerformDelete fail.");
+					PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageString.FrmStrDocumentDepotDeleteFail), LanguageService.GetString(LanguageString.FrmStrError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				}
+				// Button states are refreshed on success and on failure, since the selection or
+				// tree may have changed either way.
+				UpdateButtonStates();
+			}
+
+
+	private void RevertItems()
+		{
+			IList<DepotItem> array = TreeList.SelectionArgs;
+			// Revert reuses the delete-confirmation text and, like delete, only asks when more
+			// than three items are selected.
+			if (((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count > 3 && PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageString.FrmStrDocumentDepotDeleteConfirmMore, ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			{
+				return;
+			}
+			try
+			{
+				RevertWorker revertWorker = new RevertWorker(TreeList);
+				revertWorker.Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+			}
+			catch (Exception exception)
+			{
+				logger.LogError(exception, "PerformRestore fail.");
+				PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageString.FrmStrDocumentDepotRestoreFail), LanguageService.GetString(LanguageString.FrmStrError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
+			UpdateButtonStates();
+		}
+
+	private void ShowVersionHistory()
+		{
+			// This takes the first selected item, so at least one item must be selected when it is
+			// called.
+			DepotItem depotItem = TreeList.SelectionArgs[0];
+			using FrmVersionHistory frmVersionHistory = new FrmVersionHistory();
+			frmVersionHistory.LoadVersion(depotItem);
+			frmVersionHistory.ShowDialog(this);
+		}
+	private void Placeholder()
+		{
+		}
+	private void Cut()
+		{
+			IList<DepotItem> array = TreeList.SelectionArgs;
+			try
+			{
+				DragCopyWorker object2 = new DragCopyWorker(TreeList);
+				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)object2).Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+			}
+			catch (Exception exception)
+			{
+				logger.LogError(exception, "Cut fail.");
+				PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageString.FrmStrDocumentDepotActionFail, LanguageService.GetString(LanguageString.FrmStrDocumentDepotCut).ToLower()), LanguageService.GetString(LanguageString.FrmStrError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
+		}
+
+	private void CopyItems()
+		{
+			IList<DepotItem> array = TreeList.SelectionArgs;
+			try
+			{
+				CopyWorker object2 = new CopyWorker(TreeList);
+				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)object2).Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+			}
+			catch (Exception exception)
+			{
+				logger.LogError(exception, "Copy fail.");
+				PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageString.FrmStrDocumentDepotActionFail, LanguageService.GetString(LanguageString.FrmStrDocumentDepotCopy).ToLower()), LanguageService.GetString(LanguageString.FrmStrError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
+		}
+
+
+	private void CompressSelection()
+		{
+			// The export folder sits under the depot path and is created on first use, so the zip
+			// can be moved into it afterwards.
+			string fullPath = Path.GetFullPath(Global.Global.MyDepotPath);
+			string exportPath = String.Format(DesignerTexts.CtrlDocumentDepot_1, fullPath, Path.DirectorySeparatorChar, Path.DirectorySeparatorChar);
+			if (!Directory.Exists(exportPath))
+			{
+				Directory.CreateDirectory(exportPath);
+			}
+
+			IDictionary<string, string> folderPathMap = new Dictionary<string, string>();
+			IList<DepotItem> selectedItems = TreeList.SelectionArgs;
+			List<DepotItem> targetItems = new List<DepotItem>();
+			IList<CompressItem> compressItems = new List<CompressItem>();
+			foreach (DepotItem selectedItem in selectedItems)
+			{
+				if (selectedItem.Type == DepotItemType.File)
+				{
+					// A file can be selected directly and also sit under a selected folder. The
+					// Contains check keeps it from being added twice.
+					if (!targetItems.Contains(selectedItem))
+					{
+						targetItems.Add(selectedItem);
+					}
+
+					continue;
+				}
+
+				// Walk the selected folder's subtree depth-first with an explicit stack. Any child
+				// that is not a new file is pushed, so folders are searched and a file already
+				// collected is pushed too, which is harmless because a file node has no children.
+				Stack<TreeListNode> folders = new Stack<TreeListNode>();
+				var node = TreeList.FindNode(selectedItem.UID);
+				folders.Push(node);
+				while (folders.Count > 0)
+				{
+					var folder = folders.Pop();
+					foreach (TreeListNode child1 in folder.Nodes)
+					{
+						var child2 = TreeList.FindArgs(child1);
+						if (child2.Type == DepotItemType.File && !targetItems.Contains(child2))
+						{
+							targetItems.Add(child2);
+							continue;
+						}
+
+						folders.Push(child1);
+					}
+				}
+			}
+
+			var files = targetItems.ToArray();
+			// A selection of empty folders yields no files. The user is warned and no zip is
+			// produced.
+			if (files.Length == 0)
+			{
+				PELDEBEXMessageBox.Show(LanguageService.GetString(DesignerTexts.CtrlDocumentDepot_2), LanguageService.GetString(LanguageString.FrmStrTipWarnning));
+				return;
+			}
+
+			// Build each file's archive folder path once per parent folder and cache it in
+			// folderPathMap, keyed by ParentID. Later files with the same parent reuse the cached
+			// path.
+			foreach (DepotItem file in files)
+			{
+				if (!folderPathMap.ContainsKey(file.ParentID))
+				{
+					string path = null;
+					var item = file;
+					// Climb from the file towards the root, prepending each ancestor's folder
+					// name. The climb stops early at an ancestor whose path is already cached, or
+					// at a parent whose ParentID is the empty Guid string. For example, a file
+					// under B, with B under A and A at the root, gets "A" + separator + "B".
+					while (true)
+					{
+						var parentNode = TreeList.FindNode(item.ParentID);
+						var parentItem = TreeList.FindArgs(parentNode);
+						// A cached ancestor's path already runs from the root, so joining it to
+						// the part built so far completes the path without walking higher.
+						if (folderPathMap.ContainsKey(parentItem.UID))
+						{
+							if (path != null)
+							{
+								path = folderPathMap[parentItem.UID] + DesignerTexts.CtrlDocumentDepot_3 + path;
+							}
+							else
+							{
+								path = folderPathMap[parentItem.UID];
+							}
+
+							break;
+						}
+
+						if (path != null)
+						{
+							path = parentItem.Folder.Name + DesignerTexts.CtrlDocumentDepot_3 + path;
+						}
+						else
+						{
+							path = parentItem.Folder.Name;
+						}
+
+						if (parentItem.ParentID == Guid.Empty.ToString())
+						{
+							break;
+						}
+
+						item = parentItem;
+					}
+
+					folderPathMap[file.ParentID] = path;
+				}
+
+				CompressItem compressItem = new CompressItem(folderPathMap[file.ParentID], file);
+				compressItems.Add(compressItem);
+			}
+
+			try
+			{
+				ZipWorker compressWorker = new ZipWorker();
+				string zipPath = compressWorker.Run(compressItems, showSucceedMessage: true, throwExceptions: false,
+					Global.Global.FrmMain);
+				// A null result means the worker produced no archive, so nothing is moved and no
+				// success message is shown.
+				if (zipPath != null)
+				{
+					string zipName = entityArgs.Entities[0].Name + DesignerTexts.CtrlDocumentDepot_4;
+					// AutoFilename is given the export folder and the base name, so repeated
+					// exports can get distinct names in that folder.
+					string zipPath2 = Disk.AutoFilename(exportPath, zipName);
+					File.Move(zipPath, zipPath2);
+					PELDEBEXMessageBox.Show(
+						LanguageService.GetString(LanguageString.FrmStrDocumentDepotCompressSucceed,
+							Path.GetFileName(zipPath2), exportPath), LanguageService.GetString(LanguageString.FrmStrResult),
+						MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				}
+			}
+			catch (Exception exception)
+			{
+				logger.LogError(exception, "CompressFile fail.");
+				PELDEBEXMessageBox.Show(
+					LanguageService.GetString(LanguageString.FrmStrDocumentDepotCompressFail), LanguageService.GetString(LanguageString.FrmStrError),
+					MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			}
+		}
+
+
+	private void SyncCategoryFolders()
+		{
+			var tree = DocumentCategoryDB.ReadTree();
+			var rootCate = tree.RootItem;
+			var rootFolder = TreeList.Nodes[0];
+				// Maps each category node to its matching depot folder node, so children of a
+				// category are matched or created under the right folder.
+				IDictionary<ItemTreeNode, TreeListNode> map = new Dictionary<ItemTreeNode, TreeListNode>();
+				map[rootCate] = rootFolder;
+
+
+				Stack<ItemTreeNode> stack = new Stack<ItemTreeNode>();
+				stack.Push(rootCate);
+				while (true)
+				{
+					if (stack.Count == 0)
+					{
+						break;
+					}
+
+					var c1 = stack.Pop();
+					var f1 = map[c1];
+					foreach (ItemTreeNode child in tree.GetChildItems(c1))
+					{
+						var c2 = (DocumentCategoryItem)child;
+					bool isContain = false;
+					// An existing folder counts as a match only when its name equals the category
+					// name exactly. Otherwise a new folder is created for the category.
+					foreach (TreeListNode f2 in f1.Nodes)
+					{
+						var f3 = TreeList.FindArgs(f2);
+							if (f3.Type == DepotItemType.Folder && f3.Folder.Name == c2.CategoryName)
+							{
+								isContain = true;
+								map[child] = f2;
+								break;
+							}
+						}
+
+						if (!isContain)
+						{
+							DepotItem folder = new DepotItem
+							{
+								OwnerId = Global.Global.LoginUserId,
+								Type = DepotItemType.Folder,
+								Folder = new FolderShort {
+									Name = GenerateFolderName(c2.CategoryName, f1)
+								},
+								FullPath = ((Crownwood.DotNetMagic.Controls.Node)c2).FullPath,
+								EntityOwner = entityArgs.Entities[0].Entity
+							};
+						var parentArgs = TreeList.FindArgs(f1);
+						folder.ParentID = parentArgs.UID;
+						folder.ImageIndex = ShellIconList.InstanceOf().GetFolderIconIndex(c2.IconIndex);
+						var folder2 = new PELDEBEX.ServerCluster.Document.Folder
+						{
+							Name = folder.Folder.Name,
+							ParentId = parentArgs.Folder.FolderId
+						};
+
+
+						try
+						{
+							// The folder is inserted on the server first, so the tree node gets a
+							// real FolderId. On failure the whole sync stops, and folders created
+							// before that point stay in place.
+							folder.Folder.FolderId = client.FolderDB.Insert(folder2, entityArgs.Entities[0].Entity);
+						}
+						catch (Exception ex)
+						{
+							logger.LogError(ex, "CreateDepotFolder fail.");
+							PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageString.FrmStrDocumentDepotCreateFolderFail), LanguageService.GetString(LanguageString.FrmStrError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+							return;
+						}
+
+					TreeList.AddArgs(folder);
+					var f4 = TreeList.FindNode(folder.UID);
+					map[child] = f4;
+					f4.Expanded = true;
+				}
+
+				// Every child category is pushed, whether it matched or was newly created, so
+				// deeper levels are synced too.
+				stack.Push(child);
+			}
+			}
+
+			TreeList.Nodes[0].Expanded = true;
+		}
+
+
+		private void ShowPreferences()
+		{
+			// Reuse the preference module's primary instance if there is one, and create it only
+			// when missing.
+			IModule module = ModuleInfoCollection.InstanceOf()["Documents.Preference.Modules.ctrlDocumentPreference"].PrimaryModule ?? ModuleInfoCollection.InstanceOf()["Documents.Preference.Modules.ctrlDocumentPreference"].CreateModule(this, true);
+			module.PerformAction("SelectPreference", this, new PreferenceTypeEventArgs(PreferenceType.Depot));
+			module.ShowUI(showAsMDIDocument: false, this, true);
+		}
+
+		private void SwitchView(object sender)
+		{
+			// Setting Down on the other button below can fire this handler again. The isRefreshing
+			// guard makes that nested call return at once.
+			if (isRefreshing)
+			{
+				return;
+			}
+
+			isRefreshing = true;
+			SuspendLayout();
+			// The side pane is shown only when the button that raised the event is the one now
+			// pressed.
+			bool visible =  sender == DepotCommand17 && DepotCommand17.Down || sender == DepotCommand18 && DepotCommand18.Down;
+			try
+			{
+				if (visible)
+				{
+					if (localModule == null)
+					{
+						// The extension panel is created lazily on first show and then kept for
+						// later toggles.
+						localModule = ModuleInfoCollection.InstanceOf()["Extension.Interface.PanelControl.ctrlDocumentDepotExtPanel"].CreateModule(this, true);
+						var control = (UserControl)localModule;
+						control.Dock = DockStyle.Fill;
+						m_pnlLocalFiles.Controls.Add(control);
+					}
+
+					localFilesSplitter.Visible = true;
+					m_pnlLocalFiles.Visible = true;
+					TreeList.BringToFront();
+				}
+				else if (m_pnlLocalFiles != null)
+				{
+					localFilesSplitter.Visible = false;
+					m_pnlLocalFiles.Visible = false;
+				}
+
+				// The preview and attachment buttons exclude each other. Pressing one releases the
+				// other, and the pane content follows whichever is down.
+				if (sender == DepotCommand17)
+				{
+					DepotCommand18.Down = false;
+					if (DepotCommand17.Down)
+					{
+						localModule.PerformAction("ViewFile", this, null);
+					}
+				}
+				else if (sender == DepotCommand18)
+				{
+					DepotCommand17.Down = false;
+					if (DepotCommand18.Down)
+					{
+						localModule.PerformAction("ViewAttachment", this, null);
+					}
+				}
+			}
+			finally
+			{
+				ResumeLayout(performLayout: true);
+				isRefreshing = false;
+			}
+		}
+
+		private void HandleKeyDown(object sender, IList<DepotItem> items, KeyEventArgs e)
+		{
+			// The key is ignored unless the user holds the AlterSharePolicy right on every
+			// selected item.
+			if (!PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(),
+				AccessRight.AlterSharePolicy))
+			{
+				return;
+			}
+
+			Cursor current = Cursor.Current;
+			Cursor.Current = Cursors.WaitCursor;
+			try
+			{
+				// Deletion runs only while the delete command is visible, so the key follows the
+				// same availability as the ribbon button.
+				if (DepotCommand06.Visibility == BarItemVisibility.Always)
+				{
+					DeleteSelectedItems();
+				}
+			}
+			finally
+			{
+				Cursor.Current = current;
+			}
+		}
+	}

@@ -1,0 +1,149 @@
+using DevExpress.LookAndFeel;
+using DevExpress.XtraEditors;
+using System;
+using System.Resources;
+using System.Windows.Forms;
+using PELDEBEX.Client.Language;
+
+namespace PELDEBEX.Client.Document.Depot
+{
+    public class FrmDropOption : XtraForm
+    {
+        private Label label1;
+        private SimpleButton OnLinkButton;
+        private SimpleButton OnCopyButton;
+        private readonly System.ComponentModel.Container components;
+        private AssociateMode aMode;
+
+        public FrmDropOption()
+        {
+            InitializeComponent();
+            UpdateText();
+            AddEventHandlers();
+        }
+
+        private void AddEventHandlers()
+        {
+            OnCopyButton.Click += OnCopyButton_Click;
+            OnLinkButton.Click += OnLinkButton_Click;
+            LanguageService.LanguageChanged += LanguageService_LanguageChanged;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                // Unsubscribing stops the static language event from holding a disposed form.
+                LanguageService.LanguageChanged -= LanguageService_LanguageChanged;
+                components?.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            ResourceManager resources = new ResourceManager(typeof(FrmDropOption));
+
+            this.label1 = new Label();
+            this.OnLinkButton = new SimpleButton();
+            this.OnCopyButton = new SimpleButton();
+            this.SuspendLayout();
+            //
+            // label1
+            //
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(16, 8);
+            this.label1.Name = "label1";
+            this.label1.Size = new System.Drawing.Size(109, 16);
+            this.label1.TabIndex = 14;
+            this.label1.Text = "ACTION_DROP_OPTION";
+            //
+            // OnLinkButton
+            //
+            this.OnLinkButton.DialogResult = DialogResult.Cancel;
+            this.OnLinkButton.Location = new System.Drawing.Point(136, 40);
+            this.OnLinkButton.Name = "OnLinkButton";
+            this.OnLinkButton.Size = new System.Drawing.Size(96, 24);
+            this.OnLinkButton.TabIndex = 16;
+            this.OnLinkButton.Text = "LIT_LINK";
+            //
+            // OnCopyButton
+            //
+            this.OnCopyButton.Location = new System.Drawing.Point(16, 40);
+            this.OnCopyButton.Name = "OnCopyButton";
+            this.OnCopyButton.Size = new System.Drawing.Size(96, 24);
+            this.OnCopyButton.TabIndex = 15;
+            this.OnCopyButton.Text = "LIT_COPY";
+            //
+            // FrmDropOption
+            //
+            this.AutoScaleBaseSize = new System.Drawing.Size(5, 14);
+            this.ClientSize = new System.Drawing.Size(240, 78);
+            this.Controls.Add(this.OnLinkButton);
+            this.Controls.Add(this.OnCopyButton);
+            this.Controls.Add(this.label1);
+            this.FormBorderStyle = FormBorderStyle.FixedSingle;
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("FrmDropOption.Icon")));
+            this.LookAndFeel.UseDefaultLookAndFeel = false;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "FrmDropOption";
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = "ACTION_DROP";
+            this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Both buttons return OK; callers tell copy from link by Mode, not by the dialog result.
+        /// </summary>
+        private void OnCopyButton_Click(object sender, System.EventArgs e)
+        {
+            Mode = AssociateMode.Copy;
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
+        private void OnLinkButton_Click(object sender, System.EventArgs e)
+        {
+            // The designer gives this button a Cancel result, but the handler overrides it with OK
+            // before closing.
+            Mode = AssociateMode.Link;
+            DialogResult = DialogResult.OK;
+            Close();
+        }
+
+        /// <summary>
+        /// Mode stays at the enum default until a button is clicked, so it is only meaningful when
+        /// the result is OK.
+        /// </summary>
+        public AssociateMode Mode
+        {
+            get { return aMode; }
+            private set { aMode = value; }
+        }
+
+        /// <summary>
+        /// Captions are refreshed on the UI thread because the language event may be raised from
+        /// another thread.
+        /// </summary>
+        private void LanguageService_LanguageChanged(object sender, string packageName)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new System.Action(UpdateText));
+            }
+            else
+            {
+                UpdateText();
+            }
+        }
+
+        private void UpdateText()
+        {
+            Text = LanguageService.GetString("ACTION_DROP");
+            label1.Text = LanguageService.GetString("ACTION_DROP_OPTION");
+            OnCopyButton.Text = LanguageService.GetString("LIT_COPY");
+            OnLinkButton.Text = LanguageService.GetString("LIT_LINK");
+        }
+    }
+}

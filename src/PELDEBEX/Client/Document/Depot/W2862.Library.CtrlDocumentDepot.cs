@@ -1,0 +1,350 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using System.Threading.Tasks;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraTreeList.Nodes;
+using DotNetMagic.Controls;
+using DotNetMagic.Core;
+using Microsoft.Extensions.Logging;
+using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Config;
+using PELDEBEX.Client.DragDrop;
+using PELDEBEX.Client.Framework;
+using PELDEBEX.Client.Framework.Attributes;
+using PELDEBEX.Client.Framework.DocumentDepot.Extensions;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.Notifications;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
+using PELDEBEX.Client.Framework.Entity.Search;
+using PELDEBEX.Client.Global;
+using PELDEBEX.Client.GridView;
+using PELDEBEX.Client.Icon;
+using PELDEBEX.Client.Language;
+using PELDEBEX.Library.BaseTreeList;
+using PELDEBEX.Client.Supergrid;
+using PELDEBEX.Client.Utilities;
+using PELDEBEX.Library.FormLibrary;
+using PELDEBEX.ServerCluster.Authentication;
+using PELDEBEX.ServerCluster.Database.Exceptions;
+using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Entity;
+
+namespace PELDEBEX.Client.Document.Depot
+{
+    public sealed partial class CtrlDocumentDepot : BaseUserControl,
+       ITreeListHost<DepotItem>
+    {
+        private void ApplyLocalizedText()
+        {
+            TreeList.Columns[DocumentDepotColumn.Author.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Author);
+            TreeList.Columns[DocumentDepotColumn.Name.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Name);
+            TreeList.Columns[DocumentDepotColumn.Creator.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Creator);
+            TreeList.Columns[DocumentDepotColumn.Company.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Company);
+            TreeList.Columns[DocumentDepotColumn.Date.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Date);
+            TreeList.Columns[DocumentDepotColumn.Size.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.FileSize);
+            this.DepotCommand13.Caption = LanguageService.GetString(CommonString.Language.OrganiseListView);
+            this.DepotCommand13.Hint = LanguageService.GetString(CommonString.Language.OrganiseListView);
+            this.DepotCommand14.Caption = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
+            this.DepotCommand14.Hint = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
+            this.DepotSubMenu.Caption = LanguageService.GetString(CommonString.Language.SaveAs);
+            this.DepotSubMenu.Hint = LanguageService.GetString(CommonString.Language.SaveAs);
+            this.DepotCommand15.Caption = LanguageService.GetString(CommonString.Language.SaveLocal);
+            this.DepotCommand15.Hint = LanguageService.GetString(CommonString.Language.SaveLocal);
+            this.DepotCommand16.Caption = LanguageService.GetString(CommonString.Language.SendEmailAttachment);
+            this.DepotCommand16.Hint = LanguageService.GetString(CommonString.Language.SendEmailAttachment);
+            this.DepotCommand01.Caption = LanguageService.GetString(CommonString.Language.DeleteShortcut);
+            this.DepotCommand01.Hint = LanguageService.GetString(CommonString.Language.DeleteShortcut);
+            this.DepotCommand02.Caption = LanguageService.GetString(CommonString.Language.CreateShortcut);
+            this.DepotCommand02.Hint = LanguageService.GetString(CommonString.Language.CreateShortcut);
+            this.deleteButton.Caption = LanguageService.GetString(CommonString.Language.CreateCheckOut);
+            this.deleteButton.Hint = LanguageService.GetString(CommonString.Language.CreateCheckOut);
+            this.DepotCommand06.Caption = LanguageService.GetString(CommonString.Language.Hold);
+            this.DepotCommand06.Hint = LanguageService.GetString(CommonString.Language.Hold);
+            this.DepotCommand07.Caption = LanguageService.GetString(CommonString.Language.CheckInChanges);
+            this.DepotCommand07.Hint = LanguageService.GetString(CommonString.Language.CheckInChanges);
+            this.DepotCommand08.Caption = LanguageService.GetString(CommonString.Language.DetachFileServer);
+            this.DepotCommand08.Hint = LanguageService.GetString(CommonString.Language.DetachFileServer);
+            this.DepotCommand09.Caption = LanguageService.GetString(CommonString.Language.UpdateLatest);
+            this.DepotCommand09.Hint = LanguageService.GetString(CommonString.Language.UpdateLatest);
+            this.DepotCommand10.Caption = LanguageService.GetString(CommonString.Language.NewFolder);
+            this.DepotCommand10.Hint = LanguageService.GetString(CommonString.Language.NewFolder);
+            this.DepotCommand11.Caption = LanguageService.GetString(CommonString.Language.DeleteFolders);
+            this.DepotCommand11.Hint = LanguageService.GetString(CommonString.Language.DeleteFolders);
+            this.DepotCommand12.Caption = LanguageService.GetString(CommonString.Language.RenameFolder);
+            this.DepotCommand12.Hint = LanguageService.GetString(CommonString.Language.RenameFolder);
+            this.DepotCommand18.Caption = LanguageService.GetString(CommonString.Language.RemoveFromCollection);
+            this.DepotCommand18.Hint = LanguageService.GetString(CommonString.Language.RemoveFromCollection);
+            this.DepotCommand17.Caption = LanguageService.GetString(CommonString.Language.DeleteDocumentCollection);
+            this.DepotCommand17.Hint = LanguageService.GetString(CommonString.Language.DeleteDocumentCollection);
+            this.DepotCommand03.Caption = LanguageService.GetString(CommonString.Language.DeleteFiles);
+            this.DepotCommand03.Hint = LanguageService.GetString(CommonString.Language.DeleteFilesHint);
+
+            this.DepotCommand20.Caption = LanguageService.GetString(CommonString.Language.Properties);
+            this.DepotCommand20.Hint = LanguageService.GetString(CommonString.Language.Properties);
+            this.pasteButton.Caption = LanguageService.GetString(CommonString.Language.EmailLink);
+            this.pasteButton.Hint = LanguageService.GetString(CommonString.Language.EmailLink);
+            this.DepotCommand19.Caption = LanguageService.GetString(CommonString.Language.SystemLink);
+            this.DepotCommand19.Hint = LanguageService.GetString(CommonString.Language.SystemLink);
+            this.TaskButton.Caption = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
+            this.TaskButton.Description = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
+            this.TaskButton.Hint = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
+            this.TaskActionButton.Caption = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
+            this.TaskActionButton.Description = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
+            this.TaskActionButton.Hint = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
+        }
+
+        /// <summary>
+        /// Moves each item on the server one at a time and collects what moved, so the tree can be
+        /// updated afterwards. Items already under the target's parent are skipped, as are items
+        /// whose name clashes in the target; each clash gets its own warning. The first server
+        /// failure returns null and drops the whole batch, even though earlier items have already
+        /// moved on the server.
+        /// </summary>
+        private DepotContents BuildMoveBatch(TreeListNode target, IList<DepotItem> items)
+        {
+            DepotContents args = new DepotContents { Folders = new List<Folder>(), Documents = new List<DocumentLong>() };
+            DepotItem targetParent = TreeList.FindArgs(target);
+
+            foreach (DepotItem sourceChild in items)
+            {
+                DevExpress.XtraTreeList.Nodes.TreeListNode nodeParent = TreeList.FindNode(sourceChild.UID).ParentNode;
+                DepotItem sourceParent = TreeList.FindArgs(nodeParent);
+
+                // An item already in the target folder is left as it is, with no server call and
+                // no warning.
+                if (sourceParent.UID == targetParent.UID)
+                {
+                    continue;
+                }
+
+                string type;
+                string name;
+                if (sourceChild.Type == DepotItemType.File)
+                {
+                    // For files, the full file name is passed as the type and the name without
+                    // extension as the name. For example, "report.docx" gives type "report.docx"
+                    // and name "report".
+                    type = sourceChild.Document.Name;
+                    name = System.IO.Path.GetFileNameWithoutExtension(sourceChild.Document.Name);
+                    if (CheckExists(target, sourceChild.Type, sourceChild.UID, type, name))
+                    {
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.DocumentExists, sourceChild.Document.Name), LanguageService.GetString(CommonString.Error.CannotMove), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+
+                        continue;
+                    }
+                }
+                else
+                {
+                    // Folders have no extension, so the type is empty and the whole folder name is
+                    // compared.
+                    type = string.Empty;
+                    name = sourceChild.Folder.Name;
+                    if (CheckExists(target, sourceChild.Type, sourceChild.UID, type, name))
+                    {
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.FolderExists, sourceChild.Folder.Name), LanguageService.GetString(CommonString.Error.CannotMoveFolder), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        continue;
+                    }
+                }
+
+                if (sourceChild.Type == DepotItemType.Folder)
+                {
+                    try
+                    {
+                        // The server move happens before the local Folder is built, so a folder
+                        // only joins the batch once the server accepted the move.
+                        client.FolderDB.Move(sourceChild.Folder.FolderId, targetParent.Folder.FolderId);
+                        
+                        // ParentId is set to the target folder so AddBatchToTree can find this
+                        // folder as a direct child of the target.
+                        var folder = new Folder { Name = sourceChild.Folder.Name, Id = sourceChild.Folder.FolderId };
+                        folder.ParentId = targetParent.Folder.FolderId;
+                        args.Folders.Add(folder);
+                    }
+                    catch (Exception e)
+                    {
+                        logger.LogError(e, "Move item is failed!!!");
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.CantBeMoved, LanguageService.GetString(CommonString.Language.Folder).ToLower()), LanguageService.GetString(CommonString.Error.CantBeMovedTitle), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+
+                        // Returning null makes AddBatchToTree do nothing, so items moved before
+                        // the failure stay off the tree until it is refreshed.
+                        return null;
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        // The document move needs both the source and the target folder ids, so
+                        // the source parent looked up above must resolve to a folder.
+                        client.DocumentDB.Move(Global.Global.LoginUserId, sourceChild.Document.Id, sourceParent.Folder.FolderId, targetParent.Folder.FolderId);
+                        // The moved document takes the target folder and a single relation to its
+                        // current entity owner, so it can be rebuilt as a tree item without
+                        // another server call.
+                        DocumentLong documentLong = new DocumentLong {
+                            Document = sourceChild.Document, 
+                            FolderShort = targetParent.Folder, 
+                            ItemRelation = new[] { new ServerCluster.Relation.ItemRelation(sourceChild.EntityOwner.EntityType, sourceChild.EntityOwner.Id, sourceChild.ItemType, sourceChild.ItemId) }
+                        };
+                        args.Documents.Add(documentLong);
+                    }
+                    catch (Exception e)
+                    {
+                        logger.LogError(e, "Move item is failed!!!");
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.CantBeMoved, LanguageService.GetString(CommonString.Error.Document).ToLower()), LanguageService.GetString(CommonString.Error.CantBeMovedTitle), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+
+                        return null;
+                    }
+                }
+            }
+
+            return args;
+        }
+
+        /// <summary>
+        /// Adds the moved folders and documents under the target in one tree update, then selects
+        /// and focuses the first added node. A null batch, which follows a failed move, is ignored.
+        /// </summary>
+        private void AddBatchToTree(DepotContents args, DepotItem target)
+        {
+            if (args == null)
+            {
+                return;
+            }
+
+            List<DepotItem> items = new List<DepotItem>();
+
+            // Folder nesting is rebuilt from ParentId links, starting at the target folder.
+            Guid parentId = target.Folder.FolderId;
+            if (args.Folders != null && args.Folders.Count > 0)
+            {
+                // The stack walks the folder hierarchy depth first, so a parent is always added to
+                // the list before its children. A folder whose ParentId does not lead back to the
+                // target is never reached.
+                Stack<Folder> folderDeep = new Stack<Folder>();
+                foreach (Folder folder in GetChildFolders(args.Folders, parentId))
+                {
+                    folderDeep.Push(folder);
+                }
+
+                while (folderDeep.Count > 0)
+                {
+                    Folder folder = folderDeep.Pop();
+                    items.Add(GetFolderItem(folder));
+                    foreach (Folder child in GetChildFolders(args.Folders, folder.Id))
+                    {
+                        folderDeep.Push(child);
+                    }
+                }
+            }
+
+            if (args.Documents != null && args.Documents.Count > 0)
+            {
+                foreach (DocumentLong document in args.Documents)
+                {
+                    // Null entries are skipped, not treated as errors.
+                    if (document != null)
+                    {
+                        var item = CreateDocumentItem(document);
+                        // A moved document takes the owner of the folder it landed in, replacing
+                        // the owner it had before the move.
+                        item.EntityOwner = target.EntityOwner;
+                        items.Add(item);
+                    }
+                }
+            }
+
+            // isUpdating is raised around the bulk change, and the finally block always lowers it
+            // and ends the update, even if adding throws.
+            isUpdating = true;
+            ((DevExpress.XtraTreeList.TreeList)TreeList).BeginUpdate();
+            try
+            {
+                // Selection and focus are cleared after the add, so only the first new node ends
+                // up selected.
+                TreeList.AddArgsRange(items.ToArray(), false);
+                ((DevExpress.XtraTreeList.TreeListMultiSelection)((DevExpress.XtraTreeList.TreeList)TreeList).Selection).Clear();
+                ((DevExpress.XtraTreeList.TreeList)TreeList).FocusedNode = (DevExpress.XtraTreeList.Nodes.TreeListNode)null;
+                for (int i = 0; i < items.Count; i++)
+                {
+                    DepotItem item = items[i];
+                    // Nodes are looked up by UID after the add; an item that got no node is
+                    // skipped.
+                    DevExpress.XtraTreeList.Nodes.TreeListNode node = (DevExpress.XtraTreeList.Nodes.TreeListNode)(((DevExpress.XtraTreeList.TreeList)TreeList).FindNodeByKeyID((object)item.UID));
+                    if (node != null)
+                    {
+                        // A document with a non-empty checkout user gets the tick state image.
+                        if (item.Document != null && item.Document.CheckoutUserId != Guid.Empty)
+                            node.StateImageIndex = PELDEBEX.Client.Icon.ShellIconList.Tick;
+                        // Only the first item is selected and focused. With folders present this
+                        // is the first folder popped from the stack.
+                        if (i == 0)
+                        {
+                            ((DevExpress.XtraTreeList.TreeListMultiSelection)((DevExpress.XtraTreeList.TreeList)TreeList).Selection).Add(node);
+                            ((DevExpress.XtraTreeList.TreeList)TreeList).FocusedNode = node;
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                ((DevExpress.XtraTreeList.TreeList)TreeList).EndUpdate();
+                isUpdating = false;
+            }
+
+            // The selection and edit mode handlers run once, after the update has ended, rather
+            // than once per node.
+            OnTreeSelectionChanged(this, null);
+            ResetEditMode(this, null);
+            ((Control)TreeList).Focus();
+        }
+
+        public void AfterInit()
+        {
+        }
+
+        /// <summary>
+        /// Unhooks the language and module events and the drop support, and closes the document
+        /// watcher, before the components are disposed. The module disposing and disposed notices
+        /// bracket this cleanup.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                // The disposing notice goes out before any handler is removed, and the disposed
+                // notice only after all cleanup has finished.
+                ModuleInfoCollection.OnModuleDisposing(this, LanguageService.GetString(StringResources.StringTable.GetString(14304)));
+
+                // Removing these handlers keeps the shared services from holding on to, and
+                // calling into, this disposed control.
+                LanguageService.LanguageChanged -= HandleDepotChangedAsync;
+                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(CommonString.Event.RefreshDocument, HandleItemSynced);
+                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(CommonString.Event.AddFileEntityDepot, HandleCategoryTreeRequested);
+                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(CommonString.Event.PrintMerge, HandleItemUpdated);
+
+                Facade.RemoveSupportedDrop(TreeList);
+
+                // The watch manager is closed here and is not disposed through components.
+                documentWatchManager.Close();
+
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+
+                ModuleInfoCollection.OnModuleDisposed(this, null);
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,468 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraEditors;
+using DevExpress.XtraTreeList.Nodes;
+using Microsoft.Extensions.Logging;
+using PELDEBEX.Client.Access.Cache.Shared;
+using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Document.Depot.Handlers.Types;
+using PELDEBEX.Client.Document.Depot.Handlers;
+using PELDEBEX.Client.Exception;
+using PELDEBEX.Client.Framework;
+using PELDEBEX.Client.Framework.Attributes;
+using PELDEBEX.Client.Framework.Business;
+using PELDEBEX.Client.Framework.Class;
+using PELDEBEX.Client.Framework.Documents.ClientDocument.CheckOutStatus;
+using PELDEBEX.Client.Framework.Documents.ClientDocument;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
+using PELDEBEX.Client.Framework.FormBaseEdit;
+using PELDEBEX.Client.Framework.FormBaseList;
+using PELDEBEX.Client.Framework.FormList;
+using PELDEBEX.Client.Framework.Global;
+using PELDEBEX.Client.Framework.Interface;
+using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
+using PELDEBEX.Client.Framework.Menu;
+using PELDEBEX.Client.Global;
+using PELDEBEX.Client.Icon;
+using PELDEBEX.Client.Language;
+using PELDEBEX.Client.MetaData;
+using PELDEBEX.Client.Support;
+using PELDEBEX.Client.Task;
+using PELDEBEX.Client.Utility;
+using PELDEBEX.Interface;
+using PELDEBEX.Library.BaseTreeList;
+using PELDEBEX.Library.BaseWorker;
+using PELDEBEX.Library.ClientLibrary;
+using PELDEBEX.Library.DragDrop;
+using PELDEBEX.Library.EmailClient;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.Utils.Common;
+using PELDEBEX.Utils.Zip;
+
+namespace PELDEBEX.Client.Document.Depot
+{
+    [Module("Documents.DocumentDepot.Modules.ctrlDocumentDepot", AllowMultipleInstances = true)]
+    public sealed partial class CtrlDocumentDepot
+        : BaseUserControl, ITreeListHost<DepotItem>
+
+    {
+        /// <summary>
+        /// Shared by every instance of the control; the module attribute allows several depots to
+        /// be open at once.
+        /// </summary>
+        private static readonly ILogger logger = ApplicationLogging.CreateLogger<CtrlDocumentDepot>();
+
+               
+        private readonly IClientImpl client;
+        private DocumentWatchManager documentWatchManager;
+        private IModule localModule;
+
+        private EditMode editMode;
+        private bool isUpdating;
+        private bool isBusy;
+
+        private MultiEntityArgs entityArgs;
+        private readonly ShellIconList shellIcons;
+        private TaskScheduler taskScheduler;
+
+        private CtrlBaseTreeList<DepotItem> treeList;
+
+
+        private QueryWorker queryWorker;
+        private QueryParam queryParam;
+        private bool isLoading;
+        private bool isRefreshing = false;
+        private DepotState depotState;
+
+        private IContainer components;
+        private BarDockControl barDockControlTop;
+        private BarButtonItem DepotCommand01;
+        private BarButtonItem DepotCommand02;
+        private DevExpress.XtraBars.Docking.DockManager m_dockManager;
+        private BarDockControl barDockControlLeft;
+        private BarButtonItem DepotCommand03;
+        private BarDockControl barDockControlRight;
+        private BarDockControl barDockControlBottom;
+        private OpenFileDialog openFileDialog;
+        private BarButtonItem pasteButton;
+        private SaveFileDialog saveFileDialog;
+        private PopupMenu contextMenu;
+        private BarButtonItem deleteButton;
+        private BarButtonItem DepotCommand06;
+        private BarButtonItem DepotCommand07;
+        private BarButtonItem DepotCommand08;
+        private BarButtonItem DepotCommand09;
+        private BarButtonItem DepotCommand10;
+        private BarButtonItem DepotCommand11;
+        private BarButtonItem barDockControlOther;
+        private BarButtonItem DepotCommand12;
+        private BarButtonItem DepotCommand13;
+        private BarButtonItem DepotCommand14;
+        private BarManager m_barManager;
+        private Bar mainBar;
+        private BarSubItem DepotSubMenu;
+        private BarButtonItem DepotCommand15;
+        private BarButtonItem DepotCommand16;
+        private BarButtonItem DepotCommand17;
+        private BarButtonItem DepotCommand18;
+        private BarMdiChildrenListItem windowListItem;
+        private DevExpress.Utils.ToolTipController toolTipController;
+        private RepositoryItemPictureEdit pictureEdit;
+        private PanelControl m_pnlLocalFiles;
+        private SplitterControl localFilesSplitter;
+        private BarButtonItem DepotCommand19;
+        private BarButtonItem DepotCommand20;
+        private BarButtonItem TaskButton;
+        private BarButtonItem TaskActionButton;
+        private RepositoryItemTextEdit nameEditor;
+        private RepositoryItemTextEdit commentEditor;
+
+        public CtrlBaseTreeList<DepotItem> TreeList
+        {
+            get { return treeList; }
+            private set { treeList = value; }
+        }
+
+        /// <summary>
+        /// Order matters: designer fields must exist before settings touch them, and the watch
+        /// manager is only assigned inside ApplyControlSettings, so BindEventHandlers must run
+        /// after it or the DocumentChanged subscription would hit a null manager.
+        /// </summary>
+        public CtrlDocumentDepot()
+        {
+            client = ServerProvider.Server;
+            shellIcons = ShellIconList.InstanceOf();
+
+            InitializeComponent();
+            
+            ApplyControlSettings();
+            
+            BindEventHandlers();
+            RegisterHandlers();
+            RegisterDropTargets();
+        }
+
+		#region "InitializeComponent"
+		/// <summary>
+		/// Sets icons, tree options and localized text inside one suspended layout pass, then
+		/// captures the UI synchronization context for later task continuations.
+		/// </summary>
+		private void ApplyControlSettings()
+        {
+            SuspendLayout();
+
+            m_barManager.Images = ControlIconList.ImageList;
+
+            DepotCommand13.ImageIndex = ControlIconList.NewUpload;
+            DepotCommand14.ImageIndex = ControlIconList.FolderNew;
+            DepotCommand01.ImageIndex = ControlIconList.ViewDocument;
+            DepotCommand02.ImageIndex = ControlIconList.Edit;
+            DepotCommand11.ImageIndex = ControlIconList.Revert;
+            DepotCommand07.ImageIndex = ControlIconList.CopyLocal;
+            deleteButton.ImageIndex = ControlIconList.Rename;
+            DepotCommand06.ImageIndex = ControlIconList.Delete;
+            DepotCommand09.ImageIndex = ControlIconList.CheckIn;
+            DepotCommand10.ImageIndex = ControlIconList.CheckOut;
+            DepotCommand12.ImageIndex = ControlIconList.VersionHistory;
+            DepotCommand03.ImageIndex = ControlIconList.Copy;
+            pasteButton.ImageIndex = ControlIconList.Paste;
+            DepotCommand19.ImageIndex = ControlIconList.CopyLocal;
+            DepotCommand20.ImageIndex = ControlIconList.Cut;
+
+            DepotCommand08.ImageIndex = ControlIconList.Zip;
+            DepotSubMenu.ImageIndex = ControlIconList.DepotFolder;
+            DepotCommand17.ImageIndex = ControlIconList.ThisPC;
+            DepotCommand18.ImageIndex = ControlIconList.Depot;
+
+            TaskButton.ImageIndex = ControlIconList.Task;
+            TaskActionButton.ImageIndex = ControlIconList.Task;
+
+            // Runs before the tree is loaded, so buttons start in the state for an empty
+            // selection.
+            UpdateButtonStates();
+
+            TreeList.SelectImageList = shellIcons.ImageList;
+            TreeList.EnableKeyEvents = true;
+            TreeList.OptionsView.ShowButtons = true;
+            TreeList.OptionsView.ShowIndentAsRowStyle = true;
+            TreeList.OptionsView.EnableAppearanceEvenRow = true;
+            TreeList.OptionsView.EnableAppearanceOddRow = true;
+            TreeList.OptionsBehavior.Editable = true;
+            TreeList.OptionsBehavior.AllowExpandOnDblClick = true;
+            TreeList.OptionsBehavior.ShowEditorOnMouseUp = true;
+            TreeList.OptionsMenu.EnableColumnMenu = true;
+
+            // Must be set before LoadData so the tree loads document items.
+            TreeList.CurrentItemType = ItemType.Document;
+
+            TreeList.LoadData(this);
+            
+            // Only the first entity is used as the loading target; a null or empty argument list
+            // leaves LoadingEntity untouched.
+            if (entityArgs?.Entities != null  && entityArgs.Entities.Count != 0)
+            {
+                TreeList.LoadingEntity = entityArgs.Entities[0];
+            }
+
+            // The context menu is bound to the tree itself, so it only opens over the tree area.
+            m_barManager.SetPopupContextMenu(TreeList, contextMenu);
+
+            localFilesSplitter.Visible = false;
+            m_pnlLocalFiles.Visible = false;
+
+            ApplyLocalizedText();
+            // False skips an immediate layout pass; the layout is recalculated on the next normal
+            // layout.
+            ResumeLayout(false);
+
+            documentWatchManager = DocumentWatchManager.Instance;
+            // Must be created on the UI thread, so this constructor path has to run on the thread
+            // that owns the control.
+            taskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
+        }
+
+        #endregion
+
+        #region "RegisterHandlers"
+        /// <summary>
+        /// Toolbar buttons share one click handler that dispatches on the clicked item; the two
+        /// view toggles react to DownChanged instead of ItemClick, so they fire on both press and
+        /// release.
+        /// </summary>
+        private void BindEventHandlers()
+        {
+            this.Load += HideLocalFilesPanel;
+
+            DepotCommand13.ItemClick += OnToolbarItemClick;
+            DepotCommand14.ItemClick += OnToolbarItemClick;
+            deleteButton.ItemClick += OnToolbarItemClick;
+            DepotCommand06.ItemClick += OnToolbarItemClick;
+            DepotCommand01.ItemClick += OnToolbarItemClick;
+            DepotCommand02.ItemClick += OnToolbarItemClick;
+            DepotCommand10.ItemClick += OnToolbarItemClick;
+            DepotCommand09.ItemClick += OnToolbarItemClick;
+            DepotCommand12.ItemClick += OnToolbarItemClick;
+            DepotCommand07.ItemClick += OnToolbarItemClick;
+            DepotCommand11.ItemClick += OnToolbarItemClick;
+            DepotCommand03.ItemClick += OnToolbarItemClick;
+            pasteButton.ItemClick += OnToolbarItemClick;
+            DepotCommand19.ItemClick += OnToolbarItemClick;
+            DepotCommand20.ItemClick += OnToolbarItemClick;
+            DepotCommand08.ItemClick += OnToolbarItemClick;
+            DepotCommand16.ItemClick += OnToolbarItemClick;
+            DepotCommand15.ItemClick += OnToolbarItemClick;
+
+            DepotCommand17.DownChanged += OnToolbarItemClick;
+            DepotCommand18.DownChanged += OnToolbarItemClick;
+
+            TaskButton.ItemClick += OnToolbarItemClick;
+            TaskActionButton.ItemClick += OnToolbarItemClick;
+            
+
+            TreeList.AsyncSelectionChanged += OnTreeSelectionChanged;
+            TreeList.ShowingEditor += OnNodeEditing;
+            TreeList.ValidatingEditor += ValidateEditedName;
+            TreeList.CellValueChanged += HandleCellValueChanged;
+            TreeList.KeyUp += HandleTreeKeyDown;
+            TreeList.FocusedNodeChanged += ResetEditMode;
+            TreeList.BeforeDragNode += OnBeforeDragNode;
+            TreeList.DragOver += OnTreeListDragOver;
+            TreeList.DragLeave += LinkSelectedDocuments;
+            TreeList.DragDrop += OnTreeListDragDrop;
+            TreeList.KeyOpen += HandleNewFolderShortcut;
+            TreeList.KeyDelete += HandleKeyDown;
+            TreeList.GetNodeDisplayValue += FormatDateCell;
+            TreeList.CustomNodeCellEdit += SetCellRepositoryItem;
+
+
+            contextMenu.BeforePopup += UpdatePasteMenuState;
+
+            // The watch manager is a shared instance, so this subscription keeps the control
+            // reachable until it is removed.
+            documentWatchManager.DocumentChanged += InvokeRefresh;
+            // Static event; the same lifetime rule applies as for the watch manager subscription.
+            LanguageService.LanguageChanged += HandleDepotChangedAsync;
+        }
+
+        #endregion
+
+        #region RegisterActions - 注册Action与EventHandler
+
+
+        /// <summary>
+        /// Action and event names come from the string table, so each registration here must be
+        /// matched by a removal with the same string id in DisposeModule.
+        /// </summary>
+        public override void RegisterHandlers()
+        {
+            AddSupportedAction(StringResources.StringTable.GetString(3026), HandleEntitySelected, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3114), RefreshForSingleEntity, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3208), HandleDepotAction, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3306), HandleAssociateUpdated, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3404), HandleAssociateRemoved, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3492), HandleAssociationChanged, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3580), HandleIdRequested, false);          
+
+            // Events are registered on the shared default module, not on this instance, so several
+            // open depots each add their own handler.
+            ModuleInfoCollection.DefaultModule.AddSupportedEvent(StringResources.StringTable.GetString(3668), HandleItemSynced, false);
+            ModuleInfoCollection.DefaultModule.AddSupportedEvent(StringResources.StringTable.GetString(3740), HandleCategoryTreeRequested, false);                                       
+            ModuleInfoCollection.DefaultModule.AddSupportedEvent(StringResources.StringTable.GetString(3814), HandleItemUpdated, false);
+        }
+
+        /// <summary>
+        /// Removal mirrors RegisterHandlers one for one; an action added there without a removal
+        /// here stays registered after the module is gone.
+        /// </summary>
+        protected override void DisposeModule()
+        {
+            base.DisposeModule();
+
+            RemoveSupportedAction(StringResources.StringTable.GetString(3026));
+            RemoveSupportedAction(StringResources.StringTable.GetString(3114));
+            RemoveSupportedAction(StringResources.StringTable.GetString(3208));
+            RemoveSupportedAction(StringResources.StringTable.GetString(3306));
+            RemoveSupportedAction(StringResources.StringTable.GetString(3404));
+            RemoveSupportedAction(StringResources.StringTable.GetString(3492));
+            RemoveSupportedAction(StringResources.StringTable.GetString(3580));
+
+            ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3668), HandleItemSynced);
+            ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3740), HandleCategoryTreeRequested);
+            ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3814), HandleItemUpdated);
+        }
+
+        #endregion
+
+
+        #region "InitArgs"
+
+        public void InitArgs()
+        {
+
+        }
+
+        #endregion
+
+
+        #region "IExecuteDataTable"
+
+        /// <summary>
+        /// Fills one tree row for an item; rows are linked into the tree by log_id and type_id, so
+        /// every item needs a UID unique within the table and a ParentID naming an existing row or
+        /// the root.
+        /// </summary>
+        public bool GetDataRow(DepotItem log, DataRow row)
+        {
+            row["log_id"] = log.UID;
+            row["type_id"] = log.ParentID;
+            row["custom_image"] = log.ImageIndex;
+
+            // Folders get placeholder values so date and size columns stay typed;
+            // DateTime.MinValue stands for no date and is expected to be hidden by the display
+            // formatting.
+            if (log.Type == DepotItemType.Folder)
+            {
+                row["log_text"] = log.Folder.Name;
+
+                // Assigning null to a DataRow column stores DBNull, leaving the size cell empty.
+                row["file_size"] = null;
+                row["file_expand"] = log.Type.ToString();
+                row["creation_time"] = DateTime.MinValue;
+                row["last_write_time"] = DateTime.MinValue;
+                row["user_checkout"] = "";
+            }
+            else if (log.Type == DepotItemType.Document)
+            {
+                row["log_text"] = log.ToString();
+                row["file_size"] = log.Document.Size.FormatSize();
+                row["file_expand"] = shellIcons.GetFileType(log.Document.Name);
+
+                // When the shell gives no type name for the extension, a ".nd" file still gets a
+                // localized type label; comparison ignores surrounding spaces.
+                if (row["file_expand"] == DBNull.Value)
+                {
+                    string ext = Path.GetExtension(log.Document.Name);
+                    if (ext != null && ext.Trim().EqualsInvariant(".nd"))
+                        row["file_expand"] = LanguageService.GetString("NetDisk.NdFormat.NdFormatDocument");
+                }
+                // Stored times are converted to local time for display, so the server values are
+                // treated as UTC.
+                row["creation_time"] = log.Document.CreatedOn.ToLocalTime();
+                row["last_write_time"] = log.Document.ModifiedOn.ToLocalTime();
+                
+                UserItem checkOutUser = null;
+                
+                // An empty id means no checkout. A set id whose user cannot be resolved shows a
+                // generic localized label instead of a blank cell, so the checkout is still
+                // visible.
+                if (log.CheckoutUserId == Guid.Empty)
+                    row["user_checkout"] = "";
+                else
+                {
+                    checkOutUser = UserDB.UserFromUserId(log.CheckoutUserId);
+                    row["user_checkout"] = checkOutUser?.ToString() ?? LanguageService.GetString("Core.HistoryView.UserChange");
+                }
+
+                // The checkout icon encodes two things: a tick for the current login user versus a
+                // blue tick for anyone else, each with a dirty variant when the item was modified;
+                // an unchecked-out modified item shows only the dirty mark.
+                if (log.Document.CheckoutUserId != Guid.Empty)
+                {
+                    if (log.Document.CheckoutUserId == Global.Global.LoginUserId)
+                        row["image_here_checkout"] = log.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickDirty] : shellIcons.ImageList.Images[ShellIconList.Tick];
+                    else
+                        row["image_here_checkout"] = log.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickBlueDirty] : shellIcons.ImageList.Images[ShellIconList.TickBlue];
+                }
+                else if (log.IfModified)
+                    row["image_here_checkout"] = shellIcons.ImageList.Images[ShellIconList.Dirty];
+                else
+                    row["image_here_checkout"] = DBNull.Value;
+
+                // The version count appears only once a document has moved past its first version;
+                // a first version leaves the cell empty rather than showing a count.
+                if (log.Document.Version > 1)
+                    row["version_count"] = log.Document.VersionCount;
+                else
+                    row["version_count"] = DBNull.Value;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Column names and types must match the keys written in GetDataRow; a missing column makes
+        /// the row indexer throw.
+        /// </summary>
+        public DataTable GetDataTable()
+        {
+            DataTable table = new DataTable("TreeListData");
+            // log_id is the primary key, so adding two items with the same UID fails on insert.
+            table.PrimaryKey = new[] { table.Columns.Add("log_id", typeof(string)) };           // item id
+            table.Columns.Add("type_id", typeof(string));           // parent item id
+            table.Columns.Add("custom_image", typeof(int));         // custom image id
+            table.Columns.Add("log_text", typeof(string));          // folder or file name
+            table.Columns.Add("version_count", typeof(int));        // version count
+
+            // Holds an Image object, not an index, so the tree draws the bitmap directly.
+            table.Columns.Add("image_here_checkout", typeof(Image));// document check out
+            table.Columns.Add("user_checkout", typeof(string));     // user who check out
+            table.Columns.Add("last_write_time", typeof(DateTime));  // last write time
+            table.Columns.Add("creation_time", typeof(DateTime));    // creation time
+            table.Columns.Add("file_expand", typeof(string));       // expand name for doc
+            table.Columns.Add("file_size", typeof(string));         // size of doc
+
+            return table;
+        }
+
+        #endregion
+    }
+}
