@@ -34,7 +34,7 @@ namespace AssociateItems
         /// <param name="superiorItem">上级单元节点</param>
         /// <param name="superiorItemFolder">上级单元所在文件夹</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public FolderAssociateItem(string depotId, string treeItemId, long treeItemSequence, Guid entityId, EntityBase entityOwner,
+        public FolderAssociateItem(string depotId, string treeItemId, long treeItemSequence, Guid entityId, PELDEBEX.ServerCluster.Object.Entity entityOwner,
             FolderShort folder, EntityBase superiorItem, FolderShort superiorItemFolder)
             : base(depotId, treeItemId, treeItemSequence, entityId, entityOwner, folder)
         {
@@ -57,7 +57,7 @@ namespace AssociateItems
         /// <param name="superiorItem">上级单元节点</param>
         /// <param name="superiorItemFolder">上级单元所在的文件夹</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public FolderAssociateItem(string depotId, string treeItemId, long treeItemSequence, Guid entityId, EntityBase entityOwner,
+        public FolderAssociateItem(string depotId, string treeItemId, long treeItemSequence, Guid entityId, PELDEBEX.ServerCluster.Object.Entity entityOwner,
             Document document, FolderShort folder, EntityBase superiorItem, FolderShort superiorItemFolder)
             : base(depotId, treeItemId, treeItemSequence, entityId, entityOwner, document, folder)
         {

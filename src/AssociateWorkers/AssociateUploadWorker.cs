@@ -47,6 +47,11 @@ namespace AssociateWorkers
          this.CommentDb = commentDB;
       }
 
+      public AssociateUploadWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs e)
+         : this(baseTreeList, e, ServerProvider.Server.DocumentDB, ServerProvider.Server.FolderDB, ServerProvider.Server.CommentDB)
+      {
+      }
+
       /// <summary>
       /// Only the file transfer in progress is stopped here; the loops in _Run see IfCancel and
       /// return whatever has been added so far.

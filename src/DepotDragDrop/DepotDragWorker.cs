@@ -15,6 +15,11 @@ namespace DepotDragDrop
     /// </summary>
     internal class DepotDragWorker : CopyWorker
     {
+        public DepotDragWorker(PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<DepotItem> treeList)
+            : base(treeList, PELDEBEX.Client.Access.Proxy.ServerProvider.Server.DocumentDB)
+        {
+        }
+
         /// <summary>
         ///     创建拖动对象
         /// </summary>
@@ -52,7 +57,7 @@ namespace DepotDragDrop
                 // selection is assumed to share one owner.
                 var entityOwner = array[0].EntityOwner;
                 var obj = new DepotDocumentDragItem("Depot", array,
-                    DragDropAction.Copy, entityOwner);
+                    CopyType.Copy, entityOwner);
                 var dataObject = new DataObject();
                 // Stored under the drag item type so a paste target can retrieve it by that type.
                 dataObject.SetData(typeof(DepotDocumentDragItem), obj);

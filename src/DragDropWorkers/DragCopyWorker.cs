@@ -9,6 +9,11 @@ namespace DragDropWorkers
 
     class DragCopyWorker : PELDEBEX.Client.Document.Depot.CopyWorker
     {
+        public DragCopyWorker(PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<DepotItem> treeList)
+            : base(treeList, PELDEBEX.Client.Access.Proxy.ServerProvider.Server.DocumentDB)
+        {
+        }
+
         /// <summary>
         /// Only document rows go into the drag data; folders and other rows are dropped.
         /// </summary>

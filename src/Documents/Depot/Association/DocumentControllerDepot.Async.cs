@@ -15,6 +15,7 @@ using PELDEBEX.ServerCluster.Object;
 using PELDEBEX.ServerCluster.Relation;
 using PELDEBEX.Utils.Common;
 using Entity = PELDEBEX.Library.ClientLibrary.Entity;
+using Disk = PELDEBEX.Utils.Common.Disk;
 using Documents.Depot.Association;
 using DocumentCaching;
 using StringResources;
@@ -67,13 +68,13 @@ namespace Documents.Depot.Transfer
                 if (IfCancel) return r;
                 // Item-count progress, such as 3 of 10, is used only when byte progress is not
                 // hooked up.
-                if (!flag) OnWorkerProgress(++num, count, string.Format(LanguageService.GetString(StringTable.fbxopNOPHA(24596)), num, count));
+                if (!flag) OnWorkerProgress(++num, count, string.Format(LanguageService.GetString(StringTable.GetString(24596)), num, count));
                 try
                 {
                     // A missing local file warns and skips the item, so the returned list can be
                     // shorter than the input.
                     if (!File.Exists(docItem.Path))
-                    { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(24664), LanguageService.GetString(StringTable.fbxopNOPHA(2340))), LanguageService.GetString(StringTable.fbxopNOPHA(24720)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
+                    { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.GetString(24664), LanguageService.GetString(StringTable.GetString(2340))), LanguageService.GetString(StringTable.GetString(24720)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
                     //批次匯入中檔名重複的會跳過
                     var entityType = docItem.Entity.EntityType;
                     if (entityType == EntityType.Person || entityType == EntityType.Client ||
@@ -82,7 +83,7 @@ namespace Documents.Depot.Transfer
                         // Duplicate-name checking applies only to these four entity types. A name
                         // clash skips the item, and the batch goes on.
                         if (FileNameExists(docItem.Folder.FolderId, docItem.Filename))
-                        { PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringTable.fbxopNOPHA(11114)), docItem.Filename), LanguageService.GetString(StringTable.fbxopNOPHA(11200)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
+                        { PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringTable.GetString(11114)), docItem.Filename), LanguageService.GetString(StringTable.GetString(11200)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
                     }
                     // A size of long.MinValue means the size is unknown, so it is read from the
                     // file on disk before the move.
@@ -98,23 +99,23 @@ namespace Documents.Depot.Transfer
                         // When the target entity differs and this entity already has the document
                         // linked, the item is skipped with a warning and is not moved.
                         if (docItem.TargetEntity != docItem.Entity && documentDB.Contains(new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docLong.Document.Id)))
-                        { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(24862), LanguageService.GetString(StringTable.fbxopNOPHA(2340)).ToLower(), docItem.Filename, Entity.GetEntityName(docItem.Entity.EntityType, true), PELDEBEX.Client.Access.Cache.Shared.GetEntityName(docItem.Entity)), LanguageService.GetString(StringTable.fbxopNOPHA(24938)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
+                        { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.GetString(24862), LanguageService.GetString(StringTable.GetString(2340)).ToLower(), docItem.Filename, Entity.GetEntityName(docItem.Entity.EntityType, true), PELDEBEX.Client.Access.Cache.Shared.GetEntityName(docItem.Entity)), LanguageService.GetString(StringTable.GetString(24938)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
                         documentDB.MoveSpecial(docLong, docItem.TargetEntity, docItem.TargetFolder);
                         documentList.Add(docLong);
                     }
                 }
                 catch (FileTransferException e)
                 {
-                    m_logger.LogError(e, StringTable.fbxopNOPHA(0));
+                    m_logger.LogError(e, StringTable.GetString(0));
                     // A user abort stops the whole batch. Any other transfer failure only warns,
                     // and the loop goes on with the next item.
-                    if (e.Type == FileTransferException.ExceptionType.USER_ABORT) break;
-                    PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(9822), LanguageService.GetString(StringTable.fbxopNOPHA(2340)).ToLower()), LanguageService.GetString(StringTable.fbxopNOPHA(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    if (e.Type == FileTransferException.ExceptionType.Cancel) break;
+                    PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.GetString(9822), LanguageService.GetString(StringTable.GetString(2340)).ToLower()), LanguageService.GetString(StringTable.GetString(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 catch (System.Exception e)
                 {
-                    m_logger.LogError(e, StringTable.fbxopNOPHA(25122));
-                    PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.fbxopNOPHA(9822), LanguageService.GetString(StringTable.fbxopNOPHA(2340)).ToLower()), LanguageService.GetString(StringTable.fbxopNOPHA(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    m_logger.LogError(e, StringTable.GetString(25122));
+                    PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.GetString(9822), LanguageService.GetString(StringTable.GetString(2340)).ToLower()), LanguageService.GetString(StringTable.GetString(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
                 finally { if (flag) documentDB.OnProgress -= OnTransferProgress; }
             }

@@ -42,7 +42,7 @@ namespace PELDEBEX.Client.Document.Depot
         public IList<AutoNamingInfo> GenerateItems()
         {
             List<AutoNamingInfo> infos = new List<AutoNamingInfo>();
-            Regex fRegex = new Regex(@"\$\$([\d]+)(:(.*))?\$\$");
+            Regex fRegex = new Regex(@"(?=\$\$([\d]+))(\$\$[\d]+:([$#][^:$]+)(:([^$]*))?\$\$)");
 
             formatMatches = fRegex.Matches(formatString);
 

@@ -20,13 +20,13 @@ namespace PELDEBEX.Client.Document.Depot
     class CheckInWorker : AsyncWorker<CheckInArgs, DepotItem>
     {
         private readonly IDocumentDB m_itemDB;
-        protected ctrlBaseTreeList<DepotItem> m_treeList;
+        protected CtrlBaseTreeList<DepotItem> m_treeList;
 
-        public CheckInWorker(ctrlBaseTreeList<DepotItem> treeList) :
+        public CheckInWorker(CtrlBaseTreeList<DepotItem> treeList) :
             this(treeList, ServerProvider.Server.DocumentDB)
         { }
 
-        public CheckInWorker(ctrlBaseTreeList<DepotItem> treeList, IDocumentDB itemDB)
+        public CheckInWorker(CtrlBaseTreeList<DepotItem> treeList, IDocumentDB itemDB)
         {
             m_treeList = treeList;
             m_itemDB = itemDB;

@@ -23,15 +23,15 @@ namespace PELDEBEX.Client.Document.Depot
         private static readonly ILog m_logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private readonly IDocumentDB m_itemDB;
 
-        protected ctrlBaseTreeList<DepotItem> m_treeList;
+        protected CtrlBaseTreeList<DepotItem> m_treeList;
         private TreeListHandler<DepotItem> m_treeListHandler;
 
-        public CheckOutWorker(ctrlBaseTreeList<DepotItem> treeList)
+        public CheckOutWorker(CtrlBaseTreeList<DepotItem> treeList)
             : this(treeList, ServerProvider.Server.DocumentDB)
         {
         }
 
-        public CheckOutWorker(ctrlBaseTreeList<DepotItem> treeList, IDocumentDB itemDB)
+        public CheckOutWorker(CtrlBaseTreeList<DepotItem> treeList, IDocumentDB itemDB)
         {
             m_treeList = treeList;
             m_itemDB = itemDB;

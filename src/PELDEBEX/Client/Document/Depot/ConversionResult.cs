@@ -1,5 +1,4 @@
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Common;
 using PELDEBEX.Library.BaseWorker;
 using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.ServerCluster.Document;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Access.Proxy.Exception;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;

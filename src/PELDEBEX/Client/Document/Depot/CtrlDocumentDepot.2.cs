@@ -7,10 +7,8 @@ using System.Windows.Forms;
 
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Attributes;
-using PELDEBEX.Client.Framework.BaseTreeList;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.Default;
-using PELDEBEX.Client.Framework.Default.Clipboard;
 using PELDEBEX.Client.Framework.Default.EventArgs;
 using PELDEBEX.Client.Framework.Default.Types;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
@@ -19,16 +17,13 @@ using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
 using PELDEBEX.Client.Framework.Synchronization.EventArgs;
 using PELDEBEX.Client.Global;
+using static PELDEBEX.Client.Global.Constants;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.Shell;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.BaseWorker;
-using PELDEBEX.Library.Enums;
 using PELDEBEX.Library.FormLibrary;
-using PELDEBEX.ServerCluster.Relation.Types;
 
-using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
@@ -39,7 +34,6 @@ using System.Threading.Tasks;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Library.LogList;
 using PELDEBEX.ServerCluster.Object;
-using PELDEBEX.Client.Common;
 using Microsoft.Extensions.Logging;
 
 namespace PELDEBEX.Client.Document.Depot
@@ -340,7 +334,7 @@ namespace PELDEBEX.Client.Document.Depot
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
-            return HandleAssociate(associateArgs);
+            return AssociateDroppedItems(associateArgs);
         }
 
         /// <summary>

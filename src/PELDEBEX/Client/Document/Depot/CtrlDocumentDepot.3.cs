@@ -8,9 +8,8 @@ using DevExpress.XtraTreeList.Nodes;
 using Microsoft.Extensions.Logging;
 using CheckInModels;
 using CheckInWorkers;
-using PELDEBEX.Client.Access.Cache.Shared;
+using static PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Document.Depot.Modules;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
@@ -378,12 +377,12 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private void ImportFiles()
         {
-            if (droxorSgby.ShowDialog(this) != DialogResult.Cancel)
+            if (openFileDialog.ShowDialog(this) != DialogResult.Cancel)
             {
                 // The target folder is the focused item's folder, so a node must be focused and
                 // the entity list must hold at least one entity.
-                var args = new AssociateEventArgs(droxorSgby.FileNames, entityArgs.Entities[0], entityArgs.Entities[0].ToString(), TreeList.FocusedArgs.Folder, TreeList.FocusedNode);
-                Depot_Associate(args);
+                var args = new AssociateEventArgs(openFileDialog.FileNames, entityArgs.Entities[0], entityArgs.Entities[0].ToString(), TreeList.FocusedArgs.Folder, TreeList.FocusedNode);
+                AssociateDroppedItems(args);
             }
         }
 
@@ -438,7 +437,7 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 var node = TreeList.Selection[i];
                 var provider = TreeList.SelectionArgs[i];
-                using var frmCheckIn = new FrmCheckIn();
+                using var frmCheckIn = new PELDEBEX.Client.Document.Depot.frmCheckIn();
                 frmCheckIn.LoadData(provider.Document);
                 if(frmCheckIn.ShowDialog(this) == DialogResult.Cancel)
                 {
@@ -470,7 +469,7 @@ namespace PELDEBEX.Client.Document.Depot
                 checkInItem.SetVersionRequest(request);
                 try
                 {
-                    new CheckInWorker(TreeList).Run(checkInItem, true, false, Global.Global.FrmMain);
+                    new CheckInWorkers.CheckInWorker(TreeList, client.DocumentDB).Run(checkInItem, true, false, Global.Global.FrmMain);
                     // The state icon is cleared only after a successful check-in.
                     node.StateImageIndex = -1;
                 }

@@ -12,18 +12,15 @@ using DevExpress.XtraGrid;
 using DevExpress.XtraTreeList.Nodes;
 using DragDropWorkers;
 using Microsoft.Extensions.Logging;
-using PELDEBEX.Client.Access.Cache.Shared;
+using static PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Framework.Business;
-using PELDEBEX.Client.Framework.Business.Permission.EventArgs;
-using PELDEBEX.Client.Framework.Business.Permission.Types;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
-using PELDEBEX.Client.Framework.Main.RibbonClasses;
 using PELDEBEX.Client.Framework.Preference.EventArgs;
 using PELDEBEX.Client.Framework.Preference.Types;
 using PELDEBEX.Client.Global;
@@ -31,11 +28,9 @@ using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.FormLibrary;
-using PELDEBEX.Library.FormLibrary.TextEditor;
 using PELDEBEX.ServerCluster.Document;
 using PELDEBEX.ServerCluster.Entity;
 using PELDEBEX.Utils.Common;
-using PELDEBEX.Utils.Common.Expression;
 using PELDEBEX.Utils.Zip;
 
 namespace PELDEBEX.Client.Document.Depot;
@@ -53,7 +48,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 				}
 				try
 				{
-					CheckOutWorker deleteWorker = new CheckOutWorker(TreeList);
+					CheckOutWorkers.CheckOutWorker deleteWorker = new CheckOutWorkers.CheckOutWorker(TreeList, client.DocumentDB);
 					deleteWorker.Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 				}
 				catch (Exception exception)
@@ -78,7 +73,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			}
 			try
 			{
-				RevertWorker revertWorker = new RevertWorker(TreeList);
+				RevertWorker revertWorker = new RevertWorker(TreeList, client.DocumentDB);
 				revertWorker.Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
@@ -121,7 +116,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			IList<DepotItem> array = TreeList.SelectionArgs;
 			try
 			{
-				CopyWorker object2 = new CopyWorker(TreeList);
+				CopyWorker object2 = new CopyWorker(TreeList, client.DocumentDB);
 				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)object2).Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
@@ -252,7 +247,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 
 			try
 			{
-				ZipWorker compressWorker = new ZipWorker();
+				ZipWorker compressWorker = new ZipWorker(client.DocumentDB);
 				string zipPath = compressWorker.Run(compressItems, showSucceedMessage: true, throwExceptions: false,
 					Global.Global.FrmMain);
 				// A null result means the worker produced no archive, so nothing is moved and no
@@ -328,7 +323,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 								Folder = new FolderShort {
 									Name = GenerateFolderName(c2.CategoryName, f1)
 								},
-								FullPath = ((Crownwood.DotNetMagic.Controls.Node)c2).FullPath,
+								FullPath = ((DotNetMagic.Controls.Node)c2).FullPath,
 								EntityOwner = entityArgs.Entities[0].Entity
 							};
 						var parentArgs = TreeList.FindArgs(f1);

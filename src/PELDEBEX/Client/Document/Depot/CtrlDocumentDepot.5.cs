@@ -18,7 +18,7 @@ namespace PELDEBEX.Client.Document.Depot
     using PELDEBEX.ServerCluster.Entity;
     using PELDEBEX.ServerCluster.Object;
     using PELDEBEX.Client.Access.Proxy;
-    using PELDEBEX.Client.Access.Cache.Shared;
+    using static PELDEBEX.Client.Access.Cache.Shared;
     using PELDEBEX.Client.Config;
     using PELDEBEX.Client.DragDrop;
     using PELDEBEX.Client.Language;
@@ -209,9 +209,9 @@ namespace PELDEBEX.Client.Document.Depot
             IList<DepotItem> searchList = new List<DepotItem>();
             foreach (Guid id in idList)
             {
-                // The lookup key has the form "<type>;<id>", with the enum name as the type, e.g.
-                // "Document;" followed by the id.
-                string key = string.Format("{0};{1}", DepotItemType.Document, id);
+                // The lookup key has the form "<type>_<id>", with the enum name as the type, e.g.
+                // "Document_" followed by the id.
+                string key = string.Format("{0}_{1}", DepotItemType.Document, id);
                 DepotItem item = this.TreeList.FindArgs(key);
 
                 // A tree item whose type is not Document is dropped without notice.
@@ -414,13 +414,13 @@ namespace PELDEBEX.Client.Document.Depot
         private void DropOleFile(object sender, IDragParam param)
         {
             AssociateEventArgs args = this.CreateAssociateArgs(sender, param);
-            this.AssociateDroppedItem(args);
+            this.AssociateDroppedItems(args);
         }
 
         private void DropOutlookAttachment(object sender, IDragParam param)
         {
             AssociateEventArgs args = this.CreateAssociateArgs(sender, param);
-            this.AssociateDroppedItem(args);
+            this.AssociateDroppedItems(args);
         }
 
         private void DropDocumentMove(object sender, IDragParam param)
@@ -444,13 +444,13 @@ namespace PELDEBEX.Client.Document.Depot
         private void DropEmail(object sender, IDragParam param)
         {
             AssociateEventArgs args = this.CreateAssociateArgs(sender, param);
-            this.AssociateDroppedItem(args);
+            this.AssociateDroppedItems(args);
         }
 
         private void DropScan(object sender, IDragParam param)
         {
             AssociateEventArgs args = this.CreateAssociateArgs(sender, param);
-            this.AssociateDroppedItem(args);
+            this.AssociateDroppedItems(args);
         }
         #endregion
     }

@@ -14,7 +14,7 @@ using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Framework.Email.Action.EventArgs;
-using PELDEBEX.Client.Framework.ModuleInfoCollection;
+using static PELDEBEX.Client.Framework.ModuleInfoCollection;
 using PELDEBEX.Client.Framework.Scan.LogPanel.EventArgs;
 using PELDEBEX.Client.Framework.Windows.DragItems;
 using PELDEBEX.Client.Icon;
@@ -28,7 +28,6 @@ using PELDEBEX.Utils.Common;
 
 namespace PELDEBEX.Client.Document.Depot
 {
-    [Module("Documents.DocumentDepot.Modules.ctrlDocumentDepot", AllowMultipleInstances = true)]
     public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<DepotItem>
     {
         /// <summary>
@@ -48,12 +47,12 @@ namespace PELDEBEX.Client.Document.Depot
                     string folderName = Disk.GetFolderName(item.Path);
                     if (folderName == string.Empty)
                     {
-                        PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringResources.StringTable.Get(10856)), item.Path), LanguageService.GetString(StringResources.StringTable.Get(10892)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringResources.StringTable.GetString(10856)), item.Path), LanguageService.GetString(StringResources.StringTable.GetString(10892)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         continue;
                     }
-                    if (ItemNameExists(e.DestNode, DepotItemType.Folder, string.Empty, string.Empty, folderName))
+                    if (Exist(e.DestNode, DepotItemType.Folder, string.Empty, string.Empty, folderName))
                     {
-                        PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.Get(10928), new object[] { folderName }), LanguageService.GetString(StringResources.StringTable.Get(11018)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.GetString(10928), new object[] { folderName }), LanguageService.GetString(StringResources.StringTable.GetString(11018)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         continue;
                     }
                 }
@@ -62,10 +61,10 @@ namespace PELDEBEX.Client.Document.Depot
                     // The clash check is given both the full file name and the name without
                     // extension, so "Report.pdf" is matched as "Report.pdf" and as "Report".
                     string name = Path.GetFileNameWithoutExtension(item.Filename);
-                    bool exists = ItemNameExists(e.DestNode, DepotItemType.File, string.Empty, item.Filename, name);
+                    bool exists = Exist(e.DestNode, DepotItemType.File, string.Empty, item.Filename, name);
                     if (!isPaste && exists)
                     {
-                        PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringResources.StringTable.Get(11114)), item.Filename), LanguageService.GetString(StringResources.StringTable.Get(11200)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringResources.StringTable.GetString(11114)), item.Filename), LanguageService.GetString(StringResources.StringTable.GetString(11200)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         continue;
                     }
                 }
@@ -89,22 +88,22 @@ namespace PELDEBEX.Client.Document.Depot
                     string folderName = Disk.GetFolderName(item.Path);
                     if (folderName == string.Empty)
                     {
-                        PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.Get(11292)), LanguageService.GetString(StringResources.StringTable.Get(11380)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.GetString(11292)), LanguageService.GetString(StringResources.StringTable.GetString(11380)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         continue;
                     }
-                    if (ItemNameExists(e.DestNode, DepotItemType.Folder, string.Empty, string.Empty, folderName))
+                    if (Exist(e.DestNode, DepotItemType.Folder, string.Empty, string.Empty, folderName))
                     {
-                        PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.Get(10928), new object[] { folderName }), LanguageService.GetString(StringResources.StringTable.Get(11018)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.GetString(10928), new object[] { folderName }), LanguageService.GetString(StringResources.StringTable.GetString(11018)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         continue;
                     }
                 }
                 else
                 {
                     string name = Path.GetFileNameWithoutExtension(item.Filename);
-                    bool exists = ItemNameExists(e.DestNode, DepotItemType.File, string.Empty, item.Filename, name);
+                    bool exists = Exist(e.DestNode, DepotItemType.File, string.Empty, item.Filename, name);
                     if (!isPaste && exists)
                     {
-                        PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringResources.StringTable.Get(11114)), item.Filename), LanguageService.GetString(StringResources.StringTable.Get(11200)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        PELDEBEXMessageBox.Show(string.Format(LanguageService.GetString(StringResources.StringTable.GetString(11114)), item.Filename), LanguageService.GetString(StringResources.StringTable.GetString(11200)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         continue;
                     }
                 }
@@ -167,7 +166,7 @@ namespace PELDEBEX.Client.Document.Depot
                     // The Outlook attachment is saved under its first name in the temp folder
                     // first, so the upload reads an ordinary file on disk. Only the first
                     // attachment name is used.
-                    string tempFile = string.Format(StringResources.StringTable.Get(1372), PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(PELDEBEX.Client.Global.Global.TempPath), Path.DirectorySeparatorChar, attachment.getNames()[0]);
+                    string tempFile = string.Format(StringResources.StringTable.GetString(1372), PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(PELDEBEX.Client.Global.Global.TempPath), Path.DirectorySeparatorChar, attachment.getNames()[0]);
                     attachment.saveAttachment(attachment.getNames()[0], tempFile);
                     items = new AssociateItem[1];
                     items[0] = new AssociateItem(attachment.getNames()[0], tempFile, long.MinValue, Guid.Empty, e.Entity.Entity, e.Folder) { ItemType = PELDEBEX.ServerCluster.Object.ItemType.Attachment };
@@ -205,7 +204,7 @@ namespace PELDEBEX.Client.Document.Depot
                     {
                         // A mail item is named after its formatted subject plus a fixed suffix,
                         // and its existing binary file id is passed on.
-                        items[i] = new AssociateItem(PELDEBEX.Utils.Common.Format.FormatSubject(emails[i].Email.Subject, emails[i].Email.Size, true) + StringResources.StringTable.Get(2000), emails[i].BinaryFilePath, emails[i].Email.Size, emails[i].Email.BinaryFileId, e.Entity.Entity, e.Folder) { ItemType = PELDEBEX.ServerCluster.Object.ItemType.Email };
+                        items[i] = new AssociateItem(PELDEBEX.Utils.Common.Format.FormatSubject(emails[i].Email.Subject, emails[i].Email.Size, true) + StringResources.StringTable.GetString(2000), emails[i].BinaryFilePath, emails[i].Email.Size, emails[i].Email.BinaryFileId, e.Entity.Entity, e.Folder) { ItemType = PELDEBEX.ServerCluster.Object.ItemType.Email };
                     }
                 }
                 else if (e.ItemObj.GetType() == typeof(DragItem<NewScanEventArgs>))
@@ -239,23 +238,23 @@ namespace PELDEBEX.Client.Document.Depot
                         string folderName = Disk.GetFolderName(item.Path);
                         if (folderName == string.Empty)
                         {
-                            PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.Get(11292)), LanguageService.GetString(StringResources.StringTable.Get(11380)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.GetString(11292)), LanguageService.GetString(StringResources.StringTable.GetString(11380)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             continue;
                         }
-                        if (ItemNameExists(e.DestNode, DepotItemType.Folder, string.Empty, string.Empty, folderName))
+                        if (Exist(e.DestNode, DepotItemType.Folder, string.Empty, string.Empty, folderName))
                         {
-                            PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.Get(10928), new object[] { folderName }), LanguageService.GetString(StringResources.StringTable.Get(11018)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            PELDEBEXMessageBox.Show(LanguageService.GetString(StringResources.StringTable.GetString(10928), new object[] { folderName }), LanguageService.GetString(StringResources.StringTable.GetString(11018)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             continue;
                         }
                     }
                     else
                     {
                         string name = Path.GetFileNameWithoutExtension(item.Filename);
-                        bool exists = ItemNameExists(e.DestNode, DepotItemType.File, string.Empty, item.Filename, name);
+                        bool exists = Exist(e.DestNode, DepotItemType.File, string.Empty, item.Filename, name);
                         if (!isPaste && exists)
                         {
-                            string message = string.Format(LanguageService.GetString(StringResources.StringTable.Get(11114)), item.Filename);
-                            PELDEBEXMessageBox.Show(message, LanguageService.GetString(StringResources.StringTable.Get(11200)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                            string message = string.Format(LanguageService.GetString(StringResources.StringTable.GetString(11114)), item.Filename);
+                            PELDEBEXMessageBox.Show(message, LanguageService.GetString(StringResources.StringTable.GetString(11200)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             continue;
                         }
                     }
@@ -311,7 +310,7 @@ namespace PELDEBEX.Client.Document.Depot
                     IList<EntityType> autoNamingTypes = new List<EntityType>() { EntityType.Custom, EntityType.Org, EntityType.Person };
                     if (PELDEBEX.Client.Global.Global.IsEnabled(ClientFeatureType.Auto_Doc_Number) && autoNamingTypes.Contains(entityArgs.Entities[0].Entity.EntityType) && PELDEBEX.Client.Config.DocumentAutoNaming.Rules[entityArgs.Entities[0].Entity.EntityType].Enabled && !string.IsNullOrEmpty(PELDEBEX.Client.Config.DocumentAutoNaming.Rules[entityArgs.Entities[0].Entity.EntityType].FormatString))
                     {
-                        if (!RenameItems(items, e.Entity, StringResources.StringTable.Get(1496)))
+                        if (!RenameItems(items, e.Entity, StringResources.StringTable.GetString(1496)))
                         {
                             return null;
                         }
@@ -325,13 +324,13 @@ namespace PELDEBEX.Client.Document.Depot
                         // count.
                         if (items[0].Mode == AssociateMode.Copy)
                         {
-                            message = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.Get(10584), new object[] { LanguageService.GetString(StringResources.StringTable.Get(11474) + items[0].ItemType.ToString()).ToLower(), items[0].Filename, PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName }) : LanguageService.GetString(StringResources.StringTable.Get(10584), new object[] { items.Length, LanguageService.GetString(StringResources.StringTable.Get(11474) + items[0].ItemType.ToString()).ToLower(), PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName });
-                            caption = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.Get(10730)) : LanguageService.GetString(StringResources.StringTable.Get(10648));
+                            message = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.GetString(10584), new object[] { LanguageService.GetString(StringResources.StringTable.GetString(11474) + items[0].ItemType.ToString()).ToLower(), items[0].Filename, PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName }) : LanguageService.GetString(StringResources.StringTable.GetString(10584), new object[] { items.Length, LanguageService.GetString(StringResources.StringTable.GetString(11474) + items[0].ItemType.ToString()).ToLower(), PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName });
+                            caption = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.GetString(10730)) : LanguageService.GetString(StringResources.StringTable.GetString(10648));
                         }
                         else
                         {
-                            message = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.Get(9512), new object[] { LanguageService.GetString(StringResources.StringTable.Get(11474) + items[0].ItemType.ToString()).ToLower(), items[0].Filename, PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName }) : LanguageService.GetString(StringResources.StringTable.Get(9512), new object[] { items.Length, LanguageService.GetString(StringResources.StringTable.Get(11474) + items[0].ItemType.ToString()).ToLower(), PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName });
-                            caption = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.Get(9658)) : LanguageService.GetString(StringResources.StringTable.Get(9576));
+                            message = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.GetString(9512), new object[] { LanguageService.GetString(StringResources.StringTable.GetString(11474) + items[0].ItemType.ToString()).ToLower(), items[0].Filename, PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName }) : LanguageService.GetString(StringResources.StringTable.GetString(9512), new object[] { items.Length, LanguageService.GetString(StringResources.StringTable.GetString(11474) + items[0].ItemType.ToString()).ToLower(), PELDEBEX.Library.ClientLibrary.Entity.GetEntityName(e.Entity.EntityType, true, false).ToLower(), e.EntityName });
+                            caption = (items.Length == 1) ? LanguageService.GetString(StringResources.StringTable.GetString(9658)) : LanguageService.GetString(StringResources.StringTable.GetString(9576));
                         }
                         if (PELDEBEXMessageBox.Show(this, message, caption, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                         {
@@ -377,7 +376,7 @@ namespace PELDEBEX.Client.Document.Depot
                             }
                             catch (Exception deleteError)
                             {
-                                logger.LogError(deleteError, StringResources.StringTable.Get(9728));
+                                logger.LogError(deleteError, StringResources.StringTable.GetString(9728));
                             }
                         }
                     }
@@ -392,7 +391,7 @@ namespace PELDEBEX.Client.Document.Depot
                             {
                                 if (scan.BinaryFilePath == scanDocument.TempLoc)
                                 {
-                                    DefaultModule.RaiseSupportedEvent(StringResources.StringTable.Get(11506), this, new RemoveScanArgs(scan.Scan.Id));
+                                    DefaultModule.RaiseSupportedEvent(StringResources.StringTable.GetString(11506), this, new RemoveScanArgs(scan.Scan.Id));
                                     break;
                                 }
                             }
@@ -493,16 +492,16 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     // An upload failure is logged and shown as a message. The method then returns
                     // the empty result rather than null.
-                    logger.LogError(uploadError, StringResources.StringTable.Get(11586));
-                    string caption = LanguageService.GetString(StringResources.StringTable.Get(11642));
-                    PELDEBEXMessageBox.Show(this, LanguageService.GetString(StringResources.StringTable.Get(11712), new object[] { (items.Length == 1) ? LanguageService.GetString(string.Format(StringResources.StringTable.Get(11826), items[0].ItemType)).ToLower() : LanguageService.GetString(string.Format(StringResources.StringTable.Get(11776), items[0].ItemType)).ToLower() }), caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    logger.LogError(uploadError, StringResources.StringTable.GetString(11586));
+                    string caption = LanguageService.GetString(StringResources.StringTable.GetString(11642));
+                    PELDEBEXMessageBox.Show(this, LanguageService.GetString(StringResources.StringTable.GetString(11712), new object[] { (items.Length == 1) ? LanguageService.GetString(string.Format(StringResources.StringTable.GetString(11826), items[0].ItemType)).ToLower() : LanguageService.GetString(string.Format(StringResources.StringTable.GetString(11776), items[0].ItemType)).ToLower() }), caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
             catch (Exception error)
             {
                 // Any other failure, such as reading a scan size or saving an Outlook attachment,
                 // is only logged, with no message to the user.
-                logger.LogError(error, StringResources.StringTable.Get(11864));
+                logger.LogError(error, StringResources.StringTable.GetString(11864));
             }
             return result;
         }

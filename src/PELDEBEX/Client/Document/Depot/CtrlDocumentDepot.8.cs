@@ -11,26 +11,17 @@ using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
-using PELDEBEX.Client.Global.Cluster;
-using PELDEBEX.Client.Global.Unity;
-using PELDEBEX.Client.FormLibrary;
-using PELDEBEX.Client.Framework.Messages;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.Library.BaseWorker;
-using PELDEBEX.Client.Library.ClientLibrary;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Client.Access.Cache;
 using DevExpress.XtraBars;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using PELDEBEX.Client.Library.BaseWorker.Attributes;
 using Microsoft.Extensions.Logging;
 using PELDEBEX.ServerCluster.Entity;
-using PELDEBEX.ServerCluster.Extension.Message;
 using PELDEBEX.ServerCluster.Object;
-using PELDEBEX.Client.Library.LogList;
 
 namespace PELDEBEX.Client.Document.Depot
 {

@@ -9,7 +9,6 @@ namespace PELDEBEX.Client.Document.Depot
     using System.Runtime.InteropServices;
     using System.Security.Cryptography;
     using System.Windows.Forms;
-    using DevExpress.Data;
     using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
     using DevExpress.XtraEditors.Repository;
@@ -17,77 +16,24 @@ namespace PELDEBEX.Client.Document.Depot
     using DevExpress.XtraTreeList.Nodes;
     using DotNetMagic.Controls;
     using Framework;
-    using Framework.Controls;
     using Framework.DragDrop;
     using Framework.Documents.DocumentDepot;
     using Framework.Documents.DocumentDepot.EventArgs;
-    using Framework.Documents.DocumentDepot.Parser;
-    using Framework.Documents.DocumentDepot.Workers;
-    using Framework.Main.BusinessPanel.Note;
     using Framework.Main.BusinessPanel.EventArgs;
-    using Framework.Main.DocumentControl;
-    using Framework.Main.DocumentControl.EventArgs;
-    using Framework.Main.DocumentControl.Workers;
     using Framework.Attributes;
-    using Framework.Cache;
-    using Framework.Enums;
-    using Framework.Event;
-    using Framework.Event.CreateFolder;
-    using Framework.Event.Delete;
-    using Framework.Event.Edit;
-    using Framework.Email.EventArgs;
-    using Framework.Event.FileAttach;
-    using Framework.Event.Properties;
-    using Framework.Event.Scan;
-    using Framework.Event.View;
-    using Framework.Event.ViewText;
-    using Framework.Scan.EventArgs;
-    using Framework.File;
-    using Framework.File.EventArguments;
-    using Framework.File.Workers;
-    using Framework.Folder;
-    using Framework.General;
-    using Framework.Interface;
-    using Framework.Logger;
-    using Framework.Logger.Category;
-    using Framework.PdfViewer;
-    using Framework.Print;
-    using Framework.Print.PrintArgs;
     using Framework.Task;
-    using Framework.Task.EventArgs;
     using Language;
-    using Language.Default;
-    using Client.Common;
-    using Framework.MainConstant;
-    using Framework.Main.BaseForm;
     using Library.BaseTreeList;
-    using Library.BaseTreeList.BaseTreeSetup;
-    using Library.BaseTreeList.EventArgs;
-    using Library.BaseTreeList.Workers;
     using Library.ClientLibrary;
-    using Library.ClientLibrary.UI;
     using Library.FormLibrary;
-    using Library.FormLibrary.Dialog;
-    using Library.FormLibrary.ListView;
-    using Library.FormLibrary.TextBox;
-    using Object.Interface.Document;
     using Icon;
     using FolderTable   = PELDEBEX.ServerCluster.Document.Folder;
+    using Entity        = PELDEBEX.Library.ClientLibrary.Entity;
     using System.Linq;
-    using Library.FormLibrary.AsyncWorker;
-    using Framework.Event.MoveCopy;
-    using PELDEBEX.Framework.HyperlinkEditor;
     using PELDEBEX.ServerCluster.Document;
-    using PELDEBEX.ServerCluster.Document.Structure;
     using PELDEBEX.ServerCluster.Object;
-    using PELDEBEX.ServerCluster.Workflow.Step.Approval;
     using DevExpress.XtraBars.Docking;
     using PELDEBEX.ServerCluster;
-    using PELDEBEX.Client.Framework.Helper;
-    using Framework.Conversion.ConvertServer;
-    using Framework.Conversion.ConvertServer.EventArgs;
-    using PELDEBEX.Framework.Conversion.ConvertServer.Workers;
-    using Installer.Library;
     using Microsoft.Extensions.Logging;
     using Documents.Depot.Association;
     using Documents.Depot.Transfer;
@@ -154,7 +100,7 @@ namespace PELDEBEX.Client.Document.Depot
             // The pre-associate step may drop items, for example on a name conflict the user
             // declines. An empty result cancels the whole operation before the user is asked
             // anything.
-            List<AssociatedFileItem> result = HandlePreAssociate(e, associateItems, allowOverwrite);
+            List<AssociatedFileItem> result = PrepareAssociatedFileItems(e, associateItems, allowOverwrite);
 
             if (result.Count == 0)
             {

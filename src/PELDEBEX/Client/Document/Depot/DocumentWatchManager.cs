@@ -41,7 +41,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Bounds how long each reader or writer lock acquisition waits.
         /// </summary>
         private static readonly TimeSpan LockTimeout = new TimeSpan(0, 1, 0);
-        private static readonly ILogger _logger = AppLogger.CreateLogger(typeof(DocumentWatchManager));
+        private static readonly ILogger _logger = ApplicationLogging.CreateLogger(typeof(DocumentWatchManager));
 
         private readonly ReaderWriterLock m_docFileLock;
         private readonly IDictionary<Guid, WatchedDocument> m_docfiles;

@@ -10,9 +10,8 @@ using Microsoft.Web.WebView2.Core;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList.Nodes;
-using Document.Depot.Class;
 using VersionOpening;
-using PELDEBEX.Client.Access.Cache.Shared;
+using static PELDEBEX.Client.Access.Cache.Shared;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Language;
 using PELDEBEX.Client.Icon;
@@ -60,7 +59,7 @@ namespace PELDEBEX.Client.Document.Depot
 
         static FrmVersionHistory()
         {
-            _logger = AppLogger.CreateLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
+            _logger = ApplicationLogging.CreateLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
         }
 
 

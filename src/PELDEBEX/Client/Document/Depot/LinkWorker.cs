@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Access.Proxy.Exception;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
@@ -20,6 +19,11 @@ namespace PELDEBEX.Client.Document.Depot
     /// </summary>
     public class LinkWorker : CopyWorker
     {
+        public LinkWorker(CtrlBaseTreeList<DepotItem> treeList)
+            : base(treeList, ServerProvider.Server.DocumentDB)
+        {
+        }
+
         /// <summary>
         /// No download happens: the link only refers to the stored document, so an empty path is
         /// returned.

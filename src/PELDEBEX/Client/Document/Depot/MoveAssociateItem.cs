@@ -1,5 +1,6 @@
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Relation;
 
 namespace PELDEBEX.Client.Document.Depot
 {
@@ -12,7 +13,7 @@ namespace PELDEBEX.Client.Document.Depot
         private ItemRelation m_oldRelation;
 
         public MoveAssociateItem(string filename, string path, long size, System.Guid binaryItemId,
-            EntityBase entity, FolderShort folder, ItemRelation oldRelation) :
+            PELDEBEX.ServerCluster.Object.Entity entity, FolderShort folder, ItemRelation oldRelation) :
                 base(filename, path, size, binaryItemId, entity, folder)
         {
             m_oldRelation = oldRelation;

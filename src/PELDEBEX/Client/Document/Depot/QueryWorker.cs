@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Cache;
-using PELDEBEX.Client.Common;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Global;
 using PELDEBEX.Library.BaseTreeList;
@@ -45,7 +44,7 @@ namespace PELDEBEX.Client.Document.Depot
         {
             IList<DepotItem> resultList = new List<DepotItem>();
 
-            Entity entity = param.Entity;
+            PELDEBEX.ServerCluster.Object.Entity entity = param.Entity;
             string entityName = Shared.GetEntityName(entity);
             var loader = new DepotLoader(entity);
             var depotRoot = loader.FolderRoot;

@@ -5,7 +5,6 @@ using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Client.Global;
 using System.Diagnostics;
 using System.IO;
-using PELDEBEX.Client.Common;
 using PELDEBEX.Client.Document.Depot;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;

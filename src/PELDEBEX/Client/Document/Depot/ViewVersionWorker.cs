@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Framework.Commons;
 using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Client.Global;

@@ -13,29 +13,20 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DotNetMagic.Controls;
-using DotNetMagic.Core;
 using Microsoft.Extensions.Logging;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Config;
 using PELDEBEX.Client.DragDrop;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Attributes;
-using PELDEBEX.Client.Framework.DocumentDepot.Extensions;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Notifications;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
-using PELDEBEX.Client.Framework.Entity.Search;
 using PELDEBEX.Client.Global;
-using PELDEBEX.Client.GridView;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
 using PELDEBEX.Library.BaseTreeList;
-using PELDEBEX.Client.Supergrid;
-using PELDEBEX.Client.Utilities;
 using PELDEBEX.Library.FormLibrary;
-using PELDEBEX.ServerCluster.Authentication;
-using PELDEBEX.ServerCluster.Database.Exceptions;
 using PELDEBEX.ServerCluster.Document;
 using PELDEBEX.ServerCluster.Entity;
 
@@ -46,12 +37,10 @@ namespace PELDEBEX.Client.Document.Depot
     {
         private void ApplyLocalizedText()
         {
-            TreeList.Columns[DocumentDepotColumn.Author.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Author);
-            TreeList.Columns[DocumentDepotColumn.Name.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Name);
-            TreeList.Columns[DocumentDepotColumn.Creator.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Creator);
-            TreeList.Columns[DocumentDepotColumn.Company.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Company);
-            TreeList.Columns[DocumentDepotColumn.Date.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.Date);
-            TreeList.Columns[DocumentDepotColumn.Size.ToString()].Caption = LanguageService.GetString(CommonString.Item.Name.FileSize);
+            TreeList.Columns[Constants.Columns.Name].Caption = LanguageService.GetString(CommonString.Item.Name.Name);
+            TreeList.Columns[Constants.Columns.Creator].Caption = LanguageService.GetString(CommonString.Item.Name.Creator);
+            TreeList.Columns[Constants.Columns.ModifyDateTime].Caption = LanguageService.GetString(CommonString.Item.Name.Date);
+            TreeList.Columns[Constants.Columns.FileName].Caption = LanguageService.GetString(CommonString.Item.Name.FileSize);
             this.DepotCommand13.Caption = LanguageService.GetString(CommonString.Language.OrganiseListView);
             this.DepotCommand13.Hint = LanguageService.GetString(CommonString.Language.OrganiseListView);
             this.DepotCommand14.Caption = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
@@ -136,7 +125,7 @@ namespace PELDEBEX.Client.Document.Depot
                     // and name "report".
                     type = sourceChild.Document.Name;
                     name = System.IO.Path.GetFileNameWithoutExtension(sourceChild.Document.Name);
-                    if (CheckExists(target, sourceChild.Type, sourceChild.UID, type, name))
+                    if (Exist(target, sourceChild.Type, sourceChild.UID, type, name))
                     {
                         PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.DocumentExists, sourceChild.Document.Name), LanguageService.GetString(CommonString.Error.CannotMove), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
@@ -149,7 +138,7 @@ namespace PELDEBEX.Client.Document.Depot
                     // compared.
                     type = string.Empty;
                     name = sourceChild.Folder.Name;
-                    if (CheckExists(target, sourceChild.Type, sourceChild.UID, type, name))
+                    if (Exist(target, sourceChild.Type, sourceChild.UID, type, name))
                     {
                         PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.FolderExists, sourceChild.Folder.Name), LanguageService.GetString(CommonString.Error.CannotMoveFolder), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         continue;

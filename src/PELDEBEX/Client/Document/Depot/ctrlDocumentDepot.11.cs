@@ -14,49 +14,33 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraBars;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 using log4net;
-using Chilkat;
 using DevExpress.XtraBars.Docking;
 
-using PELDEBEX.Library.Form;
-using PELDEBEX.Library.Base;
-using PELDEBEX.Library.Enum;
 using PELDEBEX.Library.CommonLibrary;
+using PELDEBEX.Utils.Common;
 using PELDEBEX.Library.Editor;
 
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Main.BusinessPanel;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
-using PELDEBEX.Client.Framework.Main.Interface;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Interface;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.LocalItemArgs;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Forms;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Blls;
-using PELDEBEX.Client.Framework.Authentication.Bls;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Access.Cache;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Global;
-using PELDEBEX.Client.Constant;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.Attributes;
-using PELDEBEX.Client.FormLibrary;
 
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Client.Framework.Attributes;
-using PELDEBEX.Client.Log.LogService;
-using PELDEBEX.Client.Framework.Log;
 
 namespace PELDEBEX.Client.Document.Depot
 {
     #region class ctrlDocumentDepot
 
-    [ModuleAttribute("Documents.DocumentDepot.Modules.ctrlDocumentDepot", AllowMultipleInstances = true)]
     public sealed partial class ctrlDocumentDepot : BaseUserControl, ITreeListHost<DepotItem>
     {
         #region Vars
@@ -121,13 +105,12 @@ namespace PELDEBEX.Client.Document.Depot
         private DevExpress.XtraBars.BarButtonItem m_mnuMyDepot;
         private DevExpress.XtraBars.BarMdiChildrenListItem barMdiChildrenListItem1;
         private DevExpress.Utils.ToolTipController m_toolTipController;
-        private PELDEBEX.Library.BaseTreeList.ctrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> m_lvwList;
+        private PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> m_lvwList;
         private DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit m_picStatusIcon;
         private DevExpress.XtraEditors.PanelControl m_pnlLocalFiles;
         private DevExpress.XtraEditors.SplitterControl m_splitter;
         private DevExpress.XtraBars.BarButtonItem m_mnuPasteAsCopy;
         private DevExpress.XtraBars.BarButtonItem m_mnuCut;
-        private System.ComponentModel.IContainer components = null;
 
         #endregion    
 
@@ -239,7 +222,7 @@ namespace PELDEBEX.Client.Document.Depot
             
             // m_lastRequest is only marked as loading when it carries at least one entity; only
             // its first entity is passed on.
-            if (m_lastRequest != null && m_lastRequest.Entities != null && m_lastRequest.Entities.Length > 0)
+            if (m_lastRequest != null && m_lastRequest.Entities != null && m_lastRequest.Entities.Count > 0)
                 this.m_lvwList.SetLoadingEntity(m_lastRequest.Entities[0]);
             
             //Binding the menu with list
@@ -310,8 +293,8 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_lvwList.DragLeave += new EventHandler(m_lvwList_DragLeave);
             this.m_lvwList.DragDrop += new DragEventHandler(m_lvwList_DragDrop);
 
-            this.m_lvwList.KeyOpen += new PELDEBEX.Library.BaseTreeList.ctrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>.NodeEventDlg(m_lvwList_KeyOpen);
-            this.m_lvwList.KeyDelete += new PELDEBEX.Library.BaseTreeList.ctrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>.NodeEventDlg(m_lvwList_KeyDelete);
+            this.m_lvwList.KeyOpen += new PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>.NodeEventDlg(m_lvwList_KeyOpen);
+            this.m_lvwList.KeyDelete += new PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>.NodeEventDlg(m_lvwList_KeyDelete);
 
             //menu handlers
             this.m_ppuMain.BeforePopup += new CancelEventHandler(m_ppuMain_BeforePopup);
@@ -320,7 +303,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_documentWatcher.DocumentChanged += new DocumentWatchManager.DocumentChangedHandler(m_documentWatcher_DocumentChanged);
             
             // event handler for language change
-            LanguageService.OnLanguageChanged += new PELDEBEX.Client.Language.LanguageChangedDlg(LanguageService_OnLanguageChanged);
+            LanguageService.LanguageChanged += new PELDEBEX.Client.Language.LanguageChangedDlg(LanguageService_OnLanguageChanged);
         }
 
         public override void RegisterHandlers()
@@ -344,7 +327,7 @@ namespace PELDEBEX.Client.Document.Depot
 
         #region ITreeListHost Members
 
-        public PELDEBEX.Library.BaseTreeList.ctrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> TreeList
+        public PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> TreeList
         {
             get { return this.m_lvwList; }
         }

@@ -12,7 +12,6 @@ using DevExpress.XtraTreeList.Nodes;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Framework.Business;
-using PELDEBEX.Client.Framework.BaseTreeList;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.Synchronization.EventArgs;
@@ -28,6 +27,8 @@ using PELDEBEX.Library.BaseWorker;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.ServerCluster.Relation;
 using PELDEBEX.ServerCluster.License;
 
 namespace PELDEBEX.Client.Document.Depot {
@@ -49,10 +50,10 @@ namespace PELDEBEX.Client.Document.Depot {
             // empty depot. m_ifLoading stays true in that case because neither path below runs.
             ResetDepot();
 
-            if( args.Entities.Length == 0 ) return null;
+            if( args.Entities.Count == 0 ) return null;
             // SetLoadingEntity takes only the first entity. Every later step also reads
             // Entities[0], so only the first selected record is ever loaded.
-            if( m_lastRequest.Entities != null && m_lastRequest.Entities.Length != 0 ) m_lvwList.SetLoadingEntity( m_lastRequest.Entities[0] );
+            if( m_lastRequest.Entities != null && m_lastRequest.Entities.Count != 0 ) m_lvwList.SetLoadingEntity( m_lastRequest.Entities[0] );
 
             // The worker and its handlers are created once and reused, so the completion handlers
             // are never attached twice.
@@ -113,7 +114,7 @@ namespace PELDEBEX.Client.Document.Depot {
             MultiEntityArgs args = (MultiEntityArgs)e;
             // Reloads only when both the old and the new request hold exactly one entity and it is
             // the same one. Multi-entity requests are never refreshed here.
-            if( m_lastRequest != null && m_lastRequest.Entities != null && m_lastRequest.Entities.Length == 1 && args != null && args.Entities != null && args.Entities.Length == 1 )
+            if( m_lastRequest != null && m_lastRequest.Entities != null && m_lastRequest.Entities.Count == 1 && args != null && args.Entities != null && args.Entities.Count == 1 )
                 if( m_lastRequest.Entities[ 0 ].Entity == args.Entities[ 0 ].Entity )
                     OnLoad( "Documents.DocumentDepot.SupportedKeys.Load", this, m_lastRequest );
             return null;

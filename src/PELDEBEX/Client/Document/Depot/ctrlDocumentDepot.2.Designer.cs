@@ -56,7 +56,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_mnuMyDepot = new DevExpress.XtraBars.BarButtonItem();
             this.barMdiChildrenListItem1 = new DevExpress.XtraBars.BarMdiChildrenListItem();
             this.m_toolTipController = new DevExpress.Utils.ToolTipController(this.components);
-            this.m_lvwList = new PELDEBEX.Library.BaseTreeList.ctrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>();
+            this.m_lvwList = new PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>();
             this.m_picStatusIcon = new DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit();
             this.m_pnlLocalFiles = new DevExpress.XtraEditors.PanelControl();
             this.m_splitter = new DevExpress.XtraEditors.SplitterControl();

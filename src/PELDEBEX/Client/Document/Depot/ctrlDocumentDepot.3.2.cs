@@ -21,20 +21,16 @@ using PELDEBEX.Client.Framework.Documents;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
-using PELDEBEX.Client.Framework.Entities;
-using PELDEBEX.Client.Framework.Location.Types;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
 using PELDEBEX.Client.Framework.Preference.EventArgs;
-using PELDEBEX.Client.Framework.Preference.Modules;
 using PELDEBEX.Client.Framework.Preference.Types;
 using PELDEBEX.ServerCluster.Document;
-using PELDEBEX.ServerCluster.Item.Bases;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.Session;
 using PELDEBEX.Client.Global;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Library.FormLibrary;
+using PELDEBEX.Library.BaseWorker;
 
 
 namespace PELDEBEX.Client.Document.Depot
@@ -190,7 +186,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             try
             {
-                RevertWorker worker = new RevertWorker(m_lvwList);
+                RevertWorker worker = new RevertWorker(m_lvwList, m_server.DocumentDB);
                 worker.Run(args, true, false, Global.Global.FrmMain);
             }
             catch (Exception ex)
@@ -242,7 +238,7 @@ namespace PELDEBEX.Client.Document.Depot
             IList<DepotItem> args = m_lvwList.SelectionArgs;
             try
             {
-                CopyWorker worker = new CopyWorker(m_lvwList);
+                CopyWorker worker = new CopyWorker(m_lvwList, m_server.DocumentDB);
                 worker.Run(args, true, false, Global.Global.FrmMain);
             }
             catch (Exception ex)
@@ -709,7 +705,7 @@ namespace PELDEBEX.Client.Document.Depot
             try
             {
                 DeleteWorker worker = new DeleteWorker(m_lvwList, m_lastRequest);
-                worker.Run(args, true, false, Global.Global.FrmMain);
+                worker.Run(new DeleteParam<DepotItem> { Args = args }, true, false, Global.Global.FrmMain);
             }
             catch (Exception ex)
             {

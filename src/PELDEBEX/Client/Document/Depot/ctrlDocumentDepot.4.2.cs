@@ -31,10 +31,14 @@ using PELDEBEX.Client.Framework.Windows.DragItems;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Library.CommonLibrary;
+using PELDEBEX.Utils.Common;
 using PELDEBEX.Library.FormLibrary;
 
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Relation;
+using ItemType = PELDEBEX.ServerCluster.Object.ItemType;
 using PELDEBEX.ServerCluster.Common;
+using PELDEBEX.Client.Document.Depot.Components;
 
 #endregion
 
@@ -158,7 +162,7 @@ namespace PELDEBEX.Client.Document.Depot
             // effect callback and an action callback. Registrations with no drop type are the
             // default handling for that payload. The singular and plural words are the item nouns
             // for that payload type.
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(OleFileDragItem),
                 10,
@@ -168,10 +172,10 @@ namespace PELDEBEX.Client.Document.Depot
                 new DropActionDelegate(DropOleFile));
             #endregion
 
-            #region OutlookAttachemntDragItem
-            Facade.addSupportedDrop(
+            #region OutlookAttachmentDragItem
+            Facade.AddSupportedDrop(
                 m_lvwList,
-                typeof(OutlookAttachemntDragItem),
+                typeof(OutlookAttachmentDragItem),
                 10,
                 "file",
                 "files",
@@ -180,7 +184,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region NewEmailEventArgs
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Email.Action.EventArgs.NewEmailEventArgs),
                 10,
@@ -194,7 +198,7 @@ namespace PELDEBEX.Client.Document.Depot
             // Dragging an email with Move uses MoveEmail, which asks for confirmation and then
             // copies the mail into the depot as an .eml document. Plain email drops go through the
             // ordinary associate path instead.
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Email.Action.DragItems.EmailDragItem),
                 DropType.Move,
@@ -206,7 +210,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotItem
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(DepotItem),
                 10,
@@ -217,7 +221,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotDocumentDragItem
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Documents.DocumentDepot.DragItems.DepotDocumentDragItem),
                 10,
@@ -231,7 +235,7 @@ namespace PELDEBEX.Client.Document.Depot
             // DepotItem and DepotDocumentDragItem are each registered for default, Copy, Link and
             // Move. The default and Link cases both create links, Copy duplicates the document,
             // and Move relocates it.
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(DepotItem),
                 DropType.Copy,
@@ -243,7 +247,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotDocumentDragItem 复制
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Documents.DocumentDepot.DragItems.DepotDocumentDragItem),
                 DropType.Copy,
@@ -255,7 +259,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotItem 关联
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(DepotItem),
                 DropType.Link,
@@ -267,7 +271,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotDocumentDragItem 关联
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Documents.DocumentDepot.DragItems.DepotDocumentDragItem),
                 DropType.Link,
@@ -279,7 +283,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotItem 移动
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(DepotItem),
                 DropType.Move,
@@ -291,7 +295,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region DepotDocumentDragItem 移动
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Documents.DocumentDepot.DragItems.DepotDocumentDragItem),
                 DropType.Move,
@@ -303,7 +307,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region RecordingDragItem
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Recording.Action.DragItems.RecordingDragItem),
                 10,
@@ -314,7 +318,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region NewRecordingEventArgs
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Recording.Action.EventArgs.NewRecordingEventArgs),
                 10,
@@ -325,7 +329,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region MoveRecording
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Recording.Action.DragItems.RecordingDragItem),
                 DropType.Move,
@@ -337,7 +341,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region NewFaxEventArgs
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Fax.Action.EventArgs.NewFaxEventArgs),
                 10,
@@ -348,7 +352,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region FaxDragItem
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Fax.Action.DragItems.FaxDragItem),
                 10,
@@ -359,7 +363,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region NewScanEventArgs
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Scan.LogPanel.EventArgs.NewScanEventArgs),
                 10,
@@ -372,7 +376,7 @@ namespace PELDEBEX.Client.Document.Depot
             #region MoveNote
             // Notes and appointments reuse the recording drop-effect callback and accept only
             // Move.
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Note.Action.DragItems.NoteDragItem),
                 DropType.Move,
@@ -384,7 +388,7 @@ namespace PELDEBEX.Client.Document.Depot
             #endregion
 
             #region MoveCalendar
-            Facade.addSupportedDrop(
+            Facade.AddSupportedDrop(
                 m_lvwList,
                 typeof(Framework.Calendar.Action.DragItems.CalendarDragItem),
                 DropType.Move,
@@ -466,7 +470,7 @@ namespace PELDEBEX.Client.Document.Depot
             // destination node.
             TreeListParam param = (node == null) ? new TreeListParam() : new TreeListParam(node);
 
-            e.Effect = Facade.getDropEffect(m_lvwList, e, param);
+            e.Effect = Facade.GetDropEffect(m_lvwList, e, param);
         }
 
         private void m_lvwList_DragLeave(object sender, EventArgs e)
@@ -515,7 +519,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // tagged node is treated as a Link drop.
                 if (srcNode.Tag == null)
                 {
-                    Facade.doDropAction(m_lvwList, e.Data, param);
+                    Facade.DoDropAction(m_lvwList, e.Data, param);
                 }
                 else if (srcNode.Tag == m_lvwList.LoadingEntity)   // 来自文档树
                 {
@@ -530,11 +534,11 @@ namespace PELDEBEX.Client.Document.Depot
                 }
                 else
                 {
-                    Facade.doDropAction(m_lvwList, param, DropType.Link);
+                    Facade.DoDropAction(m_lvwList, param, DropType.Link);
                 }
             }
             else
-                Facade.doDropAction(m_lvwList, e.Data, param);
+                Facade.DoDropAction(m_lvwList, e.Data, param);
         }
 
         private void DropOleFile(object obj, IBaseParam param)
@@ -737,7 +741,7 @@ namespace PELDEBEX.Client.Document.Depot
             if (m_lastRequest == null)
                 return;
 
-            if (m_lastRequest.Entities.Length == 0)
+            if (m_lastRequest.Entities.Count == 0)
                 return;
 
             // The destination is assumed to be a folder node. The file name is the formatted

@@ -13,7 +13,6 @@ using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.DragDrop;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Abstract;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.DragItems;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 
@@ -26,17 +25,15 @@ using PELDEBEX.Client.Document.Depot.Components;
 
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Relation;
+using ItemType = PELDEBEX.ServerCluster.Object.ItemType;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Client.Framework.Note.Action.DragItems;
-using PELDEBEX.ServerCluster.Note;
 using PELDEBEX.Client.Framework.Note.Action.EventArgs;
-using PELDEBEX.Library.CustomException.Item;
 using PELDEBEX.Client.Framework.Recording.Action.DragItems;
-using PELDEBEX.ServerCluster.Recording;
 using PELDEBEX.Client.Framework.Recording.Action.EventArgs;
 using PELDEBEX.Client.Framework.Calendar.Action.DragItems;
 using PELDEBEX.Client.Framework.Calendar.Action.EventArgs;
-using PELDEBEX.ServerCluster.Calendar;
 using PELDEBEX.Client.Framework.Documents;
 
 namespace PELDEBEX.Client.Document.Depot
@@ -52,7 +49,7 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // A drop is only accepted while an entity is loaded; every new item is attached to the
             // first entity of the last request, so nothing can be built without one.
-            if ((m_lastRequest == null) || (m_lastRequest.Entities.Length == 0))
+            if ((m_lastRequest == null) || (m_lastRequest.Entities.Count == 0))
             {
                 return;
             }
@@ -169,7 +166,7 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // Same guard as for recordings: without a loaded entity there is no owner for the new
             // documents.
-            if ((m_lastRequest == null) || (m_lastRequest.Entities.Length == 0))
+            if ((m_lastRequest == null) || (m_lastRequest.Entities.Count == 0))
             {
                 return;
             }
@@ -270,7 +267,7 @@ namespace PELDEBEX.Client.Document.Depot
         private void MoveCalendar(object obj, IBaseParam param)
         {
             // Same guard as for recordings and notes.
-            if ((m_lastRequest == null) || (m_lastRequest.Entities.Length == 0))
+            if ((m_lastRequest == null) || (m_lastRequest.Entities.Count == 0))
             {
                 return;
             }
@@ -492,7 +489,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // The user may have switched to another entity while the worker ran; the new items
                 // then belong to a record not shown, so the tree is not updated.
                 if (m_lastRequest == null ||
-                    m_lastRequest.Entities.Length == 0 ||
+                    m_lastRequest.Entities.Count == 0 ||
                     !args.Entity.Equals(m_lastRequest.Entities[0]))
                 {
                     return;
@@ -750,7 +747,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // If another entity became current while the links were made, the tree is not
                 // updated.
                 if (m_lastRequest == null ||
-                    m_lastRequest.Entities.Length == 0 ||
+                    m_lastRequest.Entities.Count == 0 ||
                     !args.Entity.Equals(m_lastRequest.Entities[0]))
                 {
                     return;

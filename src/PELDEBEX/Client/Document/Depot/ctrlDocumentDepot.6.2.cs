@@ -7,22 +7,15 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using PELDEBEX.Client.Command.Framework.CommandInterface;
 
-using PELDEBEX.Client.Control;
 
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraTreeList.Nodes;
 
 using PELDEBEX.Client.Document.Depot.Components;
-using PELDEBEX.Client.Document.Depot.DependencyFactory;
-using PELDEBEX.Client.DragDrop.DocumentDepot;
 
-using PELDEBEX.Client.Document.Item;
 
-using PELDEBEX.Client.Email.Item;
 
-using PELDEBEX.Client.Fax.Item;
 
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Attributes;
@@ -33,33 +26,22 @@ using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Global;
 
 
-using PELDEBEX.Client.Library;
 
-using PELDEBEX.Client.Library.AspIcon;
-using PELDEBEX.Client.Collaboration.Client.Components;
-using PELDEBEX.Client.Command;
 
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
-using PELDEBEX.Client.Framework.UserInterface.PELDEBEXContextMenuStrip;
 
 using PELDEBEX.Client.Icon;
 
 
-using PELDEBEX.Client.Library.Logger;
-using PELDEBEX.Client.Recording.Item;
 
-using PELDEBEX.Client.Scan.Item;
 
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.Control.TreeList;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Library.CommonLibrary;
 using PELDEBEX.Library.FormLibrary;
+using Disk = PELDEBEX.Library.CommonLibrary.Disk;
 
-using PELDEBEX.Client.Collaboration.CollaborationToDoObjects;
-using PELDEBEX.Client.Collaboration.Commands;
-using PELDEBEX.Client.Library.Management;
 
 namespace PELDEBEX.Client.Document.Depot
 {
@@ -187,7 +169,7 @@ namespace PELDEBEX.Client.Document.Depot
 
                 //Fill in treeLst UI Part
 
-                if (m_lastRequest == null || m_lastRequest.Entities.Length == 0 || !args.Entity.Equals(m_lastRequest.Entities[0]))
+                if (m_lastRequest == null || m_lastRequest.Entities.Count == 0 || !args.Entity.Equals(m_lastRequest.Entities[0]))
                     return;
 
                 //Creates list of DepotItem

@@ -20,53 +20,26 @@ using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.DragItems;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Worker;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Framework.Email.Action.EventArgs;
-using PELDEBEX.Client.Framework.Email.Send.EventArgs;
-using PELDEBEX.Client.Framework.EntityFocus;
 using PELDEBEX.Client.Framework.Fax.Action.EventArgs;
-using PELDEBEX.Client.Framework.Fax.Action.EventKeys;
-using PELDEBEX.Client.Framework.Fax.Action.Types;
-using PELDEBEX.Client.Framework.Fax.PersonFax.EventArgs;
-using PELDEBEX.Client.Framework.Fax.PersonFax.EventKeys;
-using PELDEBEX.Client.Framework.Fax.SendFax.EventArgs;
-using PELDEBEX.Client.Framework.Main.BusinessPanel.Components;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
-using PELDEBEX.Client.Framework.Main.BusinessPanel.EventKeys;
-using PELDEBEX.Client.Framework.ModuleInfoCollection;
+using static PELDEBEX.Client.Framework.ModuleInfoCollection;
 using PELDEBEX.Client.Framework.Recording.Action.EventArgs;
-using PELDEBEX.Client.Framework.Recording.Action.EventKeys;
-using PELDEBEX.Client.Framework.Recording.Action.Types;
-using PELDEBEX.Client.Framework.Recording.SaveRecording.EventArgs;
-using PELDEBEX.Client.Framework.Recording.SaveRecording.EventKeys;
 using PELDEBEX.Client.Framework.Scan.LogPanel.EventArgs;
-using PELDEBEX.Client.Framework.Scan.LogPanel.EventKeys;
-using PELDEBEX.Client.Framework.Scan.Scanner.EventKeys;
 using PELDEBEX.Client.Framework.Windows.DragItems;
 using PELDEBEX.Client.Global;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.ProxyCluster;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.ClientLibrary;
 using PELDEBEX.Library.CommonLibrary;
-using PELDEBEX.Library.Cryptograph;
+using PELDEBEX.Utils.Common;
 using PELDEBEX.Library.FormLibrary;
-using PELDEBEX.Library.Log;
-using PELDEBEX.Library.Trace;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;
-using PELDEBEX.ServerCluster.Email;
-using PELDEBEX.ServerCluster.Fax;
-using PELDEBEX.ServerCluster.Recording;
-using PELDEBEX.ServerCluster.Scan;
 using PELDEBEX.Client.DragDrop;
 
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Commands;
-using PELDEBEX.Client.Framework.Main.BusinessPanel.Worker;
-using PELDEBEX.Library.ServerConnection;
-using PELDEBEX.Library.ServerConnection.Types;
 
 namespace PELDEBEX.Client.Document.Depot
 {
@@ -117,9 +90,9 @@ namespace PELDEBEX.Client.Document.Depot
                                 (Path.GetFileName(fileArr[num]), fileArr[num], Int64.MinValue, Guid.Empty, args.Entity.Entity, args.Folder);
                     }
                 }
-                else if (args.ItemObj.GetType() == typeof(OutlookAttachemntDragItem))
+                else if (args.ItemObj.GetType() == typeof(OutlookAttachmentDragItem))
                 {
-                    OutlookAttachemntDragItem outlookAttachemntDragItem = (OutlookAttachemntDragItem)args.ItemObj;
+                    OutlookAttachmentDragItem outlookAttachemntDragItem = (OutlookAttachmentDragItem)args.ItemObj;
                     OutlookAttachment outlookAttachment = (OutlookAttachment)outlookAttachemntDragItem.Data;
 
                     // The Outlook attachment is first saved into the temp folder under its first
@@ -473,7 +446,7 @@ namespace PELDEBEX.Client.Document.Depot
                     if (m_lastRequest == null)
                         return;
 
-                    if (m_lastRequest.Entities.Length == 0)
+                    if (m_lastRequest.Entities.Count == 0)
                         return;
 
                     if (!args.Entity.Equals(m_lastRequest.Entities[0]))

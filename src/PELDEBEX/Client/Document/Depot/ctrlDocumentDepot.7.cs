@@ -5,12 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using DevExpress.Utils.Menu;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
 using Microsoft.Extensions.Logging;
@@ -19,13 +17,11 @@ using PELDEBEX.Client.DragDrop;
 using PELDEBEX.Client.Document.Depot.Properties;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Business;
-using PELDEBEX.Client.Framework.Common;
 using PELDEBEX.Client.Framework.Default.EventArgs;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
-using PELDEBEX.Client.Framework.Documents.DocumentShare;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
 using PELDEBEX.Client.Framework.Task;
 using PELDEBEX.Client.Global;
@@ -34,10 +30,8 @@ using PELDEBEX.Client.Language;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.ServerCluster.Document;
-using PELDEBEX.ServerCluster.Module;
 using PELDEBEX.ServerCluster.Object;
 using PELDEBEX.Utils.Common;
-using PELDEBEX.Utils.Common.Info;
 
 namespace PELDEBEX.Client.Document.Depot
 {
@@ -723,7 +717,7 @@ namespace PELDEBEX.Client.Document.Depot
                     oldDocumentName = oldArgs.Document.Name;
                 // The duplicate check runs only among siblings under the same parent node, and it
                 // passes the item's own UID and old name.
-                if (Exists(node.ParentNode, oldArgs.Type, oldArgs.UID, oldDocumentName, newValue))
+                if (Exist(node.ParentNode, oldArgs.Type, oldArgs.UID, oldDocumentName, newValue))
                 {
                     if (oldArgs.Type == DepotItemType.Folder)
                     {

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraTreeList.Nodes;
 
-using PELDEBEX.Library.Base.BaseTreeList;
+using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
@@ -15,12 +15,12 @@ using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Library.CommonLibrary;
+using PELDEBEX.Utils.Common;
 using PELDEBEX.Client.Global;
 using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Language;
 using log4net;
 using PELDEBEX.ServerCluster.Document;
-using PELDEBEX.Server.Proxy.Client;
 using PELDEBEX.Client.DragDrop;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.DragDrop;
@@ -102,7 +102,7 @@ namespace PELDEBEX.Client.Document.Depot
             TreeListNode ttlNode = m_lvwList.FocusedNode;
             TreeListParam param = new TreeListParam(ttlNode);
 
-            Facade.doDropAction(m_lvwList, param, DropType.Move);
+            Facade.DoDropAction(m_lvwList, param, DropType.Move);
 
         }
         #endregion
@@ -114,7 +114,7 @@ namespace PELDEBEX.Client.Document.Depot
             TreeListNode ttlNode = m_lvwList.FocusedNode;
             TreeListParam param = new TreeListParam(ttlNode);
 
-            Facade.doDropAction(m_lvwList, param, DropType.Link);
+            Facade.DoDropAction(m_lvwList, param, DropType.Link);
 
         }
         #endregion
@@ -127,7 +127,7 @@ namespace PELDEBEX.Client.Document.Depot
             TreeListNode ttlNode = m_lvwList.FocusedNode;
             TreeListParam param = new TreeListParam(ttlNode);
 
-            Facade.doDropAction(m_lvwList, param, DropType.Duplicate);
+            Facade.DoDropAction(m_lvwList, param, DropType.Duplicate);
         }
         #endregion
 
@@ -141,14 +141,14 @@ namespace PELDEBEX.Client.Document.Depot
 
             // A Ref clipboard is pasted as a Move drop. Copy and Move use the facade's default
             // drop type, and any other type does nothing.
-            switch (Facade.getCopyType(m_lvwList, param))
+            switch (Facade.GetCopyType(m_lvwList, param))
             {
                 case CopyType.Copy:
                 case CopyType.Move:
-                    Facade.doDropAction(m_lvwList, param);
+                    Facade.DoDropAction(m_lvwList, param);
                     break;
                 case CopyType.Ref:
-                    Facade.doDropAction(m_lvwList, param, DropType.Move);
+                    Facade.DoDropAction(m_lvwList, param, DropType.Move);
                     break;
                 default:
                     break;
@@ -577,12 +577,12 @@ namespace PELDEBEX.Client.Document.Depot
                 m_mnuPaste.Visibility = DevExpress.XtraBars.BarItemVisibility.Always;
             }
 
-            string pasteText = Facade.getPasteText(m_lvwList, param);
+            string pasteText = Facade.GetPasteText(m_lvwList, param);
             // A null paste text means there is nothing to paste onto this node, so Paste is
             // disabled.
             m_mnuPaste.Enabled = (pasteText != null);
 
-            CopyType copyType = Facade.getCopyType(m_lvwList, param);
+            CopyType copyType = Facade.GetCopyType(m_lvwList, param);
 
             // Depot documents on the clipboard are pasted as links by default, so the caption says
             // so. The plain Paste caption is used when no text is available.
@@ -617,15 +617,15 @@ namespace PELDEBEX.Client.Document.Depot
             TreeListNode node = m_lvwList.FocusedNode;
             TreeListParam param = new TreeListParam(node);
 
-            var dragItem = Facade.getClipBoardObject(m_lvwList, param) as
+            var dragItem = Facade.GetClipBoardObject(m_lvwList, param) as
                 PELDEBEX.Client.Framework.Documents.DocumentDepot.DragItems.DepotDocumentDragItem;
             if (dragItem == null) return false;
 
             // Only the first document on the clipboard is checked.
             Guid id = dragItem.DepotDocuments[0].Document.Id;
-            // The key has the same "Type:Id" form as the tree's item UIDs, so the lookup finds the
+            // The key has the same "Type_Id" form as the tree's item UIDs, so the lookup finds the
             // node showing this document.
-            string uid = string.Format("{0}:{1}", DepotItemType.Document, id);
+            string uid = string.Format("{0}_{1}", DepotItemType.Document, id);
 
             var result = m_lvwList.FindArgs(uid);
 

@@ -8,7 +8,6 @@ using DevExpress.XtraTreeList.Nodes;
 
 using log4net;
 
-using PELDEBEX.DocumentSync;
 
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Framework;
@@ -20,13 +19,13 @@ using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Global;
 using PELDEBEX.Client.Icon;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.Recording.EventArgs;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.CommonLibrary;
 using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Library.LogList;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Relation;
 using System.Linq;
 using DragDropFacade = PELDEBEX.Client.DragDrop.Facade;
 
@@ -121,8 +120,8 @@ namespace PELDEBEX.Client.Document.Depot
 
             IBaseParam baseParam = new TreeListParam(tlNode);
 
-            DepotDocumentDragItem dragItem = DragDropFacade.getClipBoardObject(m_lvwList, baseParam) as DepotDocumentDragItem;
-            DepotItem dItem = DragDropFacade.getClipBoardObject(m_lvwList, baseParam) as DepotItem;
+            DepotDocumentDragItem dragItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotDocumentDragItem;
+            DepotItem dItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotItem;
 
             if (dragItem == null && dItem == null)
                 return false;
@@ -395,14 +394,14 @@ namespace PELDEBEX.Client.Document.Depot
                 ModuleInfoCollection.OnModuleDisposing(this,
                     LanguageService.GetString("Form.Main.Shell.Progress.Close.11"));
 
-                LanguageService.OnLanguageChanged -= LanguageService_OnLanguageChanged;
+                LanguageService.LanguageChanged -= LanguageService_OnLanguageChanged;
                 ModuleInfoCollection.DefaultModule.
                     RemoveSupportedEvent("Synchronization.EventKeys.ItemSync", OnItemSync);
                 ModuleInfoCollection.DefaultModule.
                     RemoveSupportedEvent("Default.EventKeys.FolderIconChanged", OnFolderIconChanged);
                 ModuleInfoCollection.DefaultModule.
                     RemoveSupportedEvent("Default.EventKeys.ItemUpdated", OnItemUpdated);
-                DragDropFacade.removeSupportedDrop(m_lvwList);
+                DragDropFacade.RemoveSupportedDrop(m_lvwList);
                 m_documentWatcher.Close();
                 if (components != null)
                 {

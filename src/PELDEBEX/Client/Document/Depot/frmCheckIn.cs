@@ -122,7 +122,7 @@ namespace PELDEBEX.Client.Document.Depot
 			Activated += frmCheckIn_Activated;
 			m_cmdOK.Click += m_cmdOK_Click;
 			m_cmdCancel.Click += m_cmdCancel_Click;
-			LanguageService.OnLanguageChanged += LanguageService_OnLanguageChanged;
+			LanguageService.LanguageChanged += LanguageService_OnLanguageChanged;
 		}
 
 		private void m_txtVersionLabel_TextChanged(object sender, EventArgs e)
@@ -167,7 +167,7 @@ namespace PELDEBEX.Client.Document.Depot
 				m_ctrlHtmlEditor.Dispose();
 
 				//remove event
-				LanguageService.OnLanguageChanged -= LanguageService_OnLanguageChanged;
+				LanguageService.LanguageChanged -= LanguageService_OnLanguageChanged;
 
 				if (components != null)
 				{

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using PELDEBEX.Client.Language;
-using PELDEBEX.Client.CommonResources;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.AttributeModifiers;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 
 namespace PELDEBEX.Client.Document.Depot
@@ -51,7 +49,7 @@ namespace PELDEBEX.Client.Document.Depot
 		{
 			m_cmdCopy.Click += new EventHandler(m_cmdCopy_Click);
 			m_cmdLink.Click += new EventHandler(m_cmdLink_Click);
-			LanguageService.OnLanguageChanged += new LanguageChangedDlg(LanguageService_OnLanguageChanged);
+			LanguageService.LanguageChanged += new LanguageChangedDlg(LanguageService_OnLanguageChanged);
 		}
 
 		/// <summary>
@@ -63,7 +61,7 @@ namespace PELDEBEX.Client.Document.Depot
 			{
 				// Unsubscribing from the static LanguageService keeps it from holding this form
 				// alive after disposal.
-				LanguageService.OnLanguageChanged -= new LanguageChangedDlg(LanguageService_OnLanguageChanged);
+				LanguageService.LanguageChanged -= new LanguageChangedDlg(LanguageService_OnLanguageChanged);
 				if (components != null)
 				{
 					components.Dispose();

@@ -8,6 +8,8 @@ using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.Library.CommonLibrary;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.ServerCluster.Relation;
 using PELDEBEX.ServerCluster.CustomException;
 
 using PELDEBEX.Client.Language;
@@ -20,7 +22,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
     class AssociateLinkWorker : AssociateWorker
     {
         #region Constructors
-        public AssociateLinkWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest)
+        public AssociateLinkWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest)
             : base(treeList, lastRequest) { }
         #endregion
 
@@ -115,7 +117,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
                     m_logger.Error("Failed to upload file!", ex);
                     // TransferStop ends the whole loop silently with whatever was linked so far;
                     // any other transfer error is shown and the next item is tried.
-                    if (ex.Type == FileTransferException.ExceptionType.TransferStop) break;
+                    if (ex.Type == FileTransferException.ExceptionType.Cancel) break;
 
                     message = ex.Message;
                     caption = LanguageService.GetString("Dialog.Document.4");

@@ -15,6 +15,8 @@ using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.CustomException;
 using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.ServerCluster.Relation;
 
 namespace PELDEBEX.Client.Document.Depot.Components
 {
@@ -34,14 +36,14 @@ namespace PELDEBEX.Client.Document.Depot.Components
         private readonly IFolderDB m_folderDB;
         protected readonly IDocumentDB m_itemDB;
         private readonly MultiEntityArgs m_lastRequest;
-        protected ctrlBaseTreeList<DepotItem> m_treeList;
+        protected CtrlBaseTreeList<DepotItem> m_treeList;
 
-		public AssociateWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest)
+		public AssociateWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest)
             : this(treeList, lastRequest, ServerProvider.Server.DocumentDB, ServerProvider.Server.FolderDB, ServerProvider.Server.CommentDB)
 		{
 		}
 
-		public AssociateWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest, IDocumentDB itemDB, IFolderDB folderDB, ICommentDB commentDB)
+		public AssociateWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest, IDocumentDB itemDB, IFolderDB folderDB, ICommentDB commentDB)
 		{
 			m_treeList = treeList;
             m_lastRequest = lastRequest;
@@ -377,13 +379,13 @@ namespace PELDEBEX.Client.Document.Depot.Components
     /// </summary>
     internal class SpecialMoveItem: AssociateItem
     {
-        public SpecialMoveItem(string filename, string path, long size, Guid binaryItemId, EntityBase entity, FolderShort folder, EntityBase entityOwner, FolderShort origFolder)
+        public SpecialMoveItem(string filename, string path, long size, Guid binaryItemId, PELDEBEX.ServerCluster.Object.Entity entity, FolderShort folder, EntityBase entityOwner, FolderShort origFolder)
             : base(filename, path, size, binaryItemId, entity, folder)
         {
             EntityOwner = entityOwner;
             OriginalFolder = origFolder;
         }
-        public SpecialMoveItem(string filename, string path, long size, Guid binaryItemId, EntityBase entity, ServerCluster.Document.Document document, FolderShort folder, EntityBase entityOwner, FolderShort origFolder)
+        public SpecialMoveItem(string filename, string path, long size, Guid binaryItemId, PELDEBEX.ServerCluster.Object.Entity entity, ServerCluster.Document.Document document, FolderShort folder, EntityBase entityOwner, FolderShort origFolder)
             : base(filename, path, size, binaryItemId, entity, document, folder)
         {
             EntityOwner = entityOwner;

@@ -16,7 +16,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
     /// </summary>
     class CutWorker : CopyWorker
     {
-        public CutWorker(ctrlBaseTreeList<DepotItem> treeList) :
+        public CutWorker(CtrlBaseTreeList<DepotItem> treeList) :
             base(treeList, ServerProvider.Server.DocumentDB)
         { }
 

@@ -6,21 +6,18 @@ using System.Reflection;
 using System.Windows.Forms;
 using log4net;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Document.Main;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Class;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
-using PELDEBEX.Client.Framework.Settings;
 using PELDEBEX.Client.Language;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.CommonLibrary;
 using PELDEBEX.Library.FormLibrary;
-using PELDEBEX.Library.Formlibrary;
 
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.CustomException;
 using PELDEBEX.ServerCluster.Document;
-using PELDEBEX.Library.FormLibrary.FilePathControl;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.ServerCluster.Relation;
 
 namespace PELDEBEX.Client.Document.Depot.Components
 {
@@ -39,10 +36,10 @@ namespace PELDEBEX.Client.Document.Depot.Components
 		/// <summary>
 		/// Default wiring takes the document, folder and comment stores from ServerProvider.
 		/// </summary>
-		public MoveAssociateWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest) :
+		public MoveAssociateWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest) :
 			this(treeList, lastRequest, ServerProvider.Server.DocumentDB, ServerProvider.Server.FolderDB, ServerProvider.Server.CommentDB) { }
 
-		public MoveAssociateWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest, IDocumentDB itemDB, IFolderDB folderDB, ICommentDB commentDB)
+		public MoveAssociateWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest, IDocumentDB itemDB, IFolderDB folderDB, ICommentDB commentDB)
 		{
 			m_treeList = treeList;
 			m_lastRequest = lastRequest;
@@ -135,7 +132,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				catch (FileTransferException ex)
 				{
 					m_logger.Error("Failed to upload file!", ex);
-					if (ex.Type == FileTransferException.ExceptionType.Cancelled)
+					if (ex.Type == FileTransferException.ExceptionType.Cancel)
 					{
 						// A cancelled transfer stops all remaining items; the finally block runs
 						// first.
@@ -165,7 +162,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 			return args;
 		}
 
-		protected ctrlBaseTreeList<DepotItem> m_treeList;
+		protected CtrlBaseTreeList<DepotItem> m_treeList;
 
 		protected readonly IDocumentDB m_itemDB;
         protected readonly ICommentDB m_commentDB;

@@ -5,11 +5,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using log4net;
 using PELDEBEX.Client.Access.Proxy;
-using PELDEBEX.Client.Document.Main;
-using PELDEBEX.Client.Framework.Documents.DocumentDepot.Class;
 using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
 using PELDEBEX.Client.Framework.Main.BusinessPanel.EventArgs;
-using PELDEBEX.Client.Framework.Settings;
 using PELDEBEX.Client.Language;
 using PELDEBEX.Library.BaseTreeList;
 using PELDEBEX.Library.CommonLibrary;
@@ -17,8 +14,8 @@ using PELDEBEX.Library.FormLibrary;
 using PELDEBEX.ServerCluster.Common;
 using PELDEBEX.ServerCluster.CustomException;
 using PELDEBEX.ServerCluster.Document;
-using PELDEBEX.Library.CommonLibrary.Enum;
-using PELDEBEX.Library.FormLibrary.FilePathControl;
+using PELDEBEX.ServerCluster.Object;
+using PELDEBEX.ServerCluster.Relation;
 
 namespace PELDEBEX.Client.Document.Depot.Components
 {
@@ -38,10 +35,10 @@ namespace PELDEBEX.Client.Document.Depot.Components
 		/// Default wiring takes the document, folder and comment stores from ServerProvider; the
 		/// other constructor lets callers pass their own.
 		/// </summary>
-		public SpecialMoveWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest) :
+		public SpecialMoveWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest) :
 			this(treeList, lastRequest, ServerProvider.Server.DocumentDB, ServerProvider.Server.FolderDB, ServerProvider.Server.CommentDB) { }
 
-		public SpecialMoveWorker(ctrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest, IDocumentDB itemDB, IFolderDB folderDB, ICommentDB commentDB)
+		public SpecialMoveWorker(CtrlBaseTreeList<DepotItem> treeList, MultiEntityArgs lastRequest, IDocumentDB itemDB, IFolderDB folderDB, ICommentDB commentDB)
 		{
 			m_treeList = treeList;
 			m_lastRequest = lastRequest;
@@ -141,7 +138,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 					m_logger.Error("Failed to upload file!", ex);
 					// A cancelled transfer ends the whole loop after the finally block runs; any
 					// other failure is shown and the next item is tried.
-					if (ex.Type == FileTransferException.ExceptionType.Cancelled)
+					if (ex.Type == FileTransferException.ExceptionType.Cancel)
 					{
 						break;
 					}
@@ -184,7 +181,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
 		#endregion
 
-		protected ctrlBaseTreeList<DepotItem> m_treeList;
+		protected CtrlBaseTreeList<DepotItem> m_treeList;
 		private readonly IDocumentDB m_itemDB;
 		private readonly IFolderDB m_folderDB;
 		private readonly ICommentDB m_commentDB;

@@ -1,0 +1,23 @@
+// Stand-in for the client's message box: every overload shows a real Windows Forms MessageBox.
+using System.Windows.Forms;
+
+namespace PELDEBEX.Library.FormLibrary
+{
+    public static class PELDEBEXMessageBox
+    {
+        public static DialogResult Show(string text, string caption)
+        {
+            return MessageBox.Show(text, caption);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(text, caption, buttons, icon);
+        }
+
+        public static DialogResult Show(IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return MessageBox.Show(owner, text, caption, buttons, icon);
+        }
+    }
+}
