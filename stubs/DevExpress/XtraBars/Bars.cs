@@ -169,6 +169,7 @@ namespace DevExpress.XtraBars
         {
             Manager = Manager ?? manager;
             var link = new Link { Style = info.PaintStyle, InMenu = inMenu, Ui = CreateLinkItem(inMenu) };
+            link.Ui.Tag = this;
             if (info.BeginGroup && target.Count > 0)
             {
                 link.Separator = new ToolStripSeparator();

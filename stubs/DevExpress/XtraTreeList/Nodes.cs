@@ -67,7 +67,7 @@ namespace DevExpress.XtraTreeList.Nodes
             set => View.StateImageIndex = value;
         }
 
-        internal object GetValue(TreeListColumn column)
+        public object GetValue(TreeListColumn column)
         {
             int i = TreeList.Columns.IndexOf(column);
             return i >= 0 && i < Values.Length ? Values[i] : null;

@@ -1,7 +1,7 @@
 // Stand-in for the client's tree list library: a tree list of items (T) filled through a host
 // (ITreeListHost<T>) that describes the columns as a DataTable and fills one DataRow per item.
 // Column 0 of the table is the item's UID, column 1 its parent's UID, column 2 its image index,
-// and the others are its values; the first of them is the tree column (named "treecol1").
+// and the others are its values; the first of them is the tree column.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -91,7 +91,7 @@ namespace PELDEBEX.Library.BaseTreeList
                 Columns.Add(new TreeListColumn
                 {
                     FieldName = field,
-                    Name = i > 2 ? "treecol" + (i - 2) : field,
+                    Name = field,
                     Caption = field,
                     Visible = i == 3,
                     VisibleIndex = i == 3 ? 0 : -1

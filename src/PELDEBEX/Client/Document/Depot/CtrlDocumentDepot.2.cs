@@ -259,6 +259,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private void OnQueryFailed(object sender, Exception exception)
         {
+            isLoading = false;
             PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageToken.DepotQueryDocumentErrorText, LanguageService.GetString(LanguageToken.ViewListQuery).ToLower()), LanguageService.GetString(LanguageToken.DepotQueryDocumentErrorCaption), MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 

@@ -186,7 +186,7 @@ namespace PELDEBEX.Client.Document.Depot
             // rename and not a new folder.
             editMode = EditMode.Rename;
 
-            TreeList.FocusedColumn = TreeList.Columns["colName"];
+            TreeList.FocusedColumn = TreeList.Columns[Constants.Columns.Name];
             TreeList.ShowEditor();
         }
 
@@ -263,7 +263,7 @@ namespace PELDEBEX.Client.Document.Depot
             editMode = EditMode.NewFolder;
             TreeList.Focus();
 
-            TreeList.FocusedColumn = TreeList.Columns["colName"];
+            TreeList.FocusedColumn = TreeList.Columns[Constants.Columns.Name];
             TreeList.ShowEditor();
         }
 

@@ -407,8 +407,8 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="e"></param>
         private void FormatDateCell(object sender, GetNodeDisplayValueEventArgs e)
         {
-            if (e.Column == TreeList.Columns["modified"] ||
-                e.Column == TreeList.Columns["scandate"])
+            if (e.Column == TreeList.Columns[Constants.Columns.ModifyDateTime] ||
+                e.Column == TreeList.Columns[Constants.Columns.CreateDateTime])
             {
                 DateTime dt;
                 var value = e.Value;
@@ -429,13 +429,13 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void SetCellRepositoryItem(object sender, GetCustomNodeCellEditEventArgs e)
         {
-            if (e.Column == TreeList.Columns["modified"] ||
-                e.Column == TreeList.Columns["scandate"])
+            if (e.Column == TreeList.Columns[Constants.Columns.ModifyDateTime] ||
+                e.Column == TreeList.Columns[Constants.Columns.CreateDateTime])
             {
                 e.RepositoryItem = nameEditor;
             }
 
-            if (e.Column == TreeList.Columns["treecol1"])
+            if (e.Column == TreeList.Columns[Constants.Columns.Name])
             {
                 e.RepositoryItem = commentEditor;
             }
@@ -680,9 +680,9 @@ namespace PELDEBEX.Client.Document.Depot
                 e.Cancel = true;
             }
 
-            if (TreeList.FocusedColumn != TreeList.Columns["treecol1"])
+            if (TreeList.FocusedColumn != TreeList.Columns[Constants.Columns.Name])
             {
-                TreeList.FocusedColumn = TreeList.Columns["treecol1"];
+                TreeList.FocusedColumn = TreeList.Columns[Constants.Columns.Name];
             }
         }
 

@@ -584,6 +584,7 @@ namespace PELDEBEX.Client.Access.Proxy
                     var root = Folders.FirstOrDefault(f => f.ParentId == Guid.Empty && f.RecordId == owner.Id);
                     if (root == null)
                     {
+                        m_server.Record(owner.Id); // a record the server does not hold has no depot: this throws
                         root = new StoredFolder { Id = Guid.NewGuid(), Name = owner.Name, OwnerId = m_server.LoginUserId, RecordId = owner.Id };
                         Folders.Add(root);
                     }
