@@ -261,6 +261,20 @@ namespace DevExpress.XtraTreeList
             FocusChanged();
         }
 
+        // A tree view that gets the focus focuses its first node when none is: no user's pick.
+        protected override void OnGotFocus(EventArgs e)
+        {
+            m_byCode = true;
+            try
+            {
+                base.OnGotFocus(e);
+            }
+            finally
+            {
+                m_byCode = false;
+            }
+        }
+
         // A click selects (Ctrl: toggles, Shift: extends) and focuses the node under the mouse.
         protected override void OnMouseDown(MouseEventArgs e)
         {

@@ -176,8 +176,8 @@ namespace PELDEBEX.Client.Document.Depot
         {
             Text = LanguageService.GetString("Document.FileList.FrmFileRename.Text");
             btnOK.Text = LanguageService.GetString("Document.FileList.FrmFileRename.OK");
-            btnCancel.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel1");
-            btnCancel1.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel");
+            btnCancel.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel");
+            btnCancel1.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel1");
             labelControl1.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl1");
             labelControl2.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl2");
             labelControl3.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl3");
