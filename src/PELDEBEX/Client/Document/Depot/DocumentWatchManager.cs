@@ -159,8 +159,9 @@ namespace PELDEBEX.Client.Document.Depot
             Guid docId = GetDocumentIdByFilePath(e.FullPath);
             if (docId != Guid.Empty)
             {
-                // The modified state is persisted to the log list, so it survives a restart and is
-                // restored by the constructor.
+                // The modified state is kept in memory for CheckModified and persisted to the log
+                // list, so it survives a restart and is restored by the constructor.
+                m_docfiles[docId].IsModified = true;
                 AddLog(docId, e.FullPath, true);
                 OnDocumentChanged(docId);
             }
