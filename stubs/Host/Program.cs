@@ -51,6 +51,7 @@ namespace DepotHost
             ModuleInfoCollection modules = ModuleInfoCollection.InstanceOf();
             modules.Register(typeof(CtrlDocumentDepot));
             modules.Register(typeof(FrmDepot));
+            modules.Register(typeof(EmailEditor));
 
             MainWindow = new Form { Text = "Document Depot - " + recordName, Width = 1000, Height = 640 };
             Global.FrmMain = MainWindow;
