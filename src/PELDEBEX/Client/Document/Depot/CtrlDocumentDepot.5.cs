@@ -250,7 +250,7 @@ namespace PELDEBEX.Client.Document.Depot
             catch (Exception exception)
             {
                 logger.LogError(exception, "DocumentDepot remove failed");
-                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.FailedToDeatchCaption), LanguageService.GetString(LanguageConstant.FailedToDeatchMessage, args.Count == 1 ? LanguageService.GetString(LanguageConstant.Document) : LanguageService.GetString(LanguageConstant.DocumentPlural)), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.FailedToDeatchMessage, args.Count == 1 ? LanguageService.GetString(LanguageConstant.Document) : LanguageService.GetString(LanguageConstant.DocumentPlural)), LanguageService.GetString(LanguageConstant.FailedToDeatchCaption), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
         #endregion

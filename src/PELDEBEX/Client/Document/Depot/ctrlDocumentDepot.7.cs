@@ -107,7 +107,7 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 // Any failure, including a missing rule for the entity type, is shown to the user
                 // and logged, and the rename counts as not done.
-                PELDEBEXMessageBox.Show(this, Resources.DocumentDepotTitle, Resources.UnknownErrorMsg, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                PELDEBEXMessageBox.Show(this, Resources.UnknownErrorMsg, Resources.DocumentDepotTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 LoggerExtensions.LogError(logger, e, "Exception on AutoNated file rename: ");
                 return false;
             }
