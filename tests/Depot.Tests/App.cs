@@ -153,5 +153,13 @@ namespace Depot.Tests
         {
             return node.Nodes.Cast<TreeListNode>().Select(n => depot.TreeList.FindArgs(n).ToString()).OrderBy(s => s);
         }
+
+        /// <summary>Types the paths into a file dialog's name box, quoted, and presses its Open/Save button.</summary>
+        public static void TypeFileNames(Form fileDialog, params string[] paths)
+        {
+            Control label = fileDialog.Controls.Cast<Control>().Single(c => c.Text == "File name:");
+            fileDialog.Controls.OfType<ComboBox>().Single(c => c.Top == label.Top).Text = string.Join(" ", paths.Select(p => "\"" + p + "\""));
+            fileDialog.AcceptButton.PerformClick();
+        }
     }
 }
