@@ -180,12 +180,5 @@ namespace PELDEBEX.Client.Language
             public const string DocumentExists = "DocumentExists {0}";
             public const string FolderExists = "FolderExists {0}";
         }
-
-        public static class Event
-        {
-            public const string AddFileEntityDepot = "AddFileEntityDepot";
-            public const string PrintMerge = "PrintMerge";
-            public const string RefreshDocument = "RefreshDocument";
-        }
     }
 }

@@ -306,6 +306,7 @@ namespace PELDEBEX.Client.Document.Depot
             if (entityArgs?.Entities != null && entityArgs.Entities.Count == 1)
                 if (multiEntityArgs?.Entities != null && multiEntityArgs.Entities.Count == 1)
                 {
+                    entityArgs = multiEntityArgs;
                     try
                     {
                         isUpdating = true;
@@ -421,7 +422,7 @@ namespace PELDEBEX.Client.Document.Depot
                 foreach (PELDEBEX.ServerCluster.Relation.ItemRelation relation in syncArgs.ItemSyncRecord.ItemRelations)
                     if (entityArgs.Entities[0].Id == relation.LeftId && entityArgs.Entities[0].EntityType == relation.LeftType)
                     {
-                        HandleEntitySelected("event_11", this, entityArgs);
+                        RefreshDepot(entityArgs);
                         break;
                     }
             }

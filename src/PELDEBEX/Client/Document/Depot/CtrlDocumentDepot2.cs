@@ -189,9 +189,6 @@ namespace PELDEBEX.Client.Document.Depot
                 var folders = response.GetFolders();
                 var documents = response.GetDocuments();
 
-                // In this method, document nodes are built only inside this folder branch. When
-                // the response has no folders, depotItems stays empty and the tree gets an empty
-                // range.
                 if (folders != null && folders.Count > 0)
                 {
                     // Folder items are collected depth-first starting from the drop target's
@@ -216,24 +213,24 @@ namespace PELDEBEX.Client.Document.Depot
                             folderStack.Push(subfolder);
                         }
                     }
+                }
 
-                    // A null document list returns here, after the folder items were collected but
-                    // before any of them are added to the tree.
-                    if (documents == null)
-                    {
-                        return;
-                    }
+                // A null document list returns here, after the folder items were collected but
+                // before any of them are added to the tree.
+                if (documents == null)
+                {
+                    return;
+                }
 
-                    foreach (var id in documents)
+                foreach (var id in documents)
+                {
+                    if (id != null)
                     {
-                        if (id != null)
-                        {
-                            DepotItem depotItem = CreateDocumentItem(id);
-                            // The owner is set to the drop target's entity so the new node belongs
-                            // to this record rather than the source record.
-                            depotItem.EntityOwner = e.Entity.Entity;
-                            depotItems.Add(depotItem);
-                        }
+                        DepotItem depotItem = CreateDocumentItem(id);
+                        // The owner is set to the drop target's entity so the new node belongs
+                        // to this record rather than the source record.
+                        depotItem.EntityOwner = e.Entity.Entity;
+                        depotItems.Add(depotItem);
                     }
                 }
 

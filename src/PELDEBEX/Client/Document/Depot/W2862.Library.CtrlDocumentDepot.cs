@@ -317,9 +317,9 @@ namespace PELDEBEX.Client.Document.Depot
                 // Removing these handlers keeps the shared services from holding on to, and
                 // calling into, this disposed control.
                 LanguageService.LanguageChanged -= HandleDepotChangedAsync;
-                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(CommonString.Event.RefreshDocument, HandleItemSynced);
-                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(CommonString.Event.AddFileEntityDepot, HandleCategoryTreeRequested);
-                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(CommonString.Event.PrintMerge, HandleItemUpdated);
+                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3668), HandleItemSynced);
+                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3740), HandleCategoryTreeRequested);
+                ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3814), HandleItemUpdated);
 
                 Facade.RemoveSupportedDrop(TreeList);
 
