@@ -33,8 +33,8 @@ namespace PELDEBEX.Client.Document.Depot
 
         public FrmDepot()
         {
-            // Add is the action used until OnAction supplies another name.
-            aActionName = "Add";
+            // Associate is the action used until OnAction supplies another name.
+            aActionName = StringResources.StringTable.GetString(3208);
             InitializeComponent();
             InitializeModule();
             AddEventHandlers();
@@ -47,7 +47,7 @@ namespace PELDEBEX.Client.Document.Depot
             // cancelled.
             DialogResult = DialogResult.Cancel;
             OnSaveButton.Enabled = false;
-            module = ModuleInfoCollection.InstanceOf()["Document.Folder"].CreateModule(this);
+            module = ModuleInfoCollection.InstanceOf()["Documents.DocumentDepot.Modules.ctrlDocumentDepot"].CreateModule(this);
             module.ShowUI(false, m_pnlDepot, true);
             UpdateText();
         }
@@ -62,10 +62,10 @@ namespace PELDEBEX.Client.Document.Depot
 
         public override void RegisterHandlers()
         {
-            AddSupportedAction("Add", OnAction);
-            AddSupportedAction("Modify", OnAction);
-            AddSupportedAction("AssocInDepot", OnAction);
-            AddSupportedAction("AssocInDepotEx", OnAction);
+            AddSupportedAction(StringResources.StringTable.GetString(3208), OnAction);
+            AddSupportedAction(StringResources.StringTable.GetString(3306), OnAction);
+            AddSupportedAction(StringResources.StringTable.GetString(3404), OnAction);
+            AddSupportedAction(StringResources.StringTable.GetString(3492), OnAction);
         }
 
         private System.EventArgs OnAction(string action, object send, System.EventArgs e)
@@ -76,7 +76,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.e = (AssociateEventArgs)e;
             // Every action first selects the entity in the folder view; the action name is kept so
             // Save repeats it against the picked folder.
-            return module.PerformAction("Select", this, new MultiEntityArgs(this.e.Entity));
+            return module.PerformAction(StringResources.StringTable.GetString(3026), this, new MultiEntityArgs(this.e.Entity));
         }
 
         private System.EventArgs Folder_SelectionChanged(string evnt, object send, System.EventArgs e)
@@ -102,7 +102,7 @@ namespace PELDEBEX.Client.Document.Depot
             module.PerformAction(aActionName, this, this.e);
             // The primary folder module is told after the action so it can refresh; the null check
             // skips this when no primary module exists.
-            ModuleInfoCollection.InstanceOf()["Document.Folder"].PrimaryModule?.PerformAction("OnFolderAssociated", this, new MultiEntityArgs(this.e.Entity));
+            ModuleInfoCollection.InstanceOf()["Documents.DocumentDepot.Modules.ctrlDocumentDepot"].PrimaryModule?.PerformAction(StringResources.StringTable.GetString(3114), this, new MultiEntityArgs(this.e.Entity));
         }
 
         private void OnCancelButton_Click(object sender, System.EventArgs e)
