@@ -1,10 +1,12 @@
 // DepotHost: the client's part, as a short host. It logs a user in, starts the in-process document
-// server stand-in, sets the client's globals, registers the depot's modules, opens a contact and shows
-// its document depot in the main window. Stand-in for the client program, which is not here.
+// server stand-in, sets the client's globals and settings (a contact's auto-naming rule), registers the
+// depot's modules and the task module, opens a contact and shows its document depot in the main window.
+// Stand-in for the client program, which is not here.
 using System;
 using System.IO;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
+using PELDEBEX.Client.Config;
 using PELDEBEX.Client.Document.Depot;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Business;
@@ -51,6 +53,9 @@ namespace DepotHost
             ModuleInfoCollection modules = ModuleInfoCollection.InstanceOf();
             modules.Register(typeof(CtrlDocumentDepot));
             modules.Register(typeof(FrmDepot));
+            modules.Register(typeof(TaskModule));
+            DocumentAutoNaming.Rules[EntityType.Contact].Enabled = true;
+            DocumentAutoNaming.Rules[EntityType.Contact].FormatString = "$$1:#Name$$-$$2:$OriFilename$$";
 
             MainWindow = new Form { Text = "Document Depot - " + recordName, Width = 1000, Height = 640 };
             Global.FrmMain = MainWindow;

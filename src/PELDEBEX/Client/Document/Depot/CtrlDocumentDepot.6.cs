@@ -302,12 +302,12 @@ namespace PELDEBEX.Client.Document.Depot
                         }
                     }
                 }
-                // With auto naming turned on for the first entity's type (Custom, Org or Person)
+                // With auto naming turned on for the first entity's type (Contact, Company or Project)
                 // and a non-empty format string, renaming takes the place of the yes/no prompt. A
                 // false return from RenameItems cancels the drop.
                 if (!e.IfSkipConfirm)
                 {
-                    IList<EntityType> autoNamingTypes = new List<EntityType>() { EntityType.Custom, EntityType.Org, EntityType.Person };
+                    IList<EntityType> autoNamingTypes = new List<EntityType>() { EntityType.Contact, EntityType.Company, EntityType.Project };
                     if (PELDEBEX.Client.Global.Global.IsEnabled(ClientFeatureType.Auto_Doc_Number) && autoNamingTypes.Contains(entityArgs.Entities[0].Entity.EntityType) && PELDEBEX.Client.Config.DocumentAutoNaming.Rules[entityArgs.Entities[0].Entity.EntityType].Enabled && !string.IsNullOrEmpty(PELDEBEX.Client.Config.DocumentAutoNaming.Rules[entityArgs.Entities[0].Entity.EntityType].FormatString))
                     {
                         if (!RenameItems(items, e.Entity, StringResources.StringTable.GetString(1496)))
