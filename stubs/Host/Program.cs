@@ -1,7 +1,7 @@
 // DepotHost: the client's part, as a short host. It logs a user in, starts the in-process document
 // server stand-in, sets the client's globals and settings (a contact's auto-naming rule), registers the
-// depot's modules, the e-mail editor and the task module, opens a contact and shows its document depot in the main window.
-// Stand-in for the client program, which is not here.
+// depot's modules, the e-mail editor and the task module, opens a contact and shows its document depot
+// in the main window. Stand-in for the client program, which is not here.
 using System;
 using System.IO;
 using System.Windows.Forms;
