@@ -450,8 +450,8 @@ namespace PELDEBEX.Client.Document.Depot
         }
 
         /// <summary>
-        /// Moves the server's temporary copy into the watched folder, overwriting any older file of
-        /// the same name, so the watcher can see later edits.
+        /// Moves the server's temporary copy into a new folder under the watched folder, so the
+        /// watcher can see later edits; a move writes nothing there that it could take for an edit.
         /// </summary>
         private static string GetDocumentByItemId(Guid documentItemId)
         {
@@ -461,8 +461,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             string docFileName = BuildDocFileName(
                 Disk.GetTempFolder(Global.Global.DocumentWatcherPath), doc.Document.Name);
-            File.Copy(doc.TempLoc, docFileName, true);
-            File.Delete(doc.TempLoc);
+            File.Move(doc.TempLoc, docFileName);
             doc.TempLoc = docFileName;
 
             return docFileName;
@@ -474,8 +473,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             string docFileName = BuildDocFileName(
                 Disk.GetTempFolder(Global.Global.DocumentWatcherPath), doc.Document.Name);
-            File.Copy(doc.TempLoc, docFileName, true);
-            File.Delete(doc.TempLoc);
+            File.Move(doc.TempLoc, docFileName);
             doc.TempLoc = docFileName;
 
             return docFileName;

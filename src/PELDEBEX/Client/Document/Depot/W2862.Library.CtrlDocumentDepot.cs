@@ -302,8 +302,8 @@ namespace PELDEBEX.Client.Document.Depot
         }
 
         /// <summary>
-        /// Unhooks the language and module events and the drop support, and closes the document
-        /// watcher, before the components are disposed. The module disposing and disposed notices
+        /// Unhooks the language, module and document watcher events and the drop support before
+        /// the components are disposed. The module disposing and disposed notices
         /// bracket this cleanup.
         /// </summary>
         protected override void Dispose(bool disposing)
@@ -323,8 +323,8 @@ namespace PELDEBEX.Client.Document.Depot
 
                 Facade.RemoveSupportedDrop(TreeList);
 
-                // The watch manager is closed here and is not disposed through components.
-                documentWatchManager.Close();
+                // The watch manager is shared by every depot: only this control's handler is removed.
+                documentWatchManager.DocumentChanged -= InvokeRefresh;
 
                 if (components != null)
                 {
