@@ -20,8 +20,8 @@ namespace Depot.Tests
         [Fact]
         public void ACheckedOutDocumentEditedOnDiskIsReportedModified()
         {
-            // The watch manager is made once a process, but each App.Start sets new paths and a
-            // disposed depot closes it (its Dispose): a new one, as in a new process.
+            // The watch manager is made once a process, but each App.Start sets new paths: a new
+            // one, as in a new process.
             typeof(DocumentWatchManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var depot = App.Start();
             Entity record = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");

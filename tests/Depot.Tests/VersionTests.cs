@@ -1,0 +1,181 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DepotHost;
+using DevExpress.XtraBars;
+using DevExpress.XtraTreeList;
+using PELDEBEX.Client.Document.Depot;
+using PELDEBEX.Client.Framework;
+using PELDEBEX.Client.Global;
+using PELDEBEX.ServerCluster.Object;
+using Xunit;
+using Version = PELDEBEX.ServerCluster.Document.Version;
+
+namespace Depot.Tests
+{
+    /// <summary>
+    /// Check-out, check-in, revert and version history sit behind the licence check (refused): each
+    /// job calls the handler its hidden item runs, on the document a user selected.
+    /// </summary>
+    public class VersionTests
+    {
+        [Fact]
+        public void TheLicenceKeepsTheItemsHidden()
+        {
+            var depot = Open(out _);
+            Assert.False(App.IsShown(depot, "DepotCommand10") || App.IsShown(depot, "DepotCommand12"));
+            CheckOut(depot);
+            Assert.False(App.IsShown(depot, "DepotCommand09") || App.IsShown(depot, "DepotCommand11"));
+        }
+
+        [Fact]
+        public void ACheckInMakesAVersionWithTheLabelAndCommentOrKeepsTheCount()
+        {
+            var depot = Open(out var offer);
+            File.WriteAllText(CheckOut(depot), "two");
+            Assert.Equal(Host.Server.LoginUserId, Host.Server.DocumentDB.Load(offer.Id).CheckoutUserId);
+            CheckIn(depot, "2.0");
+            Version latest = Host.Server.VersionDB.GetAllVersions(offer.Id).Last();
+            Assert.Equal(new[] { "1", "2.0" }, Host.Server.VersionDB.GetAllVersions(offer.Id).Select(v => v.Label));
+            Assert.Equal("<p>New prices</p>", File.ReadAllText(Host.Server.CommentDB.GetCommentFile(latest.CommentId)));
+            Assert.Equal("two", Content(offer));
+            Assert.Equal(Guid.Empty, Host.Server.DocumentDB.Load(offer.Id).CheckoutUserId);
+
+            // Without a new version the edit goes into the latest one, under its label and comment.
+            File.WriteAllText(CheckOut(depot), "three");
+            CheckIn(depot, null);
+            Assert.Equal(new[] { "1", "2.0" }, Host.Server.VersionDB.GetAllVersions(offer.Id).Select(v => v.Label));
+            Assert.Equal(latest.CommentId, Host.Server.VersionDB.GetAllVersions(offer.Id).Last().CommentId);
+            Assert.Equal("three", Content(offer));
+        }
+
+        [Fact]
+        public void ARevertEndsTheCheckOutAndDropsTheLocalCopy()
+        {
+            var depot = Open(out var offer);
+            File.WriteAllText(CheckOut(depot), "draft");
+            App.Answer(DialogResult.Yes);
+            Run(depot, "RevertItems");
+
+            Assert.Equal(Guid.Empty, Host.Server.DocumentDB.Load(offer.Id).CheckoutUserId);
+            Assert.Equal(Guid.Empty, depot.TreeList.FindArgs(App.Node(depot, "offer")).Document.CheckoutUserId);
+            Assert.Equal("one", Content(offer));
+            // The next check-out makes a new copy of the server's content: the draft is not taken up again.
+            Assert.Equal("one", File.ReadAllText(CheckOut(depot)));
+        }
+
+        [Fact]
+        public void VersionHistoryListsTheVersionsOpensAnOldOneAndRestoresIt()
+        {
+            var depot = Open(out var offer);
+            File.WriteAllText(CheckOut(depot), "two");
+            CheckIn(depot, "2.0");
+
+            string[] labels = null, afterRestore = null;
+            string comment = null;
+            App.Answer(DialogResult.Cancel, dialog =>
+            {
+                var list = App.Field<TreeList>(dialog, "m_lvwVersion");
+                App.Pump(500);
+                labels = list.Nodes.Select(n => ((Version)n.Tag).Label).ToArray();
+                comment = Find<TextBox>(dialog, "m_txtComments").Text;
+                list.Selection.Clear();
+                list.Selection.Add(list.Nodes[0]);
+                App.Answer(DialogResult.OK); // no program opens the copy under Mono
+                Press(dialog, "m_BarButtonItem_view");
+                App.Answer(DialogResult.Yes, null, 2);
+                Press(dialog, "m_BarButtonItem_syncVersion");
+                afterRestore = list.Nodes.Select(n => n.GetValue(list.Columns[5]) + ((Version)n.Tag).Label).ToArray();
+            });
+            Run(depot, "ShowVersionHistory");
+
+            Assert.Equal(new[] { "1", "2.0" }, labels);
+            Assert.Equal("<p>New prices</p>", comment);
+            string opened = Directory.GetFiles(Global.TempPath, "offer.txt", SearchOption.AllDirectories).Single();
+            Assert.Equal("one", File.ReadAllText(opened));
+            Assert.True(File.GetAttributes(opened).HasFlag(FileAttributes.ReadOnly));
+            Assert.Equal(new[] { "*1", "2.0" }, afterRestore);
+            Assert.Equal("one", Content(offer));
+        }
+
+        [Fact]
+        public void AnEditToTheWatchedCopyMarksTheItemModifiedAfterAnotherDepotClosed()
+        {
+            // A new watch manager, as in a new process (each App.Start sets new paths).
+            typeof(DocumentWatchManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var depot = Open(out _);
+            // The folder picker holds a depot of its own.
+            ((Form)ModuleInfoCollection.InstanceOf()[Host.FolderPickerModule].CreateModule(Host.MainWindow)).Dispose();
+            string copy = CheckOut(depot);
+            App.Pump(1000);
+            Assert.False(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
+
+            File.AppendAllText(copy, " edited");
+            App.Pump(1000);
+            Assert.True(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
+        }
+
+        private static CtrlDocumentDepot Open(out PELDEBEX.ServerCluster.Document.Document offer)
+        {
+            var depot = App.Start();
+            Entity bob = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
+            offer = App.AddDocument(bob, App.Root(bob), "offer.txt", "one");
+            Host.ShowRecord(bob);
+            App.Pump(1500);
+            App.Select(depot, App.Node(depot, "offer"));
+            return depot;
+        }
+
+        private static void Run(CtrlDocumentDepot depot, string handler)
+        {
+            typeof(CtrlDocumentDepot).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot, null);
+            App.Pump();
+        }
+
+        /// <summary>Checks the selected document out; returns the new local copy.</summary>
+        private static string CheckOut(CtrlDocumentDepot depot)
+        {
+            string[] before = Directory.GetFiles(Global.DocumentWatcherPath, "*", SearchOption.AllDirectories);
+            App.Answer(DialogResult.OK); // the copy is made and watched; no program opens it under Mono
+            Run(depot, "DeleteItems");
+            return Directory.GetFiles(Global.DocumentWatcherPath, "*", SearchOption.AllDirectories).Except(before).Single();
+        }
+
+        /// <summary>Checks the selected document in, with a new version of the label, or without one when null.</summary>
+        private static void CheckIn(CtrlDocumentDepot depot, string label)
+        {
+            App.Answer(DialogResult.OK, dialog =>
+            {
+                Find<ComboBox>(dialog, "m_txtVersionLabel").Text = label;
+                Find<TextBox>(dialog, "m_ctrlHtmlEditor").Text = "<p>New prices</p>";
+                Find<CheckBox>(dialog, "m_chkSkipVersion").Checked = label == null;
+                if (label == null)
+                {
+                    App.Answer(DialogResult.OK); // confirms the skipped version
+                }
+                Find<Button>(dialog, "m_cmdOK").PerformClick();
+            });
+            Run(depot, "CheckInSelectedDocuments");
+        }
+
+        private static T Find<T>(Form dialog, string name) where T : Control
+        {
+            Control control = dialog.Controls.Find(name, true).Single();
+            return control as T ?? control.Controls.OfType<T>().Single();
+        }
+
+        private static void Press(Form dialog, string item)
+        {
+            BarItem barItem = App.Field<BarItem>(dialog, item);
+            dialog.Controls.OfType<ToolStrip>().SelectMany(bar => bar.Items.Cast<ToolStripItem>()).Single(l => l.Tag == barItem && l.Available).PerformClick();
+            App.Pump();
+        }
+
+        private static string Content(PELDEBEX.ServerCluster.Document.Document document)
+        {
+            return File.ReadAllText(Host.Server.DocumentDB.Read(Host.Server.LoginUserId, document.Id).TempLoc);
+        }
+    }
+}
