@@ -75,7 +75,7 @@ namespace Depot.Tests
 
             string[] labels = null, afterRestore = null;
             string comment = null;
-            App.Answer(DialogResult.Cancel, dialog =>
+            OnDialog(dialog =>
             {
                 var list = App.Field<TreeList>(dialog, "m_lvwVersion");
                 App.Pump(500);
@@ -83,11 +83,12 @@ namespace Depot.Tests
                 comment = Find<TextBox>(dialog, "m_txtComments").Text;
                 list.Selection.Clear();
                 list.Selection.Add(list.Nodes[0]);
-                App.Answer(DialogResult.OK); // no program opens the copy under Mono
+                AnswerOver(dialog, DialogResult.OK, 1); // no program opens the copy under Mono
                 Press(dialog, "m_BarButtonItem_view");
-                App.Answer(DialogResult.Yes, null, 2);
+                AnswerOver(dialog, DialogResult.Yes, 2);
                 Press(dialog, "m_BarButtonItem_syncVersion");
                 afterRestore = list.Nodes.Select(n => n.GetValue(list.Columns[5]) + ((Version)n.Tag).Label).ToArray();
+                dialog.Close();
             });
             Run(depot, "ShowVersionHistory");
 
@@ -110,7 +111,7 @@ namespace Depot.Tests
             ((Form)ModuleInfoCollection.InstanceOf()[Host.FolderPickerModule].CreateModule(Host.MainWindow)).Dispose();
             string copy = CheckOut(depot);
             App.Pump(1000);
-            Assert.False(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
+            Assert.False(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified); // the download is no edit
 
             File.AppendAllText(copy, " edited");
             App.Pump(1000);
@@ -128,10 +129,55 @@ namespace Depot.Tests
             return depot;
         }
 
+        private static Exception s_error;
+
         private static void Run(CtrlDocumentDepot depot, string handler)
         {
+            s_error = null;
             typeof(CtrlDocumentDepot).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot, null);
             App.Pump();
+            Assert.Null(s_error);
+        }
+
+        /// <summary>
+        /// Once a dialog (over the given one, if any) is up, the user acts on it; unlike App.Answer's
+        /// fill, the act may open further dialogs without being run again for them.
+        /// </summary>
+        private static void OnDialog(Action<Form> user, Form over = null)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f != over && f.DialogResult == DialogResult.None);
+                if (dialog == null)
+                {
+                    return;
+                }
+                timer.Dispose();
+                try
+                {
+                    user(dialog);
+                }
+                catch (Exception ex)
+                {
+                    s_error = ex;
+                    dialog.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>Answers the next message boxes that open over the dialog (not the dialog itself).</summary>
+        private static void AnswerOver(Form dialog, DialogResult result, int count)
+        {
+            OnDialog(box =>
+            {
+                box.DialogResult = result;
+                if (count > 1)
+                {
+                    AnswerOver(dialog, result, count - 1);
+                }
+            }, dialog);
         }
 
         /// <summary>Checks the selected document out; returns the new local copy.</summary>
@@ -146,14 +192,14 @@ namespace Depot.Tests
         /// <summary>Checks the selected document in, with a new version of the label, or without one when null.</summary>
         private static void CheckIn(CtrlDocumentDepot depot, string label)
         {
-            App.Answer(DialogResult.OK, dialog =>
+            OnDialog(dialog =>
             {
                 Find<ComboBox>(dialog, "m_txtVersionLabel").Text = label;
                 Find<TextBox>(dialog, "m_ctrlHtmlEditor").Text = "<p>New prices</p>";
                 Find<CheckBox>(dialog, "m_chkSkipVersion").Checked = label == null;
                 if (label == null)
                 {
-                    App.Answer(DialogResult.OK); // confirms the skipped version
+                    AnswerOver(dialog, DialogResult.OK, 1); // confirms the skipped version
                 }
                 Find<Button>(dialog, "m_cmdOK").PerformClick();
             });

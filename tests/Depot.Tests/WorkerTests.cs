@@ -36,6 +36,7 @@ namespace Depot.Tests
             catch (Win32Exception)
             {
             }
+            App.Pump(500); // Mono's watcher takes up the copy's new folder a moment after it is made
             File.AppendAllText(Directory.GetFiles(Global.DocumentWatcherPath, "watched.txt", SearchOption.AllDirectories).Single(), " edited");
             App.Pump(1000);
 
