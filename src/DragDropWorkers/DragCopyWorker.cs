@@ -35,7 +35,7 @@ namespace DragDropWorkers
 
             // The owner of the first document stands for the whole set.
             Entity entity = newItems[0].EntityOwner;
-            DragItem<DepotItem> dragItem = new DragItem<DepotItem>(newItems, entity, DragDropAction.CopyAfterCancel,  ItemType.Document);
+            DragItem<DepotItem> dragItem = new DragItem<DepotItem>(newItems, entity, DragDropAction.Move,  ItemType.Document);
 
             DataObject dataObject = new DataObject();
             dataObject.SetData(typeof(DragItem<DepotItem>), dragItem);

@@ -1,5 +1,6 @@
 // DepotHost: the client's part, as a short host. It logs a user in, starts the in-process document
-// server stand-in, sets the client's globals, registers the depot's modules, opens a contact and shows
+// server stand-in, sets the client's globals, registers the depot's modules and the host's stand-in
+// modules (Modules.cs), opens a contact and shows
 // its document depot in the main window. Stand-in for the client program, which is not here.
 using System;
 using System.IO;
@@ -51,6 +52,8 @@ namespace DepotHost
             ModuleInfoCollection modules = ModuleInfoCollection.InstanceOf();
             modules.Register(typeof(CtrlDocumentDepot));
             modules.Register(typeof(FrmDepot));
+            modules.Register(typeof(PreferenceModule));
+            modules.Register(typeof(DepotSidePanel));
 
             MainWindow = new Form { Text = "Document Depot - " + recordName, Width = 1000, Height = 640 };
             Global.FrmMain = MainWindow;

@@ -119,8 +119,9 @@ namespace PELDEBEX.Client.Language
     {
         public const string CtrlDocumentDepot_1 = "{0}{1}CtrlDocumentDepot_1{2}";
         public const string CtrlDocumentDepot_2 = "CtrlDocumentDepot_2";
-        public const string CtrlDocumentDepot_3 = "CtrlDocumentDepot_3";
-        public const string CtrlDocumentDepot_4 = "CtrlDocumentDepot_4";
+        // Not language keys: _3 joins the folder names of a file's path inside the zip export, _4 is the zip's extension.
+        public const string CtrlDocumentDepot_3 = "/";
+        public const string CtrlDocumentDepot_4 = ".zip";
     }
 
     public static class CommonString

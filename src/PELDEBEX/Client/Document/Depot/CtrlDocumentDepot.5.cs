@@ -394,8 +394,10 @@ namespace PELDEBEX.Client.Document.Depot
             // handlers.
             TreeListParam args = node == null ? new TreeListParam() : new TreeListParam(node);
 
+            // Only documents of this record are moved inside the tree; items dragged from another
+            // record's depot go to the drops registered in RegisterDropTargets.
             DragItem<DepotItem> item = (DragItem<DepotItem>)e.Data.GetData(typeof(DragItem<DepotItem>));
-            if (item != null)
+            if (item != null && item.SrcEntity == this.entityArgs.Entities[0].Entity)
             {
                 DepotItem destArgs = this.TreeList.FindArgs(node);
 

@@ -383,9 +383,9 @@ namespace PELDEBEX.Client.Document.Depot
                     // Scans whose file was uploaded are removed from the scan list by raising an
                     // event. The match is made by comparing the scan's path with the document's
                     // TempLoc.
-                    if (e.ItemObj.GetType() == typeof(NewScanEventArgs[]))
+                    if (e.ItemObj.GetType() == typeof(DragItem<NewScanEventArgs>))
                     {
-                        foreach (NewScanEventArgs scan in (NewScanEventArgs[])e.ItemObj)
+                        foreach (NewScanEventArgs scan in ((DragItem<NewScanEventArgs>)e.ItemObj).ListViews)
                         {
                             foreach (DocumentLong scanDocument in uploaded.GetDocuments())
                             {

@@ -242,12 +242,12 @@ namespace PELDEBEX.Client.Document.Depot
                 pasteButton.Caption = pasteText ?? LanguageService.GetString(Strings.TreeListPasteCurNode);
             }
 
-            // Move requires the clipboard action to include the Move flag, and paste must already
-            // be visible.
+            // Pasting a copy (the copy drop) requires the clipboard action to include the Copy flag,
+            // and paste must already be visible.
             DepotCommand19.Visibility
                 = (pasteButton.Visibility == BarItemVisibility.Always
                 && clipBoardData != null
-                && (clipBoardData.DragDropAction & DragDropAction.Move) > 0
+                && (clipBoardData.DragDropAction & DragDropAction.Copy) > 0
                 && clipBoardDepotItems != null
                 && Shared.PermissionDB.IsAuthorized(owner, AccessRight.FullPermit)
                    ? BarItemVisibility.Always
@@ -257,9 +257,10 @@ namespace PELDEBEX.Client.Document.Depot
 
             if (clipBoardDepotItems != null && clipBoardDepotItems.SrcEntity == TreeList.LoadingEntity.Entity)  // Only when the copy source is the current TreeList does this operation have meaning.
             {
-                // Within the same tree, only copy is offered through paste, and never into a
-                // source parent.
-                if (clipBoardDepotItems.DragDropAction != DragDropAction.Copy
+                // Within the same tree, only a cut (a move) is offered through paste, since a copied
+                // document pasted here would be linked to the record it is already in; and never
+                // into a source parent.
+                if (clipBoardDepotItems.DragDropAction == DragDropAction.Copy
                     || dragSrcIdHash.Contains(depotItem.UID))
                 {
                     pasteButton.Visibility = BarItemVisibility.Never;

@@ -356,7 +356,7 @@ namespace PELDEBEX.Client.Document.Depot
             // 
             // DepotCommand17
             // 
-            this.DepotCommand17.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.DropDown;
+            this.DepotCommand17.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
             this.DepotCommand17.Caption = "Dokumente aktualisieren";
             this.DepotCommand17.CategoryGuid = new System.Guid("9a3ba7af-267c-464f-86a1-73a70addbc6c");
             this.DepotCommand17.Id = 28;
@@ -364,7 +364,7 @@ namespace PELDEBEX.Client.Document.Depot
             // 
             // DepotCommand18
             // 
-            this.DepotCommand18.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.DropDown;
+            this.DepotCommand18.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
             this.DepotCommand18.Caption = "Alles zuklappen";
             this.DepotCommand18.CategoryGuid = new System.Guid("427d52ae-8ce7-4a2a-a987-68ddc3474b18");
             this.DepotCommand18.Id = 29;

@@ -189,9 +189,7 @@ namespace PELDEBEX.Client.Document.Depot
                 var folders = response.GetFolders();
                 var documents = response.GetDocuments();
 
-                // In this method, document nodes are built only inside this folder branch. When
-                // the response has no folders, depotItems stays empty and the tree gets an empty
-                // range.
+                // Folder nodes are built first, then the document nodes.
                 if (folders != null && folders.Count > 0)
                 {
                     // Folder items are collected depth-first starting from the drop target's
@@ -216,6 +214,7 @@ namespace PELDEBEX.Client.Document.Depot
                             folderStack.Push(subfolder);
                         }
                     }
+                }
 
                     // A null document list returns here, after the folder items were collected but
                     // before any of them are added to the tree.
@@ -235,7 +234,6 @@ namespace PELDEBEX.Client.Document.Depot
                             depotItems.Add(depotItem);
                         }
                     }
-                }
 
                 // isUpdating stays set during the bulk insert so handlers that check it can skip
                 // per-node work. The finally block clears it even if the insert throws.

@@ -6,8 +6,9 @@ using PELDEBEX.ServerCluster.Object;
 
 namespace PELDEBEX.Client.Framework.DragDrop
 {
-    // Link and Move have a second name each: a paste of a copied item creates a link (CtrlDocumentDepot ctrlDocumentDepot.7.cs:398),
-    // and a cut (DragCopyWorker) is pasted as a move (ctrlDocumentDepot.7.cs:367).
+    // A paste of a copied item asks for CreateLink (ctrlDocumentDepot.7.cs PasteSelected), which the link drop
+    // registered for the item's type (CtrlDocumentDepot.5.cs RegisterDropTargets) performs: nothing registers
+    // a drop of its own for CreateLink.
     [System.Flags]
     public enum DragDropAction
     {
@@ -15,7 +16,7 @@ namespace PELDEBEX.Client.Framework.DragDrop
         Move = 2,
         Link = 4,
         CreateLink = Link,
-        CopyAfterCancel = Move
+        CopyAfterCancel = 8
     }
 
     public enum DropType

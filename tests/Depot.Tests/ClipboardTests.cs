@@ -1,0 +1,92 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DepotHost;
+using PELDEBEX.Client.DragDrop;
+using PELDEBEX.Client.Framework.DragDrop;
+using PELDEBEX.Client.Global;
+using PELDEBEX.ServerCluster.Document;
+using PELDEBEX.ServerCluster.Object;
+using Xunit;
+
+namespace Depot.Tests
+{
+    public class ClipboardTests
+    {
+        private static Entity Record(out FolderShort x, out FolderShort y, out Document doc)
+        {
+            Entity record = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
+            x = App.AddFolder(record, App.Root(record), "X");
+            y = App.AddFolder(record, App.Root(record), "Y");
+            doc = App.AddDocument(record, x, "a.txt", "alpha");
+            return record;
+        }
+
+        private static void Show(Entity record)
+        {
+            Host.ShowRecord(record);
+            App.Pump(1500);
+        }
+
+        private static string[] Placed(FolderShort folder)
+        {
+            return Host.Server.FolderDB.DocumentItemsFromFolderId(folder.FolderId).Select(d => d.Id + d.Name).ToArray();
+        }
+
+        [Fact]
+        public void CopyAndPasteAsCopyGivesASecondDocumentWithTheSameContent()
+        {
+            var depot = App.Start();
+            Show(Record(out var x, out var y, out var doc));
+            App.Select(depot, App.Node(depot, "a"));
+            App.Click(depot, "DepotCommand03");
+            App.Select(depot, App.Node(depot, "Y"));
+            App.Answer(DialogResult.Yes);
+            App.Click(depot, "DepotCommand19");
+
+            var copy = Host.Server.FolderDB.DocumentItemsFromFolderId(y.FolderId).Single();
+            Assert.NotEqual(doc.Id, copy.Id);
+            Assert.Equal("alpha", File.ReadAllText(Host.Server.DocumentDB.Read(Global.LoginUserId, copy.Id).TempLoc));
+            Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "X")));
+            Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Y")));
+        }
+
+        [Fact]
+        public void CutAndPasteMovesTheDocument()
+        {
+            var depot = App.Start();
+            Show(Record(out var x, out var y, out var doc));
+            App.Select(depot, App.Node(depot, "a"));
+            App.Click(depot, "DepotCommand20");
+            Assert.Equal(DragDropAction.Move, Facade.GetDragItem(depot.TreeList, null).DragDropAction);
+            // A drag that passes over the tree and leaves it keeps the cut on the clipboard.
+            typeof(Control).GetMethod("OnDragLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(depot.TreeList, new object[] { System.EventArgs.Empty });
+            App.Select(depot, App.Node(depot, "Y"));
+            App.Click(depot, "pasteButton");
+
+            Assert.Empty(Placed(x));
+            Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(y));
+            Assert.Empty(App.Children(depot, App.Node(depot, "X")));
+            Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Y")));
+        }
+
+        [Fact]
+        public void PastingACopyUnderAnotherRecordLinksTheDocument()
+        {
+            var depot = App.Start();
+            Show(Record(out var x, out var y, out var doc));
+            App.Select(depot, App.Node(depot, "a"));
+            App.Click(depot, "DepotCommand03");
+            Entity other = Host.Server.AddRecord(EntityType.Contact, "Carl Lee");
+            var letters = App.AddFolder(other, App.Root(other), "Letters");
+            Show(other);
+            App.Select(depot, App.Node(depot, "Letters"));
+            App.Answer(DialogResult.Yes);
+            App.Click(depot, "pasteButton");
+
+            Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Letters")));
+            Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(x));
+            Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(letters));
+        }
+    }
+}
