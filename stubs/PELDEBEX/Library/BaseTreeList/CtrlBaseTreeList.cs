@@ -1,7 +1,7 @@
 // Stand-in for the client's tree list library: a tree list of items (T) filled through a host
 // (ITreeListHost<T>) that describes the columns as a DataTable and fills one DataRow per item.
 // Column 0 of the table is the item's UID, column 1 its parent's UID, column 2 its image index,
-// and the others are its values; the first of them is the tree column.
+// and the others are its values; the first of them is the tree column. A drag of nodes carries the selected items.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -11,6 +11,7 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using PELDEBEX.Client.Framework.Business;
+using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.ServerCluster.Object;
 
 namespace PELDEBEX.Library.BaseTreeList
@@ -211,6 +212,19 @@ namespace PELDEBEX.Library.BaseTreeList
             else if (e.KeyCode == Keys.Delete)
             {
                 KeyDelete?.Invoke(this, SelectionArgs, e);
+            }
+        }
+
+        // With the built-in node drag off (DragNodes), dragging a node drags the selected items as a DragItem<T>
+        // from the record the tree shows.
+        protected override void OnItemDrag(ItemDragEventArgs e)
+        {
+            base.OnItemDrag(e);
+            if (!OptionsBehavior.DragNodes && SelectionArgs.Count > 0)
+            {
+                var data = new DataObject();
+                data.SetData(typeof(DragItem<T>), new DragItem<T>(SelectionArgs, LoadingEntity?.Entity, DragDropAction.Move, CurrentItemType));
+                DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
             }
         }
 
