@@ -1,7 +1,8 @@
 // DepotHost: the client's part, as a short host. It logs a user in, starts the in-process document
 // server stand-in, sets the client's globals and settings (a contact's auto-naming rule), registers the
-// depot's modules, the e-mail editor and the task module, opens a contact and shows its document depot
-// in the main window. Stand-in for the client program, which is not here.
+// depot's modules and the host's stand-in modules (e-mail editor, tasks, preferences, side panel), opens
+// a contact and shows its document depot in the main window. Stand-in for the client program, which is
+// not here.
 using System;
 using System.IO;
 using System.Windows.Forms;
@@ -55,6 +56,8 @@ namespace DepotHost
             modules.Register(typeof(FrmDepot));
             modules.Register(typeof(EmailEditor));
             modules.Register(typeof(TaskModule));
+            modules.Register(typeof(PreferenceModule));
+            modules.Register(typeof(DepotSidePanel));
             DocumentAutoNaming.Rules[EntityType.Contact].Enabled = true;
             DocumentAutoNaming.Rules[EntityType.Contact].FormatString = "$$1:#Name$$-$$2:$OriFilename$$";
 
