@@ -20,8 +20,8 @@ namespace Depot.Tests
         [Fact]
         public void ACheckedOutDocumentEditedOnDiskIsReportedModified()
         {
-            // The watch manager is made once a process, but each App.Start sets new paths and a
-            // disposed depot closes it (its Dispose): a new one, as in a new process.
+            // The watch manager is made once a process, but each App.Start sets new paths: a new
+            // one, as in a new process.
             typeof(DocumentWatchManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var depot = App.Start();
             Entity record = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
@@ -36,6 +36,7 @@ namespace Depot.Tests
             catch (Win32Exception)
             {
             }
+            App.Pump(500); // Mono's watcher takes up the copy's new folder a moment after it is made
             File.AppendAllText(Directory.GetFiles(Global.DocumentWatcherPath, "watched.txt", SearchOption.AllDirectories).Single(), " edited");
             App.Pump(1000);
 
