@@ -26,6 +26,8 @@ namespace Depot.Tests
         public static CtrlDocumentDepot Start(string record = "Ann Smith")
         {
             Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Dispose());
+            // Mono's file dialog opens on the desktop folder and stops on a message box where it is missing.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             Host.Start(record).Show();
             Pump();
             return (CtrlDocumentDepot)Host.Depot;
