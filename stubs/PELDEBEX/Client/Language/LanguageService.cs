@@ -27,11 +27,5 @@ namespace PELDEBEX.Client.Language
         {
             return key != null && args != null && args.Length > 0 && Placeholder.IsMatch(key) ? string.Format(key, args) : key;
         }
-
-        /// <summary>Switches the language: tells every LanguageChanged handler.</summary>
-        public static void ChangeLanguage(string language)
-        {
-            LanguageChanged?.Invoke(null, language);
-        }
     }
 }
