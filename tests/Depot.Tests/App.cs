@@ -66,6 +66,19 @@ namespace Depot.Tests
             Pump();
         }
 
+        /// <summary>Calls the depot's handler as the command whose item is hidden behind a licence check would.</summary>
+        public static object Call(CtrlDocumentDepot depot, string method, params object[] args)
+        {
+            return typeof(CtrlDocumentDepot).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot, args);
+        }
+
+        /// <summary>The dialog's control of the name, or the control of the type inside it.</summary>
+        public static T Find<T>(Form dialog, string name) where T : Control
+        {
+            Control control = dialog.Controls.Find(name, true).Single();
+            return control as T ?? control.Controls.OfType<T>().Single();
+        }
+
         public static bool IsShown(CtrlDocumentDepot depot, string item)
         {
             BarItem barItem = Field<BarItem>(depot, item);

@@ -1,7 +1,6 @@
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DepotHost;
 using PELDEBEX.Client.Framework;
@@ -28,7 +27,7 @@ namespace Depot.Tests
 
             // The zip command sits behind the ScanFull licence check: its handler is called.
             App.Answer(DialogResult.OK);
-            typeof(PELDEBEX.Client.Document.Depot.CtrlDocumentDepot).GetMethod("CompressSelection", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot, null);
+            App.Call(depot, "CompressSelection");
             App.Pump();
 
             string zip = Directory.GetFiles(Global.MyDepotPath, "*", SearchOption.AllDirectories).Single();

@@ -34,8 +34,8 @@ namespace Depot.Tests
                 dialog.LoadData(document);
                 Assert.Equal(DialogResult.OK, Run(dialog, () =>
                 {
-                    Find<ComboBox>(dialog, "m_txtVersionLabel").Text = "2.0";
-                    Find<TextBox>(dialog, "m_ctrlHtmlEditor").Text = "<p>New prices</p>";
+                    App.Find<ComboBox>(dialog, "m_txtVersionLabel").Text = "2.0";
+                    App.Find<TextBox>(dialog, "m_ctrlHtmlEditor").Text = "<p>New prices</p>";
                     Press(dialog, "m_cmdOK");
                 }));
                 Assert.True(dialog.EnableVersion);
@@ -48,7 +48,7 @@ namespace Depot.Tests
                 Func<string> confirmed = null;
                 Assert.Equal(DialogResult.OK, Run(dialog, () =>
                 {
-                    Find<CheckBox>(dialog, "m_chkSkipVersion").Checked = true;
+                    App.Find<CheckBox>(dialog, "m_chkSkipVersion").Checked = true;
                     confirmed = App.Answer(DialogResult.OK);
                     Press(dialog, "m_cmdOK");
                 }));
@@ -73,8 +73,8 @@ namespace Depot.Tests
             {
                 Assert.Equal(DialogResult.OK, Run(dialog, () =>
                 {
-                    Find<ComboBox>(dialog, "m_cbxType").SelectedItem = "Invoice";
-                    var grid = Find<DataGridView>(dialog, "m_gridControl");
+                    App.Find<ComboBox>(dialog, "m_cbxType").SelectedItem = "Invoice";
+                    var grid = App.Find<DataGridView>(dialog, "m_gridControl");
                     grid.CurrentCell = grid.Rows[1].Cells[1];
                     grid.BeginEdit(true);
                     grid.EditingControl.Text = "letter to Ann.docx";
@@ -85,15 +85,9 @@ namespace Depot.Tests
             }
         }
 
-        private static T Find<T>(Form dialog, string name) where T : Control
-        {
-            Control control = dialog.Controls.Find(name, true).Single();
-            return control as T ?? control.Controls.OfType<T>().Single();
-        }
-
         private static void Press(Form dialog, string button)
         {
-            Button pressed = Find<Button>(dialog, button);
+            Button pressed = App.Find<Button>(dialog, button);
             Assert.True(pressed.Enabled, button + " is disabled");
             pressed.PerformClick();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DepotHost;
 using PELDEBEX.Client.Document.Depot;
@@ -142,7 +141,7 @@ namespace Depot.Tests
 
             // No program opens the copy here: the worker tells so in a message.
             App.Answer(DialogResult.OK);
-            typeof(CtrlDocumentDepot).GetMethod("OpenSelectedItems", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot, null);
+            App.Call(depot, "OpenSelectedItems");
             App.Pump();
 
             string copy = Directory.GetFiles(Global.DocumentWatcherPath, "offer.pdf", SearchOption.AllDirectories).Single();

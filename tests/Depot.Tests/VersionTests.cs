@@ -80,7 +80,7 @@ namespace Depot.Tests
                 var list = App.Field<TreeList>(dialog, "m_lvwVersion");
                 App.Pump(500);
                 labels = list.Nodes.Select(n => ((Version)n.Tag).Label).ToArray();
-                comment = Find<TextBox>(dialog, "m_txtComments").Text;
+                comment = App.Find<TextBox>(dialog, "m_txtComments").Text;
                 list.Selection.Clear();
                 list.Selection.Add(list.Nodes[0]);
                 AnswerOver(dialog, DialogResult.OK, 1); // no program opens the copy under Mono
@@ -134,7 +134,7 @@ namespace Depot.Tests
         private static void Run(CtrlDocumentDepot depot, string handler)
         {
             s_error = null;
-            typeof(CtrlDocumentDepot).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot, null);
+            App.Call(depot, handler);
             App.Pump();
             Assert.Null(s_error);
         }
@@ -194,22 +194,16 @@ namespace Depot.Tests
         {
             OnDialog(dialog =>
             {
-                Find<ComboBox>(dialog, "m_txtVersionLabel").Text = label;
-                Find<TextBox>(dialog, "m_ctrlHtmlEditor").Text = "<p>New prices</p>";
-                Find<CheckBox>(dialog, "m_chkSkipVersion").Checked = label == null;
+                App.Find<ComboBox>(dialog, "m_txtVersionLabel").Text = label;
+                App.Find<TextBox>(dialog, "m_ctrlHtmlEditor").Text = "<p>New prices</p>";
+                App.Find<CheckBox>(dialog, "m_chkSkipVersion").Checked = label == null;
                 if (label == null)
                 {
                     AnswerOver(dialog, DialogResult.OK, 1); // confirms the skipped version
                 }
-                Find<Button>(dialog, "m_cmdOK").PerformClick();
+                App.Find<Button>(dialog, "m_cmdOK").PerformClick();
             });
             Run(depot, "CheckInSelectedDocuments");
-        }
-
-        private static T Find<T>(Form dialog, string name) where T : Control
-        {
-            Control control = dialog.Controls.Find(name, true).Single();
-            return control as T ?? control.Controls.OfType<T>().Single();
         }
 
         private static void Press(Form dialog, string item)
