@@ -1,5 +1,6 @@
 // Stand-in for the client's task module ("Tasks.Task"): a window that keeps the tasks it is asked to
-// create, each with its document attachment, and focuses a task when asked.
+// create, each with its document attachment, tells the depots the document's new task, and focuses a
+// task when asked.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,6 +8,9 @@ using System.Windows.Forms;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Attributes;
 using PELDEBEX.Client.Framework.Default.EventArgs;
+using PELDEBEX.Client.Framework.Default.Types;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs;
+using PELDEBEX.Client.Framework.Documents.DocumentDepot.Types;
 using PELDEBEX.Client.Framework.Task;
 
 namespace DepotHost
@@ -30,7 +34,11 @@ namespace DepotHost
 
         private EventArgs InsertTask(string key, object sender, EventArgs e)
         {
-            list.Items.Add(new HostTask { Args = (CreateTaskEventArgs)e });
+            var task = new HostTask { Args = (CreateTaskEventArgs)e };
+            list.Items.Add(task);
+            var document = new DepotItem { Type = DepotItemType.Document, Document = new PELDEBEX.ServerCluster.Document.Document { Id = task.Args.DocumentId, TaskId = task.Id } };
+            ModuleInfoCollection.DefaultModule.RaiseSupportedEvent(StringResources.StringTable.GetString(3814), this,
+                new ItemUpdatedEventArgs<DepotItem>(new[] { document }, ItemUpdatedType.RelationCreate));
             return null;
         }
 

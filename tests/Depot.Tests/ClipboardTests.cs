@@ -59,8 +59,6 @@ namespace Depot.Tests
             App.Select(depot, App.Node(depot, "a"));
             App.Click(depot, "DepotCommand20");
             Assert.Equal(DragDropAction.Move, Facade.GetDragItem(depot.TreeList, null).DragDropAction);
-            // A drag that passes over the tree and leaves it keeps the cut on the clipboard.
-            typeof(Control).GetMethod("OnDragLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(depot.TreeList, new object[] { System.EventArgs.Empty });
             App.Select(depot, App.Node(depot, "Y"));
             App.Click(depot, "pasteButton");
 
@@ -87,6 +85,29 @@ namespace Depot.Tests
             Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Letters")));
             Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(x));
             Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(letters));
+        }
+
+        [Fact]
+        public void DocumentsDraggedOutOfTheTreeArePastedUnderAnotherRecordAsLinks()
+        {
+            var depot = App.Start();
+            Entity bob = Record(out var x, out var y, out var doc);
+            var second = App.AddDocument(bob, y, "b.txt", "beta");
+            Show(bob);
+            App.Select(depot, App.Node(depot, "a"), App.Node(depot, "b"), App.Node(depot, "X"));
+            // The drag leaves the tree.
+            typeof(Control).GetMethod("OnDragLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(depot.TreeList, new object[] { System.EventArgs.Empty });
+            App.Pump();
+            Entity other = Host.Server.AddRecord(EntityType.Contact, "Carl Lee");
+            var letters = App.AddFolder(other, App.Root(other), "Letters");
+            Show(other);
+            App.Select(depot, App.Node(depot, "Letters"));
+            App.Answer(DialogResult.Yes);
+            App.Click(depot, "pasteButton");
+
+            Assert.Equal(new[] { doc.Id + "a.txt", second.Id + "b.txt" }.OrderBy(p => p), Placed(letters).OrderBy(p => p));
+            Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(x));
+            Assert.Equal(new[] { second.Id + "b.txt" }, Placed(y));
         }
     }
 }

@@ -26,6 +26,7 @@ namespace DevExpress.XtraTreeList
         private TreeListColumn m_sortColumn;
         private bool m_moving;
         private bool m_byCode;
+        private TreeListNode m_pressed;
 
         public TreeList()
         {
@@ -136,6 +137,8 @@ namespace DevExpress.XtraTreeList
             try
             {
                 base.Nodes.Clear();
+                // Mono keeps the removed node as the tree view's selected node.
+                SelectedNode = null;
             }
             finally
             {
@@ -206,6 +209,8 @@ namespace DevExpress.XtraTreeList
             CustomNodeCellEdit?.Invoke(this, new GetCustomNodeCellEditEventArgs(node, column));
             m_editNode = node;
             LabelEdit = true;
+            // The label editor opens on the focused cell's text alone.
+            node.View.Text = CellText(node, column);
             node.View.BeginEdit();
         }
 
@@ -224,6 +229,10 @@ namespace DevExpress.XtraTreeList
             LabelEdit = false;
             // The node's text is always rebuilt from its values, never taken from the label.
             e.CancelEdit = true;
+            if (node != null)
+            {
+                node.View.Text = NodeText(node);
+            }
             if (node == null || column == null || e.Label == null)
             {
                 return;
@@ -280,10 +289,16 @@ namespace DevExpress.XtraTreeList
         {
             base.OnMouseDown(e);
             var hit = GetNodeAt(e.X, e.Y)?.Tag as TreeListNode;
+            m_pressed = null;
             if (hit != null && (e.Button == MouseButtons.Left || e.Button == MouseButtons.Right))
             {
-                // A right click on a selected node keeps the selection (for the context menu).
-                if (e.Button == MouseButtons.Left || !hit.Selected)
+                // A right click on a selected node keeps the selection (for the context menu); a
+                // plain left press on one keeps it for a drag, and picks the node on release.
+                if (hit.Selected && (e.Button == MouseButtons.Right || ModifierKeys == Keys.None))
+                {
+                    m_pressed = e.Button == MouseButtons.Left ? hit : null;
+                }
+                else
                 {
                     Pick(hit, ModifierKeys);
                 }
@@ -291,9 +306,20 @@ namespace DevExpress.XtraTreeList
             }
         }
 
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (m_pressed != null && GetNodeAt(e.X, e.Y)?.Tag == m_pressed)
+            {
+                Pick(m_pressed, Keys.None);
+            }
+            m_pressed = null;
+        }
+
         protected override void OnItemDrag(ItemDragEventArgs e)
         {
             base.OnItemDrag(e);
+            m_pressed = null;
             var node = (e.Item as TreeNode)?.Tag as TreeListNode;
             if (node == null || !OptionsBehavior.DragNodes)
             {
@@ -397,20 +423,25 @@ namespace DevExpress.XtraTreeList
             var parts = new List<string>();
             foreach (TreeListColumn column in Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
             {
-                object value = node.GetValue(column);
-                if (GetNodeDisplayValue != null)
-                {
-                    var e = new GetNodeDisplayValueEventArgs(node, column, value);
-                    GetNodeDisplayValue(this, e);
-                    value = e.Value;
-                }
-                string text = value is Image ? string.Empty : column.Format.GetDisplayText(value);
+                string text = CellText(node, column);
                 if (text.Length > 0)
                 {
                     parts.Add(text);
                 }
             }
             return string.Join("   ", parts);
+        }
+
+        private string CellText(TreeListNode node, TreeListColumn column)
+        {
+            object value = node.GetValue(column);
+            if (GetNodeDisplayValue != null)
+            {
+                var e = new GetNodeDisplayValueEventArgs(node, column, value);
+                GetNodeDisplayValue(this, e);
+                value = e.Value;
+            }
+            return value is Image ? string.Empty : column.Format.GetDisplayText(value);
         }
 
         private void Pick(TreeListNode node, Keys modifiers)

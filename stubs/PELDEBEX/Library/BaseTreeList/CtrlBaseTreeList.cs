@@ -1,7 +1,8 @@
 // Stand-in for the client's tree list library: a tree list of items (T) filled through a host
 // (ITreeListHost<T>) that describes the columns as a DataTable and fills one DataRow per item.
 // Column 0 of the table is the item's UID, column 1 its parent's UID, column 2 its image index,
-// and the others are its values; the first of them is the tree column. A drag of nodes carries the selected items.
+// and the others are its values, shown in their order; the first of them is the tree column. A drag
+// of nodes carries the selected items.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -94,8 +95,8 @@ namespace PELDEBEX.Library.BaseTreeList
                     FieldName = field,
                     Name = field,
                     Caption = field,
-                    Visible = i == 3,
-                    VisibleIndex = i == 3 ? 0 : -1
+                    Visible = i >= 3,
+                    VisibleIndex = i >= 3 ? i - 3 : -1
                 });
             }
             host.CustomizeColumns();

@@ -257,6 +257,7 @@ namespace PELDEBEX.Client.Document.Depot
             TreeList.FocusedNodeChanged += ResetEditMode;
             TreeList.BeforeDragNode += OnBeforeDragNode;
             TreeList.DragOver += OnTreeListDragOver;
+            TreeList.DragLeave += LinkSelectedDocuments;
             TreeList.DragDrop += OnTreeListDragDrop;
             TreeList.KeyOpen += HandleNewFolderShortcut;
             TreeList.KeyDelete += HandleKeyDown;

@@ -392,11 +392,13 @@ namespace PELDEBEX.Client.Access.Proxy
                 Cancel();
             }
 
+            // Null for an id the server does not hold.
             public Document Load(Guid documentId)
             {
                 lock (m_server.m_lock)
                 {
-                    return Clone(m_server.Doc(documentId));
+                    Document doc = m_server.m_documents.FirstOrDefault(d => d.Id == documentId);
+                    return doc == null ? null : Clone(doc);
                 }
             }
 
