@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DepotHost;
 using PELDEBEX.Client.Document.Depot;
+using PELDEBEX.Client.DragDrop;
 using PELDEBEX.Client.Framework;
 using PELDEBEX.Client.Framework.Business;
 using PELDEBEX.Client.Framework.DragDrop;
@@ -76,6 +77,40 @@ namespace Depot.Tests
             Assert.NotEmpty(answered());
             Assert.Equal("notes.txt", Documents(Host.Record).Single().Split(' ')[0]);
             Assert.Equal(new[] { "notes" }, App.Children(depot, depot.TreeList.Nodes[0]));
+        }
+
+        [Fact]
+        public void AssociatingAnotherRecordsDocumentLinksItWhenLinkIsPicked()
+        {
+            var depot = App.Start();
+            Entity bob = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
+            App.AddDocument(bob, App.Root(bob), "offer.pdf", "offer");
+            string[] before = Documents(bob);
+            // Bob's depot copies his document, which downloads it; the depot then shows Ann again.
+            Host.ShowRecord(bob);
+            App.Pump(1500);
+            App.Select(depot, App.Node(depot, "offer"));
+            App.Click(depot, "DepotCommand03");
+            var offer = (DragItem<DepotItem>)Facade.GetDragItem(depot.TreeList, null);
+            Host.ShowRecord(Host.Record);
+            App.Pump(1500);
+
+            // The drop option asks copy or link; then the association is confirmed.
+            var answered = App.Answer(DialogResult.Yes, dialog =>
+            {
+                if (dialog is FrmDropOption)
+                {
+                    App.Find<Button>(dialog, "OnLinkButton").PerformClick();
+                }
+            }, 2);
+            Host.Depot.PerformAction(Key(3208), Host.MainWindow,
+                new AssociateEventArgs(offer, new EntityItem(Host.Record), Host.Record.Name, App.Root(Host.Record), depot.TreeList.Nodes[0]));
+            App.Pump(1500);
+
+            Assert.Contains("ACTION_DROP", answered());
+            Assert.Equal(before, Documents(bob));
+            Assert.Equal(before, Documents(Host.Record));
+            Assert.Equal(new[] { "offer" }, App.Children(depot, depot.TreeList.Nodes[0]));
         }
 
         [Fact]
