@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using DepotHost;
+using PELDEBEX.Client.Document.Depot;
 using PELDEBEX.Client.DragDrop;
 using PELDEBEX.Client.Framework.DragDrop;
 using PELDEBEX.Client.Global;
@@ -31,6 +32,18 @@ namespace Depot.Tests
         private static string[] Placed(FolderShort folder)
         {
             return Host.Server.FolderDB.DocumentItemsFromFolderId(folder.FolderId).Select(d => d.Id + d.Name).ToArray();
+        }
+
+        /// <summary>Shows another record and pastes into its folder "Letters", confirmed; returns the folder.</summary>
+        private static FolderShort PasteUnderAnotherRecord(CtrlDocumentDepot depot)
+        {
+            Entity other = Host.Server.AddRecord(EntityType.Contact, "Carl Lee");
+            var letters = App.AddFolder(other, App.Root(other), "Letters");
+            Show(other);
+            App.Select(depot, App.Node(depot, "Letters"));
+            App.Answer(DialogResult.Yes);
+            App.Click(depot, "pasteButton");
+            return letters;
         }
 
         [Fact]
@@ -75,12 +88,7 @@ namespace Depot.Tests
             Show(Record(out var x, out var y, out var doc));
             App.Select(depot, App.Node(depot, "a"));
             App.Click(depot, "DepotCommand03");
-            Entity other = Host.Server.AddRecord(EntityType.Contact, "Carl Lee");
-            var letters = App.AddFolder(other, App.Root(other), "Letters");
-            Show(other);
-            App.Select(depot, App.Node(depot, "Letters"));
-            App.Answer(DialogResult.Yes);
-            App.Click(depot, "pasteButton");
+            var letters = PasteUnderAnotherRecord(depot);
 
             Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Letters")));
             Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(x));
@@ -98,12 +106,7 @@ namespace Depot.Tests
             // The drag leaves the tree.
             typeof(Control).GetMethod("OnDragLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(depot.TreeList, new object[] { System.EventArgs.Empty });
             App.Pump();
-            Entity other = Host.Server.AddRecord(EntityType.Contact, "Carl Lee");
-            var letters = App.AddFolder(other, App.Root(other), "Letters");
-            Show(other);
-            App.Select(depot, App.Node(depot, "Letters"));
-            App.Answer(DialogResult.Yes);
-            App.Click(depot, "pasteButton");
+            var letters = PasteUnderAnotherRecord(depot);
 
             Assert.Equal(new[] { doc.Id + "a.txt", second.Id + "b.txt" }.OrderBy(p => p), Placed(letters).OrderBy(p => p));
             Assert.Equal(new[] { doc.Id + "a.txt" }, Placed(x));

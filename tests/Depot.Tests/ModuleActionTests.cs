@@ -27,17 +27,18 @@ namespace Depot.Tests
             return Host.Server.FolderDB.DocumentItemsFromFolderId((folder ?? App.Root(record)).FolderId).Select(d => d.Name + " " + d.Id).ToArray();
         }
 
-        /// <summary>Bob's document, as the depot that shows Bob hands it on in a drag item; the depot then shows Ann again.</summary>
+        /// <summary>Bob's document, as the depot that shows Bob copies it (which downloads it); the depot then shows Ann again.</summary>
         private static DragItem<DepotItem> BobsOffer(CtrlDocumentDepot depot, out Entity bob)
         {
             bob = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
             App.AddDocument(bob, App.Root(bob), "offer.pdf", "offer");
             Host.ShowRecord(bob);
             App.Pump(1500);
-            DepotItem offer = depot.TreeList.FindArgs(App.Node(depot, "offer"));
+            App.Select(depot, App.Node(depot, "offer"));
+            App.Click(depot, "DepotCommand03");
             Host.ShowRecord(Host.Record);
             App.Pump(1500);
-            return new DragItem<DepotItem>(new[] { offer }, bob, DragDropAction.Copy, ItemType.Document);
+            return (DragItem<DepotItem>)Facade.GetDragItem(depot.TreeList, null);
         }
 
         [Theory]
@@ -83,17 +84,8 @@ namespace Depot.Tests
         public void AssociatingAnotherRecordsDocumentLinksItWhenLinkIsPicked()
         {
             var depot = App.Start();
-            Entity bob = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
-            App.AddDocument(bob, App.Root(bob), "offer.pdf", "offer");
+            var offer = BobsOffer(depot, out Entity bob);
             string[] before = Documents(bob);
-            // Bob's depot copies his document, which downloads it; the depot then shows Ann again.
-            Host.ShowRecord(bob);
-            App.Pump(1500);
-            App.Select(depot, App.Node(depot, "offer"));
-            App.Click(depot, "DepotCommand03");
-            var offer = (DragItem<DepotItem>)Facade.GetDragItem(depot.TreeList, null);
-            Host.ShowRecord(Host.Record);
-            App.Pump(1500);
 
             // The drop option asks copy or link; then the association is confirmed.
             var answered = App.Answer(DialogResult.Yes, dialog =>
