@@ -106,8 +106,8 @@ namespace ZipArchiving
                 {
                     var documentLong = documentDb.Read(Global.LoginUserId, compressItem.DepotItem.Document.Id);
                     // The downloaded file is moved into the temp folder under the document's own
-                    // file name, so two documents with the same name overwrite or collide there.
-                    var text2 = string.Format(@"{0}{1}{2}", ClientDisk.GetTempFolder(Global.TempPath), Path.DirectorySeparatorChar,
+                    // file name, or a numbered one where a file of that name is already there.
+                    var text2 = CommonDisk.AutoFilename(ClientDisk.GetTempFolder(Global.TempPath),
                         Path.GetFileName(compressItem.DepotItem.Document.Name));
                     File.Move(documentLong.TempLoc, text2);
                     // The item is updated in place, so later steps and the caller see the new

@@ -83,13 +83,12 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     //If the document item does not exist locallly yet, download from the server
                     ServerCluster.Document.DocumentLong document = m_itemDB.Read(Global.Global.LoginUserId, item.DepotItem.Document.Id);
-                    string file = string.Format("{0}{1}{2}",
+                    string file = PELDEBEX.Library.CommonLibrary.Disk.AutoFilename(
                                                 Disk.GetTempFolder(Global.Global.TempPath),
-                                                Path.DirectorySeparatorChar,
                                                 Path.GetFileName(item.DepotItem.Document.Name));
                     // The server read leaves the file at TempLoc. Moving it gives it the
-                    // document's name inside the temp folder. File.Move throws if a file with that
-                    // name is already there.
+                    // document's name inside the temp folder, or a numbered one where a file
+                    // with that name is already there.
                     File.Move(document.TempLoc, file); //swap path
                     item.DepotItem.BinaryFilePath = file;
                 }
@@ -127,10 +126,10 @@ namespace PELDEBEX.Client.Document.Depot
 
             using (var zipLib = new ZipLib(true))
             {
-                zipLib.CompressFiles(inputFiles, outputFile);
                 zipLib.OnWriteZipPercentDone += zipLib_OnWriteZipPercentDone;
                 zipLib.OnToBeZipped += zipLib_OnToBeZipped;
                 zipLib.OnWriteZipEnd += zipLib_OnWriteZipEnd;
+                zipLib.CompressFiles(inputFiles, outputFile);
             }
             return outputFile;
         }

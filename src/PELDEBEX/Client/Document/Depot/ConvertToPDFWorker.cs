@@ -98,11 +98,12 @@ namespace PELDEBEX.Client.Document.Depot
 				var result = new ConversionResult();
 
 				// When the local binary is missing, the server's temp copy is moved, not copied,
-				// into the client temp folder under the document name.
+				// into the client temp folder under the document name, or a numbered one where a
+				// file of that name is already there.
 				if (!Library.CommonLibrary.Disk.IsValidFile(item.BinaryFilePath))
 				{
 					var document = m_itemDB.Read(Global.Global.LoginUserId, item.Document.Id);
-					string tmpPath = Path.Combine(Library.ClientLibrary.Disk.GetTempFolder(Global.Global.TempPath), item.Document.Name);
+					string tmpPath = Library.CommonLibrary.Disk.AutoFilename(Library.ClientLibrary.Disk.GetTempFolder(Global.Global.TempPath), item.Document.Name);
 					File.Move(document.TempLoc, tmpPath);
 					item.BinaryFilePath = tmpPath;
 				}
@@ -214,9 +215,9 @@ namespace PELDEBEX.Client.Document.Depot
 			            OnWorkerProgress(workerProgress, 100, message);
 			        }
 			    }
-			    // Cancellation only breaks the inner loop; the outer loop keeps polling once a
-			    // second until every pending request is done.
-			    if (pendingResultList.Count == 0) break;
+			    // Cancellation breaks the inner loop and ends the polling; otherwise the outer
+			    // loop keeps polling once a second until every pending request is done.
+			    if (pendingResultList.Count == 0 || IfCancel) break;
                 Thread.Sleep(1000);
 			}
 		}

@@ -98,9 +98,9 @@ namespace Compression
                 if(!Disk.IsValidFile(obj.DepotItem.BinaryFilePath))
                 {
                     var doc = _documentService.Read(PELDEBEX.Client.Global.Global.LoginUserId, obj.DepotItem.Document.Id);
-                    var path = $"{PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(PELDEBEX.Client.Global.Global.TempPath)}{Path.DirectorySeparatorChar}{Path.GetFileName(obj.DepotItem.Document.Name)}";
-                    // The download is moved rather than copied, and fails if a file with the same
-                    // name already exists in the temp folder.
+                    var path = Disk.AutoFilename(PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(PELDEBEX.Client.Global.Global.TempPath), Path.GetFileName(obj.DepotItem.Document.Name));
+                    // The download is moved rather than copied, under a name no file in the temp
+                    // folder holds yet; the archive entry keeps the document's own name.
                     File.Move(doc.TempLoc, path);
                     obj.DepotItem.BinaryFilePath = path;
                 }
