@@ -91,7 +91,11 @@ namespace AssociateWorkers
          foreach (var assocItem in items)
          {
             if (this.IfCancel)
+            {
+               if (raiseProgressEvent)
+                  this.DocumentDb.OnProgress -= this.DocumentDB_OnProgress;
                return result;
+            }
 
             if (!raiseProgressEvent)
             {
@@ -175,7 +179,7 @@ namespace AssociateWorkers
                      var addArgs = new FileUploadArgs(
                         assocItem.Entity,
                         BinaryFileUploadType.CheckIn,
-                        assocItem.Filename);
+                        docName);
                      var commentDesc = LanguageService.GetString(LanguageID.IDS_ADD_DOCUMENT_ARCHIVING);
 
                      // A fresh comment is created for each file, before the insert that uses its

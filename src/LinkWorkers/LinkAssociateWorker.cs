@@ -54,7 +54,11 @@ namespace LinkWorkers
             foreach (var assocItem in items)
             {
                 if (this.IfCancel)
+                {
+                    if (raiseProgressEvent)
+                        DocumentDb.OnProgress -= DocumentDB_OnProgress;
                     return result;
+                }
 
                 if (!raiseProgressEvent)
                 {

@@ -59,13 +59,14 @@ namespace Documents.Depot.Transfer
             DocumentListCache r = new DocumentListCache(); var documentList = r.GetDocuments();
             int num = 0, count = list.Count; bool flag = false;
             // A single file reports byte-level progress from documentDB instead of item counts, so
-            // the handler is attached only in that case and detached again in the finally block.
+            // the handler is attached only in that case and detached again in the finally block,
+            // or before returning on a cancel.
             if (count == 1 && !Disk.IsFolder(list[0].Path))
             { documentDB.OnProgress += OnTransferProgress; flag = true; }
             foreach (var docItem in list)
             {
                 // Cancelling returns the documents moved so far rather than an empty result.
-                if (IfCancel) return r;
+                if (IfCancel) { if (flag) documentDB.OnProgress -= OnTransferProgress; return r; }
                 // Item-count progress, such as 3 of 10, is used only when byte progress is not
                 // hooked up.
                 if (!flag) OnWorkerProgress(++num, count, string.Format(LanguageService.GetString(StringTable.GetString(24596)), num, count));

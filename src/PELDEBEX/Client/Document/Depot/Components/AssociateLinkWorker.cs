@@ -54,7 +54,11 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
                 // Cancel is checked before each item, so an item already being linked finishes and
                 // result holds only the items completed before the cancel.
-                if (IfCancel) return result;
+                if (IfCancel)
+                {
+                    if (isSingleFile) m_itemDB.OnProgress -= new ProgressEventDlg(AssociateOnProgress);
+                    return result;
+                }
 
                 if (!isSingleFile)
                 {

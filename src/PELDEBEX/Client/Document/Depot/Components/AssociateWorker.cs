@@ -83,7 +83,11 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
 			foreach (AssociateItem item in param)
 			{
-				if (IfCancel) return returnArgs;
+				if (IfCancel)
+				{
+					if (monitor) m_itemDB.OnProgress -= AssociateOnProgress;
+					return returnArgs;
+				}
 
 				// Reporting a progress.
 				if (!monitor)
@@ -148,7 +152,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 							documentItem.FolderShort = new FolderShort(createdFolder);
 							documentItem.TempLoc = file;
 							documentItem.ItemRelation = new[]{ new ItemRelation(item.Entity.EntityType, item.Entity.Id, ItemType.Document, Guid.Empty) };
-							var args = new FileUploadArgs(item.Entity, BinaryFileUploadType.Document, item.Filename);
+							var args = new FileUploadArgs(item.Entity, BinaryFileUploadType.Document, filename);
 
 							// Each uploaded document gets its own first comment. The comment is
 							// set before the insert so its id can be passed with the document.

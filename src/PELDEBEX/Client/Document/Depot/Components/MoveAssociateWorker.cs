@@ -80,7 +80,10 @@ namespace PELDEBEX.Client.Document.Depot.Components
 			{
 				// Cancellation is checked only between items, and partial results are returned.
 				if (base.IfCancel)
+				{
+					if (one) m_itemDB.OnProgress -= AssociateOnProgress;
 					return args;
+				}
 
 				if (!one)
 				{

@@ -74,7 +74,10 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				// Cancellation is checked only between items, and the partly filled result is
 				// returned.
 				if (base.IfCancel)
+				{
+					if (one) m_itemDB.OnProgress -= AssociateOnProgress;
 					return args;
+				}
 
 				if (!one)
 				{
