@@ -352,7 +352,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // only the columns set here are filled for a folder row.
                 row["Size"] = null;
                 row["Type"] = (log.Type).ToString();
-                row["DateModified"] = "";
+                row["DateModified"] = DBNull.Value;
                 row["CheckedOut"] = "";
             }
             else if (log.Type == DepotItemType.Document)
@@ -374,8 +374,8 @@ namespace PELDEBEX.Client.Document.Depot
                 }
 
                 // Stored dates are converted to local time for display. The DateCreated and
-                // DateModified columns are string-typed, so the DateTime is stored as text, and
-                // the "g" format set in CustomizeColumns applies to that text.
+                // DateModified columns are DateTime-typed, so the "g" format set in
+                // CustomizeColumns applies and the columns sort by date.
                 row["DateCreated"] = log.Document.CreatedOn.ToLocalTime();
                 row["DateModified"] = log.Document.ModifiedOn.ToLocalTime();
 
@@ -432,8 +432,8 @@ namespace PELDEBEX.Client.Document.Depot
             table.Columns.Add("Size", typeof(string));
             table.Columns.Add("Type", typeof(string));
             table.Columns.Add("CheckedOut", typeof(string));
-            table.Columns.Add("DateCreated", typeof(string));
-            table.Columns.Add("DateModified", typeof(string));
+            table.Columns.Add("DateCreated", typeof(DateTime));
+            table.Columns.Add("DateModified", typeof(DateTime));
 
             return table;
         }
