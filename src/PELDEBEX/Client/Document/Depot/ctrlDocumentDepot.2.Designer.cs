@@ -350,7 +350,9 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_mnuUpdateCategories,
             this.m_mnuSettingCategories,
             this.m_mnuMyComputer,
-            this.m_mnuMyDepot});
+            this.m_mnuMyDepot,
+            this.m_mnuPasteAsCopy,
+            this.m_mnuCut});
             this.m_barManager.MaxItemId = 36;
             this.m_barManager.ToolTipController = this.m_toolTipController;
             // 
