@@ -64,6 +64,13 @@ namespace PELDEBEX.Client.Document.Depot
                         // The item is first downloaded to a local binary file, which is then moved
                         // to the chosen name.
                         IList<DepotItem> results = worker.Run(new List<DepotItem>() { item }, true, true, Global.Global.FrmMain);
+                        // The save dialog has confirmed overwriting an existing file; an earlier
+                        // saved copy is read-only, so it is made writable and removed first.
+                        if (File.Exists(m_saveFileDialog.FileName))
+                        {
+                            File.SetAttributes(m_saveFileDialog.FileName, FileAttributes.Normal);
+                            File.Delete(m_saveFileDialog.FileName);
+                        }
                         File.Move(results[0].BinaryFilePath, m_saveFileDialog.FileName);
                         // The saved copy is marked read-only.
                         File.SetAttributes(m_saveFileDialog.FileName, FileAttributes.ReadOnly);
