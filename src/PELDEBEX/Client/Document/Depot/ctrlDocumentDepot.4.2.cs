@@ -634,10 +634,12 @@ namespace PELDEBEX.Client.Document.Depot
 
                 foreach (DocumentLong doc in results.DocumentItems)
                 {
+                    if (doc == null)
+                        continue;
                     // Temporary copies are deleted only when they sit under the user's own depot
                     // path, so files outside that directory are never touched. A failed delete is
                     // only logged and does not stop the other items.
-                    string myDepotFullPath = Path.GetFullPath(Global.Global.MyDepotPath);
+                    string myDepotFullPath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     string tempFullPath = Path.GetFullPath(doc.TempLoc);
 
                     if (tempFullPath.StartsWith(myDepotFullPath))

@@ -465,7 +465,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // under the depot path, so files outside that directory are never removed.
                 foreach (DocumentLong vl in returnArgs.DocumentItems)
                 {
-                    string temp = System.IO.Path.GetFullPath(Global.Global.MyDepotPath);
+                    string temp = System.IO.Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
                     string file = System.IO.Path.GetFullPath(vl.TempLoc);
                     if (file.StartsWith(temp))
                     {

@@ -144,7 +144,7 @@ namespace PELDEBEX.Client.Document.Depot
 
                 foreach (PELDEBEX.ServerCluster.Document.DocumentLong documentLong in result.DocumentItems)
                 {
-                    string sBasePath = Path.GetFullPath(Global.Global.MyDepotPath);
+                    string sBasePath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     string sPath = Path.GetFullPath(documentLong.TempLoc);
                     // Only paths that resolve under the depot path are deleted; a temp location
                     // outside it is left alone. Both sides go through Path.GetFullPath so relative

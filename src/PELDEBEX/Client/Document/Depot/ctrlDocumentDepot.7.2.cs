@@ -373,7 +373,10 @@ namespace PELDEBEX.Client.Document.Depot
                     {
                         associateItem = associateItemTemp;
                         associateItem.Filename = GenerateNewFileName(args.DestNode, DepotItemType.Document, string.Empty, associateItem.Filename);
-                        associateItem.Document.Name = associateItem.Filename;
+                        // Plain files, attachments, emails, faxes, recordings and scans carry no
+                        // Document; the worker uploads them under Filename.
+                        if (associateItem.Document != null)
+                            associateItem.Document.Name = associateItem.Filename;
                     }
                 }
 
@@ -394,7 +397,7 @@ namespace PELDEBEX.Client.Document.Depot
 
                     foreach (DocumentLong documentLong in returnArgs.DocumentItems)
                     {
-                        string strMychatPath = Path.GetFullPath(Global.Global.MyDepotPath);
+                        string strMychatPath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                         string strTempLoc = Path.GetFullPath(documentLong.TempLoc);
                         // Only temporary copies that lie under MyDepotPath are deleted. Both paths
                         // go through Path.GetFullPath first, so relative segments or different
