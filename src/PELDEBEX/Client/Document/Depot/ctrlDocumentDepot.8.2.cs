@@ -379,6 +379,7 @@ namespace PELDEBEX.Client.Document.Depot
                 DepotItem curItem = m_lvwList.FindArgs(curNode);
 
                 string userInput = (string)e.Value;
+                string oldName = curItem.Type == DepotItemType.Folder ? curItem.Folder.Name : curItem.Document.Name;
                 // Only the base name is edited, so a document keeps its current extension. For
                 // example, typing "report" for "old.pdf" gives "report.pdf".
                 if (curItem.Type == DepotItemType.Folder)
@@ -386,8 +387,9 @@ namespace PELDEBEX.Client.Document.Depot
                 else
                     curItem.Document.Name = userInput + System.IO.Path.GetExtension(curItem.Document.Name);
 
-                // If the server rename throws, the method returns before the icon update and row
-                // refresh. The finally block still disables edit mode.
+                // If the server rename throws, the item and its row take the old name back and the
+                // method returns before the icon update and row refresh. The finally block still
+                // disables edit mode.
                 try
                 {
                     if (curItem.Type == DepotItemType.Folder)
@@ -404,6 +406,11 @@ namespace PELDEBEX.Client.Document.Depot
                     m_logger.Error("Failed to rename file or folder!", ex);
                     string message = PELDEBEX.Client.Language.LanguageService.GetString("Common.Dialog.35");
                     PELDEBEXMessageBox.Show(ex.Message, message);
+                    if (curItem.Type == DepotItemType.Folder)
+                        curItem.Folder.Name = oldName;
+                    else
+                        curItem.Document.Name = oldName;
+                    m_lvwList.UpdateArgs(curItem, false, false);
                     return;
                 }
 
@@ -592,7 +599,7 @@ namespace PELDEBEX.Client.Document.Depot
             else
                 m_mnuPaste.Caption = pasteText ?? LanguageService.GetString("Common.Button.Paste");
 
-            if (copyType == CopyType.Copy && IsClipBoardDataDepotDocument())
+            if (m_lvwList.Selection.Count <= 1 && copyType == CopyType.Copy && IsClipBoardDataDepotDocument())
                 m_mnuPasteAsCopy.Visibility = DevExpress.XtraBars.BarItemVisibility.Always;
             else m_mnuPasteAsCopy.Visibility = DevExpress.XtraBars.BarItemVisibility.Never;
 

@@ -77,7 +77,7 @@ namespace PELDEBEX.Client.Document.Depot
             m_mnuMyDepot.Caption = LanguageService.GetString("Form.Document.Depot.ctrlDocumentDepot.Menu.MyDepot");
             m_mnuPasteSpecial.Caption = LanguageService.GetString("Common.Button.PasteSpecial");
             // This caption is built from the paste caption set above, so that line must run first.
-            m_mnuPasteAsCopy.Caption = m_mnuPaste.Caption + LanguageService.GetString("Common.Button.AsCopy");
+            m_mnuPasteAsCopy.Caption = m_mnuPaste.Caption + " " + LanguageService.GetString("Common.Button.AsCopy");
             m_mnuPasteDuplicate.Caption = LanguageService.GetString("Common.Button.PasteDuplicate");
             m_mnuPasteLink.Caption = LanguageService.GetString("Common.Button.PasteLink");
             m_mnuPasteMove.Caption = LanguageService.GetString("Common.Button.PasteMove");
