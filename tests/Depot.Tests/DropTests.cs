@@ -55,6 +55,20 @@ namespace Depot.Tests
         }
 
         [Fact]
+        public void AFileDroppedFromAFolderBesideTheDepotFolderIsKept()
+        {
+            var depot = App.Start();
+            string file = Path.Combine(Directory.CreateDirectory(PELDEBEX.Client.Global.Global.MyDepotPath + " Old").FullName, "b.txt");
+            File.WriteAllText(file, "b");
+
+            App.Answer(DialogResult.Yes);
+            Drop(depot, depot.TreeList.Nodes[0], new DataObject(DataFormats.FileDrop, new[] { file }));
+
+            Assert.Equal(new[] { "b" }, App.Children(depot, depot.TreeList.Nodes[0]));
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
         public void AScanDroppedOnAFolderIsFiledAndLeavesTheScanList()
         {
             var depot = App.Start();

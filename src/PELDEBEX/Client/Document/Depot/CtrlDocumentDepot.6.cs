@@ -366,7 +366,7 @@ namespace PELDEBEX.Client.Document.Depot
                         // Only temporary copies under the depot path are deleted, so the user's
                         // own source files are never touched. A failed delete is logged and the
                         // loop goes on.
-                        string depotPath = Path.GetFullPath(PELDEBEX.Client.Global.Global.MyDepotPath);
+                        string depotPath = Path.GetFullPath(PELDEBEX.Client.Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                         string tempPath = Path.GetFullPath(uploadedDocument.TempLoc);
                         if (tempPath.StartsWith(depotPath) && File.Exists(tempPath))
                         {

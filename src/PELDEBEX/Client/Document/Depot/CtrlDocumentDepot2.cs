@@ -159,7 +159,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // wrongly. Files outside that directory are never touched.
                 foreach (var doc in response.GetDocuments())
                 {
-                    string fullPathMyDocDepot = Path.GetFullPath(Global.Global.MyDepotPath);
+                    string fullPathMyDocDepot = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     string fullPathDocFile = Path.GetFullPath(doc.TempLoc);
                     if (fullPathDocFile.StartsWith(fullPathMyDocDepot) && File.Exists(fullPathDocFile))
                     {
@@ -627,7 +627,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // set.
                 foreach (var doc in response.GetDocuments())
                 {
-                    string fullPathMyDocDepot = Path.GetFullPath(Global.Global.MyDepotPath);
+                    string fullPathMyDocDepot = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
                     string fullPathDocFile = Path.GetFullPath(doc.TempLoc);
                     if (fullPathDocFile.StartsWith(fullPathMyDocDepot) && File.Exists(fullPathDocFile))
                     {
