@@ -16,18 +16,30 @@ namespace Depot.Tests
 {
     public class DropTests
     {
-        // Drags the data over the node and drops it there, as the mouse would.
-        private static void Drop(CtrlDocumentDepot depot, TreeListNode node, IDataObject data)
+        // Drags the data over the node and drops it there, or further below the last row, as the
+        // mouse would: the effect shown stays until the tree changes it, and None drops nothing.
+        private static void Drop(CtrlDocumentDepot depot, TreeListNode node, IDataObject data, bool belowTheRows = false)
         {
             TreeNode view = View(((TreeView)depot.TreeList).Nodes, node);
             view.EnsureVisible();
-            var point = depot.TreeList.PointToScreen(view.Bounds.Location + new System.Drawing.Size(5, 5));
-            var e = new DragEventArgs(data, 0, point.X, point.Y, DragDropEffects.All, DragDropEffects.None);
-            foreach (string name in new[] { "OnDragOver", "OnDragDrop" })
+            var over = view.Bounds.Location + new System.Drawing.Size(5, 5);
+            var e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+            foreach (var at in belowTheRows ? new[] { over, new System.Drawing.Point(5, depot.TreeList.ClientSize.Height - 5) } : new[] { over })
             {
-                typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot.TreeList, new object[] { e });
+                var point = depot.TreeList.PointToScreen(at);
+                e = new DragEventArgs(data, 0, point.X, point.Y, DragDropEffects.All, e.Effect);
+                Raise(depot, "OnDragOver", e);
+            }
+            if (e.Effect != DragDropEffects.None)
+            {
+                Raise(depot, "OnDragDrop", e);
             }
             App.Pump();
+        }
+
+        private static void Raise(CtrlDocumentDepot depot, string name, DragEventArgs e)
+        {
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(depot.TreeList, new object[] { e });
         }
 
         private static TreeNode View(TreeNodeCollection nodes, TreeListNode node)
@@ -100,6 +112,30 @@ namespace Depot.Tests
             Assert.Empty(Host.Server.FolderDB.DocumentItemsFromFolderId(y.FolderId));
             Assert.Equal(new[] { "a.txt" }, Host.Server.FolderDB.DocumentItemsFromFolderId(letters.FolderId).Select(d => d.Name));
             Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Letters")));
+        }
+
+        [Fact]
+        public void OnlyTheDraggedDocumentMovesAndNothingWhenReleasedBelowTheRows()
+        {
+            var depot = App.Start();
+            Entity record = Host.Server.AddRecord(EntityType.Contact, "Bob Jones");
+            var x = App.AddFolder(record, App.Root(record), "X");
+            App.AddFolder(record, App.Root(record), "Y");
+            App.AddDocument(record, x, "a.txt", "alpha");
+            App.AddDocument(record, x, "b.txt", "beta");
+            Host.ShowRecord(record);
+            App.Pump(1500);
+            // Another view of the record drags a while b is selected in the tree.
+            App.Select(depot, App.Node(depot, "a"));
+            var data = Dragged(depot, record);
+            App.Select(depot, App.Node(depot, "b"));
+
+            Drop(depot, App.Node(depot, "Y"), data, belowTheRows: true);
+            Assert.Equal(new[] { "a", "b" }, App.Children(depot, App.Node(depot, "X")));
+
+            Drop(depot, App.Node(depot, "Y"), data);
+            Assert.Equal(new[] { "b.txt" }, Host.Server.FolderDB.DocumentItemsFromFolderId(x.FolderId).Select(d => d.Name));
+            Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Y")));
         }
 
         // What the depot's tree carries when its selection is dragged.

@@ -297,7 +297,7 @@ namespace PELDEBEX.Client.Document.Depot
             // before hit-testing.
             TreeListNode node = this.TreeList.CalcHitInfo(this.TreeList.PointToClient(new Point(e.X, e.Y))).Node;
 
-            // Over empty space, Effect is left unchanged.
+            // Over empty space nothing can be dropped.
             if (node != null)
             {
                 // document drag/drop
@@ -355,6 +355,10 @@ namespace PELDEBEX.Client.Document.Depot
                     e.Effect = Facade.GetDropEffect(this.TreeList, e, param);
                 }
             }
+            else
+            {
+                e.Effect = DragDropEffects.None;
+            }
         }
 
         /// <summary>
@@ -401,10 +405,9 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 DepotItem destArgs = this.TreeList.FindArgs(node);
 
-                // The move batch is built from the current tree selection, not from the dragged
-                // item's list.
-                IList<DepotItem> selectionArgs = this.TreeList.SelectionArgs;
-                DepotContents batch = this.BuildMoveBatch(node, selectionArgs);
+                // The move batch is built from the dragged item's list, the items drag-over checked.
+                IList<DepotItem> draggedArgs = item.ListViews;
+                DepotContents batch = this.BuildMoveBatch(node, draggedArgs);
                 this.AddBatchToTree(batch, destArgs);
             }
             else
