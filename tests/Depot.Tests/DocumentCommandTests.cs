@@ -64,6 +64,23 @@ namespace Depot.Tests
         }
 
         [Fact]
+        public void ARenameTheServerRefusesLeavesTheOldName()
+        {
+            var depot = Show(out Entity record, "offer.pdf");
+            var offer = depot.TreeList.FindArgs(App.Node(depot, "offer"));
+            Host.Server.DocumentDB.Delete(Global.LoginUserId, offer.Document.Id, offer.Folder.FolderId);
+
+            App.Select(depot, App.Node(depot, "offer"));
+            App.Click(depot, "deleteButton");
+            App.Answer(DialogResult.OK);
+            depot.TreeList.ActiveEditor.Text = "contract";
+            depot.TreeList.CloseEditor();
+
+            Assert.Equal("offer.pdf", offer.Document.Name);
+            Assert.Equal(new[] { "offer" }, App.Children(depot, depot.TreeList.Nodes.Single()));
+        }
+
+        [Fact]
         public void TwoUploadedFilesBecomeTwoDocumentsOfTheRecord()
         {
             var depot = App.Start();

@@ -36,6 +36,7 @@ namespace PELDEBEX.Client.Document.Depot
                 TreeListNode node = this.TreeList.FocusedNode;
                 DepotItem depotItem = TreeList.FindArgs(node);
                 string newNodeName = e.Value as string;
+                string oldName = depotItem.Type == DepotItemType.Folder ? depotItem.Folder.Name : depotItem.Document.Name;
                 if (depotItem.Type == DepotItemType.Folder)
                 {
                     depotItem.Folder.Name = newNodeName;
@@ -53,8 +54,8 @@ namespace PELDEBEX.Client.Document.Depot
                     {
 
                         // The server rename runs before any cached path changes; if it throws, the
-                        // catch below returns and skips the icon update, but the in-memory name
-                        // set above stays as edited.
+                        // catch below gives the item its old name back and returns, skipping the
+                        // icon update.
                         client.FolderDB.Rename(depotItem.Folder.FolderId, depotItem.Folder.Name);
 
                         // The paths below a renamed folder are rebuilt depth-first with an
@@ -68,13 +69,13 @@ namespace PELDEBEX.Client.Document.Depot
                         {
                             TreeListNode curNode = stack.Pop();
 
-                            // Only the focused node's subtree is walked, and every node in it has
-                            // a parent, so parentItem is only null if the parent node has no args.
+                            // Only the focused node's subtree is walked; parentItem is null only for a
+                            // top-level folder, whose path is its own name.
                             DepotItem parentItem = TreeList.FindArgs(curNode.ParentNode);
                             DepotItem item = TreeList.FindArgs(curNode);
                             if (item.Type == DepotItemType.Folder)
                             {
-                                item.FullPath = System.IO.Path.Combine(parentItem.FullPath, item.Folder.Name);
+                                item.FullPath = parentItem == null ? item.Folder.Name : System.IO.Path.Combine(parentItem.FullPath, item.Folder.Name);
                                 foreach (TreeListNode childNode in curNode.Nodes)
                                 {
                                     stack.Push(childNode);
@@ -100,6 +101,16 @@ namespace PELDEBEX.Client.Document.Depot
                     // Any failure of the server rename is reported as a name clash. The message
                     // names the item kind ("folder" or "document") in lower case.
                     logger.LogError(ex, Strings.TreeListCellVlaueChanged_NameExist, System.Array.Empty<object>());
+                    // The item and its row take back the name the server still holds.
+                    if (depotItem.Type == DepotItemType.Folder)
+                    {
+                        depotItem.Folder.Name = oldName;
+                    }
+                    else
+                    {
+                        depotItem.Document.Name = oldName;
+                    }
+                    TreeList.UpdateArgs(depotItem, false, true);
                     PELDEBEXMessageBox.Show(LanguageService.GetString(Strings.TreeListCellVlaueChanged_NameExist, depotItem.Type == DepotItemType.Folder ? LanguageService.GetString(Strings.Folder).ToLower() : LanguageService.GetString(Strings.Document).ToLower()), LanguageService.GetString(Strings.TreeListCellVlaueChanged_NameExist), MessageBoxButtons.OK,
                                     MessageBoxIcon.Warning);
                     return;
@@ -283,7 +294,12 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             // 드래그해온 아이템들 중에 하나만 확인한다.
-            Guid docId = dragData.ListViews[0].Document.Id;
+            DepotItem firstDocument = dragData.ListViews.FirstOrDefault(item => item.Document != null);
+            if (firstDocument == null)
+            {
+                return false;
+            }
+            Guid docId = firstDocument.Document.Id;
             string key = string.Format("{0}_{1}", DepotItemType.Document, docId);
             return TreeList.FindArgs(key) != null;
         }
@@ -310,7 +326,7 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     this.TreeList.FocusedNode.Expanded = false;
                 }
-                else if (this.TreeList.FocusedNode != this.TreeList.Nodes[0])
+                else if (this.TreeList.FocusedNode.ParentNode != null)
                 {
                     TreeList.Selection.Clear();
                     TreeList.Selection.Add(this.TreeList.FocusedNode.ParentNode);
