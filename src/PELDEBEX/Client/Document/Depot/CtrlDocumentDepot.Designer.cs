@@ -292,6 +292,8 @@ namespace PELDEBEX.Client.Document.Depot
             this.DepotCommand02,
             this.DepotCommand03,
             this.pasteButton,
+            this.DepotCommand19,
+            this.DepotCommand20,
             this.windowListItem,
             this.DepotCommand08,
             this.DepotSubMenu,
