@@ -102,6 +102,31 @@ namespace Depot.Tests
         }
 
         [Fact]
+        public void ClosingTheHistoryWhileACommentLoadsLeavesTheProgramRunning()
+        {
+            var depot = Open(out _);
+            File.WriteAllText(CheckOut(depot), "two");
+            CheckIn(depot, "2.0");
+            Exception crash = null;
+            UnhandledExceptionEventHandler onCrash = (sender, e) => crash = (Exception)e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += onCrash;
+
+            OnDialog(dialog =>
+            {
+                var list = App.Field<TreeList>(dialog, "m_lvwVersion");
+                App.Pump(500);
+                list.Selection.Clear();
+                list.Selection.Add(list.Nodes[1]); // the version with a comment, then the window closed at once
+                dialog.Close();
+            });
+            Run(depot, "ShowVersionHistory");
+            App.Pump(1000);
+            AppDomain.CurrentDomain.UnhandledException -= onCrash;
+
+            Assert.Null(crash);
+        }
+
+        [Fact]
         public void AnEditToTheWatchedCopyMarksTheItemModifiedAfterAnotherDepotClosed()
         {
             // A new watch manager, as in a new process (each App.Start sets new paths).

@@ -176,24 +176,33 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void GetCommentThread()
         {
-            string commentFilename = "IDS_VERSIONSUMMARY_RETRIVING";
-            if (InvokeRequired)
+            // The form may be closed meanwhile and the server may fail; an exception left on this
+            // thread would end the program.
+            try
             {
-                Invoke(new Action<string>(VerifyCommentId), commentFilename);
-            }
-            else
-            {
-                VerifyCommentId(commentFilename);
-            }
+                string commentFilename = LanguageService.GetString("IDS_VERSIONSUMMARY_RETRIVING");
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<string>(VerifyCommentId), commentFilename);
+                }
+                else
+                {
+                    VerifyCommentId(commentFilename);
+                }
 
-            var commentFilePath = _server.CommentDB.GetCommentFile(m_gCommentId);
-            if (InvokeRequired)
-            {
-                Invoke(new Action<string>(VerifyCommentPath), commentFilePath);
-                return;
-            }
+                var commentFilePath = _server.CommentDB.GetCommentFile(m_gCommentId);
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<string>(VerifyCommentPath), commentFilePath);
+                    return;
+                }
 
-            VerifyCommentPath(commentFilePath);
+                VerifyCommentPath(commentFilePath);
+            }
+            catch (Exception ex)
+            {
+                _logger?.LogError(ex, "Unable to get comments");
+            }
         }
 
         private void VerifyCommentId(string filename)
