@@ -28,7 +28,6 @@ namespace PELDEBEX.Client.Document.Depot
     {
         private readonly IClientImpl _server;
         private static readonly ILogger _logger;
-        private Guid		m_gCommentId;
         private Framework.Documents.DocumentDepot.EventArgs.DepotItem m_item;
         private ServerCluster.Document.Document m_document;
         private bool m_bAvoidEvent = false;
@@ -169,12 +168,11 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void GetComments(Guid commentId)
         {
-            m_gCommentId = commentId;
-            Thread t = new Thread(GetCommentThread);
+            Thread t = new Thread(() => GetCommentThread(commentId));
             t.Start();
         }
 
-        private void GetCommentThread()
+        private void GetCommentThread(Guid commentId)
         {
             // The form may be closed meanwhile and the server may fail; an exception left on this
             // thread would end the program.
@@ -183,21 +181,21 @@ namespace PELDEBEX.Client.Document.Depot
                 string commentFilename = LanguageService.GetString("IDS_VERSIONSUMMARY_RETRIVING");
                 if (InvokeRequired)
                 {
-                    Invoke(new Action<string>(VerifyCommentId), commentFilename);
+                    Invoke(new Action<string, Guid>(VerifyCommentId), commentFilename, commentId);
                 }
                 else
                 {
-                    VerifyCommentId(commentFilename);
+                    VerifyCommentId(commentFilename, commentId);
                 }
 
-                var commentFilePath = _server.CommentDB.GetCommentFile(m_gCommentId);
+                var commentFilePath = _server.CommentDB.GetCommentFile(commentId);
                 if (InvokeRequired)
                 {
-                    Invoke(new Action<string>(VerifyCommentPath), commentFilePath);
+                    Invoke(new Action<string, Guid>(VerifyCommentPath), commentFilePath, commentId);
                     return;
                 }
 
-                VerifyCommentPath(commentFilePath);
+                VerifyCommentPath(commentFilePath, commentId);
             }
             catch (Exception ex)
             {
@@ -205,19 +203,19 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        private void VerifyCommentId(string filename)
+        private void VerifyCommentId(string filename, Guid commentId)
         {
             if (m_lvwVersion.Selection.Count == 1 &&
-                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == m_gCommentId)
+                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == commentId)
             {
                 m_txtComments.NavigateToString(filename);
             }
         }
 
-        private void VerifyCommentPath(string filename)
+        private void VerifyCommentPath(string filename, Guid commentId)
         {
             if (m_lvwVersion.Selection.Count == 1 &&
-                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == m_gCommentId)
+                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == commentId)
             {
                 m_txtComments.Source = new Uri(filename);
             }
