@@ -102,6 +102,35 @@ namespace Depot.Tests
         }
 
         [Fact]
+        public void ARestoreTheServerRefusesIsToldAsFailed()
+        {
+            var depot = Open(out var offer);
+            // Another user checks a new version in meanwhile, so the depot's item is no longer the latest.
+            Host.Server.DocumentDB.CheckOut(offer);
+            Host.Server.DocumentDB.CheckIn(Host.Server.AddUser("Carl"), new PELDEBEX.ServerCluster.Document.VersionRequest { DocumentId = offer.Id, VersionLabel = "2.0", CreateNewVersion = true });
+            Guid latest = Host.Server.DocumentDB.Load(offer.Id).VersionId;
+
+            string caption = null;
+            OnDialog(dialog =>
+            {
+                var list = App.Field<TreeList>(dialog, "m_lvwVersion");
+                list.Selection.Clear();
+                list.Selection.Add(list.Nodes[0]);
+                OnDialog(confirm =>
+                {
+                    confirm.DialogResult = DialogResult.Yes;
+                    OnDialog(result => { caption = result.Text; result.DialogResult = DialogResult.OK; }, dialog);
+                }, dialog);
+                Press(dialog, "m_BarButtonItem_syncVersion");
+                dialog.Close();
+            });
+            Run(depot, "ShowVersionHistory");
+
+            Assert.Equal(latest, Host.Server.DocumentDB.Load(offer.Id).VersionId);
+            Assert.Equal("IDS_ERROR_OCCURED_WHILE_PROCESSING", caption);
+        }
+
+        [Fact]
         public void ClosingTheHistoryWhileACommentLoadsLeavesTheProgramRunning()
         {
             var depot = Open(out _);

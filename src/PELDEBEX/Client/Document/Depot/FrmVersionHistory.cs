@@ -306,8 +306,10 @@ namespace PELDEBEX.Client.Document.Depot
                     bsuccess = true;
                 }
                 MessageBox.Show(
-                    LanguageService.GetString("IDS_SYNCVERSION_SUCCEEDED", version.Label),
-                    LanguageService.GetString("IDS_FIND"));
+                    LanguageService.GetString(bsuccess ? "IDS_SYNCVERSION_SUCCEEDED" : "IDS_SYNCVERSION_FAILED", version.Label),
+                    LanguageService.GetString(bsuccess ? "IDS_FIND" : "IDS_ERROR_OCCURED_WHILE_PROCESSING"),
+                    MessageBoxButtons.OK,
+                    bsuccess ? MessageBoxIcon.None : MessageBoxIcon.Warning);
 
                 return bsuccess;
             }
