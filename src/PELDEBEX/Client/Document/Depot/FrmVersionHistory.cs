@@ -261,6 +261,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             m_lvwVersion.Nodes.Clear();
             LoadVersion(m_item);
+            ShowCommentsSelected();
         }
 
         private void m_lvwVersion_SelectionChanged(object sender, EventArgs e)
