@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Language;
@@ -40,10 +41,9 @@ namespace PELDEBEX.Client.Document.Depot
 
                     m_txeNewValue.Properties.Mask.MaskType = DevExpress.XtraEditors.Mask.MaskType.RegEx;
                     // The mask allows 1 to 252 characters that are not \ / : * ? " < > | and then
-                    // demands the original extension literally, so the user can change the base
-                    // name but not the extension. Path.GetExtension's dot is not escaped, so in
-                    // the regex it matches any character.
-                    m_txeNewValue.Properties.Mask.EditMask = string.Format(@"[^\\\/\:\*\?\""<>\|]{{1,252}}{0}", Path.GetExtension(m_selectedItems[0].OriginalFilename));
+                    // demands the original extension literally (escaped), so the user can change
+                    // the base name but not the extension.
+                    m_txeNewValue.Properties.Mask.EditMask = string.Format(@"[^\\\/\:\*\?\""<>\|]{{1,252}}{0}", Regex.Escape(Path.GetExtension(m_selectedItems[0].OriginalFilename)));
 
                     // Setting Text raises EditValueChanged, which copies the text back into item
                     // 0. So ItemList must already be assigned before this line.
@@ -109,7 +109,7 @@ namespace PELDEBEX.Client.Document.Depot
                 int extensionIndex = cellText.LastIndexOf(".", StringComparison.Ordinal);
                 // The extension is taken from the current cell text, not from OriginalFilename, as
                 // everything from the last dot onward. With no dot, no suffix is required.
-                repositoryItemTEdit.Mask.EditMask = @"[^\\\/\:\*\?\""<>\|]{1,252}" + (extensionIndex >= 0 ? cellText.Substring(extensionIndex) : string.Empty);
+                repositoryItemTEdit.Mask.EditMask = @"[^\\\/\:\*\?\""<>\|]{1,252}" + (extensionIndex >= 0 ? Regex.Escape(cellText.Substring(extensionIndex)) : string.Empty);
                 e.RepositoryItem = repositoryItemTEdit;
             }
         }
