@@ -170,6 +170,14 @@ namespace Depot.Tests
             File.AppendAllText(copy, " edited");
             App.Pump(1000);
             Assert.True(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
+
+            // The tree loaded anew takes the state from the watch manager.
+            Entity bob = depot.TreeList.FindArgs(App.Node(depot, "offer")).EntityOwner;
+            Host.ShowRecord(Host.Record);
+            App.Pump(1500);
+            Host.ShowRecord(bob);
+            App.Pump(1500);
+            Assert.True(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
         }
 
         private static CtrlDocumentDepot Open(out PELDEBEX.ServerCluster.Document.Document offer)
