@@ -102,6 +102,60 @@ namespace Depot.Tests
         }
 
         [Fact]
+        public void ARestoreTheServerRefusesIsToldAsFailed()
+        {
+            var depot = Open(out var offer);
+            // Another user checks a new version in meanwhile, so the depot's item is no longer the latest.
+            Host.Server.DocumentDB.CheckOut(offer);
+            Host.Server.DocumentDB.CheckIn(Host.Server.AddUser("Carl"), new PELDEBEX.ServerCluster.Document.VersionRequest { DocumentId = offer.Id, VersionLabel = "2.0", CreateNewVersion = true });
+            Guid latest = Host.Server.DocumentDB.Load(offer.Id).VersionId;
+
+            string caption = null;
+            OnDialog(dialog =>
+            {
+                var list = App.Field<TreeList>(dialog, "m_lvwVersion");
+                list.Selection.Clear();
+                list.Selection.Add(list.Nodes[0]);
+                OnDialog(confirm =>
+                {
+                    confirm.DialogResult = DialogResult.Yes;
+                    OnDialog(result => { caption = result.Text; result.DialogResult = DialogResult.OK; }, dialog);
+                }, dialog);
+                Press(dialog, "m_BarButtonItem_syncVersion");
+                dialog.Close();
+            });
+            Run(depot, "ShowVersionHistory");
+
+            Assert.Equal(latest, Host.Server.DocumentDB.Load(offer.Id).VersionId);
+            Assert.Equal("IDS_ERROR_OCCURED_WHILE_PROCESSING", caption);
+        }
+
+        [Fact]
+        public void ClosingTheHistoryWhileACommentLoadsLeavesTheProgramRunning()
+        {
+            var depot = Open(out _);
+            File.WriteAllText(CheckOut(depot), "two");
+            CheckIn(depot, "2.0");
+            Exception crash = null;
+            UnhandledExceptionEventHandler onCrash = (sender, e) => crash = (Exception)e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += onCrash;
+
+            OnDialog(dialog =>
+            {
+                var list = App.Field<TreeList>(dialog, "m_lvwVersion");
+                App.Pump(500);
+                list.Selection.Clear();
+                list.Selection.Add(list.Nodes[1]); // the version with a comment, then the window closed at once
+                dialog.Close();
+            });
+            Run(depot, "ShowVersionHistory");
+            App.Pump(1000);
+            AppDomain.CurrentDomain.UnhandledException -= onCrash;
+
+            Assert.Null(crash);
+        }
+
+        [Fact]
         public void AnEditToTheWatchedCopyMarksTheItemModifiedAfterAnotherDepotClosed()
         {
             // A new watch manager, as in a new process (each App.Start sets new paths).
@@ -115,6 +169,14 @@ namespace Depot.Tests
 
             File.AppendAllText(copy, " edited");
             App.Pump(1000);
+            Assert.True(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
+
+            // The tree loaded anew takes the state from the watch manager.
+            Entity bob = depot.TreeList.FindArgs(App.Node(depot, "offer")).EntityOwner;
+            Host.ShowRecord(Host.Record);
+            App.Pump(1500);
+            Host.ShowRecord(bob);
+            App.Pump(1500);
             Assert.True(depot.TreeList.FindArgs(App.Node(depot, "offer")).IfModified);
         }
 

@@ -28,7 +28,6 @@ namespace PELDEBEX.Client.Document.Depot
     {
         private readonly IClientImpl _server;
         private static readonly ILogger _logger;
-        private Guid		m_gCommentId;
         private Framework.Documents.DocumentDepot.EventArgs.DepotItem m_item;
         private ServerCluster.Document.Document m_document;
         private bool m_bAvoidEvent = false;
@@ -169,46 +168,54 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void GetComments(Guid commentId)
         {
-            m_gCommentId = commentId;
-            Thread t = new Thread(GetCommentThread);
+            Thread t = new Thread(() => GetCommentThread(commentId));
             t.Start();
         }
 
-        private void GetCommentThread()
+        private void GetCommentThread(Guid commentId)
         {
-            string commentFilename = "IDS_VERSIONSUMMARY_RETRIVING";
-            if (InvokeRequired)
+            // The form may be closed meanwhile and the server may fail; an exception left on this
+            // thread would end the program.
+            try
             {
-                Invoke(new Action<string>(VerifyCommentId), commentFilename);
-            }
-            else
-            {
-                VerifyCommentId(commentFilename);
-            }
+                string commentFilename = LanguageService.GetString("IDS_VERSIONSUMMARY_RETRIVING");
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<string, Guid>(VerifyCommentId), commentFilename, commentId);
+                }
+                else
+                {
+                    VerifyCommentId(commentFilename, commentId);
+                }
 
-            var commentFilePath = _server.CommentDB.GetCommentFile(m_gCommentId);
-            if (InvokeRequired)
-            {
-                Invoke(new Action<string>(VerifyCommentPath), commentFilePath);
-                return;
-            }
+                var commentFilePath = _server.CommentDB.GetCommentFile(commentId);
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<string, Guid>(VerifyCommentPath), commentFilePath, commentId);
+                    return;
+                }
 
-            VerifyCommentPath(commentFilePath);
+                VerifyCommentPath(commentFilePath, commentId);
+            }
+            catch (Exception ex)
+            {
+                _logger?.LogError(ex, "Unable to get comments");
+            }
         }
 
-        private void VerifyCommentId(string filename)
+        private void VerifyCommentId(string filename, Guid commentId)
         {
             if (m_lvwVersion.Selection.Count == 1 &&
-                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == m_gCommentId)
+                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == commentId)
             {
                 m_txtComments.NavigateToString(filename);
             }
         }
 
-        private void VerifyCommentPath(string filename)
+        private void VerifyCommentPath(string filename, Guid commentId)
         {
             if (m_lvwVersion.Selection.Count == 1 &&
-                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == m_gCommentId)
+                ((Version)m_lvwVersion.Selection[0].Tag).CommentId == commentId)
             {
                 m_txtComments.Source = new Uri(filename);
             }
@@ -254,6 +261,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             m_lvwVersion.Nodes.Clear();
             LoadVersion(m_item);
+            ShowCommentsSelected();
         }
 
         private void m_lvwVersion_SelectionChanged(object sender, EventArgs e)
@@ -299,8 +307,10 @@ namespace PELDEBEX.Client.Document.Depot
                     bsuccess = true;
                 }
                 MessageBox.Show(
-                    LanguageService.GetString("IDS_SYNCVERSION_SUCCEEDED", version.Label),
-                    LanguageService.GetString("IDS_FIND"));
+                    LanguageService.GetString(bsuccess ? "IDS_SYNCVERSION_SUCCEEDED" : "IDS_SYNCVERSION_FAILED", version.Label),
+                    LanguageService.GetString(bsuccess ? "IDS_FIND" : "IDS_ERROR_OCCURED_WHILE_PROCESSING"),
+                    MessageBoxButtons.OK,
+                    bsuccess ? MessageBoxIcon.None : MessageBoxIcon.Warning);
 
                 return bsuccess;
             }
