@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -121,6 +122,17 @@ namespace Depot.Tests
             ModuleInfoCollection.DefaultModule.RaiseSupportedEvent(Key(3668), this, new SyncEventArgs(record));
             App.Pump(1500);
             Assert.Equal(new[] { "cv", "Letters" }, App.Children(depot, depot.TreeList.Nodes.Single()));
+
+            // After an empty selection a sync has nothing to reload and tells of no failure.
+            Host.Depot.PerformAction(Key(3026), Host.MainWindow, new MultiEntityArgs());
+            var shown = new List<string>();
+            using (var timer = new Timer { Interval = 50, Enabled = true })
+            {
+                timer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => { shown.Add(f.Text); f.DialogResult = DialogResult.OK; });
+                ModuleInfoCollection.DefaultModule.RaiseSupportedEvent(Key(3668), this, new SyncEventArgs(record));
+                App.Pump(500);
+            }
+            Assert.Empty(shown);
         }
 
         [Fact]

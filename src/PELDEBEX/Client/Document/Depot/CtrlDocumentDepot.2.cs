@@ -405,7 +405,7 @@ namespace PELDEBEX.Client.Document.Depot
 
         private EventArgs HandleItemSynced(string eventName, object sender, EventArgs e)
         {
-            if (entityArgs == null)
+            if (entityArgs == null || entityArgs.Entities.Count == 0)
                 return null;
 
             SyncEventArgs syncArgs = (SyncEventArgs)e;
