@@ -86,7 +86,7 @@ namespace Depot.Tests
         [Fact]
         public void SaveAsWritesTheDocumentsBytesToTheChosenPath()
         {
-            var depot = Show(out Entity record, "offer.pdf");
+            var depot = Show(out Entity record, "offer.pdf", "cv.pdf");
             string target = Path.Combine(NewFolder(), "copy.pdf");
 
             App.Select(depot, App.Node(depot, "offer"));
@@ -94,6 +94,18 @@ namespace Depot.Tests
             App.Click(depot, "DepotCommand07");
 
             Assert.Equal("offer.pdf text", File.ReadAllText(target));
+
+            // Saved again to the same path, the overwrite confirmed, it replaces the read-only copy.
+            App.Select(depot, App.Node(depot, "cv"));
+            App.Answer(DialogResult.OK, dialog => App.TypeFileNames(dialog, target));
+            using (var boxes = new Timer { Interval = 50, Enabled = true })
+            {
+                // Confirms the overwrite, and closes a failure message should one come.
+                boxes.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.DialogResult = DialogResult.OK);
+                App.Click(depot, "DepotCommand07");
+            }
+
+            Assert.Equal("cv.pdf text", File.ReadAllText(target));
         }
 
         [Fact]
@@ -147,6 +159,26 @@ namespace Depot.Tests
             string copy = Directory.GetFiles(Global.DocumentWatcherPath, "offer.pdf", SearchOption.AllDirectories).Single();
             Assert.Equal("offer text", File.ReadAllText(copy));
             Assert.False(File.GetAttributes(copy).HasFlag(FileAttributes.ReadOnly));
+        }
+
+        [Fact]
+        public void EditingMoreThanThreeDocumentsAsksToOpenThem()
+        {
+            var depot = App.Start();
+            foreach (string name in new[] { "a", "b", "c", "d" })
+            {
+                Host.Server.DocumentDB.CheckOut(App.AddDocument(Host.Record, App.Root(Host.Record), name + ".txt", name));
+            }
+            Host.ShowRecord(Host.Server.AddRecord(EntityType.Contact, "Bob Jones"));
+            Host.ShowRecord(Host.Record);
+            App.Pump(1500);
+            App.Select(depot, App.Node(depot, "a"), App.Node(depot, "b"), App.Node(depot, "c"), App.Node(depot, "d"));
+
+            string question = null;
+            App.Answer(DialogResult.No, dialog => question = App.Field<string>(dialog, "msgbox_text"));
+            App.Call(depot, "OpenSelectedItems");
+
+            Assert.Equal("Message.Depot.08", question);
         }
 
         [Theory]

@@ -158,7 +158,7 @@ namespace PELDEBEX.Client.Document.Depot
             var depotItems = TreeList.SelectionArgs;
             // For more than three items the user must confirm first; any answer other than Yes
             // cancels the whole operation.
-            if(depotItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString(LanguageConstant.MSG_COMFIRM_DELETE), depotItems.Count), LanguageService.GetString(LanguageConstant.TITLE_CONFIRM), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            if(depotItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.08"), depotItems.Count), LanguageService.GetString(LanguageConstant.TITLE_CONFIRM), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
                 return;
             }
@@ -169,11 +169,10 @@ namespace PELDEBEX.Client.Document.Depot
             }
             catch (Exception exc)
             {
-                // The log text and failure message refer to delete although this path opens
-                // documents; any exception from the open worker is reported here and the remaining
-                // items are not retried.
-                logger.LogError(exc, "Exception in delete document or folder");
-                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.MSG_DELETE_FAIL), LanguageService.GetString(LanguageConstant.TITLE_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                // Any exception from the open worker is reported here and the remaining items are
+                // not retried.
+                logger.LogError(exc, "Exception in open document");
+                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.FailedToOpenItem, LanguageService.GetString(depotItems.Count == 1 ? LanguageConstant.Document : LanguageConstant.DocumentPlural)), LanguageService.GetString(LanguageConstant.OpenError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -409,9 +408,15 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     var worker = new DownloadWorker(TreeList);
                     // The downloaded file is moved, not copied, to the chosen path and then marked
-                    // read-only. File.Move throws if the target already exists, and that case is
-                    // reported as a failure.
-                    File.Move(worker.Run(new List<DepotItem>{ selectedArgs }, true, true, Global.Global.FrmMain)[0].BinaryFilePath, saveFileDialog.FileName);
+                    // read-only. A file the user chose to overwrite (it may be read-only from an
+                    // earlier save) is removed only once the download has succeeded.
+                    var downloaded = worker.Run(new List<DepotItem>{ selectedArgs }, true, true, Global.Global.FrmMain)[0].BinaryFilePath;
+                    if (File.Exists(saveFileDialog.FileName))
+                    {
+                        File.SetAttributes(saveFileDialog.FileName, FileAttributes.Normal);
+                        File.Delete(saveFileDialog.FileName);
+                    }
+                    File.Move(downloaded, saveFileDialog.FileName);
                     File.SetAttributes(saveFileDialog.FileName, FileAttributes.ReadOnly);
                 }
                 catch (Exception exc)
