@@ -131,10 +131,9 @@ namespace PELDEBEX.Client.Document.Depot
             if (Global.Global.IsEnabled(ClientFeatureType.Scanning) && folders == 0 && documents == 1)
             {
                 TaskButton.Visibility = BarItemVisibility.Always;
-                // Index 0 is safe here because exactly one document and no folder is selected; a
-                // null entry would have been skipped in the count, so that entry must be the
-                // document.
-                var depotItem = TreeList.SelectionArgs[0];
+                // Exactly one document and no folder is selected; entries without an item were
+                // skipped in the count, so the first entry with an item is that document.
+                var depotItem = TreeList.SelectionArgs.First(item => item != null);
                 TaskActionButton.Visibility = depotItem.Document.TaskId != Guid.Empty ? BarItemVisibility.Always : BarItemVisibility.Never;
             }
             else
@@ -205,9 +204,9 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 return;
             }
-            // The name is made unique among the focused node's folders, while the parent comes
-            // from the item found above, so the two can differ when nothing is focused.
-            var newFolderName = GenerateFolderName(LanguageService.GetString(LanguageConstant.NEW_FOLDER), TreeList.FocusedNode);
+            // The name is made unique among the folders of the item found above, the new folder's
+            // parent.
+            var newFolderName = GenerateFolderName(LanguageService.GetString(LanguageConstant.NEW_FOLDER), TreeList.FindNode(depotItem.UID));
             var newFolder = new DepotItem
             {
                 Type = DepotItemType.Folder,
@@ -280,9 +279,8 @@ namespace PELDEBEX.Client.Document.Depot
             // counter starts at 1 after the plain base name is taken.
             while(this.Exist(parentNode, DepotItemType.Folder, string.Empty, string.Empty, candidate))
             {
-                // The format string is used directly as a constant, not looked up through
-                // LanguageService.
-                candidate = string.Format(LanguageConstant.NEW_FOLDER_N, baseName, i++);
+                // The numbered pattern is looked up through LanguageService like the base name.
+                candidate = string.Format(LanguageService.GetString(LanguageConstant.NEW_FOLDER_N), baseName, i++);
             }
             return candidate;
         }

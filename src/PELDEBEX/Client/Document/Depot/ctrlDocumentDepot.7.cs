@@ -81,7 +81,7 @@ namespace PELDEBEX.Client.Document.Depot
                         break;
                 }
 
-                var dlg = new FrmFileRename()
+                using var dlg = new FrmFileRename()
                 {
                     AutoNamingGenerator = autoNamingGenerator,
                     ItemList = infoList
