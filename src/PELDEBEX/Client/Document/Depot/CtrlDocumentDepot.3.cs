@@ -131,10 +131,9 @@ namespace PELDEBEX.Client.Document.Depot
             if (Global.Global.IsEnabled(ClientFeatureType.Scanning) && folders == 0 && documents == 1)
             {
                 TaskButton.Visibility = BarItemVisibility.Always;
-                // Index 0 is safe here because exactly one document and no folder is selected; a
-                // null entry would have been skipped in the count, so that entry must be the
-                // document.
-                var depotItem = TreeList.SelectionArgs[0];
+                // Exactly one document and no folder is selected; entries without an item were
+                // skipped in the count, so the first entry with an item is that document.
+                var depotItem = TreeList.SelectionArgs.First(item => item != null);
                 TaskActionButton.Visibility = depotItem.Document.TaskId != Guid.Empty ? BarItemVisibility.Always : BarItemVisibility.Never;
             }
             else
@@ -158,7 +157,7 @@ namespace PELDEBEX.Client.Document.Depot
             var depotItems = TreeList.SelectionArgs;
             // For more than three items the user must confirm first; any answer other than Yes
             // cancels the whole operation.
-            if(depotItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString(LanguageConstant.MSG_COMFIRM_DELETE), depotItems.Count), LanguageService.GetString(LanguageConstant.TITLE_CONFIRM), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            if(depotItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.08"), depotItems.Count), LanguageService.GetString(LanguageConstant.TITLE_CONFIRM), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
             {
                 return;
             }
@@ -169,11 +168,10 @@ namespace PELDEBEX.Client.Document.Depot
             }
             catch (Exception exc)
             {
-                // The log text and failure message refer to delete although this path opens
-                // documents; any exception from the open worker is reported here and the remaining
-                // items are not retried.
-                logger.LogError(exc, "Exception in delete document or folder");
-                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.MSG_DELETE_FAIL), LanguageService.GetString(LanguageConstant.TITLE_ERROR), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                // Any exception from the open worker is reported here and the remaining items are
+                // not retried.
+                logger.LogError(exc, "Exception in open document");
+                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.FailedToOpenItem, LanguageService.GetString(depotItems.Count == 1 ? LanguageConstant.Document : LanguageConstant.DocumentPlural)), LanguageService.GetString(LanguageConstant.OpenError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -206,9 +204,9 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 return;
             }
-            // The name is made unique among the focused node's folders, while the parent comes
-            // from the item found above, so the two can differ when nothing is focused.
-            var newFolderName = GenerateFolderName(LanguageService.GetString(LanguageConstant.NEW_FOLDER), TreeList.FocusedNode);
+            // The name is made unique among the folders of the item found above, the new folder's
+            // parent.
+            var newFolderName = GenerateFolderName(LanguageService.GetString(LanguageConstant.NEW_FOLDER), TreeList.FindNode(depotItem.UID));
             var newFolder = new DepotItem
             {
                 Type = DepotItemType.Folder,
@@ -281,9 +279,8 @@ namespace PELDEBEX.Client.Document.Depot
             // counter starts at 1 after the plain base name is taken.
             while(this.Exist(parentNode, DepotItemType.Folder, string.Empty, string.Empty, candidate))
             {
-                // The format string is used directly as a constant, not looked up through
-                // LanguageService.
-                candidate = string.Format(LanguageConstant.NEW_FOLDER_N, baseName, i++);
+                // The numbered pattern is looked up through LanguageService like the base name.
+                candidate = string.Format(LanguageService.GetString(LanguageConstant.NEW_FOLDER_N), baseName, i++);
             }
             return candidate;
         }
@@ -409,9 +406,15 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     var worker = new DownloadWorker(TreeList);
                     // The downloaded file is moved, not copied, to the chosen path and then marked
-                    // read-only. File.Move throws if the target already exists, and that case is
-                    // reported as a failure.
-                    File.Move(worker.Run(new List<DepotItem>{ selectedArgs }, true, true, Global.Global.FrmMain)[0].BinaryFilePath, saveFileDialog.FileName);
+                    // read-only. A file the user chose to overwrite (it may be read-only from an
+                    // earlier save) is removed only once the download has succeeded.
+                    var downloaded = worker.Run(new List<DepotItem>{ selectedArgs }, true, true, Global.Global.FrmMain)[0].BinaryFilePath;
+                    if (File.Exists(saveFileDialog.FileName))
+                    {
+                        File.SetAttributes(saveFileDialog.FileName, FileAttributes.Normal);
+                        File.Delete(saveFileDialog.FileName);
+                    }
+                    File.Move(downloaded, saveFileDialog.FileName);
                     File.SetAttributes(saveFileDialog.FileName, FileAttributes.ReadOnly);
                 }
                 catch (Exception exc)
