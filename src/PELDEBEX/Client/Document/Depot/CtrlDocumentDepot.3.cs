@@ -171,7 +171,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // Any exception from the open worker is reported here and the remaining items are
                 // not retried.
                 logger.LogError(exc, "Exception in open document");
-                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.FailedToOpenItem, LanguageService.GetString(depotItems.Count == 1 ? LanguageConstant.Document : LanguageConstant.DocumentPlural)), LanguageService.GetString(LanguageConstant.OpenError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageConstant.FailedToOpenItem, LanguageService.GetString(LanguageConstant.DocumentPlural)), LanguageService.GetString(LanguageConstant.OpenError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 

@@ -41,8 +41,8 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			{
 				IList<DepotItem> array = TreeList.SelectionArgs;
 				// Only selections of more than three items ask for confirmation. Smaller
-				// selections are deleted without a prompt.
-				if (array.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString(LanguageString.FrmStrDocumentDepotDeleteConfirmMore), ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				// selections are checked out without a prompt.
+				if (array.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.17"), ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 				{
 					return;
 				}
@@ -65,9 +65,8 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 	private void RevertItems()
 		{
 			IList<DepotItem> array = TreeList.SelectionArgs;
-			// Revert reuses the delete-confirmation text and, like delete, only asks when more
-			// than three items are selected.
-			if (((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count > 3 && PELDEBEXMessageBox.Show(this, LanguageService.GetString(LanguageString.FrmStrDocumentDepotDeleteConfirmMore, ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			// Revert, like check-out, only asks when more than three items are selected.
+			if (((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count > 3 && PELDEBEXMessageBox.Show(this, LanguageService.GetString("Message.Depot.21", ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 			{
 				return;
 			}
