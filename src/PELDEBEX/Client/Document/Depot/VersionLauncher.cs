@@ -71,9 +71,10 @@ namespace VersionOpening
                 string fileName = Path.GetFileName(e.DocumentName);
                 if (string.IsNullOrEmpty(fileName) || fileName == "." || fileName == "..")
                     throw new ArgumentException("Invalid document name.", "e");
-                string strPath = Path.Combine(Disk.GetTempFolder(Global.TempPath), fileName);
+                // A file of this name already in the temp folder (another version opened before)
+                // is kept, and the copy takes a numbered name beside it.
+                string strPath = PELDEBEX.Library.CommonLibrary.Disk.AutoFilename(Disk.GetTempFolder(Global.TempPath), fileName);
 
-                // File.Move throws if a file with this name already exists in the temp folder.
                 File.Move(version.TempLoc, strPath);
                 // The read-only attribute discourages editing an older version as if it were
                 // current.
