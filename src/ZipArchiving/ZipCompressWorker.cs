@@ -34,9 +34,9 @@ namespace ZipArchiving
         private readonly IDocumentDB documentDb;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public ZipCompressWorker(IDocumentDB e)
+        public ZipCompressWorker(IDocumentDB itemDB)
         {
-            documentDb = e;
+            documentDb = itemDB;
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace ZipArchiving
         {
             // Stays null when the task is cancelled before the archive step or a transfer fails,
             // so callers must treat null as "no archive".
-            var text = default(string);
+            var archivePath = default(string);
             try
             {
                 // Cancellation is checked before each phase so that a cancel during fetching skips
@@ -62,7 +62,7 @@ namespace ZipArchiving
                 }
                 if (!IfCancel)
                 {
-                    text = CreateArchive(param);
+                    archivePath = CreateArchive(param);
                 }
             }
             catch (FileTransferException ex)
@@ -77,7 +77,7 @@ namespace ZipArchiving
                         MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
             }
-            return text;
+            return archivePath;
         }
 
         /// <summary>
@@ -90,10 +90,10 @@ namespace ZipArchiving
             // An empty list never enters the loop, so the division by count below cannot run with
             // zero.
             var count = param.Count;
-            var num = 0;
-            var num2 = 0;
-            var text = LanguageService.GetString("Worker_Get_Progress_Name", num, count);
-            OnWorkerProgress(num2, 100L, text);
+            var fileIndex = 0;
+            var percent = 0;
+            var message = LanguageService.GetString("Worker_Get_Progress_Name", fileIndex, count);
+            OnWorkerProgress(percent, 100L, message);
             foreach (var compressItem in param)
             {
                 if (IfCancel)
@@ -107,19 +107,19 @@ namespace ZipArchiving
                     var documentLong = documentDb.Read(Global.LoginUserId, compressItem.DepotItem.Document.Id);
                     // The downloaded file is moved into the temp folder under the document's own
                     // file name, or a numbered one where a file of that name is already there.
-                    var text2 = CommonDisk.AutoFilename(ClientDisk.GetTempFolder(Global.TempPath),
+                    var tempFile = CommonDisk.AutoFilename(ClientDisk.GetTempFolder(Global.TempPath),
                         Path.GetFileName(compressItem.DepotItem.Document.Name));
-                    File.Move(documentLong.TempLoc, text2);
+                    File.Move(documentLong.TempLoc, tempFile);
                     // The item is updated in place, so later steps and the caller see the new
                     // local path.
-                    compressItem.DepotItem.BinaryFilePath = text2;
+                    compressItem.DepotItem.BinaryFilePath = tempFile;
                 }
-                ++num;
+                ++fileIndex;
                 // Float math avoids integer truncation before scaling, e.g. 1 of 3 done gives
                 // (int)(100f * 1 / 3) = 33.
-                num2 = (int)(100f * num / count);
-                text = LanguageService.GetString("Worker_Get_Progress_Name", num, count);
-                OnWorkerProgress(num2, 100L, text);
+                percent = (int)(100f * fileIndex / count);
+                message = LanguageService.GetString("Worker_Get_Progress_Name", fileIndex, count);
+                OnWorkerProgress(percent, 100L, message);
             }
         }
 
@@ -134,19 +134,19 @@ namespace ZipArchiving
         private string CreateArchive(IEnumerable<CompressItem> param)
         {
             // A fresh GUID name keeps repeated exports from clashing in the temp folder.
-            var text = string.Format("{0}{1}{2}.zip", ClientDisk.GetTempFolder(), Path.DirectorySeparatorChar, Guid.NewGuid());
-            IList<ZipInputArg> list = new List<ZipInputArg>();
+            var archivePath = string.Format("{0}{1}{2}.zip", ClientDisk.GetTempFolder(), Path.DirectorySeparatorChar, Guid.NewGuid());
+            IList<ZipInputArg> inputFiles = new List<ZipInputArg>();
             foreach (var compressItem in param)
             {
                 var depotItem = compressItem.DepotItem;
                 var filePath = depotItem.BinaryFilePath;
                 // The entry path inside the archive is the item's folder plus the document's file
                 // name, which keeps the folder layout.
-                var filePath2 = Path.Combine(compressItem.Folder, Path.GetFileName(depotItem.Document.Name));
-                list.Add(new ZipInputArg(filePath, filePath2));
+                var entryPath = Path.Combine(compressItem.Folder, Path.GetFileName(depotItem.Document.Name));
+                inputFiles.Add(new ZipInputArg(filePath, entryPath));
             }
-            var text2 = LanguageService.GetString("Compress_Uploaded_File_Name");
-            OnWorkerProgress(0L, 100L, text2);
+            var message = LanguageService.GetString("Compress_Uploaded_File_Name");
+            OnWorkerProgress(0L, 100L, message);
             // Handlers are attached before compressing so progress is reported throughout;
             // disposal releases the zip library even when compressing throws.
             using (var zipLib = new ZipLib(true))
@@ -154,9 +154,9 @@ namespace ZipArchiving
                 zipLib.OnWriteZipPercentDone += OnWriteZipPercentDone;
                 zipLib.OnToBeZipped += OnToBeZipped;
                 zipLib.OnWriteZipEnd += OnWriteZipEnd;
-                zipLib.CompressFiles(list, text);
+                zipLib.CompressFiles(inputFiles, archivePath);
             }
-            return text;
+            return archivePath;
         }
 
         /// <summary>
@@ -180,9 +180,9 @@ namespace ZipArchiving
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnToBeZipped(object sender, ToBeZippedEventArgs e)
         {
-            var text = LanguageService.GetString("Compress_Uploaded_File_Name");
+            var message = LanguageService.GetString("Compress_Uploaded_File_Name");
             // Resets progress to 0 for each file about to be added.
-            OnWorkerProgress(0L, 100L, text);
+            OnWorkerProgress(0L, 100L, message);
         }
 
         /// <summary>
