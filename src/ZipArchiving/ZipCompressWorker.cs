@@ -68,9 +68,9 @@ namespace ZipArchiving
             catch (FileTransferException ex)
             {
                 Logger.Error("Worker run exception.", ex);
-                // A transfer failure with Type 0 is only logged; any other type also shows a
+                // A cancelled transfer (Type Cancel) is only logged; any other type also shows a
                 // message box to the user.
-                if (ex.Type != 0)
+                if (ex.Type != FileTransferException.ExceptionType.Cancel)
                 {
                     PELDEBEXMessageBox.Show(LanguageService.GetString("Data_export_failure"),
                         LanguageService.GetString("ugcErrMsgTitle"),
