@@ -32,35 +32,35 @@ namespace DepotDragDrop
         {
             // First pass counts documents so the array can be sized exactly; other item types are
             // ignored.
-            var num = 0;
+            var documentCount = 0;
             foreach (var depotItem in args)
             {
                 if (depotItem.Type == DepotItemType.Document)
                 {
-                    ++num;
+                    ++documentCount;
                 }
             }
             // With no documents, null is returned and nothing is put on the clipboard.
-            if (num > 0)
+            if (documentCount > 0)
             {
-                var array = new DepotItem[num];
-                var num2 = 0;
-                foreach (var depotItem2 in args)
+                var documents = new DepotItem[documentCount];
+                var index = 0;
+                foreach (var depotItem in args)
                 {
-                    if (depotItem2.Type == DepotItemType.Document)
+                    if (depotItem.Type == DepotItemType.Document)
                     {
-                        array[num2] = depotItem2;
-                        ++num2;
+                        documents[index] = depotItem;
+                        ++index;
                     }
                 }
                 // The owner of the first document is used for the whole drag item, so the
                 // selection is assumed to share one owner.
-                var entityOwner = array[0].EntityOwner;
-                var obj = new DepotDocumentDragItem("Depot", array,
+                var entityOwner = documents[0].EntityOwner;
+                var dragItem = new DepotDocumentDragItem("Depot", documents,
                     CopyType.Copy, entityOwner);
                 var dataObject = new DataObject();
                 // Stored under the drag item type so a paste target can retrieve it by that type.
-                dataObject.SetData(typeof(DepotDocumentDragItem), obj);
+                dataObject.SetData(typeof(DepotDocumentDragItem), dragItem);
                 return dataObject;
             }
             return null;
