@@ -24,16 +24,16 @@ namespace Documents.Depot.Association
 {
     internal class AssociatedFileItem : PELDEBEX.Client.Document.Depot.AssociateItem
     {
-        public PELDEBEX.ServerCluster.Object.Entity TargetEntity; public PELDEBEX.ServerCluster.Document.FolderShort TargetFolder;
+        public PELDEBEX.ServerCluster.Object.Entity EntityOwner; public PELDEBEX.ServerCluster.Document.FolderShort OriginalFolder;
 
         public AssociatedFileItem(string name, string path, long size, System.Guid id, PELDEBEX.ServerCluster.Object.Entity entity, PELDEBEX.ServerCluster.Document.FolderShort folder
-          , PELDEBEX.ServerCluster.Object.Entity targetEntity, PELDEBEX.ServerCluster.Document.FolderShort targetFolder)
+          , PELDEBEX.ServerCluster.Object.Entity entityOwner, PELDEBEX.ServerCluster.Document.FolderShort originalFolder)
           : base(name, path, size, id, entity, folder)
-        { this.TargetEntity = targetEntity; this.TargetFolder = targetFolder; }
+        { this.EntityOwner = entityOwner; this.OriginalFolder = originalFolder; }
         public AssociatedFileItem(string name, string path, long size, System.Guid id, PELDEBEX.ServerCluster.Object.Entity entity, PELDEBEX.ServerCluster.Document.Document document
-          , PELDEBEX.ServerCluster.Document.FolderShort folder, PELDEBEX.ServerCluster.Object.Entity targetEntity, PELDEBEX.ServerCluster.Document.FolderShort targetFolder)
+          , PELDEBEX.ServerCluster.Document.FolderShort folder, PELDEBEX.ServerCluster.Object.Entity entityOwner, PELDEBEX.ServerCluster.Document.FolderShort originalFolder)
           : base(name, path, size, id, entity, document, folder)
-        { this.TargetEntity = targetEntity; this.TargetFolder = targetFolder; }
+        { this.EntityOwner = entityOwner; this.OriginalFolder = originalFolder; }
     }
 }
 
@@ -97,11 +97,11 @@ namespace Documents.Depot.Transfer
                         DocumentLong docLong = new DocumentLong() { Document = docItem.Document, FolderShort = docItem.Folder, TempLoc = docItem.Path };
                         ItemRelation r2 = new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docItem.Document.Id);
                         docLong.ItemRelation = new ItemRelation[] { r2 };
-                        // When the target entity differs and this entity already has the document
+                        // When the owner entity differs and this entity already has the document
                         // linked, the item is skipped with a warning and is not moved.
-                        if (docItem.TargetEntity != docItem.Entity && documentDB.Contains(new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docLong.Document.Id)))
+                        if (docItem.EntityOwner != docItem.Entity && documentDB.Contains(new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docLong.Document.Id)))
                         { PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.GetString(24862), LanguageService.GetString(StringTable.GetString(2340)).ToLower(), docItem.Filename, Entity.GetEntityName(docItem.Entity.EntityType, true), PELDEBEX.Client.Access.Cache.Shared.GetEntityName(docItem.Entity)), LanguageService.GetString(StringTable.GetString(24938)), MessageBoxButtons.OK, MessageBoxIcon.Warning); continue; }
-                        documentDB.MoveSpecial(docLong, docItem.TargetEntity, docItem.TargetFolder);
+                        documentDB.MoveSpecial(docLong, docItem.EntityOwner, docItem.OriginalFolder);
                         documentList.Add(docLong);
                     }
                 }
