@@ -54,22 +54,22 @@ namespace Documents.Depot.Transfer
             this.depotTree = ctrlBaseTreeList; this.documentDB = ServerProvider.Server.DocumentDB; folderDB = ServerProvider.Server.FolderDB;
         }
 
-        protected override DocumentListCache _Run(IList<AssociatedFileItem> list)
+        protected override DocumentListCache _Run(IList<AssociatedFileItem> items)
         {
-            DocumentListCache r = new DocumentListCache(); var documentList = r.GetDocuments();
-            int num = 0, count = list.Count; bool flag = false;
+            DocumentListCache result = new DocumentListCache(); var documentList = result.GetDocuments();
+            int index = 0, count = items.Count; bool isSingleFile = false;
             // A single file reports byte-level progress from documentDB instead of item counts, so
             // the handler is attached only in that case and detached again in the finally block,
             // or before returning on a cancel.
-            if (count == 1 && !Disk.IsFolder(list[0].Path))
-            { documentDB.OnProgress += OnTransferProgress; flag = true; }
-            foreach (var docItem in list)
+            if (count == 1 && !Disk.IsFolder(items[0].Path))
+            { documentDB.OnProgress += OnTransferProgress; isSingleFile = true; }
+            foreach (var docItem in items)
             {
                 // Cancelling returns the documents moved so far rather than an empty result.
-                if (IfCancel) { if (flag) documentDB.OnProgress -= OnTransferProgress; return r; }
+                if (IfCancel) { if (isSingleFile) documentDB.OnProgress -= OnTransferProgress; return result; }
                 // Item-count progress, such as 3 of 10, is used only when byte progress is not
                 // hooked up.
-                if (!flag) OnWorkerProgress(++num, count, string.Format(LanguageService.GetString(StringTable.GetString(24596)), num, count));
+                if (!isSingleFile) OnWorkerProgress(++index, count, string.Format(LanguageService.GetString(StringTable.GetString(24596)), index, count));
                 try
                 {
                     // A missing local file warns and skips the item, so the returned list can be
@@ -89,14 +89,14 @@ namespace Documents.Depot.Transfer
                     // A size of long.MinValue means the size is unknown, so it is read from the
                     // file on disk before the move.
                     if (docItem.Size == long.MinValue)
-                    { FileInfo fi = new FileInfo(docItem.Path); docItem.Size = fi.Length; }
+                    { FileInfo fileInfo = new FileInfo(docItem.Path); docItem.Size = fileInfo.Length; }
                     // Items without a Document are never moved and never appear in the returned
                     // list.
                     if (docItem.Document != null)
                     {
                         DocumentLong docLong = new DocumentLong() { Document = docItem.Document, FolderShort = docItem.Folder, TempLoc = docItem.Path };
-                        ItemRelation r2 = new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docItem.Document.Id);
-                        docLong.ItemRelation = new ItemRelation[] { r2 };
+                        ItemRelation relation = new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docItem.Document.Id);
+                        docLong.ItemRelation = new ItemRelation[] { relation };
                         // When the owner entity differs and this entity already has the document
                         // linked, the item is skipped with a warning and is not moved.
                         if (docItem.EntityOwner != docItem.Entity && documentDB.Contains(new ItemRelation(docItem.Entity.EntityType, docItem.Entity.Id, ItemType.Document, docLong.Document.Id)))
@@ -118,9 +118,9 @@ namespace Documents.Depot.Transfer
                     m_logger.LogError(e, StringTable.GetString(25122));
                     PELDEBEXMessageBox.Show(LanguageService.GetString(StringTable.GetString(9822), LanguageService.GetString(StringTable.GetString(2340)).ToLower()), LanguageService.GetString(StringTable.GetString(9882)), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
-                finally { if (flag) documentDB.OnProgress -= OnTransferProgress; }
+                finally { if (isSingleFile) documentDB.OnProgress -= OnTransferProgress; }
             }
-            return r;
+            return result;
         }
 
         /// <summary>
@@ -132,19 +132,19 @@ namespace Documents.Depot.Transfer
         private bool FileNameExists(System.Guid folderId, string filename)
         {
             var namelist = GetDocumentNames(folderId);
-            var r = false;
+            var exists = false;
             foreach (var name in namelist)
-                if (name == filename) { r = true; break; }
-            return r;
+                if (name == filename) { exists = true; break; }
+            return exists;
         }
         //FolderId取得該節點檔案之文件檔名集合
         private string[] GetDocumentNames(System.Guid folderId)
         {
             // This fetches the folder's documents from the server once per checked item.
-            IList<PELDEBEX.ServerCluster.Document.Document> d = folderDB.DocumentItemsFromFolderId(folderId);
-            string[] namelist = new string[d.Count];
+            IList<PELDEBEX.ServerCluster.Document.Document> documents = folderDB.DocumentItemsFromFolderId(folderId);
+            string[] namelist = new string[documents.Count];
             var nameCount = 0;
-            foreach (var doc in d)
+            foreach (var doc in documents)
             {
                 namelist[nameCount] = doc.Name;
                 nameCount++;
