@@ -68,12 +68,12 @@ namespace PELDEBEX.Client.Document.Depot.Components
 			AssociateReturnArgs args = new AssociateReturnArgs();
 			List<DocumentLong> documentItems = args.DocumentItems;
 			// Several items report item counts; a single file reports transferred bytes instead.
-			int u = 0, ct = param.Count;
-			bool one = false;
-			if (ct == 1 && !Disk.IsFolder(param[0].Path))
+			int curCount = 0, totalCount = param.Count;
+			bool isSingleFile = false;
+			if (totalCount == 1 && !Disk.IsFolder(param[0].Path))
 			{
 				m_itemDB.OnProgress += AssociateOnProgress;
-				one = true;
+				isSingleFile = true;
 			}
 
 			foreach (MoveAssociateItem item in param)
@@ -81,14 +81,14 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				// Cancellation is checked only between items, and partial results are returned.
 				if (base.IfCancel)
 				{
-					if (one) m_itemDB.OnProgress -= AssociateOnProgress;
+					if (isSingleFile) m_itemDB.OnProgress -= AssociateOnProgress;
 					return args;
 				}
 
-				if (!one)
+				if (!isSingleFile)
 				{
-					u++;
-					base.OnWorkerProgress(u, ct, string.Format(LanguageService.GetString("Message.Depot.54"), u, ct));
+					curCount++;
+					base.OnWorkerProgress(curCount, totalCount, string.Format(LanguageService.GetString("Message.Depot.54"), curCount, totalCount));
 				}
 				try
 				{
@@ -127,10 +127,10 @@ namespace PELDEBEX.Client.Document.Depot.Components
 					// The comment is stored before MoveSpecial runs, so a failed move still leaves
 					// the comment in place.
 					Guid commentId = m_commentDB.SetComment(new PELDEBEX.Library.CommonLibrary.HtmlTextItem(initialComment), item.Entity);
-					DocumentLong res = m_itemDB.MoveSpecial(itemLong, item.OldRelation, fileUploadArgs, commentId);
+					DocumentLong movedDocument = m_itemDB.MoveSpecial(itemLong, item.OldRelation, fileUploadArgs, commentId);
 
 					// The server's returned DocumentLong is kept, not the locally built one.
-					documentItems.Add(res);
+					documentItems.Add(movedDocument);
 				}
 				catch (FileTransferException ex)
 				{
@@ -159,7 +159,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				{
 					// With a single item this runs exactly once, removing the byte-progress
 					// handler.
-					if (one) m_itemDB.OnProgress -= AssociateOnProgress;
+					if (isSingleFile) m_itemDB.OnProgress -= AssociateOnProgress;
 				}
 			}
 			return args;

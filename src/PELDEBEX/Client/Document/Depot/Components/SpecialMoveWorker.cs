@@ -61,12 +61,12 @@ namespace PELDEBEX.Client.Document.Depot.Components
 			List<Folder> folders = args.Folders;
 			// With several items, progress is reported per item (3 items give 1/3, 2/3, 3/3). A
 			// single file instead reports transferred bytes through AssociateOnProgress.
-			int u = 0, ct = param.Count;
-			bool one = false;
-			if (ct == 1 && !Disk.IsFolder(param[0].Path))
+			int curCount = 0, totalCount = param.Count;
+			bool isSingleFile = false;
+			if (totalCount == 1 && !Disk.IsFolder(param[0].Path))
 			{
 				m_itemDB.OnProgress += AssociateOnProgress;
-				one = true;
+				isSingleFile = true;
 			}
 
 			foreach (SpecialMoveItem item in param)
@@ -75,14 +75,14 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				// returned.
 				if (base.IfCancel)
 				{
-					if (one) m_itemDB.OnProgress -= AssociateOnProgress;
+					if (isSingleFile) m_itemDB.OnProgress -= AssociateOnProgress;
 					return args;
 				}
 
-				if (!one)
+				if (!isSingleFile)
 				{
-					u++;
-					base.OnWorkerProgress(u, ct, string.Format(LanguageService.GetString("Message.Depot.54"), u, ct));
+					curCount++;
+					base.OnWorkerProgress(curCount, totalCount, string.Format(LanguageService.GetString("Message.Depot.54"), curCount, totalCount));
 				}
 				try
 				{
@@ -161,7 +161,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				}
 				finally
 				{
-					if (one) m_itemDB.OnProgress -= AssociateOnProgress;
+					if (isSingleFile) m_itemDB.OnProgress -= AssociateOnProgress;
 					// Runs after every item, including skipped ones, so folders gathered for one
 					// item are handed over and cannot leak into the next.
 					folders.AddRange(m_createdFolder.Values);
