@@ -43,9 +43,9 @@ namespace Compression
     {
         private readonly IDocumentDB _documentService;
 
-        public ZipWorker(IDocumentDB document)
+        public ZipWorker(IDocumentDB documentDB)
         {
-            _documentService = document;
+            _documentService = documentDB;
         }
 
         /// <summary>
@@ -90,19 +90,19 @@ namespace Compression
             OnWorkerProgress(percentage, 100, message);
 
             // download
-            foreach (var obj in items)
+            foreach (var item in items)
             {
                 if (IfCancel)
                     return;
                 // Files already held locally are reused, and only the rest are fetched.
-                if(!Disk.IsValidFile(obj.DepotItem.BinaryFilePath))
+                if(!Disk.IsValidFile(item.DepotItem.BinaryFilePath))
                 {
-                    var doc = _documentService.Read(PELDEBEX.Client.Global.Global.LoginUserId, obj.DepotItem.Document.Id);
-                    var path = Disk.AutoFilename(PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(PELDEBEX.Client.Global.Global.TempPath), Path.GetFileName(obj.DepotItem.Document.Name));
+                    var doc = _documentService.Read(PELDEBEX.Client.Global.Global.LoginUserId, item.DepotItem.Document.Id);
+                    var path = Disk.AutoFilename(PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(PELDEBEX.Client.Global.Global.TempPath), Path.GetFileName(item.DepotItem.Document.Name));
                     // The download is moved rather than copied, under a name no file in the temp
                     // folder holds yet; the archive entry keeps the document's own name.
                     File.Move(doc.TempLoc, path);
-                    obj.DepotItem.BinaryFilePath = path;
+                    item.DepotItem.BinaryFilePath = path;
                 }
 
                 fileIndex++;
@@ -117,16 +117,16 @@ namespace Compression
         private string Compress(IEnumerable<CompressItem> items)
         {
             // A new GUID gives each archive its own name, so exports do not overwrite one another.
-            var name = Path.Combine(PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(), $"DorvoVanTempZip-{Guid.NewGuid()}");
+            var archivePath = Path.Combine(PELDEBEX.Library.ClientLibrary.Disk.GetTempFolder(), $"DorvoVanTempZip-{Guid.NewGuid()}");
 
-            IList<ZipEntry> zips = new List<ZipEntry>();
+            IList<ZipEntry> entries = new List<ZipEntry>();
             foreach (var item in items)
             {
                 var path = item.DepotItem.BinaryFilePath;
                 // Two items with the same folder and document name would map to the same entry
                 // path.
-                var zpath = Path.Combine(item.Folder, item.DepotItem.Document.Name);
-                zips.Add(new ZipEntry(path, zpath));
+                var entryPath = Path.Combine(item.Folder, item.DepotItem.Document.Name);
+                entries.Add(new ZipEntry(path, entryPath));
             }
 
             var message = LanguageService.GetString(LanguageCodeDefine.IDS_ZIP_FILE);
@@ -134,9 +134,9 @@ namespace Compression
             IZipService zipService = new ZipService();
             // The token here is never cancelled, so the zipping stage cannot be stopped once
             // started.
-            zipService.ArchiveFiles(zips, name, new Progress<AsyncRequestProgress>(Progress),
+            zipService.ArchiveFiles(entries, archivePath, new Progress<AsyncRequestProgress>(Progress),
                 new CancellationToken());
-            return name;
+            return archivePath;
         }
 
         private void Progress(AsyncRequestProgress arp)
