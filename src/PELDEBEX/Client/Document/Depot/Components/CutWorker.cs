@@ -26,10 +26,8 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
             // Counted first to size the array exactly; non-document items such as folders are
             // skipped.
-            foreach (DepotItem item in args)
+            foreach (DepotItem depotItem in args)
             {
-                DepotItem depotItem = item;
-
                 if (depotItem.Type == DepotItemType.Document)
                     selectedDocNum++;
             }
@@ -40,10 +38,8 @@ namespace PELDEBEX.Client.Document.Depot.Components
                 DepotItem[] selectedDocList = new DepotItem[selectedDocNum];
 
                 int i = 0;
-                foreach (DepotItem item in args)
+                foreach (DepotItem depotItem in args)
                 {
-                    DepotItem depotItem = item;
-
                     if (depotItem.Type == DepotItemType.Document)
                     {
                         selectedDocList[i] = depotItem;
