@@ -65,11 +65,11 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
         protected override IList<DepotItem> _RunAfter(IList<DepotItem> param)
         {
-            DataObject doj = GetDragObj(param);
+            DataObject dragObj = GetDragObj(param);
             // Clipboard.SetDataObject requires an STA thread, so this step must run on the UI
             // thread.
-            if (doj != null)
-                Clipboard.SetDataObject(doj);
+            if (dragObj != null)
+                Clipboard.SetDataObject(dragObj);
 
             return param;
         }
