@@ -58,7 +58,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // The local copy has to be synced before CheckIn, otherwise the server would
                 // receive the previously uploaded content.
                 DocumentWatchManager.Instance.SyncDocument(param.Item.Document, m_itemDB);
-                var hInfo = m_itemDB.CheckIn(Global.Global.LoginUserId, param.VersionRequest);
+                m_itemDB.CheckIn(Global.Global.LoginUserId, param.VersionRequest);
 
                 //after check in, remove the document from document watch manager
                 DocumentWatchManager.Instance.RemoveDocument(param.Item.Document.Id);
