@@ -15,12 +15,12 @@ namespace AssociateItems
         /// <summary>
         ///     上级单元节点
         /// </summary>
-        public EntityBase Entity;
+        public EntityBase SuperiorItem;
 
         /// <summary>
         ///     上级单元所在的文件夹
         /// </summary>
-        public FolderShort Folder;
+        public FolderShort SuperiorItemFolder;
 
         /// <summary>
         ///     初始化
@@ -38,10 +38,10 @@ namespace AssociateItems
             FolderShort folder, EntityBase superiorItem, FolderShort superiorItemFolder)
             : base(depotId, treeItemId, treeItemSequence, entityId, entityOwner, folder)
         {
-            // Entity and Folder describe the superior item and its folder; the base class
+            // SuperiorItem and SuperiorItemFolder describe the superior item and its folder; the base class
             // separately holds the item's own owner and folder, so the two must not be confused.
-            Entity = superiorItem;
-            Folder = superiorItemFolder;
+            SuperiorItem = superiorItem;
+            SuperiorItemFolder = superiorItemFolder;
         }
 
         /// <summary>
@@ -63,8 +63,8 @@ namespace AssociateItems
         {
             // Same as the other constructor, except the document is also passed to the base class;
             // both overloads set the superior item and its folder the same way.
-            Entity = superiorItem;
-            Folder = superiorItemFolder;
+            SuperiorItem = superiorItem;
+            SuperiorItemFolder = superiorItemFolder;
         }
     }
 }
