@@ -38,17 +38,17 @@ namespace AssociateWorkers
       /// Both the folder and the comment services are needed, since folder uploads create
       /// subfolders and every insert or copy records a comment first.
       /// </summary>
-      public AssociateUploadWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs e, IDocumentDB documentDB, IFolderDB folderDB, ICommentDB commentDB)
+      public AssociateUploadWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs entityArgs, IDocumentDB documentDB, IFolderDB folderDB, ICommentDB commentDB)
       {
          this.TreeList = baseTreeList;
-         this.MultiEntityArgs = e;
+         this.MultiEntityArgs = entityArgs;
          this.DocumentDb = documentDB;
          this.FolderDB = folderDB;
          this.CommentDb = commentDB;
       }
 
-      public AssociateUploadWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs e)
-         : this(baseTreeList, e, ServerProvider.Server.DocumentDB, ServerProvider.Server.FolderDB, ServerProvider.Server.CommentDB)
+      public AssociateUploadWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs entityArgs)
+         : this(baseTreeList, entityArgs, ServerProvider.Server.DocumentDB, ServerProvider.Server.FolderDB, ServerProvider.Server.CommentDB)
       {
       }
 

@@ -33,9 +33,9 @@ namespace DocumentDepotLinks
         /// <summary>
         /// Overwrites any previous item; passing null clears it.
         /// </summary>
-        public void SetDepotItem(DepotItem e)
+        public void SetDepotItem(DepotItem item)
         {
-            depotItem = e;
+            depotItem = item;
         }
 
         public VersionRequest Version()
@@ -43,9 +43,9 @@ namespace DocumentDepotLinks
             return versionRequest;
         }
 
-        public void SetVersion(VersionRequest e)
+        public void SetVersion(VersionRequest request)
         {
-            versionRequest = e;
+            versionRequest = request;
         }
     }
 }

@@ -24,8 +24,8 @@ namespace LinkWorkers
     /// </summary>
     internal class LinkAssociateWorker : AssociateUploadWorker
     {
-        public LinkAssociateWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs e)
-            : base(baseTreeList, e)
+        public LinkAssociateWorker(CtrlBaseTreeList<DepotItem> baseTreeList, MultiEntityArgs entityArgs)
+            : base(baseTreeList, entityArgs)
         {
         }
 
