@@ -350,12 +350,12 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				// Walks the path one level at a time. Folders already made are reused, and missing
 				// ones are inserted under the last folder found, so "Plans\A" creates Plans and
 				// then A under it.
-				string[] arr = relativeDir.Split(Path.DirectorySeparatorChar);
-				for (int i = 0; i < arr.Length; i++)
+				string[] subFolders = relativeDir.Split(Path.DirectorySeparatorChar);
+				for (int i = 0; i < subFolders.Length; i++)
 				{
 					// The keys are joined with a backslash, which matches the Split on
 					// DirectorySeparatorChar on Windows.
-					var searchDir = String.Join("\\", arr, 0, i + 1);
+					var searchDir = String.Join("\\", subFolders, 0, i + 1);
 				    if (m_createdFolder.ContainsKey(searchDir))
 				    {
                         folder = m_createdFolder[searchDir];
@@ -364,7 +364,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
 				    else
 					{
 						// create new
-						var newFolder = new Folder { Name = arr[i], ParentId = parentFolderId };
+						var newFolder = new Folder { Name = subFolders[i], ParentId = parentFolderId };
                         // New folders are filed under the first entity of the last request.
                         newFolder.Id = m_folderDB.Insert(newFolder, m_lastRequest.Entities[0].Entity);
 						folder = newFolder;
