@@ -444,10 +444,10 @@ namespace AssociateWorkers
                subFilePath
             );
 
-         Folder lastIntFolder = null;
+         Folder lastFolder = null;
          if (this.FolderCache.ContainsKey(subPath))
          {
-            lastIntFolder = this.FolderCache[subPath];
+            lastFolder = this.FolderCache[subPath];
          }
          else
          {
@@ -463,8 +463,8 @@ namespace AssociateWorkers
 
                if (this.FolderCache.ContainsKey(relativeFolder))
                {
-                  lastIntFolder = this.FolderCache[relativeFolder];
-                  parentId = lastIntFolder.Id;
+                  lastFolder = this.FolderCache[relativeFolder];
+                  parentId = lastFolder.Id;
                }
                else
                {
@@ -480,9 +480,9 @@ namespace AssociateWorkers
 
                   // We need to keep track of every folder created, including the last one of 
                   // filenames' path.
-                  lastIntFolder = newFolder;
+                  lastFolder = newFolder;
 
-                  parentId = lastIntFolder.Id;
+                  parentId = lastFolder.Id;
 
                   this.FolderCache[relativeFolder] = newFolder;
 
@@ -490,7 +490,7 @@ namespace AssociateWorkers
             }
          }
 
-         return lastIntFolder;
+         return lastFolder;
       }
    }
 }
