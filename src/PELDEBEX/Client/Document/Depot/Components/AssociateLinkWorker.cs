@@ -119,7 +119,7 @@ namespace PELDEBEX.Client.Document.Depot.Components
                 catch (FileTransferException ex)
                 {
                     m_logger.Error("Failed to upload file!", ex);
-                    // TransferStop ends the whole loop silently with whatever was linked so far;
+                    // A cancel ends the whole loop silently with whatever was linked so far;
                     // any other transfer error is shown and the next item is tried.
                     if (ex.Type == FileTransferException.ExceptionType.Cancel) break;
 
