@@ -26,10 +26,8 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
             // Counted first to size the array exactly; non-document items such as folders are
             // skipped.
-            foreach (DepotItem item in args)
+            foreach (DepotItem depotItem in args)
             {
-                DepotItem depotItem = item;
-
                 if (depotItem.Type == DepotItemType.Document)
                     selectedDocNum++;
             }
@@ -40,10 +38,8 @@ namespace PELDEBEX.Client.Document.Depot.Components
                 DepotItem[] selectedDocList = new DepotItem[selectedDocNum];
 
                 int i = 0;
-                foreach (DepotItem item in args)
+                foreach (DepotItem depotItem in args)
                 {
-                    DepotItem depotItem = item;
-
                     if (depotItem.Type == DepotItemType.Document)
                     {
                         selectedDocList[i] = depotItem;
@@ -69,11 +65,11 @@ namespace PELDEBEX.Client.Document.Depot.Components
 
         protected override IList<DepotItem> _RunAfter(IList<DepotItem> param)
         {
-            DataObject doj = GetDragObj(param);
+            DataObject dragObj = GetDragObj(param);
             // Clipboard.SetDataObject requires an STA thread, so this step must run on the UI
             // thread.
-            if (doj != null)
-                Clipboard.SetDataObject(doj);
+            if (dragObj != null)
+                Clipboard.SetDataObject(dragObj);
 
             return param;
         }
