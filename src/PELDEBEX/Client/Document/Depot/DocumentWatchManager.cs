@@ -374,15 +374,15 @@ namespace PELDEBEX.Client.Document.Depot
                 File.SetAttributes(docFileName, FileAttributes.ReadOnly);
             }
 
-            Process showHelp = new Process();
-            ProcessStartInfo startHelpInfo = new ProcessStartInfo
+            Process process = new Process();
+            ProcessStartInfo startInfo = new ProcessStartInfo
             {
                 FileName = docFileName
             };
-            showHelp.StartInfo = startHelpInfo;
+            process.StartInfo = startInfo;
             // UseShellExecute lets Windows choose the application from the file extension.
-            showHelp.StartInfo.UseShellExecute = true;
-            showHelp.Start();
+            process.StartInfo.UseShellExecute = true;
+            process.Start();
         }
 
         /// <summary>
@@ -403,14 +403,14 @@ namespace PELDEBEX.Client.Document.Depot
                 File.SetAttributes(docFileName, FileAttributes.ReadOnly);
             }
 
-            Process showHelp = new Process();
-            ProcessStartInfo startHelpInfo = new ProcessStartInfo
+            Process process = new Process();
+            ProcessStartInfo startInfo = new ProcessStartInfo
             {
                 FileName = docFileName
             };
-            showHelp.StartInfo = startHelpInfo;
-            showHelp.StartInfo.UseShellExecute = true;
-            showHelp.Start();
+            process.StartInfo = startInfo;
+            process.StartInfo.UseShellExecute = true;
+            process.Start();
         }
 
         /// <summary>

@@ -80,12 +80,12 @@ namespace VersionOpening
                 // current.
                 File.SetAttributes(strPath, FileAttributes.ReadOnly);
 
-                Process aPro = new Process();
-                ProcessStartInfo aProInfo = new ProcessStartInfo(strPath);
-                aPro.StartInfo = aProInfo;
+                Process process = new Process();
+                ProcessStartInfo startInfo = new ProcessStartInfo(strPath);
+                process.StartInfo = startInfo;
                 // Shell execute is needed to open a document path with its associated application.
-                aPro.StartInfo.UseShellExecute = true;
-                aPro.Start();
+                process.StartInfo.UseShellExecute = true;
+                process.Start();
 
                 // The returned path lets the caller locate the temporary copy.
                 return strPath;
