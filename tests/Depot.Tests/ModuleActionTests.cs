@@ -93,7 +93,7 @@ namespace Depot.Tests
             {
                 if (dialog is FrmDropOption)
                 {
-                    App.Find<Button>(dialog, "OnLinkButton").PerformClick();
+                    App.Find<Button>(dialog, "btnLink").PerformClick();
                 }
             }, 2);
             Host.Depot.PerformAction(Key(3208), Host.MainWindow,
@@ -150,7 +150,7 @@ namespace Depot.Tests
                 var inner = App.Field<CtrlDocumentDepot>(picker, "module");
                 App.Select(inner, App.Node(inner, "Contracts"));
                 answered = App.Answer(DialogResult.Yes);
-                App.Field<Button>(picker, "OnSaveButton").PerformClick();
+                App.Field<Button>(picker, "m_btnOK").PerformClick();
             });
             picker.ShowDialog(Host.MainWindow);
             App.Pump(1500);

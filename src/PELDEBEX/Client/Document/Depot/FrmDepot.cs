@@ -22,8 +22,8 @@ namespace PELDEBEX.Client.Document.Depot
         private IContainer components;
         private PanelControl m_pnlBottom;
         private PanelControl m_pnlDepot;
-        private SimpleButton OnCancelButton;
-        private SimpleButton OnSaveButton;
+        private SimpleButton m_btnCancel;
+        private SimpleButton m_btnOK;
 
         public FolderShort SelectedFolder
         {
@@ -46,7 +46,7 @@ namespace PELDEBEX.Client.Document.Depot
             // Cancel is the default result, so closing the window any other way reads as
             // cancelled.
             DialogResult = DialogResult.Cancel;
-            OnSaveButton.Enabled = false;
+            m_btnOK.Enabled = false;
             module = ModuleInfoCollection.InstanceOf()["Documents.DocumentDepot.Modules.ctrlDocumentDepot"].CreateModule(this);
             module.ShowUI(false, m_pnlDepot, true);
             UpdateText();
@@ -54,8 +54,8 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void AddEventHandlers()
         {
-            OnSaveButton.Click += SaveF_Click;
-            OnCancelButton.Click += OnCancelButton_Click;
+            m_btnOK.Click += m_btnOK_Click;
+            m_btnCancel.Click += m_btnCancel_Click;
             LanguageService.LanguageChanged += LanguageService_LanguageChanged;
             module.AddSupportedEvent("SelectionChanged", Folder_SelectionChanged);
         }
@@ -85,11 +85,11 @@ namespace PELDEBEX.Client.Document.Depot
             SelectedFolder = se.Folder;
             // Save stays disabled until a folder is selected, and is disabled again when the
             // selection is cleared.
-            OnSaveButton.Enabled = se.Folder != null;
+            m_btnOK.Enabled = se.Folder != null;
             return null;
         }
 
-        private void SaveF_Click(object sender, System.EventArgs e)
+        private void m_btnOK_Click(object sender, System.EventArgs e)
         {
             // The result is set before Close so a caller of ShowDialog sees OK; the folder action
             // below still runs after the form has closed, using the stored event args.
@@ -105,7 +105,7 @@ namespace PELDEBEX.Client.Document.Depot
             ModuleInfoCollection.InstanceOf()["Documents.DocumentDepot.Modules.ctrlDocumentDepot"].PrimaryModule?.PerformAction(StringResources.StringTable.GetString(3114), this, new MultiEntityArgs(this.e.Entity));
         }
 
-        private void OnCancelButton_Click(object sender, System.EventArgs e)
+        private void m_btnCancel_Click(object sender, System.EventArgs e)
         {
             DialogResult = DialogResult.Cancel;
             Close();
@@ -130,8 +130,8 @@ namespace PELDEBEX.Client.Document.Depot
         private void UpdateText()
         {
             Text = LanguageService.GetString("ACTION_FOLDER_ASSOCIATE");
-            OnSaveButton.Text = LanguageService.GetString("LIT_OK");
-            OnCancelButton.Text = LanguageService.GetString("LIT_CANCEL");
+            m_btnOK.Text = LanguageService.GetString("LIT_OK");
+            m_btnCancel.Text = LanguageService.GetString("LIT_CANCEL");
         }
 
         protected override void Dispose(bool disposing)
@@ -153,8 +153,8 @@ namespace PELDEBEX.Client.Document.Depot
             ComponentResourceManager resources = new ComponentResourceManager(typeof(FrmDepot));
 
             this.m_pnlBottom = new PanelControl();
-            this.OnCancelButton = new SimpleButton();
-            this.OnSaveButton = new SimpleButton();
+            this.m_btnCancel = new SimpleButton();
+            this.m_btnOK = new SimpleButton();
             this.m_pnlDepot = new PanelControl();
             ((ISupportInitialize)(this.m_pnlBottom)).BeginInit();
             this.m_pnlBottom.SuspendLayout();
@@ -164,29 +164,29 @@ namespace PELDEBEX.Client.Document.Depot
             // m_pnlBottom
             //
             this.m_pnlBottom.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-            this.m_pnlBottom.Controls.Add(this.OnCancelButton);
-            this.m_pnlBottom.Controls.Add(this.OnSaveButton);
+            this.m_pnlBottom.Controls.Add(this.m_btnCancel);
+            this.m_pnlBottom.Controls.Add(this.m_btnOK);
             this.m_pnlBottom.Dock = DockStyle.Bottom;
             this.m_pnlBottom.Location = new System.Drawing.Point(0, 402);
             this.m_pnlBottom.Name = "m_pnlBottom";
             this.m_pnlBottom.Size = new System.Drawing.Size(664, 50);
             this.m_pnlBottom.TabIndex = 1;
             //
-            // OnCancelButton
+            // m_btnCancel
             //
-            this.OnCancelButton.Location = new System.Drawing.Point(336, 15);
-            this.OnCancelButton.Name = "OnCancelButton";
-            this.OnCancelButton.Size = new System.Drawing.Size(75, 23);
-            this.OnCancelButton.TabIndex = 1;
-            this.OnCancelButton.Text = "LIT_CANCEL";
+            this.m_btnCancel.Location = new System.Drawing.Point(336, 15);
+            this.m_btnCancel.Name = "m_btnCancel";
+            this.m_btnCancel.Size = new System.Drawing.Size(75, 23);
+            this.m_btnCancel.TabIndex = 1;
+            this.m_btnCancel.Text = "LIT_CANCEL";
             //
-            // OnSaveButton
+            // m_btnOK
             //
-            this.OnSaveButton.Location = new System.Drawing.Point(255, 15);
-            this.OnSaveButton.Name = "OnSaveButton";
-            this.OnSaveButton.Size = new System.Drawing.Size(75, 23);
-            this.OnSaveButton.TabIndex = 0;
-            this.OnSaveButton.Text = "LIT_OK";
+            this.m_btnOK.Location = new System.Drawing.Point(255, 15);
+            this.m_btnOK.Name = "m_btnOK";
+            this.m_btnOK.Size = new System.Drawing.Size(75, 23);
+            this.m_btnOK.TabIndex = 0;
+            this.m_btnOK.Text = "LIT_OK";
             //
             // m_pnlDepot
             //

@@ -10,8 +10,8 @@ namespace PELDEBEX.Client.Document.Depot
     public class FrmDropOption : XtraForm
     {
         private Label label1;
-        private SimpleButton OnLinkButton;
-        private SimpleButton OnCopyButton;
+        private SimpleButton btnLink;
+        private SimpleButton btnCopy;
         private readonly System.ComponentModel.Container components;
         private AssociateMode aMode;
 
@@ -24,8 +24,8 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void AddEventHandlers()
         {
-            OnCopyButton.Click += OnCopyButton_Click;
-            OnLinkButton.Click += OnLinkButton_Click;
+            btnCopy.Click += btnCopy_Click;
+            btnLink.Click += btnLink_Click;
             LanguageService.LanguageChanged += LanguageService_LanguageChanged;
         }
 
@@ -45,8 +45,8 @@ namespace PELDEBEX.Client.Document.Depot
             ResourceManager resources = new ResourceManager(typeof(FrmDropOption));
 
             this.label1 = new Label();
-            this.OnLinkButton = new SimpleButton();
-            this.OnCopyButton = new SimpleButton();
+            this.btnLink = new SimpleButton();
+            this.btnCopy = new SimpleButton();
             this.SuspendLayout();
             //
             // label1
@@ -58,29 +58,29 @@ namespace PELDEBEX.Client.Document.Depot
             this.label1.TabIndex = 14;
             this.label1.Text = "ACTION_DROP_OPTION";
             //
-            // OnLinkButton
+            // btnLink
             //
-            this.OnLinkButton.DialogResult = DialogResult.Cancel;
-            this.OnLinkButton.Location = new System.Drawing.Point(136, 40);
-            this.OnLinkButton.Name = "OnLinkButton";
-            this.OnLinkButton.Size = new System.Drawing.Size(96, 24);
-            this.OnLinkButton.TabIndex = 16;
-            this.OnLinkButton.Text = "LIT_LINK";
+            this.btnLink.DialogResult = DialogResult.Cancel;
+            this.btnLink.Location = new System.Drawing.Point(136, 40);
+            this.btnLink.Name = "btnLink";
+            this.btnLink.Size = new System.Drawing.Size(96, 24);
+            this.btnLink.TabIndex = 16;
+            this.btnLink.Text = "LIT_LINK";
             //
-            // OnCopyButton
+            // btnCopy
             //
-            this.OnCopyButton.Location = new System.Drawing.Point(16, 40);
-            this.OnCopyButton.Name = "OnCopyButton";
-            this.OnCopyButton.Size = new System.Drawing.Size(96, 24);
-            this.OnCopyButton.TabIndex = 15;
-            this.OnCopyButton.Text = "LIT_COPY";
+            this.btnCopy.Location = new System.Drawing.Point(16, 40);
+            this.btnCopy.Name = "btnCopy";
+            this.btnCopy.Size = new System.Drawing.Size(96, 24);
+            this.btnCopy.TabIndex = 15;
+            this.btnCopy.Text = "LIT_COPY";
             //
             // FrmDropOption
             //
             this.AutoScaleBaseSize = new System.Drawing.Size(5, 14);
             this.ClientSize = new System.Drawing.Size(240, 78);
-            this.Controls.Add(this.OnLinkButton);
-            this.Controls.Add(this.OnCopyButton);
+            this.Controls.Add(this.btnLink);
+            this.Controls.Add(this.btnCopy);
             this.Controls.Add(this.label1);
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("FrmDropOption.Icon")));
@@ -96,14 +96,14 @@ namespace PELDEBEX.Client.Document.Depot
         /// <summary>
         /// Both buttons return OK; callers tell copy from link by Mode, not by the dialog result.
         /// </summary>
-        private void OnCopyButton_Click(object sender, System.EventArgs e)
+        private void btnCopy_Click(object sender, System.EventArgs e)
         {
             Mode = AssociateMode.Copy;
             DialogResult = DialogResult.OK;
             Close();
         }
 
-        private void OnLinkButton_Click(object sender, System.EventArgs e)
+        private void btnLink_Click(object sender, System.EventArgs e)
         {
             // The designer gives this button a Cancel result, but the handler overrides it with OK
             // before closing.
@@ -142,8 +142,8 @@ namespace PELDEBEX.Client.Document.Depot
         {
             Text = LanguageService.GetString("ACTION_DROP");
             label1.Text = LanguageService.GetString("ACTION_DROP_OPTION");
-            OnCopyButton.Text = LanguageService.GetString("LIT_COPY");
-            OnLinkButton.Text = LanguageService.GetString("LIT_LINK");
+            btnCopy.Text = LanguageService.GetString("LIT_COPY");
+            btnLink.Text = LanguageService.GetString("LIT_LINK");
         }
     }
 }
