@@ -17,7 +17,7 @@ namespace PELDEBEX.Client.Document.Depot
     {
         private IModule module;
         private FolderShort aSelectedFolder;
-        private AssociateEventArgs e;
+        private AssociateEventArgs associateArgs;
         private string aActionName;
         private IContainer components;
         private PanelControl m_pnlBottom;
@@ -73,10 +73,10 @@ namespace PELDEBEX.Client.Document.Depot
             aActionName = action;
             // The cast throws for any args that are not AssociateEventArgs, so every registered
             // action must be raised with that type.
-            this.e = (AssociateEventArgs)e;
+            associateArgs = (AssociateEventArgs)e;
             // Every action first selects the entity in the folder view; the action name is kept so
             // Save repeats it against the picked folder.
-            return module.PerformAction(StringResources.StringTable.GetString(3026), this, new MultiEntityArgs(this.e.Entity));
+            return module.PerformAction(StringResources.StringTable.GetString(3026), this, new MultiEntityArgs(associateArgs.Entity));
         }
 
         private System.EventArgs Folder_SelectionChanged(string evnt, object send, System.EventArgs e)
@@ -96,13 +96,13 @@ namespace PELDEBEX.Client.Document.Depot
             DialogResult = DialogResult.OK;
             Close();
             // The args received in OnAction are reused and filled with the chosen folder, so
-            // OnAction must have run before Save; otherwise this.e is null and this line throws.
-            this.e.Folder = SelectedFolder;
-            this.e.IfSkipConfirm = true;
-            module.PerformAction(aActionName, this, this.e);
+            // OnAction must have run before Save; otherwise associateArgs is null and this line throws.
+            associateArgs.Folder = SelectedFolder;
+            associateArgs.IfSkipConfirm = true;
+            module.PerformAction(aActionName, this, associateArgs);
             // The primary folder module is told after the action so it can refresh; the null check
             // skips this when no primary module exists.
-            ModuleInfoCollection.InstanceOf()["Documents.DocumentDepot.Modules.ctrlDocumentDepot"].PrimaryModule?.PerformAction(StringResources.StringTable.GetString(3114), this, new MultiEntityArgs(this.e.Entity));
+            ModuleInfoCollection.InstanceOf()["Documents.DocumentDepot.Modules.ctrlDocumentDepot"].PrimaryModule?.PerformAction(StringResources.StringTable.GetString(3114), this, new MultiEntityArgs(associateArgs.Entity));
         }
 
         private void m_btnCancel_Click(object sender, System.EventArgs e)

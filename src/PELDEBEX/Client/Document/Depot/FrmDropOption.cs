@@ -9,7 +9,7 @@ namespace PELDEBEX.Client.Document.Depot
 {
     public class FrmDropOption : XtraForm
     {
-        private Label label1;
+        private Label lblDropOption;
         private SimpleButton btnLink;
         private SimpleButton btnCopy;
         private readonly System.ComponentModel.Container components;
@@ -44,19 +44,19 @@ namespace PELDEBEX.Client.Document.Depot
         {
             ResourceManager resources = new ResourceManager(typeof(FrmDropOption));
 
-            this.label1 = new Label();
+            this.lblDropOption = new Label();
             this.btnLink = new SimpleButton();
             this.btnCopy = new SimpleButton();
             this.SuspendLayout();
             //
-            // label1
+            // lblDropOption
             //
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(16, 8);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(109, 16);
-            this.label1.TabIndex = 14;
-            this.label1.Text = "ACTION_DROP_OPTION";
+            this.lblDropOption.AutoSize = true;
+            this.lblDropOption.Location = new System.Drawing.Point(16, 8);
+            this.lblDropOption.Name = "lblDropOption";
+            this.lblDropOption.Size = new System.Drawing.Size(109, 16);
+            this.lblDropOption.TabIndex = 14;
+            this.lblDropOption.Text = "ACTION_DROP_OPTION";
             //
             // btnLink
             //
@@ -81,7 +81,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.ClientSize = new System.Drawing.Size(240, 78);
             this.Controls.Add(this.btnLink);
             this.Controls.Add(this.btnCopy);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.lblDropOption);
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("FrmDropOption.Icon")));
             this.LookAndFeel.UseDefaultLookAndFeel = false;
@@ -141,7 +141,7 @@ namespace PELDEBEX.Client.Document.Depot
         private void UpdateText()
         {
             Text = LanguageService.GetString("ACTION_DROP");
-            label1.Text = LanguageService.GetString("ACTION_DROP_OPTION");
+            lblDropOption.Text = LanguageService.GetString("ACTION_DROP_OPTION");
             btnCopy.Text = LanguageService.GetString("LIT_COPY");
             btnLink.Text = LanguageService.GetString("LIT_LINK");
         }

@@ -36,7 +36,7 @@ namespace PELDEBEX.Client.Document.Depot
         private BarButtonItem m_BarButtonItem_compareFromLatestVersion;
         private BarButtonItem m_BarButtonItem_syncVersion;
         private BarButtonItem m_BarButtonItem_compare;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label m_lblVersionLabel;
         private DevExpress.XtraTreeList.TreeList m_lvwVersion;
         private DevExpress.XtraTreeList.Columns.TreeListColumn c_idColumn;
         private DevExpress.XtraTreeList.Columns.TreeListColumn c_labelColumn;
@@ -52,7 +52,7 @@ namespace PELDEBEX.Client.Document.Depot
         private BarDockControl barDockControlTop;
         private BarDockControl barDockControlBottom;
         private BarDockControl barDockControlRight;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label m_lblComments;
         private TextEdit m_txtLabel;
         private Microsoft.Web.WebView2.WinForms.WebView2 m_txtComments;
 
@@ -364,8 +364,8 @@ namespace PELDEBEX.Client.Document.Depot
             c_checkedInOnColumn.Caption = LanguageService.GetString("IDS_GENERAL_CHECKEDINON");
             c_checkedInByColumn.Caption = LanguageService.GetString("IDS_GENERAL_CHECKEDINBY");
             c_sizeColumn.Caption = LanguageService.GetString("IDS_GENERAL_SIZE");;
-            label1.Text = LanguageService.GetString("IDS_SYNCVERSION_TAG");
-            label2.Text = LanguageService.GetString("IDS_GENERAL_COMMENTS");
+            m_lblVersionLabel.Text = LanguageService.GetString("IDS_SYNCVERSION_TAG");
+            m_lblComments.Text = LanguageService.GetString("IDS_GENERAL_COMMENTS");
         }
 
         protected override void Dispose(bool disposing)
@@ -385,7 +385,7 @@ namespace PELDEBEX.Client.Document.Depot
             m_BarButtonItem_compareFromLatestVersion = new BarButtonItem();
             m_BarButtonItem_syncVersion = new BarButtonItem();
             m_BarButtonItem_compare = new BarButtonItem();
-            label1 = new System.Windows.Forms.Label();
+            m_lblVersionLabel = new System.Windows.Forms.Label();
             m_lvwVersion = new DevExpress.XtraTreeList.TreeList();
             c_idColumn = new DevExpress.XtraTreeList.Columns.TreeListColumn();
             c_labelColumn = new DevExpress.XtraTreeList.Columns.TreeListColumn();
@@ -401,7 +401,7 @@ namespace PELDEBEX.Client.Document.Depot
             barDockControlTop = new BarDockControl();
             barDockControlBottom = new BarDockControl();
             barDockControlRight = new BarDockControl();
-            label2 = new System.Windows.Forms.Label();
+            m_lblComments = new System.Windows.Forms.Label();
             m_txtLabel = new TextEdit();
             m_txtComments = new Microsoft.Web.WebView2.WinForms.WebView2();
             ((ISupportInitialize)m_lvwVersion).BeginInit();
@@ -435,15 +435,15 @@ namespace PELDEBEX.Client.Document.Depot
             m_BarButtonItem_compare.Id = 2;
             m_BarButtonItem_compare.Name = "m_BarButtonItem_compare";
             // 
-            // label1
+            // m_lblVersionLabel
             // 
-            label1.AutoSize = true;
-            label1.Font = new Font(FontFamily.GenericSansSerif, 8f);
-            label1.Location = new Point(10, 247);
-            label1.Name = "label1";
-            label1.Size = new Size(74, 13);
-            label1.TabIndex = 10;
-            label1.Text = "";
+            m_lblVersionLabel.AutoSize = true;
+            m_lblVersionLabel.Font = new Font(FontFamily.GenericSansSerif, 8f);
+            m_lblVersionLabel.Location = new Point(10, 247);
+            m_lblVersionLabel.Name = "m_lblVersionLabel";
+            m_lblVersionLabel.Size = new Size(74, 13);
+            m_lblVersionLabel.TabIndex = 10;
+            m_lblVersionLabel.Text = "";
             // 
             // m_lvwVersion
             // 
@@ -579,15 +579,15 @@ namespace PELDEBEX.Client.Document.Depot
             m_BarTools.OptionsBar.UseWholeRow = true;
             m_BarTools.Text = "Tools";
             // 
-            // label2
+            // m_lblComments
             // 
-            label2.AutoSize = true;
-            label2.Font = new Font(FontFamily.GenericSansSerif, 8f);
-            label2.Location = new Point(10, 295);
-            label2.Name = "label2";
-            label2.Size = new Size(61, 13);
-            label2.TabIndex = 12;
-            label2.Text = "";
+            m_lblComments.AutoSize = true;
+            m_lblComments.Font = new Font(FontFamily.GenericSansSerif, 8f);
+            m_lblComments.Location = new Point(10, 295);
+            m_lblComments.Name = "m_lblComments";
+            m_lblComments.Size = new Size(61, 13);
+            m_lblComments.TabIndex = 12;
+            m_lblComments.Text = "";
             // 
             // m_txtLabel
             // 
@@ -616,9 +616,9 @@ namespace PELDEBEX.Client.Document.Depot
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(657, 596);
             Controls.Add(m_txtComments);
-            Controls.Add(label1);
+            Controls.Add(m_lblVersionLabel);
             Controls.Add(m_lvwVersion);
-            Controls.Add(label2);
+            Controls.Add(m_lblComments);
             Controls.Add(m_txtLabel);
             Controls.Add(barDockControlLeft);
             Controls.Add(barDockControlRight);
