@@ -36,22 +36,22 @@ namespace PELDEBEX.Client.Document.Depot
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmFileRename));
             this.m_pnlControl = new DevExpress.XtraEditors.PanelControl();
+            this.btnIgnore = new DevExpress.XtraEditors.SimpleButton();
             this.btnCancel = new DevExpress.XtraEditors.SimpleButton();
-            this.btnCancel1 = new DevExpress.XtraEditors.SimpleButton();
             this.btnOK = new DevExpress.XtraEditors.SimpleButton();
-            this.labelControl1 = new DevExpress.XtraEditors.LabelControl();
+            this.lblDocumentType = new DevExpress.XtraEditors.LabelControl();
             this.m_cbxType = new DevExpress.XtraEditors.ComboBoxEdit();
             this.m_pnlSingle = new DevExpress.XtraEditors.PanelControl();
             this.m_txeNewValue = new DevExpress.XtraEditors.TextEdit();
-            this.labelControl3 = new DevExpress.XtraEditors.LabelControl();
+            this.lblNewFilename = new DevExpress.XtraEditors.LabelControl();
             this.m_txeOriginalValue = new DevExpress.XtraEditors.TextEdit();
-            this.labelControl2 = new DevExpress.XtraEditors.LabelControl();
+            this.lblOriginalFilename = new DevExpress.XtraEditors.LabelControl();
             this.m_pnlMulti = new DevExpress.XtraEditors.PanelControl();
             this.m_gridControl = new DevExpress.XtraGrid.GridControl();
             this.m_grvDocuments = new DevExpress.XtraGrid.Views.Grid.GridView();
-            this.gridColumn1 = new DevExpress.XtraGrid.Columns.GridColumn();
-            this.gridColumn2 = new DevExpress.XtraGrid.Columns.GridColumn();
-            this.labelControl4 = new DevExpress.XtraEditors.LabelControl();
+            this.colOriginalFilename = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.colNewFilename = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.lblDocuments = new DevExpress.XtraEditors.LabelControl();
             this.m_pnlType = new DevExpress.XtraEditors.PanelControl();
             ((System.ComponentModel.ISupportInitialize)(this.m_pnlControl)).BeginInit();
             this.m_pnlControl.SuspendLayout();
@@ -71,8 +71,8 @@ namespace PELDEBEX.Client.Document.Depot
             // m_pnlControl
             // 
             this.m_pnlControl.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
+            this.m_pnlControl.Controls.Add(this.btnIgnore);
             this.m_pnlControl.Controls.Add(this.btnCancel);
-            this.m_pnlControl.Controls.Add(this.btnCancel1);
             this.m_pnlControl.Controls.Add(this.btnOK);
             this.m_pnlControl.Dock = System.Windows.Forms.DockStyle.Bottom;
             this.m_pnlControl.Location = new System.Drawing.Point(0, 404);
@@ -80,25 +80,25 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_pnlControl.Size = new System.Drawing.Size(656, 50);
             this.m_pnlControl.TabIndex = 2;
             // 
+            // btnIgnore
+            // 
+            this.btnIgnore.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
+            this.btnIgnore.DialogResult = System.Windows.Forms.DialogResult.Ignore;
+            this.btnIgnore.Location = new System.Drawing.Point(557, 15);
+            this.btnIgnore.Name = "btnIgnore";
+            this.btnIgnore.Size = new System.Drawing.Size(75, 23);
+            this.btnIgnore.TabIndex = 2;
+            this.btnIgnore.Text = "Cancel";
+            // 
             // btnCancel
             // 
             this.btnCancel.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Ignore;
-            this.btnCancel.Location = new System.Drawing.Point(557, 15);
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancel.Location = new System.Drawing.Point(476, 15);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel.TabIndex = 2;
+            this.btnCancel.TabIndex = 1;
             this.btnCancel.Text = "Cancel";
-            // 
-            // btnCancel1
-            // 
-            this.btnCancel1.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
-            this.btnCancel1.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel1.Location = new System.Drawing.Point(476, 15);
-            this.btnCancel1.Name = "btnCancel1";
-            this.btnCancel1.Size = new System.Drawing.Size(75, 23);
-            this.btnCancel1.TabIndex = 1;
-            this.btnCancel1.Text = "Cancel";
             // 
             // btnOK
             // 
@@ -109,15 +109,15 @@ namespace PELDEBEX.Client.Document.Depot
             this.btnOK.Size = new System.Drawing.Size(75, 23);
             this.btnOK.TabIndex = 0;
             this.btnOK.Text = "OK";
-            this.btnOK.Click += new System.EventHandler(this.m_btnOK_Click);
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
-            // labelControl1
+            // lblDocumentType
             // 
-            this.labelControl1.Location = new System.Drawing.Point(24, 24);
-            this.labelControl1.Name = "labelControl1";
-            this.labelControl1.Size = new System.Drawing.Size(77, 13);
-            this.labelControl1.TabIndex = 3;
-            this.labelControl1.Text = "Document type";
+            this.lblDocumentType.Location = new System.Drawing.Point(24, 24);
+            this.lblDocumentType.Name = "lblDocumentType";
+            this.lblDocumentType.Size = new System.Drawing.Size(77, 13);
+            this.lblDocumentType.TabIndex = 3;
+            this.lblDocumentType.Text = "Document type";
             // 
             // m_cbxType
             // 
@@ -133,9 +133,9 @@ namespace PELDEBEX.Client.Document.Depot
             // 
             this.m_pnlSingle.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
             this.m_pnlSingle.Controls.Add(this.m_txeNewValue);
-            this.m_pnlSingle.Controls.Add(this.labelControl3);
+            this.m_pnlSingle.Controls.Add(this.lblNewFilename);
             this.m_pnlSingle.Controls.Add(this.m_txeOriginalValue);
-            this.m_pnlSingle.Controls.Add(this.labelControl2);
+            this.m_pnlSingle.Controls.Add(this.lblOriginalFilename);
             this.m_pnlSingle.Dock = System.Windows.Forms.DockStyle.Fill;
             this.m_pnlSingle.Location = new System.Drawing.Point(0, 60);
             this.m_pnlSingle.Name = "m_pnlSingle";
@@ -150,13 +150,13 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_txeNewValue.Size = new System.Drawing.Size(489, 20);
             this.m_txeNewValue.TabIndex = 3;
             // 
-            // labelControl3
+            // lblNewFilename
             // 
-            this.labelControl3.Location = new System.Drawing.Point(24, 59);
-            this.labelControl3.Name = "labelControl3";
-            this.labelControl3.Size = new System.Drawing.Size(68, 13);
-            this.labelControl3.TabIndex = 2;
-            this.labelControl3.Text = "New filename";
+            this.lblNewFilename.Location = new System.Drawing.Point(24, 59);
+            this.lblNewFilename.Name = "lblNewFilename";
+            this.lblNewFilename.Size = new System.Drawing.Size(68, 13);
+            this.lblNewFilename.TabIndex = 2;
+            this.lblNewFilename.Text = "New filename";
             // 
             // m_txeOriginalValue
             // 
@@ -167,19 +167,19 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_txeOriginalValue.Size = new System.Drawing.Size(489, 20);
             this.m_txeOriginalValue.TabIndex = 1;
             // 
-            // labelControl2
+            // lblOriginalFilename
             // 
-            this.labelControl2.Location = new System.Drawing.Point(24, 24);
-            this.labelControl2.Name = "labelControl2";
-            this.labelControl2.Size = new System.Drawing.Size(83, 13);
-            this.labelControl2.TabIndex = 0;
-            this.labelControl2.Text = "Original filename";
+            this.lblOriginalFilename.Location = new System.Drawing.Point(24, 24);
+            this.lblOriginalFilename.Name = "lblOriginalFilename";
+            this.lblOriginalFilename.Size = new System.Drawing.Size(83, 13);
+            this.lblOriginalFilename.TabIndex = 0;
+            this.lblOriginalFilename.Text = "Original filename";
             // 
             // m_pnlMulti
             // 
             this.m_pnlMulti.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
             this.m_pnlMulti.Controls.Add(this.m_gridControl);
-            this.m_pnlMulti.Controls.Add(this.labelControl4);
+            this.m_pnlMulti.Controls.Add(this.lblDocuments);
             this.m_pnlMulti.Dock = System.Windows.Forms.DockStyle.Fill;
             this.m_pnlMulti.Location = new System.Drawing.Point(0, 60);
             this.m_pnlMulti.Name = "m_pnlMulti";
@@ -202,41 +202,41 @@ namespace PELDEBEX.Client.Document.Depot
             // m_grvDocuments
             // 
             this.m_grvDocuments.Columns.AddRange(new DevExpress.XtraGrid.Columns.GridColumn[] {
-            this.gridColumn1,
-            this.gridColumn2});
+            this.colOriginalFilename,
+            this.colNewFilename});
             this.m_grvDocuments.GridControl = this.m_gridControl;
             this.m_grvDocuments.Name = "m_grvDocuments";
             this.m_grvDocuments.OptionsView.ShowGroupPanel = false;
             // 
-            // gridColumn1
+            // colOriginalFilename
             // 
-            this.gridColumn1.Caption = "Original filename";
-            this.gridColumn1.FieldName = "OriginalFilename";
-            this.gridColumn1.Name = "gridColumn1";
-            this.gridColumn1.OptionsColumn.AllowEdit = false;
-            this.gridColumn1.Visible = true;
-            this.gridColumn1.VisibleIndex = 0;
+            this.colOriginalFilename.Caption = "Original filename";
+            this.colOriginalFilename.FieldName = "OriginalFilename";
+            this.colOriginalFilename.Name = "colOriginalFilename";
+            this.colOriginalFilename.OptionsColumn.AllowEdit = false;
+            this.colOriginalFilename.Visible = true;
+            this.colOriginalFilename.VisibleIndex = 0;
             // 
-            // gridColumn2
+            // colNewFilename
             // 
-            this.gridColumn2.Caption = "New filename";
-            this.gridColumn2.FieldName = "NewFilename";
-            this.gridColumn2.Name = "gridColumn2";
-            this.gridColumn2.Visible = true;
-            this.gridColumn2.VisibleIndex = 1;
+            this.colNewFilename.Caption = "New filename";
+            this.colNewFilename.FieldName = "NewFilename";
+            this.colNewFilename.Name = "colNewFilename";
+            this.colNewFilename.Visible = true;
+            this.colNewFilename.VisibleIndex = 1;
             // 
-            // labelControl4
+            // lblDocuments
             // 
-            this.labelControl4.Location = new System.Drawing.Point(24, 24);
-            this.labelControl4.Name = "labelControl4";
-            this.labelControl4.Size = new System.Drawing.Size(100, 13);
-            this.labelControl4.TabIndex = 0;
-            this.labelControl4.Text = "Documents to rename";
+            this.lblDocuments.Location = new System.Drawing.Point(24, 24);
+            this.lblDocuments.Name = "lblDocuments";
+            this.lblDocuments.Size = new System.Drawing.Size(100, 13);
+            this.lblDocuments.TabIndex = 0;
+            this.lblDocuments.Text = "Documents to rename";
             // 
             // m_pnlType
             // 
             this.m_pnlType.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.NoBorder;
-            this.m_pnlType.Controls.Add(this.labelControl1);
+            this.m_pnlType.Controls.Add(this.lblDocumentType);
             this.m_pnlType.Controls.Add(this.m_cbxType);
             this.m_pnlType.Dock = System.Windows.Forms.DockStyle.Top;
             this.m_pnlType.Location = new System.Drawing.Point(0, 0);
@@ -278,22 +278,22 @@ namespace PELDEBEX.Client.Document.Depot
         #endregion
 
         private DevExpress.XtraEditors.PanelControl m_pnlControl;
+        private DevExpress.XtraEditors.SimpleButton btnIgnore;
         private DevExpress.XtraEditors.SimpleButton btnCancel;
-        private DevExpress.XtraEditors.SimpleButton btnCancel1;
         private DevExpress.XtraEditors.SimpleButton btnOK;
-        private DevExpress.XtraEditors.LabelControl labelControl1;
+        private DevExpress.XtraEditors.LabelControl lblDocumentType;
         private DevExpress.XtraEditors.ComboBoxEdit m_cbxType;
         private DevExpress.XtraEditors.PanelControl m_pnlSingle;
         private DevExpress.XtraEditors.TextEdit m_txeNewValue;
-        private DevExpress.XtraEditors.LabelControl labelControl3;
+        private DevExpress.XtraEditors.LabelControl lblNewFilename;
         private DevExpress.XtraEditors.TextEdit m_txeOriginalValue;
-        private DevExpress.XtraEditors.LabelControl labelControl2;
+        private DevExpress.XtraEditors.LabelControl lblOriginalFilename;
         private DevExpress.XtraEditors.PanelControl m_pnlMulti;
-        private DevExpress.XtraEditors.LabelControl labelControl4;
+        private DevExpress.XtraEditors.LabelControl lblDocuments;
         private DevExpress.XtraGrid.GridControl m_gridControl;
         private DevExpress.XtraGrid.Views.Grid.GridView m_grvDocuments;
-        private DevExpress.XtraGrid.Columns.GridColumn gridColumn1;
-        private DevExpress.XtraGrid.Columns.GridColumn gridColumn2;
+        private DevExpress.XtraGrid.Columns.GridColumn colOriginalFilename;
+        private DevExpress.XtraGrid.Columns.GridColumn colNewFilename;
         private DevExpress.XtraEditors.PanelControl m_pnlType;
     }
 }

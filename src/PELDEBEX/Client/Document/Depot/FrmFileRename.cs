@@ -94,12 +94,12 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void m_cbxType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            AnonymizeFilenames();
+            GenerateFilenames();
         }
 
         private void m_grvDocuments_CustomRowCellEdit(object sender, CustomRowCellEditEventArgs e)
         {
-            if (e.Column == gridColumn2)
+            if (e.Column == colNewFilename)
             {
                 // A new repository item is built for each cell request, because each row needs its
                 // own extension in the mask.
@@ -120,7 +120,7 @@ namespace PELDEBEX.Client.Document.Depot
             ItemList[0].NewFilename = m_txeNewValue.Text;
         }
 
-        private void m_btnOK_Click(object sender, EventArgs e)
+        private void btnOK_Click(object sender, EventArgs e)
         {
             if (m_selectedItems.Count == 1)
             {
@@ -130,7 +130,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        private void AnonymizeFilenames()
+        private void GenerateFilenames()
         {
             // Changing the type before ItemList is set does nothing.
             if (m_selectedItems == null || m_selectedItems.Count == 0)
@@ -176,14 +176,14 @@ namespace PELDEBEX.Client.Document.Depot
         {
             Text = LanguageService.GetString("Document.FileList.FrmFileRename.Text");
             btnOK.Text = LanguageService.GetString("Document.FileList.FrmFileRename.OK");
-            btnCancel.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel");
-            btnCancel1.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel1");
-            labelControl1.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl1");
-            labelControl2.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl2");
-            labelControl3.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl3");
-            labelControl4.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl4");
-            gridColumn1.Caption = LanguageService.GetString("Document.FileList.FrmFileRename.gridColumn1");
-            gridColumn2.Caption = LanguageService.GetString("Document.FileList.FrmFileRename.gridColumn2");
+            btnIgnore.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel");
+            btnCancel.Text = LanguageService.GetString("Document.FileList.FrmFileRename.btnCancel1");
+            lblDocumentType.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl1");
+            lblOriginalFilename.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl2");
+            lblNewFilename.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl3");
+            lblDocuments.Text = LanguageService.GetString("Document.FileList.FrmFileRename.labelControl4");
+            colOriginalFilename.Caption = LanguageService.GetString("Document.FileList.FrmFileRename.gridColumn1");
+            colNewFilename.Caption = LanguageService.GetString("Document.FileList.FrmFileRename.gridColumn2");
         }
     }
 }
