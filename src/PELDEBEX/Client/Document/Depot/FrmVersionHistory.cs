@@ -115,10 +115,10 @@ namespace PELDEBEX.Client.Document.Depot
             m_bAvoidEvent = true;
             foreach (var version in versions)
             {
-                var view_time = version.CreatedOn.ToLocalTime();
+                var checkedInOn = version.CreatedOn.ToLocalTime();
                 data[0] = version.Id;
                 data[1] = version.Label;
-                data[2] = view_time;
+                data[2] = checkedInOn;
                 data[3] = UserDB.UserFromUserId(version.CheckInUserId).ToString();
                 data[4] = Format.FormatSize(version.Size);
                 data[5] = version.Id == latestVersionItemId ? "*" : string.Empty;
@@ -178,14 +178,14 @@ namespace PELDEBEX.Client.Document.Depot
             // thread would end the program.
             try
             {
-                string commentFilename = LanguageService.GetString("IDS_VERSIONSUMMARY_RETRIVING");
+                string retrievingText = LanguageService.GetString("IDS_VERSIONSUMMARY_RETRIVING");
                 if (InvokeRequired)
                 {
-                    Invoke(new Action<string, Guid>(VerifyCommentId), commentFilename, commentId);
+                    Invoke(new Action<string, Guid>(VerifyCommentId), retrievingText, commentId);
                 }
                 else
                 {
-                    VerifyCommentId(commentFilename, commentId);
+                    VerifyCommentId(retrievingText, commentId);
                 }
 
                 var commentFilePath = _server.CommentDB.GetCommentFile(commentId);
@@ -203,12 +203,12 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        private void VerifyCommentId(string filename, Guid commentId)
+        private void VerifyCommentId(string text, Guid commentId)
         {
             if (m_lvwVersion.Selection.Count == 1 &&
                 ((Version)m_lvwVersion.Selection[0].Tag).CommentId == commentId)
             {
-                m_txtComments.NavigateToString(filename);
+                m_txtComments.NavigateToString(text);
             }
         }
 
@@ -286,7 +286,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        public bool SyncVersion(Version version, ServerCluster.Document.Document item)
+        public bool SyncVersion(Version version, ServerCluster.Document.Document document)
         {
             try
             {
@@ -299,11 +299,11 @@ namespace PELDEBEX.Client.Document.Depot
 
                 var bsuccess = false;
                 var syncVersion =
-                    new SyncVersionItem(item.Id,
+                    new SyncVersionItem(document.Id,
                         version.Id);
-                if (_server.VersionDB.SyncVersion(syncVersion, item.LatestVersionId))
+                if (_server.VersionDB.SyncVersion(syncVersion, document.LatestVersionId))
                 {
-                    DocumentWatchManager.Instance.RemoveDocument(item.Id);
+                    DocumentWatchManager.Instance.RemoveDocument(document.Id);
                     bsuccess = true;
                 }
                 MessageBox.Show(
@@ -363,7 +363,7 @@ namespace PELDEBEX.Client.Document.Depot
             c_labelColumn.Caption = LanguageService.GetString("IDS_GENERAL_LABEL");
             c_checkedInOnColumn.Caption = LanguageService.GetString("IDS_GENERAL_CHECKEDINON");
             c_checkedInByColumn.Caption = LanguageService.GetString("IDS_GENERAL_CHECKEDINBY");
-            c_sizeColumn.Caption = LanguageService.GetString("IDS_GENERAL_SIZE");;
+            c_sizeColumn.Caption = LanguageService.GetString("IDS_GENERAL_SIZE");
             m_lblVersionLabel.Text = LanguageService.GetString("IDS_SYNCVERSION_TAG");
             m_lblComments.Text = LanguageService.GetString("IDS_GENERAL_COMMENTS");
         }
