@@ -42,9 +42,9 @@ namespace PELDEBEX.Client.Document.Depot
         public IList<AutoNamingInfo> GenerateItems()
         {
             List<AutoNamingInfo> infos = new List<AutoNamingInfo>();
-            Regex fRegex = new Regex(@"(?=\$\$([\d]+))(\$\$[\d]+:([$#][^:$]+)(:([^$]*))?\$\$)");
+            Regex placeholderRegex = new Regex(@"(?=\$\$([\d]+))(\$\$[\d]+:([$#][^:$]+)(:([^$]*))?\$\$)");
 
-            formatMatches = fRegex.Matches(formatString);
+            formatMatches = placeholderRegex.Matches(formatString);
 
             //Get the Entity Meta
             itemProvider.LoadEntity(entity, out entityObject, out additionalFields);
@@ -64,7 +64,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Turns a field value into text. A null value gives null. Date and time types use the
         /// given format, or the configured defaults when the format is empty.
         /// </summary>
-        private string getDefaultFormat(object obj, string format, DataType type)
+        private string FormatValue(object obj, string format, DataType type)
         {
             if (obj == null)
             {
@@ -109,7 +109,7 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // Each call starts again from the full format string, so one item's replacements never
             // reach the next item.
-            string tem = this.formatString;
+            string name = this.formatString;
             Dictionary<string, DocumentFieldInfo> documentProperties = new Dictionary<string, DocumentFieldInfo>();
 
             // File fields come from the local Path of the item, which must exist for the length
@@ -125,59 +125,59 @@ namespace PELDEBEX.Client.Document.Depot
             documentProperties["SystemDateTime"] = new DocumentFieldInfo() { Name = "SystemDateTime", Value = DateTime.Now, DataType = DataType.DateTime };
             foreach (Match match in formatMatches)
             {
-                string rep = match.Groups[2].ToString();
-                string path = match.Groups[3].ToString();
-                string formatString = match.Groups[5].ToString();
+                string placeholder = match.Groups[2].ToString();
+                string fieldName = match.Groups[3].ToString();
+                string valueFormat = match.Groups[5].ToString();
 
                 // Placeholders starting with $ take document and file fields. Unknown names are
                 // left in the name unchanged.
-                if (path.StartsWith("$"))
+                if (fieldName.StartsWith("$"))
                 {
-                    path = path.TrimStart('$');
+                    fieldName = fieldName.TrimStart('$');
 
-                    if (documentProperties.ContainsKey(path))
+                    if (documentProperties.ContainsKey(fieldName))
                     {
-                        tem = tem.Replace(rep, getDefaultFormat(documentProperties[path].Value, formatString, documentProperties[path].DataType));
+                        name = name.Replace(placeholder, FormatValue(documentProperties[fieldName].Value, valueFormat, documentProperties[fieldName].DataType));
                     }
                 }
-                else if (path.StartsWith("#"))
+                else if (fieldName.StartsWith("#"))
                 {
-                    path = path.TrimStart('#');
+                    fieldName = fieldName.TrimStart('#');
 
-                    object v;
+                    object value;
                     DataType type = DataType.Text;
-                    if (additionalFields.ContainsKey(path))
+                    if (additionalFields.ContainsKey(fieldName))
                     {
-                        v = additionalFields[path];
+                        value = additionalFields[fieldName];
                         if (entityMetas != null && entityMetas.Count > 0)
                         {
-                            var ent = entityMetas.FirstOrDefault(e => e.Name == path);
-                            if (ent != null)
+                            var meta = entityMetas.FirstOrDefault(e => e.Name == fieldName);
+                            if (meta != null)
                             {
-                                type = ent.DataType;
+                                type = meta.DataType;
                             }
                         }
                     }
                     else
                     {
                         // A name found in neither place makes InvokeMember throw.
-                        v = entityObject.GetType().InvokeMember(path, BindingFlags.GetField | BindingFlags.GetProperty, null, entityObject, null);
+                        value = entityObject.GetType().InvokeMember(fieldName, BindingFlags.GetField | BindingFlags.GetProperty, null, entityObject, null);
                     }
 
                     // A non-null value takes its type from the provider, which overrides the
                     // metadata type found above.
-                    if (v != null)
+                    if (value != null)
                     {
-                        type = itemProvider.GetDataType(path);
+                        type = itemProvider.GetDataType(fieldName);
                     }
 
-                    tem = tem.Replace(rep, getDefaultFormat(v, formatString, type));
+                    name = name.Replace(placeholder, FormatValue(value, valueFormat, type));
                 }
             }
 
             // The original extension is added back, then characters that are invalid in a file
             // name are removed.
-            return Disk.RemoveInvalidCharFromFilename(string.Format("{0}{1}", tem, Path.GetExtension(info.Extension)));
+            return Disk.RemoveInvalidCharFromFilename(string.Format("{0}{1}", name, Path.GetExtension(info.Extension)));
         }
 
         /// <summary>
