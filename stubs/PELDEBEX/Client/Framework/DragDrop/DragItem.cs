@@ -6,8 +6,8 @@ using PELDEBEX.ServerCluster.Object;
 
 namespace PELDEBEX.Client.Framework.DragDrop
 {
-    // A paste of a copied item asks for CreateLink (ctrlDocumentDepot.7.cs PasteSelected), which the link drop
-    // registered for the item's type (CtrlDocumentDepot.5.cs RegisterDropTargets) performs: nothing registers
+    // A paste of a copied item asks for CreateLink (CtrlDocumentDepot.Handlers.cs PasteSelected), which the link drop
+    // registered for the item's type (CtrlDocumentDepot.DeleteOpenDrop.cs RegisterDropTargets) performs: nothing registers
     // a drop of its own for CreateLink.
     [System.Flags]
     public enum DragDropAction

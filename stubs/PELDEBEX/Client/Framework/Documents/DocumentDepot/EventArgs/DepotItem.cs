@@ -32,11 +32,11 @@ namespace PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs
 
         public Guid CheckoutUserId => Document?.CheckoutUserId ?? Guid.Empty;
 
-        // Tree key: "<type>_<id>" (CtrlDocumentDepot.8.cs:295).
+        // Tree key: "<type>_<id>" (CtrlDocumentDepot.TreeEvents.cs CanPasteFromClipboard).
         public string UID => string.Format("{0}_{1}", Type, ItemId);
 
         // The shown name: a folder's name, a document's name without its extension (the type column
-        // shows the extension; a rename keeps it, CtrlDocumentDepot.8.cs).
+        // shows the extension; a rename keeps it, CtrlDocumentDepot.TreeEvents.cs).
         public override string ToString()
         {
             return Type == DepotItemType.Folder ? Folder.Name : System.IO.Path.GetFileNameWithoutExtension(Document.Name);
