@@ -2,7 +2,7 @@
 using System.Collections.ObjectModel;
 using System.IO;
 
-namespace DotNetMagic.Controls
+namespace Crownwood.DotNetMagic.Controls
 {
     public class Node
     {

@@ -14,7 +14,7 @@ namespace PELDEBEX.Client.Document.Depot
     using DevExpress.XtraEditors.Repository;
     using DevExpress.XtraTreeList;
     using DevExpress.XtraTreeList.Nodes;
-    using DotNetMagic.Controls;
+    using Crownwood.DotNetMagic.Controls;
     using Framework;
     using Framework.DragDrop;
     using Framework.Documents.DocumentDepot;

@@ -322,7 +322,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 								Folder = new FolderShort {
 									Name = GenerateFolderName(c2.CategoryName, f1)
 								},
-								FullPath = ((DotNetMagic.Controls.Node)c2).FullPath,
+								FullPath = ((Crownwood.DotNetMagic.Controls.Node)c2).FullPath,
 								EntityOwner = entityArgs.Entities[0].Entity
 							};
 						var parentArgs = TreeList.FindArgs(f1);

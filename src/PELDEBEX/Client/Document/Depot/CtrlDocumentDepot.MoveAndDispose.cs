@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DotNetMagic.Controls;
+using Crownwood.DotNetMagic.Controls;
 using Microsoft.Extensions.Logging;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Config;

@@ -1,7 +1,7 @@
 // Stand-in for the client's business tree types: the document category tree and the user item the server hands out.
 using System;
 using System.Linq;
-using DotNetMagic.Controls;
+using Crownwood.DotNetMagic.Controls;
 
 namespace PELDEBEX.Client.Framework.Business
 {
