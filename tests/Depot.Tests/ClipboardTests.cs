@@ -52,10 +52,10 @@ namespace Depot.Tests
             var depot = App.Start();
             Show(Record(out var x, out var y, out var doc));
             App.Select(depot, App.Node(depot, "a"));
-            App.Click(depot, "DepotCommand03");
+            App.Click(depot, "copyButton");
             App.Select(depot, App.Node(depot, "Y"));
             App.Answer(DialogResult.Yes);
-            App.Click(depot, "DepotCommand19");
+            App.Click(depot, "pasteAsCopyButton");
 
             var copy = Host.Server.FolderDB.DocumentItemsFromFolderId(y.FolderId).Single();
             Assert.NotEqual(doc.Id, copy.Id);
@@ -70,7 +70,7 @@ namespace Depot.Tests
             var depot = App.Start();
             Show(Record(out var x, out var y, out var doc));
             App.Select(depot, App.Node(depot, "a"));
-            App.Click(depot, "DepotCommand20");
+            App.Click(depot, "cutButton");
             Assert.Equal(DragDropAction.Move, Facade.GetDragItem(depot.TreeList, null).DragDropAction);
             App.Select(depot, App.Node(depot, "Y"));
             App.Click(depot, "pasteButton");
@@ -87,7 +87,7 @@ namespace Depot.Tests
             var depot = App.Start();
             Show(Record(out var x, out var y, out var doc));
             App.Select(depot, App.Node(depot, "a"));
-            App.Click(depot, "DepotCommand03");
+            App.Click(depot, "copyButton");
             var letters = PasteUnderAnotherRecord(depot);
 
             Assert.Equal(new[] { "a" }, App.Children(depot, App.Node(depot, "Letters")));

@@ -51,7 +51,7 @@ namespace Depot.Tests
             Host.ShowRecord(record);
             App.Pump(1500);
 
-            App.Click(depot, "DepotCommand15");
+            App.Click(depot, "syncCategoryFoldersButton");
 
             var root = depot.TreeList.Nodes.Single();
             Assert.Equal(new[] { "Contracts", "Invoices" }, App.Children(depot, root));
@@ -65,19 +65,19 @@ namespace Depot.Tests
         public void PreferencesAndTheSideViewsShowWhatTheyAreAskedFor()
         {
             var depot = App.Start();
-            App.Click(depot, "DepotCommand16");
+            App.Click(depot, "preferencesButton");
             var preferences = (Form)ModuleInfoCollection.InstanceOf()["Documents.Preference.Modules.ctrlDocumentPreference"].PrimaryModule;
             Assert.True(preferences.Visible);
             Assert.Equal("SelectPreference Depot", preferences.Controls[0].Text);
 
             var panel = App.Field<Control>(depot, "m_pnlLocalFiles");
-            App.Click(depot, "DepotCommand17");
+            App.Click(depot, "viewFilesButton");
             Assert.True(panel.Visible);
             Assert.Equal("ViewFile", panel.Controls[0].Controls[0].Text);
-            App.Click(depot, "DepotCommand18");
+            App.Click(depot, "viewAttachmentsButton");
             Assert.Equal("ViewAttachment", panel.Controls[0].Controls[0].Text);
-            Assert.False(App.Field<DevExpress.XtraBars.BarButtonItem>(depot, "DepotCommand17").Down);
-            App.Click(depot, "DepotCommand18");
+            Assert.False(App.Field<DevExpress.XtraBars.BarButtonItem>(depot, "viewFilesButton").Down);
+            App.Click(depot, "viewAttachmentsButton");
             Assert.False(panel.Visible);
         }
     }

@@ -37,7 +37,7 @@ namespace Depot.Tests
             var root = depot.TreeList.Nodes.Single();
             App.Select(depot, root);
 
-            App.Click(depot, "DepotCommand14");
+            App.Click(depot, "newFolderButton");
             depot.TreeList.ActiveEditor.Text = "Letters";
             depot.TreeList.CloseEditor();
 
@@ -54,7 +54,7 @@ namespace Depot.Tests
             foreach (string name in new[] { "contract", "cv" })
             {
                 App.Select(depot, App.Node(depot, name == "cv" ? "contract" : "offer"));
-                App.Click(depot, "deleteButton");
+                App.Click(depot, "renameButton");
                 depot.TreeList.ActiveEditor.Text = name;
                 depot.TreeList.CloseEditor();
             }
@@ -71,7 +71,7 @@ namespace Depot.Tests
             Host.Server.DocumentDB.Delete(Global.LoginUserId, offer.Document.Id, offer.Folder.FolderId);
 
             App.Select(depot, App.Node(depot, "offer"));
-            App.Click(depot, "deleteButton");
+            App.Click(depot, "renameButton");
             App.Answer(DialogResult.OK);
             depot.TreeList.ActiveEditor.Text = "contract";
             depot.TreeList.CloseEditor();
@@ -93,7 +93,7 @@ namespace Depot.Tests
                 App.TypeFileNames(dialog, files);
                 App.Answer(DialogResult.Yes);
             });
-            App.Click(depot, "DepotCommand13");
+            App.Click(depot, "uploadButton");
             App.Pump(1000);
 
             Assert.Equal(new[] { "a", "b" }, App.Children(depot, depot.TreeList.Nodes.Single()));
@@ -108,7 +108,7 @@ namespace Depot.Tests
 
             App.Select(depot, App.Node(depot, "offer"));
             App.Answer(DialogResult.OK, dialog => App.TypeFileNames(dialog, target));
-            App.Click(depot, "DepotCommand07");
+            App.Click(depot, "saveAsButton");
 
             Assert.Equal("offer.pdf text", File.ReadAllText(target));
 
@@ -119,7 +119,7 @@ namespace Depot.Tests
             {
                 // Confirms the overwrite, and closes a failure message should one come.
                 boxes.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.DialogResult = DialogResult.OK);
-                App.Click(depot, "DepotCommand07");
+                App.Click(depot, "saveAsButton");
             }
 
             Assert.Equal("cv.pdf text", File.ReadAllText(target));
@@ -132,9 +132,9 @@ namespace Depot.Tests
 
             var offer = App.Node(depot, "offer");
             App.Select(depot, offer);
-            App.Click(depot, "DepotCommand01");
+            App.Click(depot, "viewButton");
             App.Select(depot, App.Node(depot, "mail"));
-            App.Click(depot, "DepotCommand01");
+            App.Click(depot, "viewButton");
 
             string copy = depot.TreeList.FindArgs(offer).BinaryFilePath;
             Assert.Equal("offer.pdf", Path.GetFileName(copy));
@@ -152,7 +152,7 @@ namespace Depot.Tests
 
             App.Select(depot, App.Node(depot, "offer"));
             var answered = App.Answer(DialogResult.OK);
-            App.Click(depot, "DepotCommand01");
+            App.Click(depot, "viewButton");
 
             Assert.Equal("FailedToDeatchCaption OK", answered());
         }
@@ -166,7 +166,7 @@ namespace Depot.Tests
             Host.ShowRecord(Host.Record);
             App.Pump(1500);
             App.Select(depot, App.Node(depot, "offer"));
-            Assert.False(App.IsShown(depot, "DepotCommand02"));
+            Assert.False(App.IsShown(depot, "editButton"));
 
             // No program opens the copy here: the worker tells so in a message.
             App.Answer(DialogResult.OK);
@@ -213,7 +213,7 @@ namespace Depot.Tests
 
             App.Select(depot, App.Node(depot, "Contracts"));
             App.Answer(answer, count: answer == DialogResult.Yes ? 2 : 1);
-            App.Click(depot, "DepotCommand06");
+            App.Click(depot, "deleteButton");
             App.Pump(500);
 
             Assert.Equal(left, App.Children(depot, depot.TreeList.Nodes.Single()));

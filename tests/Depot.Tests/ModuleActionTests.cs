@@ -36,7 +36,7 @@ namespace Depot.Tests
             Host.ShowRecord(bob);
             App.Pump(1500);
             App.Select(depot, App.Node(depot, "offer"));
-            App.Click(depot, "DepotCommand03");
+            App.Click(depot, "copyButton");
             Host.ShowRecord(Host.Record);
             App.Pump(1500);
             return (DragItem<DepotItem>)Facade.GetDragItem(depot.TreeList, null);

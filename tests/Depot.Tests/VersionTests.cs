@@ -25,9 +25,9 @@ namespace Depot.Tests
         public void TheLicenceKeepsTheItemsHidden()
         {
             var depot = Open(out _);
-            Assert.False(App.IsShown(depot, "DepotCommand10") || App.IsShown(depot, "DepotCommand12"));
+            Assert.False(App.IsShown(depot, "checkOutButton") || App.IsShown(depot, "versionHistoryButton"));
             CheckOut(depot);
-            Assert.False(App.IsShown(depot, "DepotCommand09") || App.IsShown(depot, "DepotCommand11"));
+            Assert.False(App.IsShown(depot, "checkInButton") || App.IsShown(depot, "revertButton"));
         }
 
         [Fact]

@@ -89,57 +89,57 @@ namespace PELDEBEX.Client.Document.Depot
                 }
             }
 
-            DepotCommand13.Visibility = folders == 1 && documents == 0 && PermissionDB.IsAuthorized(new OwnerItem(ItemType.Employee, Global.Global.LoginUserId), AccessRight.ReadWrite) ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand14.Visibility = folders == 1 && documents == 0 && PermissionDB.IsAuthorized(new OwnerItem(ItemType.User, Global.Global.LoginUserId), AccessRight.ReadWrite) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            uploadButton.Visibility = folders == 1 && documents == 0 && PermissionDB.IsAuthorized(new OwnerItem(ItemType.Employee, Global.Global.LoginUserId), AccessRight.ReadWrite) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            newFolderButton.Visibility = folders == 1 && documents == 0 && PermissionDB.IsAuthorized(new OwnerItem(ItemType.User, Global.Global.LoginUserId), AccessRight.ReadWrite) ? BarItemVisibility.Always : BarItemVisibility.Never;
             // Delete needs exactly one folder or exactly one document that is not held by another
             // user, and never applies to the root. Example: one file checked out by someone else
             // gives customized + notCustomized = 0, so the button stays hidden.
-            deleteButton.Visibility = isRoot == false && (folders == 1 && documents == 0 || folders == 0 && documents == 1 && (customized + notCustomized == 1)) && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            renameButton.Visibility = isRoot == false && (folders == 1 && documents == 0 || folders == 0 && documents == 1 && (customized + notCustomized == 1)) && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
             // These commands need a selection made only of documents that are all checked out by
             // the login user; customized == documents fails as soon as one file is free or held by
             // someone else.
-            DepotCommand02.Visibility = folders == 0 && documents != 0 && customized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand09.Visibility = DepotCommand11.Visibility = folders == 0 && documents != 0 && customized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            editButton.Visibility = folders == 0 && documents != 0 && customized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            checkInButton.Visibility = revertButton.Visibility = folders == 0 && documents != 0 && customized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
             // This command needs a selection made only of documents that nobody has checked out.
-            DepotCommand10.Visibility = folders == 0 && documents != 0 && notCustomized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand01.Visibility = DepotCommand12.Visibility = folders == 0 && documents == 1 ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand07.Visibility = folders == 0 && documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand03.Visibility = folders == 0 && documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand08.Visibility = folders != 0 || documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand20.Visibility = folders == 0 && documents != 0 && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Export) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            checkOutButton.Visibility = folders == 0 && documents != 0 && notCustomized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            viewButton.Visibility = versionHistoryButton.Visibility = folders == 0 && documents == 1 ? BarItemVisibility.Always : BarItemVisibility.Never;
+            saveAsButton.Visibility = folders == 0 && documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
+            copyButton.Visibility = folders == 0 && documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
+            zipButton.Visibility = folders != 0 || documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
+            cutButton.Visibility = folders == 0 && documents != 0 && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Export) ? BarItemVisibility.Always : BarItemVisibility.Never;
 
             // Without the full scanning feature, these commands stay hidden whatever the selection
             // and rights computed above.
             if (!Global.Global.IsEnabled(ClientFeatureType.ScanFull))
             {
-                DepotCommand02.Visibility = BarItemVisibility.Never;
-                DepotCommand11.Visibility = BarItemVisibility.Never;
-                DepotCommand09.Visibility = BarItemVisibility.Never;
-                DepotCommand10.Visibility = BarItemVisibility.Never;
-                DepotCommand12.Visibility = BarItemVisibility.Never;
-                DepotCommand08.Visibility = BarItemVisibility.Never;
+                editButton.Visibility = BarItemVisibility.Never;
+                revertButton.Visibility = BarItemVisibility.Never;
+                checkInButton.Visibility = BarItemVisibility.Never;
+                checkOutButton.Visibility = BarItemVisibility.Never;
+                versionHistoryButton.Visibility = BarItemVisibility.Never;
+                zipButton.Visibility = BarItemVisibility.Never;
             }
 
-            barDockControlOther.Visibility = BarItemVisibility.Never;
-            DepotCommand06.Visibility = !isRoot && (documents != 0 || folders != 0) && (CanOpenSelectedDocuments() && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Export)) ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand15.Visibility = PermissionDB.IsAuthorized(new OwnerItem(ItemType.User, Global.Global.LoginUserId), AccessRight.Manages) ? BarItemVisibility.Always : BarItemVisibility.Never;
-            DepotCommand16.Visibility = PermissionDB.AllowSystemConfig() ? BarItemVisibility.Always : BarItemVisibility.Never;
+            diffButton.Visibility = BarItemVisibility.Never;
+            deleteButton.Visibility = !isRoot && (documents != 0 || folders != 0) && (CanOpenSelectedDocuments() && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Export)) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            syncCategoryFoldersButton.Visibility = PermissionDB.IsAuthorized(new OwnerItem(ItemType.User, Global.Global.LoginUserId), AccessRight.Manages) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            preferencesButton.Visibility = PermissionDB.AllowSystemConfig() ? BarItemVisibility.Always : BarItemVisibility.Never;
             // The submenu is shown only when at least one of its two entries is visible, so it is
             // set after both of them.
-            DepotSubMenu.Visibility = DepotCommand15.Visibility == BarItemVisibility.Always || DepotCommand16.Visibility == BarItemVisibility.Always ? BarItemVisibility.Always : BarItemVisibility.Never;
+            categoriesMenu.Visibility = syncCategoryFoldersButton.Visibility == BarItemVisibility.Always || preferencesButton.Visibility == BarItemVisibility.Always ? BarItemVisibility.Always : BarItemVisibility.Never;
 
             if (Global.Global.IsEnabled(ClientFeatureType.Scanning) && folders == 0 && documents == 1)
             {
-                TaskButton.Visibility = BarItemVisibility.Always;
+                createTaskButton.Visibility = BarItemVisibility.Always;
                 // Exactly one document and no folder is selected; entries without an item were
                 // skipped in the count, so the first entry with an item is that document.
                 var depotItem = TreeList.SelectionArgs.First(item => item != null);
-                TaskActionButton.Visibility = depotItem.Document.TaskId != Guid.Empty ? BarItemVisibility.Always : BarItemVisibility.Never;
+                openTaskButton.Visibility = depotItem.Document.TaskId != Guid.Empty ? BarItemVisibility.Always : BarItemVisibility.Never;
             }
             else
             {
-                TaskButton.Visibility = BarItemVisibility.Never;
-                TaskActionButton.Visibility = BarItemVisibility.Never;
+                createTaskButton.Visibility = BarItemVisibility.Never;
+                openTaskButton.Visibility = BarItemVisibility.Never;
             }
 
             }

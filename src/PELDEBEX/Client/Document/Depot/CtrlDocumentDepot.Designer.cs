@@ -6,39 +6,39 @@ namespace PELDEBEX.Client.Document.Depot
         {
             this.components = new System.ComponentModel.Container();
             this.barDockControlTop = new DevExpress.XtraBars.BarDockControl();
-            this.DepotCommand01 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand02 = new DevExpress.XtraBars.BarButtonItem();
+            this.viewButton = new DevExpress.XtraBars.BarButtonItem();
+            this.editButton = new DevExpress.XtraBars.BarButtonItem();
             this.m_dockManager = new DevExpress.XtraBars.Docking.DockManager(this.components);
             this.barDockControlLeft = new DevExpress.XtraBars.BarDockControl();
-            this.DepotCommand03 = new DevExpress.XtraBars.BarButtonItem();
+            this.copyButton = new DevExpress.XtraBars.BarButtonItem();
             this.barDockControlRight = new DevExpress.XtraBars.BarDockControl();
             this.barDockControlBottom = new DevExpress.XtraBars.BarDockControl();
             this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
             this.pasteButton = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand19 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand20 = new DevExpress.XtraBars.BarButtonItem();
+            this.pasteAsCopyButton = new DevExpress.XtraBars.BarButtonItem();
+            this.cutButton = new DevExpress.XtraBars.BarButtonItem();
             this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.contextMenu = new DevExpress.XtraBars.PopupMenu(this.components);
+            this.renameButton = new DevExpress.XtraBars.BarButtonItem();
             this.deleteButton = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand06 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand07 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand08 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand09 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand10 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand11 = new DevExpress.XtraBars.BarButtonItem();
-            this.barDockControlOther = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand12 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand13 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand14 = new DevExpress.XtraBars.BarButtonItem();
+            this.saveAsButton = new DevExpress.XtraBars.BarButtonItem();
+            this.zipButton = new DevExpress.XtraBars.BarButtonItem();
+            this.checkInButton = new DevExpress.XtraBars.BarButtonItem();
+            this.checkOutButton = new DevExpress.XtraBars.BarButtonItem();
+            this.revertButton = new DevExpress.XtraBars.BarButtonItem();
+            this.diffButton = new DevExpress.XtraBars.BarButtonItem();
+            this.versionHistoryButton = new DevExpress.XtraBars.BarButtonItem();
+            this.uploadButton = new DevExpress.XtraBars.BarButtonItem();
+            this.newFolderButton = new DevExpress.XtraBars.BarButtonItem();
             this.m_barManager = new DevExpress.XtraBars.BarManager(this.components);
             this.mainBar = new DevExpress.XtraBars.Bar();
-            this.DepotSubMenu = new DevExpress.XtraBars.BarSubItem();
-            this.DepotCommand15 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand16 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand17 = new DevExpress.XtraBars.BarButtonItem();
-            this.DepotCommand18 = new DevExpress.XtraBars.BarButtonItem();
-            this.TaskButton = new DevExpress.XtraBars.BarButtonItem();
-            this.TaskActionButton = new DevExpress.XtraBars.BarButtonItem();
+            this.categoriesMenu = new DevExpress.XtraBars.BarSubItem();
+            this.syncCategoryFoldersButton = new DevExpress.XtraBars.BarButtonItem();
+            this.preferencesButton = new DevExpress.XtraBars.BarButtonItem();
+            this.viewFilesButton = new DevExpress.XtraBars.BarButtonItem();
+            this.viewAttachmentsButton = new DevExpress.XtraBars.BarButtonItem();
+            this.createTaskButton = new DevExpress.XtraBars.BarButtonItem();
+            this.openTaskButton = new DevExpress.XtraBars.BarButtonItem();
             this.windowListItem = new DevExpress.XtraBars.BarMdiChildrenListItem();
             this.toolTipController = new DevExpress.Utils.ToolTipController(this.components);
             this.TreeList = new PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>();
@@ -55,22 +55,22 @@ namespace PELDEBEX.Client.Document.Depot
             ((System.ComponentModel.ISupportInitialize)(this.m_pnlLocalFiles)).BeginInit();
             this.SuspendLayout();
             // 
-            // DepotCommand01
+            // viewButton
             // 
-            this.DepotCommand01.Caption = "Neues Dokument anlegen";
-            this.DepotCommand01.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
-            this.DepotCommand01.Description = "Neues Dokument anlegen";
-            this.DepotCommand01.Hint = "Neues Dokument anlegen";
-            this.DepotCommand01.Id = 1;
-            this.DepotCommand01.Name = "barSubItem_NewDepot";
+            this.viewButton.Caption = "Neues Dokument anlegen";
+            this.viewButton.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
+            this.viewButton.Description = "Neues Dokument anlegen";
+            this.viewButton.Hint = "Neues Dokument anlegen";
+            this.viewButton.Id = 1;
+            this.viewButton.Name = "barSubItem_NewDepot";
             // 
-            // DepotCommand02
+            // editButton
             // 
-            this.DepotCommand02.Caption = "Kopie hinzufügen";
-            this.DepotCommand02.Description = "Kopie hinzufügen";
-            this.DepotCommand02.Hint = "Kopie hinzufügen";
-            this.DepotCommand02.Id = 2;
-            this.DepotCommand02.Name = "barButtonItem_cmdCheckin";
+            this.editButton.Caption = "Kopie hinzufügen";
+            this.editButton.Description = "Kopie hinzufügen";
+            this.editButton.Hint = "Kopie hinzufügen";
+            this.editButton.Id = 2;
+            this.editButton.Name = "barButtonItem_cmdCheckin";
             // 
             // m_dockManager
             // 
@@ -83,12 +83,12 @@ namespace PELDEBEX.Client.Document.Depot
             "System.Windows.Forms.MenuStrip",
             "System.Windows.Forms.StatusStrip"});
             // 
-            // DepotCommand03
+            // copyButton
             // 
-            this.DepotCommand03.Caption = "Neue Version";
-            this.DepotCommand03.CategoryGuid = new System.Guid("b1727c39-c6b3-48d3-93ac-367222da8820");
-            this.DepotCommand03.Id = 3;
-            this.DepotCommand03.Name = "barButtonItem1";
+            this.copyButton.Caption = "Neue Version";
+            this.copyButton.CategoryGuid = new System.Guid("b1727c39-c6b3-48d3-93ac-367222da8820");
+            this.copyButton.Id = 3;
+            this.copyButton.Name = "barButtonItem1";
             // 
             // openFileDialog
             // 
@@ -102,19 +102,19 @@ namespace PELDEBEX.Client.Document.Depot
             this.pasteButton.Id = 4;
             this.pasteButton.Name = "barButtonItem2";
             // 
-            // DepotCommand19
+            // pasteAsCopyButton
             // 
-            this.DepotCommand19.Caption = "Dateien der lokalen Festplatte hinzufügen";
-            this.DepotCommand19.CategoryGuid = new System.Guid("b1727c39-c6b3-48d3-93ac-367222da8820");
-            this.DepotCommand19.Id = 5;
-            this.DepotCommand19.Name = "barButtonItem3";
+            this.pasteAsCopyButton.Caption = "Dateien der lokalen Festplatte hinzufügen";
+            this.pasteAsCopyButton.CategoryGuid = new System.Guid("b1727c39-c6b3-48d3-93ac-367222da8820");
+            this.pasteAsCopyButton.Id = 5;
+            this.pasteAsCopyButton.Name = "barButtonItem3";
             // 
-            // DepotCommand20
+            // cutButton
             // 
-            this.DepotCommand20.Caption = "Snapshot";
-            this.DepotCommand20.CategoryGuid = new System.Guid("b1727c39-c6b3-48d3-93ac-367222da8820");
-            this.DepotCommand20.Id = 6;
-            this.DepotCommand20.Name = "barButtonItem4";
+            this.cutButton.Caption = "Snapshot";
+            this.cutButton.CategoryGuid = new System.Guid("b1727c39-c6b3-48d3-93ac-367222da8820");
+            this.cutButton.Id = 6;
+            this.cutButton.Name = "barButtonItem4";
             // 
             // saveFileDialog
             // 
@@ -123,141 +123,141 @@ namespace PELDEBEX.Client.Document.Depot
             // contextMenu
             // 
             this.contextMenu.LinksPersistInfo.AddRange(new DevExpress.XtraBars.LinkPersistInfo[] {
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand01),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand02),
+            new DevExpress.XtraBars.LinkPersistInfo(this.viewButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.editButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.renameButton),
             new DevExpress.XtraBars.LinkPersistInfo(this.deleteButton),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand06),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand07),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand08, true),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand09, true),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand10),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand11),
-            new DevExpress.XtraBars.LinkPersistInfo(this.barDockControlOther),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand12),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand03, true),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand20),
+            new DevExpress.XtraBars.LinkPersistInfo(this.saveAsButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.zipButton, true),
+            new DevExpress.XtraBars.LinkPersistInfo(this.checkInButton, true),
+            new DevExpress.XtraBars.LinkPersistInfo(this.checkOutButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.revertButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.diffButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.versionHistoryButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.copyButton, true),
+            new DevExpress.XtraBars.LinkPersistInfo(this.cutButton),
             new DevExpress.XtraBars.LinkPersistInfo(this.pasteButton),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand19),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand13, true),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand14),
-            new DevExpress.XtraBars.LinkPersistInfo(this.TaskButton, true),
-            new DevExpress.XtraBars.LinkPersistInfo(this.TaskActionButton)});
+            new DevExpress.XtraBars.LinkPersistInfo(this.pasteAsCopyButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.uploadButton, true),
+            new DevExpress.XtraBars.LinkPersistInfo(this.newFolderButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.createTaskButton, true),
+            new DevExpress.XtraBars.LinkPersistInfo(this.openTaskButton)});
             this.contextMenu.Manager = this.m_barManager;
             this.contextMenu.Name = "popupMenu1";
             // 
+            // renameButton
+            // 
+            this.renameButton.Caption = "Löschen";
+            this.renameButton.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
+            this.renameButton.Description = "Löschen";
+            this.renameButton.Hint = "Löschen";
+            this.renameButton.Id = 7;
+            this.renameButton.Name = "barButtonItemContextDelete";
+            // 
             // deleteButton
             // 
-            this.deleteButton.Caption = "Löschen";
+            this.deleteButton.Caption = "Speichern unter";
             this.deleteButton.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
-            this.deleteButton.Description = "Löschen";
-            this.deleteButton.Hint = "Löschen";
-            this.deleteButton.Id = 7;
-            this.deleteButton.Name = "barButtonItemContextDelete";
+            this.deleteButton.Description = "Speichern unter";
+            this.deleteButton.Hint = "Speichern unter";
+            this.deleteButton.Id = 8;
+            this.deleteButton.Name = "barButtonItemNewDepot";
             // 
-            // DepotCommand06
+            // saveAsButton
             // 
-            this.DepotCommand06.Caption = "Speichern unter";
-            this.DepotCommand06.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
-            this.DepotCommand06.Description = "Speichern unter";
-            this.DepotCommand06.Hint = "Speichern unter";
-            this.DepotCommand06.Id = 8;
-            this.DepotCommand06.Name = "barButtonItemNewDepot";
+            this.saveAsButton.Caption = "Kopieren";
+            this.saveAsButton.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
+            this.saveAsButton.Description = "Kopieren";
+            this.saveAsButton.Hint = "Kopieren";
+            this.saveAsButton.Id = 9;
+            this.saveAsButton.Name = "barButtonItemContextCheckout";
             // 
-            // DepotCommand07
+            // zipButton
             // 
-            this.DepotCommand07.Caption = "Kopieren";
-            this.DepotCommand07.CategoryGuid = new System.Guid("30580fb3-d910-4f0e-b516-70f2a6285abc");
-            this.DepotCommand07.Description = "Kopieren";
-            this.DepotCommand07.Hint = "Kopieren";
-            this.DepotCommand07.Id = 9;
-            this.DepotCommand07.Name = "barButtonItemContextCheckout";
+            this.zipButton.Caption = "Auswahl merken";
+            this.zipButton.Id = 11;
+            this.zipButton.Name = "barButtonItem13";
             // 
-            // DepotCommand08
+            // checkInButton
             // 
-            this.DepotCommand08.Caption = "Auswahl merken";
-            this.DepotCommand08.Id = 11;
-            this.DepotCommand08.Name = "barButtonItem13";
+            this.checkInButton.Caption = "Auswahl  einfügen";
+            this.checkInButton.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
+            this.checkInButton.Description = "Auswahl  einfügen";
+            this.checkInButton.Hint = "Auswahl  einfügen";
+            this.checkInButton.Id = 12;
+            this.checkInButton.Name = "barButtonItem14";
             // 
-            // DepotCommand09
+            // checkOutButton
             // 
-            this.DepotCommand09.Caption = "Auswahl  einfügen";
-            this.DepotCommand09.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
-            this.DepotCommand09.Description = "Auswahl  einfügen";
-            this.DepotCommand09.Hint = "Auswahl  einfügen";
-            this.DepotCommand09.Id = 12;
-            this.DepotCommand09.Name = "barButtonItem14";
+            this.checkOutButton.Caption = "Auswahl als untergeordnetes Objekt einfügen";
+            this.checkOutButton.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
+            this.checkOutButton.Description = "Auswahl als untergeordnetes Objekt einfügen";
+            this.checkOutButton.Hint = "Auswahl als untergeordnetes Objekt einfügen";
+            this.checkOutButton.Id = 13;
+            this.checkOutButton.Name = "barButtonItem15";
             // 
-            // DepotCommand10
+            // revertButton
             // 
-            this.DepotCommand10.Caption = "Auswahl als untergeordnetes Objekt einfügen";
-            this.DepotCommand10.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
-            this.DepotCommand10.Description = "Auswahl als untergeordnetes Objekt einfügen";
-            this.DepotCommand10.Hint = "Auswahl als untergeordnetes Objekt einfügen";
-            this.DepotCommand10.Id = 13;
-            this.DepotCommand10.Name = "barButtonItem15";
+            this.revertButton.Caption = "Auswahl hinter dem Ziel einfügen";
+            this.revertButton.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
+            this.revertButton.Description = "Auswahl hinter dem Ziel einfügen";
+            this.revertButton.Hint = "Auswahl hinter dem Ziel einfügen";
+            this.revertButton.Id = 14;
+            this.revertButton.Name = "barButtonItem16";
             // 
-            // DepotCommand11
+            // diffButton
             // 
-            this.DepotCommand11.Caption = "Auswahl hinter dem Ziel einfügen";
-            this.DepotCommand11.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
-            this.DepotCommand11.Description = "Auswahl hinter dem Ziel einfügen";
-            this.DepotCommand11.Hint = "Auswahl hinter dem Ziel einfügen";
-            this.DepotCommand11.Id = 14;
-            this.DepotCommand11.Name = "barButtonItem16";
+            this.diffButton.Caption = "Drag and Drop";
+            this.diffButton.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
+            this.diffButton.Description = "Drag and Drop";
+            this.diffButton.Hint = "Drag and Drop";
+            this.diffButton.Id = 15;
+            this.diffButton.Name = "barButtonItem11";
             // 
-            // barDockControlOther
+            // versionHistoryButton
             // 
-            this.barDockControlOther.Caption = "Drag and Drop";
-            this.barDockControlOther.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
-            this.barDockControlOther.Description = "Drag and Drop";
-            this.barDockControlOther.Hint = "Drag and Drop";
-            this.barDockControlOther.Id = 15;
-            this.barDockControlOther.Name = "barButtonItem11";
+            this.versionHistoryButton.Caption = "Clear Clipboard";
+            this.versionHistoryButton.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
+            this.versionHistoryButton.Description = "Clear Clipboard";
+            this.versionHistoryButton.Hint = "Clear Clipboard";
+            this.versionHistoryButton.Id = 16;
+            this.versionHistoryButton.Name = "barButtonItem12";
             // 
-            // DepotCommand12
+            // uploadButton
             // 
-            this.DepotCommand12.Caption = "Clear Clipboard";
-            this.DepotCommand12.CategoryGuid = new System.Guid("f039a02d-c777-4c29-87bd-748a09957dbf");
-            this.DepotCommand12.Description = "Clear Clipboard";
-            this.DepotCommand12.Hint = "Clear Clipboard";
-            this.DepotCommand12.Id = 16;
-            this.DepotCommand12.Name = "barButtonItem12";
+            this.uploadButton.Caption = "Dokument suchen";
+            this.uploadButton.CategoryGuid = new System.Guid("5bae23db-8671-4074-bef0-379f1a73d070");
+            this.uploadButton.Description = "Dokument suchen";
+            this.uploadButton.Hint = "Dokument suchen";
+            this.uploadButton.Id = 17;
+            this.uploadButton.Name = "barButtonItemSearch";
             // 
-            // DepotCommand13
+            // newFolderButton
             // 
-            this.DepotCommand13.Caption = "Dokument suchen";
-            this.DepotCommand13.CategoryGuid = new System.Guid("5bae23db-8671-4074-bef0-379f1a73d070");
-            this.DepotCommand13.Description = "Dokument suchen";
-            this.DepotCommand13.Hint = "Dokument suchen";
-            this.DepotCommand13.Id = 17;
-            this.DepotCommand13.Name = "barButtonItemSearch";
+            this.newFolderButton.Caption = "Dokumentenablage Hilfe";
+            this.newFolderButton.CategoryGuid = new System.Guid("5bae23db-8671-4074-bef0-379f1a73d070");
+            this.newFolderButton.Description = "Dokumentenablage Hilfe";
+            this.newFolderButton.Hint = "Dokumentenablage Hilfe";
+            this.newFolderButton.Id = 18;
+            this.newFolderButton.Name = "barButtonItemDocumentDepotHelp";
             // 
-            // DepotCommand14
+            // createTaskButton
             // 
-            this.DepotCommand14.Caption = "Dokumentenablage Hilfe";
-            this.DepotCommand14.CategoryGuid = new System.Guid("5bae23db-8671-4074-bef0-379f1a73d070");
-            this.DepotCommand14.Description = "Dokumentenablage Hilfe";
-            this.DepotCommand14.Hint = "Dokumentenablage Hilfe";
-            this.DepotCommand14.Id = 18;
-            this.DepotCommand14.Name = "barButtonItemDocumentDepotHelp";
+            this.createTaskButton.Caption = "Aufgabe anlegen";
+            this.createTaskButton.CategoryGuid = new System.Guid("6e0f3c2a-8b41-4d7e-a5c9-2f7d1b3e9a04");
+            this.createTaskButton.Description = "Aufgabe anlegen";
+            this.createTaskButton.Hint = "Aufgabe anlegen";
+            this.createTaskButton.Id = 23;
+            this.createTaskButton.Name = "barButtonItemTask";
             // 
-            // TaskButton
+            // openTaskButton
             // 
-            this.TaskButton.Caption = "Aufgabe anlegen";
-            this.TaskButton.CategoryGuid = new System.Guid("6e0f3c2a-8b41-4d7e-a5c9-2f7d1b3e9a04");
-            this.TaskButton.Description = "Aufgabe anlegen";
-            this.TaskButton.Hint = "Aufgabe anlegen";
-            this.TaskButton.Id = 23;
-            this.TaskButton.Name = "barButtonItemTask";
-            // 
-            // TaskActionButton
-            // 
-            this.TaskActionButton.Caption = "Aufgabe bearbeiten";
-            this.TaskActionButton.CategoryGuid = new System.Guid("6e0f3c2a-8b41-4d7e-a5c9-2f7d1b3e9a04");
-            this.TaskActionButton.Description = "Aufgabe bearbeiten";
-            this.TaskActionButton.Hint = "Aufgabe bearbeiten";
-            this.TaskActionButton.Id = 24;
-            this.TaskActionButton.Name = "barButtonItemTaskAction";
+            this.openTaskButton.Caption = "Aufgabe bearbeiten";
+            this.openTaskButton.CategoryGuid = new System.Guid("6e0f3c2a-8b41-4d7e-a5c9-2f7d1b3e9a04");
+            this.openTaskButton.Description = "Aufgabe bearbeiten";
+            this.openTaskButton.Hint = "Aufgabe bearbeiten";
+            this.openTaskButton.Id = 24;
+            this.openTaskButton.Name = "barButtonItemTaskAction";
             // 
             // m_barManager
             // 
@@ -278,31 +278,31 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_barManager.DockManager = this.m_dockManager;
             this.m_barManager.Form = this;
             this.m_barManager.Items.AddRange(new DevExpress.XtraBars.BarItem[] {
-            this.DepotCommand13,
-            this.DepotCommand14,
-            this.DepotCommand01,
+            this.uploadButton,
+            this.newFolderButton,
+            this.viewButton,
+            this.renameButton,
             this.deleteButton,
-            this.DepotCommand06,
-            this.DepotCommand07,
-            this.DepotCommand09,
-            this.DepotCommand10,
-            this.DepotCommand11,
-            this.barDockControlOther,
-            this.DepotCommand12,
-            this.DepotCommand02,
-            this.DepotCommand03,
+            this.saveAsButton,
+            this.checkInButton,
+            this.checkOutButton,
+            this.revertButton,
+            this.diffButton,
+            this.versionHistoryButton,
+            this.editButton,
+            this.copyButton,
             this.pasteButton,
-            this.DepotCommand19,
-            this.DepotCommand20,
+            this.pasteAsCopyButton,
+            this.cutButton,
             this.windowListItem,
-            this.DepotCommand08,
-            this.DepotSubMenu,
-            this.DepotCommand15,
-            this.DepotCommand16,
-            this.DepotCommand17,
-            this.DepotCommand18,
-            this.TaskButton,
-            this.TaskActionButton});
+            this.zipButton,
+            this.categoriesMenu,
+            this.syncCategoryFoldersButton,
+            this.preferencesButton,
+            this.viewFilesButton,
+            this.viewAttachmentsButton,
+            this.createTaskButton,
+            this.openTaskButton});
             this.m_barManager.MaxItemId = 36;
             this.m_barManager.ToolTipController = this.toolTipController;
             // 
@@ -314,63 +314,63 @@ namespace PELDEBEX.Client.Document.Depot
             this.mainBar.DockRow = 0;
             this.mainBar.DockStyle = DevExpress.XtraBars.BarDockStyle.Top;
             this.mainBar.LinksPersistInfo.AddRange(new DevExpress.XtraBars.LinkPersistInfo[] {
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand13, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand14, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotSubMenu, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.CaptionInMenu),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand01, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand02, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.uploadButton, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.newFolderButton, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.categoriesMenu, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.CaptionInMenu),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.viewButton, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.editButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.renameButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
             new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.deleteButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand06, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand07, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand08, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand09, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand10, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.barDockControlOther, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand11, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand12, DevExpress.XtraBars.BarItemPaintStyle.Standard),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand18, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.DepotCommand17, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.TaskButton, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
-            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.TaskActionButton, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph)});
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.saveAsButton, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.zipButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.checkInButton, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.checkOutButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.diffButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.revertButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.versionHistoryButton, DevExpress.XtraBars.BarItemPaintStyle.Standard),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.viewAttachmentsButton, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.viewFilesButton, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.createTaskButton, "", true, true, true, 0, null, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph),
+            new DevExpress.XtraBars.LinkPersistInfo(DevExpress.XtraBars.BarLinkUserDefines.PaintStyle, this.openTaskButton, DevExpress.XtraBars.BarItemPaintStyle.CaptionGlyph)});
             this.mainBar.OptionsBar.UseWholeRow = true;
             this.mainBar.Text = "TreeList";
             // 
-            // DepotSubMenu
+            // categoriesMenu
             // 
-            this.DepotSubMenu.Caption = "Dokumentenablage Funktionen";
-            this.DepotSubMenu.Id = 25;
-            this.DepotSubMenu.LinksPersistInfo.AddRange(new DevExpress.XtraBars.LinkPersistInfo[] {
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand15),
-            new DevExpress.XtraBars.LinkPersistInfo(this.DepotCommand16)});
-            this.DepotSubMenu.Name = "barSubItem_DepotFunctions";
+            this.categoriesMenu.Caption = "Dokumentenablage Funktionen";
+            this.categoriesMenu.Id = 25;
+            this.categoriesMenu.LinksPersistInfo.AddRange(new DevExpress.XtraBars.LinkPersistInfo[] {
+            new DevExpress.XtraBars.LinkPersistInfo(this.syncCategoryFoldersButton),
+            new DevExpress.XtraBars.LinkPersistInfo(this.preferencesButton)});
+            this.categoriesMenu.Name = "barSubItem_DepotFunctions";
             // 
-            // DepotCommand15
+            // syncCategoryFoldersButton
             // 
-            this.DepotCommand15.Caption = "Scroll-Funktion";
-            this.DepotCommand15.Id = 26;
-            this.DepotCommand15.Name = "barButtonItemFastForward";
+            this.syncCategoryFoldersButton.Caption = "Scroll-Funktion";
+            this.syncCategoryFoldersButton.Id = 26;
+            this.syncCategoryFoldersButton.Name = "barButtonItemFastForward";
             // 
-            // DepotCommand16
+            // preferencesButton
             // 
-            this.DepotCommand16.Caption = "Startansicht";
-            this.DepotCommand16.Id = 27;
-            this.DepotCommand16.Name = "barButtonItemStartView";
+            this.preferencesButton.Caption = "Startansicht";
+            this.preferencesButton.Id = 27;
+            this.preferencesButton.Name = "barButtonItemStartView";
             // 
-            // DepotCommand17
+            // viewFilesButton
             // 
-            this.DepotCommand17.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
-            this.DepotCommand17.Caption = "Dokumente aktualisieren";
-            this.DepotCommand17.CategoryGuid = new System.Guid("9a3ba7af-267c-464f-86a1-73a70addbc6c");
-            this.DepotCommand17.Id = 28;
-            this.DepotCommand17.Name = "barButtonItemRefresh";
+            this.viewFilesButton.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
+            this.viewFilesButton.Caption = "Dokumente aktualisieren";
+            this.viewFilesButton.CategoryGuid = new System.Guid("9a3ba7af-267c-464f-86a1-73a70addbc6c");
+            this.viewFilesButton.Id = 28;
+            this.viewFilesButton.Name = "barButtonItemRefresh";
             // 
-            // DepotCommand18
+            // viewAttachmentsButton
             // 
-            this.DepotCommand18.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
-            this.DepotCommand18.Caption = "Alles zuklappen";
-            this.DepotCommand18.CategoryGuid = new System.Guid("427d52ae-8ce7-4a2a-a987-68ddc3474b18");
-            this.DepotCommand18.Id = 29;
-            this.DepotCommand18.Name = "barButtonItemCollapse";
+            this.viewAttachmentsButton.ButtonStyle = DevExpress.XtraBars.BarButtonStyle.Check;
+            this.viewAttachmentsButton.Caption = "Alles zuklappen";
+            this.viewAttachmentsButton.CategoryGuid = new System.Guid("427d52ae-8ce7-4a2a-a987-68ddc3474b18");
+            this.viewAttachmentsButton.Id = 29;
+            this.viewAttachmentsButton.Name = "barButtonItemCollapse";
             // 
             // windowListItem
             // 

@@ -446,61 +446,61 @@ namespace PELDEBEX.Client.Document.Depot
             m_pnlLocalFiles.Visible = false;
             // Both view-toggle buttons are released so the toolbar matches the hidden local files
             // panel.
-            DepotCommand17.Down = false;
-            DepotCommand18.Down = false;
+            viewFilesButton.Down = false;
+            viewAttachmentsButton.Down = false;
         }
 
         private void OnToolbarItemClick(object sender, ItemClickEventArgs e)
         {
-            if (e.Item == DepotCommand01)
+            if (e.Item == viewButton)
             {
                 OpenSelection();
             }
-            else if (e.Item == DepotCommand02)
+            else if (e.Item == editButton)
             {
                 OpenSelectedItems();
             }
-            else if (e.Item == deleteButton)
+            else if (e.Item == renameButton)
             {
                 BeginRename();
             }
-            else if (e.Item == DepotCommand14)
+            else if (e.Item == newFolderButton)
             {
                 CreateFolder();
             }
-            else if (e.Item == DepotCommand13)
+            else if (e.Item == uploadButton)
             {
                 ImportFiles();
             }
-            else if (e.Item == DepotCommand06)
+            else if (e.Item == deleteButton)
             {
                 DeleteSelectedItems();
             }
-            else if (e.Item == DepotCommand07)
+            else if (e.Item == saveAsButton)
             {
                 DownloadSelectedDocuments();
             }
-            else if (e.Item == DepotCommand09)
+            else if (e.Item == checkInButton)
             {
                 CheckInSelectedDocuments();
             }
-            else if (e.Item == DepotCommand10)
+            else if (e.Item == checkOutButton)
             {
                 DeleteItems();
             }
-            else if (e.Item == DepotCommand11)
+            else if (e.Item == revertButton)
             {
                 RevertItems();
             }
-            else if (e.Item == DepotCommand12)
+            else if (e.Item == versionHistoryButton)
             {
                 ShowVersionHistory();
             }
-            else if (e.Item == barDockControlOther)
+            else if (e.Item == diffButton)
             {
                 Placeholder();
             }
-            else if (e.Item == DepotCommand03)
+            else if (e.Item == copyButton)
             {
                 CopyItems();
             }
@@ -508,35 +508,35 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 PasteSelected();
             }
-            else if (e.Item == DepotCommand08)
+            else if (e.Item == zipButton)
             {
                 CompressSelection();
             }
-            else if (e.Item == DepotCommand15)
+            else if (e.Item == syncCategoryFoldersButton)
             {
                 SyncCategoryFolders();
             }
-            else if (e.Item == DepotCommand16)
+            else if (e.Item == preferencesButton)
             {
                 ShowPreferences();
             }
-            else if (e.Item == DepotCommand17 || e.Item == DepotCommand18)
+            else if (e.Item == viewFilesButton || e.Item == viewAttachmentsButton)
             {
                 SwitchView(e.Item);
             }
-            else if (e.Item == DepotCommand19)
+            else if (e.Item == pasteAsCopyButton)
             {
                 CopySelected();
             }
-            else if (e.Item == DepotCommand20)
+            else if (e.Item == cutButton)
             {
                 Cut();
             }
-            else if (e.Item == TaskButton)
+            else if (e.Item == createTaskButton)
             {
                 CreateTaskFromDocument();
             }
-            else if (e.Item == TaskActionButton)
+            else if (e.Item == openTaskButton)
             {
                 OpenTaskOfDocument();
             }
@@ -654,7 +654,7 @@ namespace PELDEBEX.Client.Document.Depot
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                if (DepotCommand01.Visibility == BarItemVisibility.Always)
+                if (viewButton.Visibility == BarItemVisibility.Always)
                     OpenSelection();
             }
             finally

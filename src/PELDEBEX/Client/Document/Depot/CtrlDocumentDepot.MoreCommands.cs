@@ -387,7 +387,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			SuspendLayout();
 			// The side pane is shown only when the button that raised the event is the one now
 			// pressed.
-			bool visible =  sender == DepotCommand17 && DepotCommand17.Down || sender == DepotCommand18 && DepotCommand18.Down;
+			bool visible =  sender == viewFilesButton && viewFilesButton.Down || sender == viewAttachmentsButton && viewAttachmentsButton.Down;
 			try
 			{
 				if (visible)
@@ -414,18 +414,18 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 
 				// The preview and attachment buttons exclude each other. Pressing one releases the
 				// other, and the pane content follows whichever is down.
-				if (sender == DepotCommand17)
+				if (sender == viewFilesButton)
 				{
-					DepotCommand18.Down = false;
-					if (DepotCommand17.Down)
+					viewAttachmentsButton.Down = false;
+					if (viewFilesButton.Down)
 					{
 						localModule.PerformAction("ViewFile", this, null);
 					}
 				}
-				else if (sender == DepotCommand18)
+				else if (sender == viewAttachmentsButton)
 				{
-					DepotCommand17.Down = false;
-					if (DepotCommand18.Down)
+					viewFilesButton.Down = false;
+					if (viewAttachmentsButton.Down)
 					{
 						localModule.PerformAction("ViewAttachment", this, null);
 					}
@@ -454,7 +454,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			{
 				// Deletion runs only while the delete command is visible, so the key follows the
 				// same availability as the ribbon button.
-				if (DepotCommand06.Visibility == BarItemVisibility.Always)
+				if (deleteButton.Visibility == BarItemVisibility.Always)
 				{
 					DeleteSelectedItems();
 				}

@@ -255,7 +255,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Pasting a copy (the copy drop) requires the clipboard action to include the Copy flag,
             // and paste must already be visible.
-            DepotCommand19.Visibility
+            pasteAsCopyButton.Visibility
                 = (pasteButton.Visibility == BarItemVisibility.Always
                 && clipBoardData != null
                 && (clipBoardData.DragDropAction & DragDropAction.Copy) > 0
@@ -264,7 +264,7 @@ namespace PELDEBEX.Client.Document.Depot
                    ? BarItemVisibility.Always
                    : BarItemVisibility.Never);
 
-            DepotCommand19.Caption = LanguageService.GetString(Strings.TreeListMoveCurNode) + " " + pasteText;
+            pasteAsCopyButton.Caption = LanguageService.GetString(Strings.TreeListMoveCurNode) + " " + pasteText;
 
             if (clipBoardDepotItems != null && clipBoardDepotItems.SrcEntity == TreeList.LoadingEntity.Entity)  // Only when the copy source is the current TreeList does this operation have meaning.
             {
@@ -279,7 +279,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
             if (dragSrcIdHash.Contains(depotItem.UID))
             {
-                DepotCommand19.Visibility = BarItemVisibility.Never;
+                pasteAsCopyButton.Visibility = BarItemVisibility.Never;
             }
         }
 

@@ -66,44 +66,44 @@ namespace PELDEBEX.Client.Document.Depot
 
         private IContainer components;
         private BarDockControl barDockControlTop;
-        private BarButtonItem DepotCommand01;
-        private BarButtonItem DepotCommand02;
+        private BarButtonItem viewButton;
+        private BarButtonItem editButton;
         private DevExpress.XtraBars.Docking.DockManager m_dockManager;
         private BarDockControl barDockControlLeft;
-        private BarButtonItem DepotCommand03;
+        private BarButtonItem copyButton;
         private BarDockControl barDockControlRight;
         private BarDockControl barDockControlBottom;
         private OpenFileDialog openFileDialog;
         private BarButtonItem pasteButton;
         private SaveFileDialog saveFileDialog;
         private PopupMenu contextMenu;
+        private BarButtonItem renameButton;
         private BarButtonItem deleteButton;
-        private BarButtonItem DepotCommand06;
-        private BarButtonItem DepotCommand07;
-        private BarButtonItem DepotCommand08;
-        private BarButtonItem DepotCommand09;
-        private BarButtonItem DepotCommand10;
-        private BarButtonItem DepotCommand11;
-        private BarButtonItem barDockControlOther;
-        private BarButtonItem DepotCommand12;
-        private BarButtonItem DepotCommand13;
-        private BarButtonItem DepotCommand14;
+        private BarButtonItem saveAsButton;
+        private BarButtonItem zipButton;
+        private BarButtonItem checkInButton;
+        private BarButtonItem checkOutButton;
+        private BarButtonItem revertButton;
+        private BarButtonItem diffButton;
+        private BarButtonItem versionHistoryButton;
+        private BarButtonItem uploadButton;
+        private BarButtonItem newFolderButton;
         private BarManager m_barManager;
         private Bar mainBar;
-        private BarSubItem DepotSubMenu;
-        private BarButtonItem DepotCommand15;
-        private BarButtonItem DepotCommand16;
-        private BarButtonItem DepotCommand17;
-        private BarButtonItem DepotCommand18;
+        private BarSubItem categoriesMenu;
+        private BarButtonItem syncCategoryFoldersButton;
+        private BarButtonItem preferencesButton;
+        private BarButtonItem viewFilesButton;
+        private BarButtonItem viewAttachmentsButton;
         private BarMdiChildrenListItem windowListItem;
         private DevExpress.Utils.ToolTipController toolTipController;
         private RepositoryItemPictureEdit pictureEdit;
         private PanelControl m_pnlLocalFiles;
         private SplitterControl localFilesSplitter;
-        private BarButtonItem DepotCommand19;
-        private BarButtonItem DepotCommand20;
-        private BarButtonItem TaskButton;
-        private BarButtonItem TaskActionButton;
+        private BarButtonItem pasteAsCopyButton;
+        private BarButtonItem cutButton;
+        private BarButtonItem createTaskButton;
+        private BarButtonItem openTaskButton;
         private RepositoryItemTextEdit nameEditor;
         private RepositoryItemTextEdit commentEditor;
 
@@ -143,29 +143,29 @@ namespace PELDEBEX.Client.Document.Depot
 
             m_barManager.Images = ControlIconList.ImageList;
 
-            DepotCommand13.ImageIndex = ControlIconList.NewUpload;
-            DepotCommand14.ImageIndex = ControlIconList.FolderNew;
-            DepotCommand01.ImageIndex = ControlIconList.ViewDocument;
-            DepotCommand02.ImageIndex = ControlIconList.Edit;
-            DepotCommand11.ImageIndex = ControlIconList.Revert;
-            DepotCommand07.ImageIndex = ControlIconList.CopyLocal;
-            deleteButton.ImageIndex = ControlIconList.Rename;
-            DepotCommand06.ImageIndex = ControlIconList.Delete;
-            DepotCommand09.ImageIndex = ControlIconList.CheckIn;
-            DepotCommand10.ImageIndex = ControlIconList.CheckOut;
-            DepotCommand12.ImageIndex = ControlIconList.VersionHistory;
-            DepotCommand03.ImageIndex = ControlIconList.Copy;
+            uploadButton.ImageIndex = ControlIconList.NewUpload;
+            newFolderButton.ImageIndex = ControlIconList.FolderNew;
+            viewButton.ImageIndex = ControlIconList.ViewDocument;
+            editButton.ImageIndex = ControlIconList.Edit;
+            revertButton.ImageIndex = ControlIconList.Revert;
+            saveAsButton.ImageIndex = ControlIconList.CopyLocal;
+            renameButton.ImageIndex = ControlIconList.Rename;
+            deleteButton.ImageIndex = ControlIconList.Delete;
+            checkInButton.ImageIndex = ControlIconList.CheckIn;
+            checkOutButton.ImageIndex = ControlIconList.CheckOut;
+            versionHistoryButton.ImageIndex = ControlIconList.VersionHistory;
+            copyButton.ImageIndex = ControlIconList.Copy;
             pasteButton.ImageIndex = ControlIconList.Paste;
-            DepotCommand19.ImageIndex = ControlIconList.CopyLocal;
-            DepotCommand20.ImageIndex = ControlIconList.Cut;
+            pasteAsCopyButton.ImageIndex = ControlIconList.CopyLocal;
+            cutButton.ImageIndex = ControlIconList.Cut;
 
-            DepotCommand08.ImageIndex = ControlIconList.Zip;
-            DepotSubMenu.ImageIndex = ControlIconList.DepotFolder;
-            DepotCommand17.ImageIndex = ControlIconList.ThisPC;
-            DepotCommand18.ImageIndex = ControlIconList.Depot;
+            zipButton.ImageIndex = ControlIconList.Zip;
+            categoriesMenu.ImageIndex = ControlIconList.DepotFolder;
+            viewFilesButton.ImageIndex = ControlIconList.ThisPC;
+            viewAttachmentsButton.ImageIndex = ControlIconList.Depot;
 
-            TaskButton.ImageIndex = ControlIconList.Task;
-            TaskActionButton.ImageIndex = ControlIconList.Task;
+            createTaskButton.ImageIndex = ControlIconList.Task;
+            openTaskButton.ImageIndex = ControlIconList.Task;
 
             // Runs before the tree is loaded, so buttons start in the state for an empty
             // selection.
@@ -223,30 +223,30 @@ namespace PELDEBEX.Client.Document.Depot
         {
             this.Load += HideLocalFilesPanel;
 
-            DepotCommand13.ItemClick += OnToolbarItemClick;
-            DepotCommand14.ItemClick += OnToolbarItemClick;
+            uploadButton.ItemClick += OnToolbarItemClick;
+            newFolderButton.ItemClick += OnToolbarItemClick;
+            renameButton.ItemClick += OnToolbarItemClick;
             deleteButton.ItemClick += OnToolbarItemClick;
-            DepotCommand06.ItemClick += OnToolbarItemClick;
-            DepotCommand01.ItemClick += OnToolbarItemClick;
-            DepotCommand02.ItemClick += OnToolbarItemClick;
-            DepotCommand10.ItemClick += OnToolbarItemClick;
-            DepotCommand09.ItemClick += OnToolbarItemClick;
-            DepotCommand12.ItemClick += OnToolbarItemClick;
-            DepotCommand07.ItemClick += OnToolbarItemClick;
-            DepotCommand11.ItemClick += OnToolbarItemClick;
-            DepotCommand03.ItemClick += OnToolbarItemClick;
+            viewButton.ItemClick += OnToolbarItemClick;
+            editButton.ItemClick += OnToolbarItemClick;
+            checkOutButton.ItemClick += OnToolbarItemClick;
+            checkInButton.ItemClick += OnToolbarItemClick;
+            versionHistoryButton.ItemClick += OnToolbarItemClick;
+            saveAsButton.ItemClick += OnToolbarItemClick;
+            revertButton.ItemClick += OnToolbarItemClick;
+            copyButton.ItemClick += OnToolbarItemClick;
             pasteButton.ItemClick += OnToolbarItemClick;
-            DepotCommand19.ItemClick += OnToolbarItemClick;
-            DepotCommand20.ItemClick += OnToolbarItemClick;
-            DepotCommand08.ItemClick += OnToolbarItemClick;
-            DepotCommand16.ItemClick += OnToolbarItemClick;
-            DepotCommand15.ItemClick += OnToolbarItemClick;
+            pasteAsCopyButton.ItemClick += OnToolbarItemClick;
+            cutButton.ItemClick += OnToolbarItemClick;
+            zipButton.ItemClick += OnToolbarItemClick;
+            preferencesButton.ItemClick += OnToolbarItemClick;
+            syncCategoryFoldersButton.ItemClick += OnToolbarItemClick;
 
-            DepotCommand17.DownChanged += OnToolbarItemClick;
-            DepotCommand18.DownChanged += OnToolbarItemClick;
+            viewFilesButton.DownChanged += OnToolbarItemClick;
+            viewAttachmentsButton.DownChanged += OnToolbarItemClick;
 
-            TaskButton.ItemClick += OnToolbarItemClick;
-            TaskActionButton.ItemClick += OnToolbarItemClick;
+            createTaskButton.ItemClick += OnToolbarItemClick;
+            openTaskButton.ItemClick += OnToolbarItemClick;
             
 
             TreeList.AsyncSelectionChanged += OnTreeSelectionChanged;
