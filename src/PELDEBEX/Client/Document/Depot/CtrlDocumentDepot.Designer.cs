@@ -45,8 +45,8 @@ namespace PELDEBEX.Client.Document.Depot
             this.pictureEdit = new DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit();
             this.m_pnlLocalFiles = new DevExpress.XtraEditors.PanelControl();
             this.localFilesSplitter = new DevExpress.XtraEditors.SplitterControl();
+            this.dateEditor = new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit();
             this.nameEditor = new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit();
-            this.commentEditor = new DevExpress.XtraEditors.Repository.RepositoryItemTextEdit();
             ((System.ComponentModel.ISupportInitialize)(this.m_dockManager)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.contextMenu)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.m_barManager)).BeginInit();
@@ -495,11 +495,11 @@ namespace PELDEBEX.Client.Document.Depot
             this.localFilesSplitter.TabIndex = 20;
             this.localFilesSplitter.TabStop = false;
             // 
-            // commentEditor
+            // nameEditor
             // 
-            this.commentEditor.Appearance.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(236)))), ((int)(((byte)(246)))), ((int)(((byte)(255)))));
-            this.commentEditor.Appearance.ForeColor = System.Drawing.Color.Black;
-            this.commentEditor.Name = "repositoryItemHyperLinkEdit1";
+            this.nameEditor.Appearance.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(236)))), ((int)(((byte)(246)))), ((int)(((byte)(255)))));
+            this.nameEditor.Appearance.ForeColor = System.Drawing.Color.Black;
+            this.nameEditor.Name = "repositoryItemHyperLinkEdit1";
             // 
             // CtrlDocumentDepot
             // 

@@ -432,12 +432,12 @@ namespace PELDEBEX.Client.Document.Depot
             if (e.Column == TreeList.Columns[Constants.Columns.ModifyDateTime] ||
                 e.Column == TreeList.Columns[Constants.Columns.CreateDateTime])
             {
-                e.RepositoryItem = nameEditor;
+                e.RepositoryItem = dateEditor;
             }
 
             if (e.Column == TreeList.Columns[Constants.Columns.Name])
             {
-                e.RepositoryItem = commentEditor;
+                e.RepositoryItem = nameEditor;
             }
         }
 

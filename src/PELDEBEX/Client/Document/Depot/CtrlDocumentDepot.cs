@@ -104,8 +104,8 @@ namespace PELDEBEX.Client.Document.Depot
         private BarButtonItem cutButton;
         private BarButtonItem createTaskButton;
         private BarButtonItem openTaskButton;
+        private RepositoryItemTextEdit dateEditor;
         private RepositoryItemTextEdit nameEditor;
-        private RepositoryItemTextEdit commentEditor;
 
         public CtrlBaseTreeList<DepotItem> TreeList
         {
