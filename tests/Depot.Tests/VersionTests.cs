@@ -247,7 +247,7 @@ namespace Depot.Tests
         {
             string[] before = Directory.GetFiles(Global.DocumentWatcherPath, "*", SearchOption.AllDirectories);
             App.Answer(DialogResult.OK); // the copy is made and watched; no program opens it under Mono
-            Run(depot, "DeleteItems");
+            Run(depot, "CheckOutItems");
             return Directory.GetFiles(Global.DocumentWatcherPath, "*", SearchOption.AllDirectories).Except(before).Single();
         }
 

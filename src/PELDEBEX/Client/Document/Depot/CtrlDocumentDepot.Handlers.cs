@@ -486,7 +486,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
             else if (e.Item == checkOutButton)
             {
-                DeleteItems();
+                CheckOutItems();
             }
             else if (e.Item == revertButton)
             {

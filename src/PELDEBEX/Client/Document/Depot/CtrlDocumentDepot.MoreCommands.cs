@@ -37,7 +37,7 @@ namespace PELDEBEX.Client.Document.Depot;
 
 public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<DepotItem>
 {
-		private void DeleteItems()
+		private void CheckOutItems()
 			{
 				IList<DepotItem> array = TreeList.SelectionArgs;
 				// Only selections of more than three items ask for confirmation. Smaller
