@@ -39,21 +39,21 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 {
 		private void CheckOutItems()
 			{
-				IList<DepotItem> array = TreeList.SelectionArgs;
+				IList<DepotItem> selectedItems = TreeList.SelectionArgs;
 				// Only selections of more than three items ask for confirmation. Smaller
 				// selections are checked out without a prompt.
-				if (array.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.17"), ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				if (selectedItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.17"), ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 				{
 					return;
 				}
 				try
 				{
-					CheckOutWorkers.CheckOutWorker deleteWorker = new CheckOutWorkers.CheckOutWorker(TreeList, client.DocumentDB);
-					deleteWorker.Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+					CheckOutWorkers.CheckOutWorker checkOutWorker = new CheckOutWorkers.CheckOutWorker(TreeList, client.DocumentDB);
+					checkOutWorker.Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 				}
 				catch (Exception exception)
 				{
-					logger.LogError(exception, "PerformDelete fail.");
+					logger.LogError(exception, "PerformCheckOut fail.");
 					PELDEBEXMessageBox.Show(LanguageService.GetString(LanguageString.FrmStrDocumentDepotDeleteFail), LanguageService.GetString(LanguageString.FrmStrError), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				}
 				// Button states are refreshed on success and on failure, since the selection or
@@ -64,7 +64,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 
 	private void RevertItems()
 		{
-			IList<DepotItem> array = TreeList.SelectionArgs;
+			IList<DepotItem> selectedItems = TreeList.SelectionArgs;
 			// Revert, like check-out, only asks when more than three items are selected.
 			if (((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count > 3 && PELDEBEXMessageBox.Show(this, LanguageService.GetString("Message.Depot.21", ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 			{
@@ -73,7 +73,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			try
 			{
 				RevertWorker revertWorker = new RevertWorker(TreeList, client.DocumentDB);
-				revertWorker.Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+				revertWorker.Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
 			{
@@ -97,11 +97,11 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 		}
 	private void Cut()
 		{
-			IList<DepotItem> array = TreeList.SelectionArgs;
+			IList<DepotItem> selectedItems = TreeList.SelectionArgs;
 			try
 			{
-				DragCopyWorker object2 = new DragCopyWorker(TreeList);
-				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)object2).Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+				DragCopyWorker cutWorker = new DragCopyWorker(TreeList);
+				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)cutWorker).Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
 			{
@@ -112,11 +112,11 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 
 	private void CopyItems()
 		{
-			IList<DepotItem> array = TreeList.SelectionArgs;
+			IList<DepotItem> selectedItems = TreeList.SelectionArgs;
 			try
 			{
-				CopyWorker object2 = new CopyWorker(TreeList, client.DocumentDB);
-				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)object2).Run(array, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+				CopyWorker copyWorker = new CopyWorker(TreeList, client.DocumentDB);
+				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)copyWorker).Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
 			{
