@@ -356,7 +356,7 @@ namespace PELDEBEX.Client.Document.Depot
                     AssociateUploadWorker worker = new AssociateUploadWorker(TreeList, entityArgs);
                     // A null result means the upload produced nothing, and the tree is left
                     // unchanged.
-                    DocumentListCache uploaded = worker.Run((IList<AssociateItem>)items, true, true, PELDEBEX.Client.Global.Global.FrmMain);
+                    DocumentListCache uploaded = worker.Run(items, true, true, PELDEBEX.Client.Global.Global.FrmMain);
                     if (uploaded == null)
                     {
                         return null;

@@ -145,7 +145,7 @@ namespace PELDEBEX.Client.Document.Depot
                 EntityOwner = parentArgs.EntityOwner,
                 OwnerId = Global.Global.LoginUserId,
                 ParentID = parentArgs.UID,
-                ImageIndex = (int)ShellIconList.Folder,
+                ImageIndex = ShellIconList.Folder,
                 FullPath = Path.Combine(parentArgs.FullPath, folder.Name)
             };
             TreeList.AddArgs(args);

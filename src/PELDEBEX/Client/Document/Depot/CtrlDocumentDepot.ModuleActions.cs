@@ -195,7 +195,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Only the first entity of the selection is queried, over the whole date range from
             // DateTime.MinValue to DateTime.MaxValue.
-            queryParam = new QueryParam(entityArgs.Entities[0].Entity, (PELDEBEX.ServerCluster.Object.Entity)null, DateTime.MinValue, DateTime.MaxValue);
+            queryParam = new QueryParam(entityArgs.Entities[0].Entity, null, DateTime.MinValue, DateTime.MaxValue);
 
             // While a query is running, a new selection does not start a second synchronous run:
             // the first newer selection starts one background run and sets isLoading, and any

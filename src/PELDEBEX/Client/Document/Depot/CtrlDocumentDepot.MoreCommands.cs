@@ -42,7 +42,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 				IList<DepotItem> selectedItems = TreeList.SelectionArgs;
 				// Only selections of more than three items ask for confirmation. Smaller
 				// selections are checked out without a prompt.
-				if (selectedItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.17"), ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+				if (selectedItems.Count > 3 && PELDEBEXMessageBox.Show(this, string.Format(LanguageService.GetString("Message.Depot.17"), TreeList.Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 				{
 					return;
 				}
@@ -66,7 +66,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 		{
 			IList<DepotItem> selectedItems = TreeList.SelectionArgs;
 			// Revert, like check-out, only asks when more than three items are selected.
-			if (((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count > 3 && PELDEBEXMessageBox.Show(this, LanguageService.GetString("Message.Depot.21", ((DevExpress.XtraTreeList.TreeList)TreeList).Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			if (TreeList.Selection.Count > 3 && PELDEBEXMessageBox.Show(this, LanguageService.GetString("Message.Depot.21", TreeList.Selection.Count), LanguageService.GetString(LanguageString.FrmStrConfirm), MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
 			{
 				return;
 			}
@@ -101,7 +101,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			try
 			{
 				DragCopyWorker cutWorker = new DragCopyWorker(TreeList);
-				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)cutWorker).Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+				cutWorker.Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
 			{
@@ -116,7 +116,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			try
 			{
 				CopyWorker copyWorker = new CopyWorker(TreeList, client.DocumentDB);
-				((AsyncWorker<IList<DepotItem>, IList<DepotItem>>)copyWorker).Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
+				copyWorker.Run(selectedItems, showSucceedMessage: true, throwExceptions: false, Global.Global.FrmMain);
 			}
 			catch (Exception exception)
 			{

@@ -255,20 +255,20 @@ namespace PELDEBEX.Client.Document.Depot
             // isUpdating is raised around the bulk change, and the finally block always lowers it
             // and ends the update, even if adding throws.
             isUpdating = true;
-            ((DevExpress.XtraTreeList.TreeList)TreeList).BeginUpdate();
+            TreeList.BeginUpdate();
             try
             {
                 // Selection and focus are cleared after the add, so only the first new node ends
                 // up selected.
                 TreeList.AddArgsRange(items.ToArray(), false);
-                ((DevExpress.XtraTreeList.TreeListMultiSelection)((DevExpress.XtraTreeList.TreeList)TreeList).Selection).Clear();
-                ((DevExpress.XtraTreeList.TreeList)TreeList).FocusedNode = (DevExpress.XtraTreeList.Nodes.TreeListNode)null;
+                TreeList.Selection.Clear();
+                TreeList.FocusedNode = null;
                 for (int i = 0; i < items.Count; i++)
                 {
                     DepotItem item = items[i];
                     // Nodes are looked up by UID after the add; an item that got no node is
                     // skipped.
-                    DevExpress.XtraTreeList.Nodes.TreeListNode node = (DevExpress.XtraTreeList.Nodes.TreeListNode)(((DevExpress.XtraTreeList.TreeList)TreeList).FindNodeByKeyID((object)item.UID));
+                    DevExpress.XtraTreeList.Nodes.TreeListNode node = TreeList.FindNodeByKeyID(item.UID);
                     if (node != null)
                     {
                         // A document with a non-empty checkout user gets the tick state image.
@@ -278,15 +278,15 @@ namespace PELDEBEX.Client.Document.Depot
                         // is the first folder popped from the stack.
                         if (i == 0)
                         {
-                            ((DevExpress.XtraTreeList.TreeListMultiSelection)((DevExpress.XtraTreeList.TreeList)TreeList).Selection).Add(node);
-                            ((DevExpress.XtraTreeList.TreeList)TreeList).FocusedNode = node;
+                            TreeList.Selection.Add(node);
+                            TreeList.FocusedNode = node;
                         }
                     }
                 }
             }
             finally
             {
-                ((DevExpress.XtraTreeList.TreeList)TreeList).EndUpdate();
+                TreeList.EndUpdate();
                 isUpdating = false;
             }
 
@@ -294,7 +294,7 @@ namespace PELDEBEX.Client.Document.Depot
             // than once per node.
             OnTreeSelectionChanged(this, null);
             ResetEditMode(this, null);
-            ((Control)TreeList).Focus();
+            TreeList.Focus();
         }
 
         public void AfterInit()
