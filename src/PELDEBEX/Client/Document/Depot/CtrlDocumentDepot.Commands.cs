@@ -121,7 +121,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             diffButton.Visibility = BarItemVisibility.Never;
-            deleteButton.Visibility = !isRoot && (documents != 0 || folders != 0) && (CanOpenSelectedDocuments() && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Export)) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            deleteButton.Visibility = !isRoot && (documents != 0 || folders != 0) && (NoneCheckedOutByOthers() && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Export)) ? BarItemVisibility.Always : BarItemVisibility.Never;
             syncCategoryFoldersButton.Visibility = PermissionDB.IsAuthorized(new OwnerItem(ItemType.User, Global.Global.LoginUserId), AccessRight.Manages) ? BarItemVisibility.Always : BarItemVisibility.Never;
             preferencesButton.Visibility = PermissionDB.AllowSystemConfig() ? BarItemVisibility.Always : BarItemVisibility.Never;
             // The submenu is shown only when at least one of its two entries is visible, so it is

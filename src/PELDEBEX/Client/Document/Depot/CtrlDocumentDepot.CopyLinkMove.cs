@@ -49,7 +49,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// The files are downloaded first so each item's BinaryFilePath points at a local copy
         /// before the move worker runs.
         /// </summary>
-        private void AssociateDownloadedDocuments(AssociateEventArgs e)
+        private void MoveDocuments(AssociateEventArgs e)
         {
             // This is read before any work starts and passed to the pre-associate step, which
             // decides how existing names in the target folder are treated.

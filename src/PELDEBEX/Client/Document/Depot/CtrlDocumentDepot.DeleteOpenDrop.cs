@@ -136,7 +136,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Checks the selected nodes and their descendants if any documents are checked out by other users.
         /// </summary>
         /// <returns>true if all selected nodes are available for checkout, false if otherwise.</returns>
-        private bool CanOpenSelectedDocuments()
+        private bool NoneCheckedOutByOthers()
         {
             // depth-first search
             Stack<TreeListNode> bfs = new Stack<TreeListNode>();
@@ -261,13 +261,13 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // Each drag item type is mapped to an action, an effect callback and a drop handler.
             // DragItem<DepotItem> is registered three times, once each for Copy, Link and Move.
-            Facade.AddSupportedDrop(this.TreeList, typeof(OleFileDragItem), DragDropAction.Copy, 10, ItemName.Document.ToLower(), ItemName.DocumentPlural.ToLower(), this.CopyDragEffectForTree, this.DropOleFile);
-            Facade.AddSupportedDrop(this.TreeList, typeof(OutlookAttachmentDragItem), DragDropAction.Copy, 10, ItemName.Document.ToLower(), ItemName.DocumentPlural.ToLower(), this.CopyDragEffectForList, this.DropOutlookAttachment);
-            Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<NewEmailEventArgs>), DragDropAction.Copy, 10, ItemName.Email?.ToLower(), ItemName.EmailPlural?.ToLower(), this.CopyDragEffectForFolder, this.DropEmail);
-            Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<DepotItem>), DragDropAction.Copy, 10, ItemName.Document?.ToLower(), ItemName.DocumentPlural?.ToLower(), this.MoveDragEffect, this.DropDocument);
+            Facade.AddSupportedDrop(this.TreeList, typeof(OleFileDragItem), DragDropAction.Copy, 10, ItemName.Document.ToLower(), ItemName.DocumentPlural.ToLower(), this.CopyDragEffectForOleFile, this.DropOleFile);
+            Facade.AddSupportedDrop(this.TreeList, typeof(OutlookAttachmentDragItem), DragDropAction.Copy, 10, ItemName.Document.ToLower(), ItemName.DocumentPlural.ToLower(), this.CopyDragEffectForOutlookAttachment, this.DropOutlookAttachment);
+            Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<NewEmailEventArgs>), DragDropAction.Copy, 10, ItemName.Email?.ToLower(), ItemName.EmailPlural?.ToLower(), this.CopyDragEffectForEmail, this.DropEmail);
+            Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<DepotItem>), DragDropAction.Copy, 10, ItemName.Document?.ToLower(), ItemName.DocumentPlural?.ToLower(), this.MoveDragEffect, this.DropDocumentCopy);
             Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<DepotItem>), DragDropAction.Link, 10, ItemName.Document?.ToLower(), ItemName.DocumentPlural?.ToLower(), this.MoveDragEffect, this.DropDocumentLink);
             Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<DepotItem>), DragDropAction.Move, 10, ItemName.Document?.ToLower(), ItemName.DocumentPlural?.ToLower(), this.MoveDragEffect, this.DropDocumentMove);
-            Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<NewScanEventArgs>), DragDropAction.Copy, 10, ItemName.Scan?.ToLower(), ItemName.ScanPlural?.ToLower(), this.CopyDragEffectForDrop, this.DropScan);
+            Facade.AddSupportedDrop(this.TreeList, typeof(DragItem<NewScanEventArgs>), DragDropAction.Copy, 10, ItemName.Scan?.ToLower(), ItemName.ScanPlural?.ToLower(), this.CopyDragEffectForScan, this.DropScan);
         }
 
         /// <summary>
@@ -431,7 +431,7 @@ namespace PELDEBEX.Client.Document.Depot
         private void DropDocumentMove(object sender, IDragParam param)
         {
             AssociateEventArgs args = this.CreateAssociateArgs(sender, param);
-            this.AssociateDownloadedDocuments(args);
+            this.MoveDocuments(args);
         }
 
         private void DropDocumentLink(object sender, IDragParam param)
@@ -440,7 +440,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.LinkDocuments(args);
         }
 
-        private void DropDocument(object sender, IDragParam param)
+        private void DropDocumentCopy(object sender, IDragParam param)
         {
             AssociateEventArgs args = this.CreateAssociateArgs(sender, param);
             this.CopyDocuments(args);

@@ -234,7 +234,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Copying is allowed only onto a folder node. An empty drag or a missing target gives
         /// None.
         /// </summary>
-        private DragDropEffects CopyDragEffectForFolder(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForEmail(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -254,7 +254,7 @@ namespace PELDEBEX.Client.Document.Depot
                 : DragDropEffects.None;
         }
 
-        private DragDropEffects CopyDragEffectForTree(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForOleFile(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -295,7 +295,7 @@ namespace PELDEBEX.Client.Document.Depot
             return DragDropEffects.Move;
         }
 
-        private DragDropEffects CopyDragEffectForList(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForOutlookAttachment(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -315,7 +315,7 @@ namespace PELDEBEX.Client.Document.Depot
                 : DragDropEffects.None;
         }
 
-        private DragDropEffects CopyDragEffectForDrop(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForScan(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -338,7 +338,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// <summary>
         /// handles the "drop get action" event
         /// </summary>
-        private void CopySelected()
+        private void PasteAsCopy()
         {
             var destNode = TreeList.FocusedNode; ;
             var param = new TreeListParam(destNode);
@@ -366,7 +366,7 @@ namespace PELDEBEX.Client.Document.Depot
                     if (clipBoardObject.SrcEntity != entityArgs.Entities[0].Entity)
                     {
                         var args = CreateAssociateArgs(clipBoardObject, param);
-                        AssociateDownloadedDocuments(args);
+                        MoveDocuments(args);
                         try
                         {
                             isUpdating = true;
@@ -498,7 +498,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
             else if (e.Item == diffButton)
             {
-                Placeholder();
+                Diff();
             }
             else if (e.Item == copyButton)
             {
@@ -526,7 +526,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
             else if (e.Item == pasteAsCopyButton)
             {
-                CopySelected();
+                PasteAsCopy();
             }
             else if (e.Item == cutButton)
             {
@@ -646,7 +646,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        private void HandleNewFolderShortcut(object sender, IList<DepotItem> list, KeyEventArgs e)
+        private void HandleOpenKey(object sender, IList<DepotItem> list, KeyEventArgs e)
         {
             // The wait cursor is restored in finally, so an exception while opening cannot leave
             // it stuck.

@@ -346,11 +346,11 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="sender">The object which is the event's source.</param>
         /// <param name="e">The event in and of itself.</param>
         /// <returns>An eventargs object.</returns>
-        private EventArgs HandleAssociationChanged(string eventName, object sender, EventArgs e)
+        private EventArgs HandleMoveRequested(string eventName, object sender, EventArgs e)
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
-            AssociateDownloadedDocuments(associateArgs);
+            MoveDocuments(associateArgs);
 
             return EventArgs.Empty;
         }
@@ -378,7 +378,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="sender">The object which is the event's source.</param>
         /// <param name="e">The event in and of itself.</param>
         /// <returns>An eventargs object.</returns>
-        private EventArgs HandleAssociateRemoved(string eventName, object sender, EventArgs e)
+        private EventArgs HandleLinkRequested(string eventName, object sender, EventArgs e)
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
@@ -394,7 +394,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="sender">The object which is the event's source.</param>
         /// <param name="e">The event in and of itself.</param>
         /// <returns>An eventargs object.</returns>
-        private EventArgs HandleAssociateUpdated(string eventName, object sender, EventArgs e)
+        private EventArgs HandleCopyRequested(string eventName, object sender, EventArgs e)
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
@@ -501,7 +501,7 @@ namespace PELDEBEX.Client.Document.Depot
                 return null;
 
             IItemTree tree = PELDEBEX.Client.Access.Cache.Shared.DocumentCategoryDB.ReadTree();
-            DepotItem[] conflictItems = BuildDepotItems(tree.RootItem, TreeList.Nodes[0]);
+            DepotItem[] conflictItems = ApplyCategoryIcons(tree.RootItem, TreeList.Nodes[0]);
             if (conflictItems.Length > 0)
             {
                 RefreshItems(conflictItems);
@@ -516,7 +516,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// index in treeNodes and nodes, so a folder's index in nodes gives its category. Returns
         /// the folders whose icon changed.
         /// </summary>
-        private DepotItem[] BuildDepotItems(ItemTreeNode treeNode, TreeListNode node)
+        private DepotItem[] ApplyCategoryIcons(ItemTreeNode treeNode, TreeListNode node)
         {
             IList<ItemTreeNode> treeNodes = new List<ItemTreeNode>();
             IList<TreeListNode> nodes = new List<TreeListNode>();

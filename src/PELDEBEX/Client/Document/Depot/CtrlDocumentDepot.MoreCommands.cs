@@ -92,7 +92,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			frmVersionHistory.LoadVersion(depotItem);
 			frmVersionHistory.ShowDialog(this);
 		}
-	private void Placeholder()
+	private void Diff()
 		{
 		}
 	private void Cut()
@@ -438,7 +438,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			}
 		}
 
-		private void HandleKeyDown(object sender, IList<DepotItem> items, KeyEventArgs e)
+		private void HandleDeleteKey(object sender, IList<DepotItem> items, KeyEventArgs e)
 		{
 			// The key is ignored unless the user holds the AlterSharePolicy right on every
 			// selected item.

@@ -316,7 +316,7 @@ namespace PELDEBEX.Client.Document.Depot
 
                 // Removing these handlers keeps the shared services from holding on to, and
                 // calling into, this disposed control.
-                LanguageService.LanguageChanged -= HandleDepotChangedAsync;
+                LanguageService.LanguageChanged -= HandleLanguageChanged;
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3668), HandleItemSynced);
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3740), HandleCategoryTreeRequested);
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3814), HandleItemUpdated);

@@ -308,7 +308,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Arrow handling is skipped while a cell editor is open so the keys still move the text
         /// cursor.
         /// </summary>
-        private void HandleTreeKeyDown(object sender, KeyEventArgs e)
+        private void HandleTreeKeyUp(object sender, KeyEventArgs e)
         {
             if (this.TreeList.FocusedNode == null)
             {
@@ -413,7 +413,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        void HandleDepotChangedAsync(object sender, string e)
+        void HandleLanguageChanged(object sender, string e)
         {
             // BeginInvoke queues the text refresh without blocking the thread that raised the
             // event.

@@ -253,14 +253,14 @@ namespace PELDEBEX.Client.Document.Depot
             TreeList.ShowingEditor += OnNodeEditing;
             TreeList.ValidatingEditor += ValidateEditedName;
             TreeList.CellValueChanged += HandleCellValueChanged;
-            TreeList.KeyUp += HandleTreeKeyDown;
+            TreeList.KeyUp += HandleTreeKeyUp;
             TreeList.FocusedNodeChanged += ResetEditMode;
             TreeList.BeforeDragNode += OnBeforeDragNode;
             TreeList.DragOver += OnTreeListDragOver;
             TreeList.DragLeave += LinkSelectedDocuments;
             TreeList.DragDrop += OnTreeListDragDrop;
-            TreeList.KeyOpen += HandleNewFolderShortcut;
-            TreeList.KeyDelete += HandleKeyDown;
+            TreeList.KeyOpen += HandleOpenKey;
+            TreeList.KeyDelete += HandleDeleteKey;
             TreeList.GetNodeDisplayValue += FormatDateCell;
             TreeList.CustomNodeCellEdit += SetCellRepositoryItem;
 
@@ -271,7 +271,7 @@ namespace PELDEBEX.Client.Document.Depot
             // reachable until it is removed.
             documentWatchManager.DocumentChanged += InvokeRefresh;
             // Static event; the same lifetime rule applies as for the watch manager subscription.
-            LanguageService.LanguageChanged += HandleDepotChangedAsync;
+            LanguageService.LanguageChanged += HandleLanguageChanged;
         }
 
         #endregion
@@ -288,9 +288,9 @@ namespace PELDEBEX.Client.Document.Depot
             AddSupportedAction(StringResources.StringTable.GetString(3026), HandleEntitySelected, false);
             AddSupportedAction(StringResources.StringTable.GetString(3114), RefreshForSingleEntity, false);
             AddSupportedAction(StringResources.StringTable.GetString(3208), HandleAssociateRequested, false);
-            AddSupportedAction(StringResources.StringTable.GetString(3306), HandleAssociateUpdated, false);
-            AddSupportedAction(StringResources.StringTable.GetString(3404), HandleAssociateRemoved, false);
-            AddSupportedAction(StringResources.StringTable.GetString(3492), HandleAssociationChanged, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3306), HandleCopyRequested, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3404), HandleLinkRequested, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3492), HandleMoveRequested, false);
             AddSupportedAction(StringResources.StringTable.GetString(3580), HandleIdRequested, false);          
 
             // Events are registered on the shared default module, not on this instance, so several
