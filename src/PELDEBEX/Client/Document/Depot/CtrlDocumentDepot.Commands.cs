@@ -43,8 +43,8 @@ namespace PELDEBEX.Client.Document.Depot
             IList<DepotItem> args = TreeList.SelectionArgs;
             int folders = 0;
             int documents = 0;
-            int customized = 0;
-            int notCustomized = 0;
+            int checkedOutByUser = 0;
+            int notCheckedOut = 0;
             bool isRoot = false;
             foreach(DepotItem depotItem in args)
             {
@@ -58,20 +58,20 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     case DepotItemType.File:
                         documents++;
-                        // A document is counted as customized only when it is checked out by the
-                        // login user, and as notCustomized only when nobody holds it. A document
+                        // A document is counted as checkedOutByUser only when it is checked out by the
+                        // login user, and as notCheckedOut only when nobody holds it. A document
                         // checked out by another user falls in neither count, which hides the
                         // commands that require every selected document to be in one state.
                         if (depotItem.Document.CheckoutUserId != Guid.Empty)
                         {
                             if (depotItem.Document.CheckoutUserId == Global.Global.LoginUserId)
                             {
-                                customized++;
+                                checkedOutByUser++;
                             }
                         }
                         if (depotItem.Document.CheckoutUserId == Guid.Empty)
                         {
-                            notCustomized++;
+                            notCheckedOut++;
                         }
                             break;
                     default:
@@ -93,15 +93,15 @@ namespace PELDEBEX.Client.Document.Depot
             newFolderButton.Visibility = folders == 1 && documents == 0 && PermissionDB.IsAuthorized(new OwnerItem(ItemType.User, Global.Global.LoginUserId), AccessRight.ReadWrite) ? BarItemVisibility.Always : BarItemVisibility.Never;
             // Delete needs exactly one folder or exactly one document that is not held by another
             // user, and never applies to the root. Example: one file checked out by someone else
-            // gives customized + notCustomized = 0, so the button stays hidden.
-            renameButton.Visibility = isRoot == false && (folders == 1 && documents == 0 || folders == 0 && documents == 1 && (customized + notCustomized == 1)) && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            // gives checkedOutByUser + notCheckedOut = 0, so the button stays hidden.
+            renameButton.Visibility = isRoot == false && (folders == 1 && documents == 0 || folders == 0 && documents == 1 && (checkedOutByUser + notCheckedOut == 1)) && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
             // These commands need a selection made only of documents that are all checked out by
-            // the login user; customized == documents fails as soon as one file is free or held by
+            // the login user; checkedOutByUser == documents fails as soon as one file is free or held by
             // someone else.
-            editButton.Visibility = folders == 0 && documents != 0 && customized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
-            checkInButton.Visibility = revertButton.Visibility = folders == 0 && documents != 0 && customized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            editButton.Visibility = folders == 0 && documents != 0 && checkedOutByUser == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            checkInButton.Visibility = revertButton.Visibility = folders == 0 && documents != 0 && checkedOutByUser == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
             // This command needs a selection made only of documents that nobody has checked out.
-            checkOutButton.Visibility = folders == 0 && documents != 0 && notCustomized == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
+            checkOutButton.Visibility = folders == 0 && documents != 0 && notCheckedOut == documents && PermissionDB.IsAuthorized(TreeList.SelectionArgs.ToArray(), AccessRight.Read) ? BarItemVisibility.Always : BarItemVisibility.Never;
             viewButton.Visibility = versionHistoryButton.Visibility = folders == 0 && documents == 1 ? BarItemVisibility.Always : BarItemVisibility.Never;
             saveAsButton.Visibility = folders == 0 && documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
             copyButton.Visibility = folders == 0 && documents != 0 ? BarItemVisibility.Always : BarItemVisibility.Never;
@@ -439,24 +439,24 @@ namespace PELDEBEX.Client.Document.Depot
             for (var i = 0; i < TreeList.Selection.Count; i++)
             {
                 var node = TreeList.Selection[i];
-                var provider = TreeList.SelectionArgs[i];
+                var selectedItem = TreeList.SelectionArgs[i];
                 using var frmCheckIn = new PELDEBEX.Client.Document.Depot.frmCheckIn();
-                frmCheckIn.LoadData(provider.Document);
+                frmCheckIn.LoadData(selectedItem.Document);
                 if(frmCheckIn.ShowDialog(this) == DialogResult.Cancel)
                 {
                     break;
                 }
                 var request = new VersionRequest
                               {
-                                  DocumentId = provider.Document.Id,
-                                  DocumentName = provider.Document.Name,
-                                  OldVersionId = provider.Document.VersionId
+                                  DocumentId = selectedItem.Document.Id,
+                                  DocumentName = selectedItem.Document.Name,
+                                  OldVersionId = selectedItem.Document.VersionId
                               };
                 // Without a new version, the label and comment of the latest version are reused;
                 // with one, the comment is stored first so its id can go into the request.
                 if (frmCheckIn.EnableVersion == false)
                 {
-                    var oldVersion = client.VersionDB.Read(provider.Document.LatestVersionId);
+                    var oldVersion = client.VersionDB.Read(selectedItem.Document.LatestVersionId);
                     request.VersionLabel = oldVersion.Version.Label;
                     request.CommentId = oldVersion.Version.CommentId;
                 }
@@ -468,7 +468,7 @@ namespace PELDEBEX.Client.Document.Depot
                 request.CreateNewVersion = frmCheckIn.EnableVersion;
 
                 var checkInItem = new CheckInItem();
-                checkInItem.SetItem(provider);
+                checkInItem.SetItem(selectedItem);
                 checkInItem.SetVersionRequest(request);
                 try
                 {

@@ -53,7 +53,7 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // This is read before any work starts and passed to the pre-associate step, which
             // decides how existing names in the target folder are treated.
-            bool allowOverwrite = CanPasteFromClipboard();
+            bool isPaste = CanPasteFromClipboard();
 
             AssociatedFileItem[] associateItems;
 
@@ -100,7 +100,7 @@ namespace PELDEBEX.Client.Document.Depot
             // The pre-associate step may drop items, for example on a name conflict the user
             // declines. An empty result cancels the whole operation before the user is asked
             // anything.
-            List<AssociatedFileItem> result = PrepareAssociatedFileItems(e, associateItems, allowOverwrite);
+            List<AssociatedFileItem> result = PrepareAssociatedFileItems(e, associateItems, isPaste);
 
             if (result.Count == 0)
             {
@@ -146,8 +146,8 @@ namespace PELDEBEX.Client.Document.Depot
 
             try
             {
-                FileMoveWorker associateWorker = new FileMoveWorker(TreeList);
-                var response = associateWorker.Run(associateItems, true, true, Global.Global.FrmMain);
+                FileMoveWorker moveWorker = new FileMoveWorker(TreeList);
+                var response = moveWorker.Run(associateItems, true, true, Global.Global.FrmMain);
                 // A null response is treated as cancelled or failed inside the worker, and the
                 // method returns with no tree update or error box.
                 if (response == null)
@@ -222,11 +222,11 @@ namespace PELDEBEX.Client.Document.Depot
                     return;
                 }
 
-                foreach (var id in documents)
+                foreach (var document in documents)
                 {
-                    if (id != null)
+                    if (document != null)
                     {
-                        DepotItem depotItem = CreateDocumentItem(id);
+                        DepotItem depotItem = CreateDocumentItem(document);
                         // The owner is set to the drop target's entity so the new node belongs
                         // to this record rather than the source record.
                         depotItem.EntityOwner = e.Entity.Entity;
@@ -307,7 +307,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private void LinkDocuments(AssociateEventArgs e)
         {
-            bool allowOverwrite = CanPasteFromClipboard();
+            bool isPaste = CanPasteFromClipboard();
 
             AssociateItem[] associateItems;
 
@@ -363,7 +363,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Items are filtered here the same way as for a copy, so name conflicts are settled
             // before the user confirms.
-            List<AssociateItem> result = PrepareCopyItems(e, associateItems, allowOverwrite);
+            List<AssociateItem> result = PrepareCopyItems(e, associateItems, isPaste);
 
             if (result.Count == 0)
             {
@@ -435,11 +435,11 @@ namespace PELDEBEX.Client.Document.Depot
                 if (documents == null) return;
 
                 {
-                    foreach (var id in documents)
+                    foreach (var document in documents)
                     {
-                        if (id != null)
+                        if (document != null)
                         {
-                            DepotItem depotItem = CreateDocumentItem(id);
+                            DepotItem depotItem = CreateDocumentItem(document);
                             depotItem.EntityOwner = e.Entity.Entity;
                             depotItems.Add(depotItem);
                         }
@@ -503,7 +503,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private void CopyDocuments(AssociateEventArgs e)
         {
-            bool allowOverwrite = CanPasteFromClipboard();
+            bool isPaste = CanPasteFromClipboard();
 
             AssociateItem[] associateItems;
 
@@ -563,7 +563,7 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            List<AssociateItem> result = PrepareCopyItems(e, associateItems, allowOverwrite);
+            List<AssociateItem> result = PrepareCopyItems(e, associateItems, isPaste);
 
             if (result.Count == 0)
             {
@@ -654,11 +654,11 @@ namespace PELDEBEX.Client.Document.Depot
                 if (documents == null) return;
 
                 {
-                    foreach (var id in documents)
+                    foreach (var document in documents)
                     {
-                        if (id != null)
+                        if (document != null)
                         {
-                            DepotItem depotItem = CreateDocumentItem(id);
+                            DepotItem depotItem = CreateDocumentItem(document);
                             depotItem.EntityOwner = e.Entity.Entity;
                             depotItems.Add(depotItem);
                         }

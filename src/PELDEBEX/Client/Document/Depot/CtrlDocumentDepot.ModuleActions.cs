@@ -501,10 +501,10 @@ namespace PELDEBEX.Client.Document.Depot
                 return null;
 
             IItemTree tree = PELDEBEX.Client.Access.Cache.Shared.DocumentCategoryDB.ReadTree();
-            DepotItem[] conflictItems = ApplyCategoryIcons(tree.RootItem, TreeList.Nodes[0]);
-            if (conflictItems.Length > 0)
+            DepotItem[] changedFolders = ApplyCategoryIcons(tree.RootItem, TreeList.Nodes[0]);
+            if (changedFolders.Length > 0)
             {
-                RefreshItems(conflictItems);
+                RefreshItems(changedFolders);
             }
 
             return null;
@@ -558,13 +558,13 @@ namespace PELDEBEX.Client.Document.Depot
 
             foreach (IBaseTreeListArgs args in TreeList.FindAllArgs())
             {
-                TreeListNode node2 = TreeList.FindNode(args.UID);
-                if (node2 != null)
+                TreeListNode itemNode = TreeList.FindNode(args.UID);
+                if (itemNode != null)
                 {
-                    DepotItem depotItem = TreeList.FindArgs(node2);
+                    DepotItem depotItem = TreeList.FindArgs(itemNode);
                     if (depotItem != null && depotItem.Type == DepotItemType.Folder)
                     {
-                        int nodeIndex = nodes.IndexOf(node2);
+                        int nodeIndex = nodes.IndexOf(itemNode);
 
                         // A folder without a category gets the plain folder icon, unless it
                         // already shows the folder or depot icon.

@@ -164,16 +164,16 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 				while (folders.Count > 0)
 				{
 					var folder = folders.Pop();
-					foreach (TreeListNode child1 in folder.Nodes)
+					foreach (TreeListNode childNode in folder.Nodes)
 					{
-						var child2 = TreeList.FindArgs(child1);
-						if (child2.Type == DepotItemType.File && !targetItems.Contains(child2))
+						var childItem = TreeList.FindArgs(childNode);
+						if (childItem.Type == DepotItemType.File && !targetItems.Contains(childItem))
 						{
-							targetItems.Add(child2);
+							targetItems.Add(childItem);
 							continue;
 						}
 
-						folders.Push(child1);
+						folders.Push(childNode);
 					}
 				}
 			}
@@ -256,11 +256,11 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 					string zipName = entityArgs.Entities[0].Name + DesignerTexts.CtrlDocumentDepot_4;
 					// AutoFilename is given the export folder and the base name, so repeated
 					// exports can get distinct names in that folder.
-					string zipPath2 = Disk.AutoFilename(exportPath, zipName);
-					File.Move(zipPath, zipPath2);
+					string exportedZipPath = Disk.AutoFilename(exportPath, zipName);
+					File.Move(zipPath, exportedZipPath);
 					PELDEBEXMessageBox.Show(
 						LanguageService.GetString(LanguageString.FrmStrDocumentDepotCompressSucceed,
-							Path.GetFileName(zipPath2), exportPath), LanguageService.GetString(LanguageString.FrmStrResult),
+							Path.GetFileName(exportedZipPath), exportPath), LanguageService.GetString(LanguageString.FrmStrResult),
 						MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				}
 			}
@@ -294,21 +294,21 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 						break;
 					}
 
-					var c1 = stack.Pop();
-					var f1 = map[c1];
-					foreach (ItemTreeNode child in tree.GetChildItems(c1))
+					var category = stack.Pop();
+					var folderNode = map[category];
+					foreach (ItemTreeNode child in tree.GetChildItems(category))
 					{
-						var c2 = (DocumentCategoryItem)child;
+						var childCategory = (DocumentCategoryItem)child;
 					bool isContain = false;
 					// An existing folder counts as a match only when its name equals the category
 					// name exactly. Otherwise a new folder is created for the category.
-					foreach (TreeListNode f2 in f1.Nodes)
+					foreach (TreeListNode childNode in folderNode.Nodes)
 					{
-						var f3 = TreeList.FindArgs(f2);
-							if (f3.Type == DepotItemType.Folder && f3.Folder.Name == c2.CategoryName)
+						var childItem = TreeList.FindArgs(childNode);
+							if (childItem.Type == DepotItemType.Folder && childItem.Folder.Name == childCategory.CategoryName)
 							{
 								isContain = true;
-								map[child] = f2;
+								map[child] = childNode;
 								break;
 							}
 						}
@@ -320,15 +320,15 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 								OwnerId = Global.Global.LoginUserId,
 								Type = DepotItemType.Folder,
 								Folder = new FolderShort {
-									Name = GenerateFolderName(c2.CategoryName, f1)
+									Name = GenerateFolderName(childCategory.CategoryName, folderNode)
 								},
-								FullPath = ((Crownwood.DotNetMagic.Controls.Node)c2).FullPath,
+								FullPath = ((Crownwood.DotNetMagic.Controls.Node)childCategory).FullPath,
 								EntityOwner = entityArgs.Entities[0].Entity
 							};
-						var parentArgs = TreeList.FindArgs(f1);
+						var parentArgs = TreeList.FindArgs(folderNode);
 						folder.ParentID = parentArgs.UID;
-						folder.ImageIndex = ShellIconList.InstanceOf().GetFolderIconIndex(c2.IconIndex);
-						var folder2 = new PELDEBEX.ServerCluster.Document.Folder
+						folder.ImageIndex = ShellIconList.InstanceOf().GetFolderIconIndex(childCategory.IconIndex);
+						var serverFolder = new PELDEBEX.ServerCluster.Document.Folder
 						{
 							Name = folder.Folder.Name,
 							ParentId = parentArgs.Folder.FolderId
@@ -340,7 +340,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 							// The folder is inserted on the server first, so the tree node gets a
 							// real FolderId. On failure the whole sync stops, and folders created
 							// before that point stay in place.
-							folder.Folder.FolderId = client.FolderDB.Insert(folder2, entityArgs.Entities[0].Entity);
+							folder.Folder.FolderId = client.FolderDB.Insert(serverFolder, entityArgs.Entities[0].Entity);
 						}
 						catch (Exception ex)
 						{
@@ -350,9 +350,9 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 						}
 
 					TreeList.AddArgs(folder);
-					var f4 = TreeList.FindNode(folder.UID);
-					map[child] = f4;
-					f4.Expanded = true;
+					var newNode = TreeList.FindNode(folder.UID);
+					map[child] = newNode;
+					newNode.Expanded = true;
 				}
 
 				// Every child category is pushed, whether it matched or was newly created, so
@@ -376,14 +376,14 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 
 		private void SwitchView(object sender)
 		{
-			// Setting Down on the other button below can fire this handler again. The isRefreshing
+			// Setting Down on the other button below can fire this handler again. The isSwitchingView
 			// guard makes that nested call return at once.
-			if (isRefreshing)
+			if (isSwitchingView)
 			{
 				return;
 			}
 
-			isRefreshing = true;
+			isSwitchingView = true;
 			SuspendLayout();
 			// The side pane is shown only when the button that raised the event is the one now
 			// pressed.
@@ -434,7 +434,7 @@ public sealed partial class CtrlDocumentDepot : BaseUserControl, ITreeListHost<D
 			finally
 			{
 				ResumeLayout(performLayout: true);
-				isRefreshing = false;
+				isSwitchingView = false;
 			}
 		}
 

@@ -101,7 +101,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private DepotContents BuildMoveBatch(TreeListNode target, IList<DepotItem> items)
         {
-            DepotContents args = new DepotContents { Folders = new List<Folder>(), Documents = new List<DocumentLong>() };
+            DepotContents batch = new DepotContents { Folders = new List<Folder>(), Documents = new List<DocumentLong>() };
             DepotItem targetParent = TreeList.FindArgs(target);
 
             foreach (DepotItem sourceChild in items)
@@ -116,16 +116,16 @@ namespace PELDEBEX.Client.Document.Depot
                     continue;
                 }
 
-                string type;
+                string originalName;
                 string name;
                 if (sourceChild.Type == DepotItemType.File)
                 {
-                    // For files, the full file name is passed as the type and the name without
-                    // extension as the name. For example, "report.docx" gives type "report.docx"
+                    // For files, the full file name is passed as the originalName and the name without
+                    // extension as the name. For example, "report.docx" gives originalName "report.docx"
                     // and name "report".
-                    type = sourceChild.Document.Name;
+                    originalName = sourceChild.Document.Name;
                     name = System.IO.Path.GetFileNameWithoutExtension(sourceChild.Document.Name);
-                    if (Exist(target, sourceChild.Type, sourceChild.UID, type, name))
+                    if (Exist(target, sourceChild.Type, sourceChild.UID, originalName, name))
                     {
                         PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.DocumentExists, sourceChild.Document.Name), LanguageService.GetString(CommonString.Error.CannotMove), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
@@ -134,11 +134,11 @@ namespace PELDEBEX.Client.Document.Depot
                 }
                 else
                 {
-                    // Folders have no extension, so the type is empty and the whole folder name is
+                    // Folders have no extension, so the originalName is empty and the whole folder name is
                     // compared.
-                    type = string.Empty;
+                    originalName = string.Empty;
                     name = sourceChild.Folder.Name;
-                    if (Exist(target, sourceChild.Type, sourceChild.UID, type, name))
+                    if (Exist(target, sourceChild.Type, sourceChild.UID, originalName, name))
                     {
                         PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.FolderExists, sourceChild.Folder.Name), LanguageService.GetString(CommonString.Error.CannotMoveFolder), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         continue;
@@ -157,7 +157,7 @@ namespace PELDEBEX.Client.Document.Depot
                         // folder as a direct child of the target.
                         var folder = new Folder { Name = sourceChild.Folder.Name, Id = sourceChild.Folder.FolderId };
                         folder.ParentId = targetParent.Folder.FolderId;
-                        args.Folders.Add(folder);
+                        batch.Folders.Add(folder);
                     }
                     catch (Exception e)
                     {
@@ -184,7 +184,7 @@ namespace PELDEBEX.Client.Document.Depot
                             FolderShort = targetParent.Folder, 
                             ItemRelation = new[] { new ServerCluster.Relation.ItemRelation(sourceChild.EntityOwner.EntityType, sourceChild.EntityOwner.Id, sourceChild.ItemType, sourceChild.ItemId) }
                         };
-                        args.Documents.Add(documentLong);
+                        batch.Documents.Add(documentLong);
                     }
                     catch (Exception e)
                     {
@@ -196,16 +196,16 @@ namespace PELDEBEX.Client.Document.Depot
                 }
             }
 
-            return args;
+            return batch;
         }
 
         /// <summary>
         /// Adds the moved folders and documents under the target in one tree update, then selects
         /// and focuses the first added node. A null batch, which follows a failed move, is ignored.
         /// </summary>
-        private void AddBatchToTree(DepotContents args, DepotItem target)
+        private void AddBatchToTree(DepotContents batch, DepotItem target)
         {
-            if (args == null)
+            if (batch == null)
             {
                 return;
             }
@@ -214,31 +214,31 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Folder nesting is rebuilt from ParentId links, starting at the target folder.
             Guid parentId = target.Folder.FolderId;
-            if (args.Folders != null && args.Folders.Count > 0)
+            if (batch.Folders != null && batch.Folders.Count > 0)
             {
                 // The stack walks the folder hierarchy depth first, so a parent is always added to
                 // the list before its children. A folder whose ParentId does not lead back to the
                 // target is never reached.
-                Stack<Folder> folderDeep = new Stack<Folder>();
-                foreach (Folder folder in GetChildFolders(args.Folders, parentId))
+                Stack<Folder> folderStack = new Stack<Folder>();
+                foreach (Folder folder in GetChildFolders(batch.Folders, parentId))
                 {
-                    folderDeep.Push(folder);
+                    folderStack.Push(folder);
                 }
 
-                while (folderDeep.Count > 0)
+                while (folderStack.Count > 0)
                 {
-                    Folder folder = folderDeep.Pop();
+                    Folder folder = folderStack.Pop();
                     items.Add(GetFolderItem(folder));
-                    foreach (Folder child in GetChildFolders(args.Folders, folder.Id))
+                    foreach (Folder child in GetChildFolders(batch.Folders, folder.Id))
                     {
-                        folderDeep.Push(child);
+                        folderStack.Push(child);
                     }
                 }
             }
 
-            if (args.Documents != null && args.Documents.Count > 0)
+            if (batch.Documents != null && batch.Documents.Count > 0)
             {
-                foreach (DocumentLong document in args.Documents)
+                foreach (DocumentLong document in batch.Documents)
                 {
                     // Null entries are skipped, not treated as errors.
                     if (document != null)

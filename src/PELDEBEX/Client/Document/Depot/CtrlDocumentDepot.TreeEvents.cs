@@ -194,7 +194,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private DepotItem[] GetAncestorItems(TreeListNode focusedNode)
         {
-            var List = new List<DepotItem>();
+            var ancestors = new List<DepotItem>();
             var node = focusedNode.ParentNode;
             while (node != null)
             {
@@ -202,10 +202,10 @@ namespace PELDEBEX.Client.Document.Depot
                 if (item == null)
                     break;
 
-                List.Add(item);
+                ancestors.Add(item);
                 node = node.ParentNode;
             }
-            return List.ToArray();
+            return ancestors.ToArray();
         }
 
         private void UpdatePasteMenuState(object sender, System.EventArgs e)

@@ -61,7 +61,7 @@ namespace PELDEBEX.Client.Document.Depot
         private QueryWorker queryWorker;
         private QueryParam queryParam;
         private bool isLoading;
-        private bool isRefreshing = false;
+        private bool isSwitchingView = false;
         private DepotState depotState;
 
         private IContainer components;
@@ -341,77 +341,77 @@ namespace PELDEBEX.Client.Document.Depot
         /// every item needs a UID unique within the table and a ParentID naming an existing row or
         /// the root.
         /// </summary>
-        public bool GetDataRow(DepotItem log, DataRow row)
+        public bool GetDataRow(DepotItem item, DataRow row)
         {
-            row["log_id"] = log.UID;
-            row["type_id"] = log.ParentID;
-            row["custom_image"] = log.ImageIndex;
+            row["log_id"] = item.UID;
+            row["type_id"] = item.ParentID;
+            row["custom_image"] = item.ImageIndex;
 
             // Folders get placeholder values so date and size columns stay typed;
             // DateTime.MinValue stands for no date and is expected to be hidden by the display
             // formatting.
-            if (log.Type == DepotItemType.Folder)
+            if (item.Type == DepotItemType.Folder)
             {
-                row["log_text"] = log.Folder.Name;
+                row["log_text"] = item.Folder.Name;
 
                 // Assigning null to a DataRow column stores DBNull, leaving the size cell empty.
                 row["file_size"] = null;
-                row["file_expand"] = log.Type.ToString();
+                row["file_expand"] = item.Type.ToString();
                 row["creation_time"] = DateTime.MinValue;
                 row["last_write_time"] = DateTime.MinValue;
                 row["user_checkout"] = "";
             }
-            else if (log.Type == DepotItemType.Document)
+            else if (item.Type == DepotItemType.Document)
             {
-                row["log_text"] = log.ToString();
-                row["file_size"] = log.Document.Size.FormatSize();
-                row["file_expand"] = shellIcons.GetFileType(log.Document.Name);
+                row["log_text"] = item.ToString();
+                row["file_size"] = item.Document.Size.FormatSize();
+                row["file_expand"] = shellIcons.GetFileType(item.Document.Name);
 
                 // When the shell gives no type name for the extension, a ".nd" file still gets a
                 // localized type label; comparison ignores surrounding spaces.
                 if (row["file_expand"] == DBNull.Value)
                 {
-                    string ext = Path.GetExtension(log.Document.Name);
+                    string ext = Path.GetExtension(item.Document.Name);
                     if (ext != null && ext.Trim().EqualsInvariant(".nd"))
                         row["file_expand"] = LanguageService.GetString("NetDisk.NdFormat.NdFormatDocument");
                 }
                 // Stored times are converted to local time for display, so the server values are
                 // treated as UTC.
-                row["creation_time"] = log.Document.CreatedOn.ToLocalTime();
-                row["last_write_time"] = log.Document.ModifiedOn.ToLocalTime();
+                row["creation_time"] = item.Document.CreatedOn.ToLocalTime();
+                row["last_write_time"] = item.Document.ModifiedOn.ToLocalTime();
                 
                 UserItem checkOutUser = null;
                 
                 // An empty id means no checkout. A set id whose user cannot be resolved shows a
                 // generic localized label instead of a blank cell, so the checkout is still
                 // visible.
-                if (log.CheckoutUserId == Guid.Empty)
+                if (item.CheckoutUserId == Guid.Empty)
                     row["user_checkout"] = "";
                 else
                 {
-                    checkOutUser = UserDB.UserFromUserId(log.CheckoutUserId);
+                    checkOutUser = UserDB.UserFromUserId(item.CheckoutUserId);
                     row["user_checkout"] = checkOutUser?.ToString() ?? LanguageService.GetString("Core.HistoryView.UserChange");
                 }
 
                 // The checkout icon encodes two things: a tick for the current login user versus a
                 // blue tick for anyone else, each with a dirty variant when the item was modified;
                 // an unchecked-out modified item shows only the dirty mark.
-                if (log.Document.CheckoutUserId != Guid.Empty)
+                if (item.Document.CheckoutUserId != Guid.Empty)
                 {
-                    if (log.Document.CheckoutUserId == Global.Global.LoginUserId)
-                        row["image_here_checkout"] = log.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickDirty] : shellIcons.ImageList.Images[ShellIconList.Tick];
+                    if (item.Document.CheckoutUserId == Global.Global.LoginUserId)
+                        row["image_here_checkout"] = item.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickDirty] : shellIcons.ImageList.Images[ShellIconList.Tick];
                     else
-                        row["image_here_checkout"] = log.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickBlueDirty] : shellIcons.ImageList.Images[ShellIconList.TickBlue];
+                        row["image_here_checkout"] = item.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickBlueDirty] : shellIcons.ImageList.Images[ShellIconList.TickBlue];
                 }
-                else if (log.IfModified)
+                else if (item.IfModified)
                     row["image_here_checkout"] = shellIcons.ImageList.Images[ShellIconList.Dirty];
                 else
                     row["image_here_checkout"] = DBNull.Value;
 
                 // The version count appears only once a document has moved past its first version;
                 // a first version leaves the cell empty rather than showing a count.
-                if (log.Document.Version > 1)
-                    row["version_count"] = log.Document.VersionCount;
+                if (item.Document.Version > 1)
+                    row["version_count"] = item.Document.VersionCount;
                 else
                     row["version_count"] = DBNull.Value;
             }
