@@ -91,11 +91,11 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 // bfsNodes[0] is the first node popped, which is the last node pushed from
                 // Selection. Its name is the one shown when the count is 1.
-                DepotItem bfsNode0 = this.TreeList.FindArgs(bfsNodes[0]);
-                string bfsNode0Name = bfsNode0.Type == DepotItemType.Folder ? bfsNode0.Folder.Name : bfsNode0.Document.Name;
+                DepotItem firstItem = this.TreeList.FindArgs(bfsNodes[0]);
+                string firstItemName = firstItem.Type == DepotItemType.Folder ? firstItem.Folder.Name : firstItem.Document.Name;
                 string descendantMessage = bfsNodes.Count > 1
                     ? LanguageService.GetString(LanguageConstant.DeleteItems, bfsNodes.Count, LanguageService.GetString(LanguageConstant.DocumentPlural).ToLower())
-                    : LanguageService.GetString(LanguageConstant.DeleteItemSpecific, LanguageService.GetString(LanguageConstant.Document).ToLower(), bfsNode0Name);
+                    : LanguageService.GetString(LanguageConstant.DeleteItemSpecific, LanguageService.GetString(LanguageConstant.Document).ToLower(), firstItemName);
                 string deleteItemTitle = bfsNodes.Count > 1 ? LanguageService.GetString(LanguageConstant.DeleteItems) : LanguageService.GetString(LanguageConstant.Delete);
                 if (PELDEBEXMessageBox.Show(this, descendantMessage, deleteItemTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
                 {

@@ -731,9 +731,9 @@ namespace PELDEBEX.Client.Document.Depot
                     // For files, the error shows the typed name plus the old extension. For
                     // example, "report" for "old.pdf" shows "report.pdf".
                     string filename = newValue + System.IO.Path.GetExtension(oldDocumentName);
-                    var msg2 = LanguageService.GetString(Resources.FileExistsMsg, filename);
+                    var fileExistsMsg = LanguageService.GetString(Resources.FileExistsMsg, filename);
                     e.Valid = false;
-                    e.ErrorText = msg2;
+                    e.ErrorText = fileExistsMsg;
                     editMode = EditMode.Disabled;
                     return;
                 }
