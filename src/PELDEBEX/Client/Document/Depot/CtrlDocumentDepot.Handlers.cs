@@ -340,7 +340,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private void PasteAsCopy()
         {
-            var destNode = TreeList.FocusedNode; ;
+            var destNode = TreeList.FocusedNode;
             var param = new TreeListParam(destNode);
             Facade.DoDropAction(TreeList, param, DragDropAction.Copy);
         }
