@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DotNetMagic.Controls;
+using Crownwood.DotNetMagic.Controls;
 using Microsoft.Extensions.Logging;
 using PELDEBEX.Client.Access.Proxy;
 using PELDEBEX.Client.Config;
@@ -41,55 +41,55 @@ namespace PELDEBEX.Client.Document.Depot
             TreeList.Columns[Constants.Columns.Creator].Caption = LanguageService.GetString(CommonString.Item.Name.Creator);
             TreeList.Columns[Constants.Columns.ModifyDateTime].Caption = LanguageService.GetString(CommonString.Item.Name.Date);
             TreeList.Columns[Constants.Columns.FileName].Caption = LanguageService.GetString(CommonString.Item.Name.FileSize);
-            this.DepotCommand13.Caption = LanguageService.GetString(CommonString.Language.OrganiseListView);
-            this.DepotCommand13.Hint = LanguageService.GetString(CommonString.Language.OrganiseListView);
-            this.DepotCommand14.Caption = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
-            this.DepotCommand14.Hint = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
-            this.DepotSubMenu.Caption = LanguageService.GetString(CommonString.Language.SaveAs);
-            this.DepotSubMenu.Hint = LanguageService.GetString(CommonString.Language.SaveAs);
-            this.DepotCommand15.Caption = LanguageService.GetString(CommonString.Language.SaveLocal);
-            this.DepotCommand15.Hint = LanguageService.GetString(CommonString.Language.SaveLocal);
-            this.DepotCommand16.Caption = LanguageService.GetString(CommonString.Language.SendEmailAttachment);
-            this.DepotCommand16.Hint = LanguageService.GetString(CommonString.Language.SendEmailAttachment);
-            this.DepotCommand01.Caption = LanguageService.GetString(CommonString.Language.DeleteShortcut);
-            this.DepotCommand01.Hint = LanguageService.GetString(CommonString.Language.DeleteShortcut);
-            this.DepotCommand02.Caption = LanguageService.GetString(CommonString.Language.CreateShortcut);
-            this.DepotCommand02.Hint = LanguageService.GetString(CommonString.Language.CreateShortcut);
-            this.deleteButton.Caption = LanguageService.GetString(CommonString.Language.CreateCheckOut);
-            this.deleteButton.Hint = LanguageService.GetString(CommonString.Language.CreateCheckOut);
-            this.DepotCommand06.Caption = LanguageService.GetString(CommonString.Language.Hold);
-            this.DepotCommand06.Hint = LanguageService.GetString(CommonString.Language.Hold);
-            this.DepotCommand07.Caption = LanguageService.GetString(CommonString.Language.CheckInChanges);
-            this.DepotCommand07.Hint = LanguageService.GetString(CommonString.Language.CheckInChanges);
-            this.DepotCommand08.Caption = LanguageService.GetString(CommonString.Language.DetachFileServer);
-            this.DepotCommand08.Hint = LanguageService.GetString(CommonString.Language.DetachFileServer);
-            this.DepotCommand09.Caption = LanguageService.GetString(CommonString.Language.UpdateLatest);
-            this.DepotCommand09.Hint = LanguageService.GetString(CommonString.Language.UpdateLatest);
-            this.DepotCommand10.Caption = LanguageService.GetString(CommonString.Language.NewFolder);
-            this.DepotCommand10.Hint = LanguageService.GetString(CommonString.Language.NewFolder);
-            this.DepotCommand11.Caption = LanguageService.GetString(CommonString.Language.DeleteFolders);
-            this.DepotCommand11.Hint = LanguageService.GetString(CommonString.Language.DeleteFolders);
-            this.DepotCommand12.Caption = LanguageService.GetString(CommonString.Language.RenameFolder);
-            this.DepotCommand12.Hint = LanguageService.GetString(CommonString.Language.RenameFolder);
-            this.DepotCommand18.Caption = LanguageService.GetString(CommonString.Language.RemoveFromCollection);
-            this.DepotCommand18.Hint = LanguageService.GetString(CommonString.Language.RemoveFromCollection);
-            this.DepotCommand17.Caption = LanguageService.GetString(CommonString.Language.DeleteDocumentCollection);
-            this.DepotCommand17.Hint = LanguageService.GetString(CommonString.Language.DeleteDocumentCollection);
-            this.DepotCommand03.Caption = LanguageService.GetString(CommonString.Language.DeleteFiles);
-            this.DepotCommand03.Hint = LanguageService.GetString(CommonString.Language.DeleteFilesHint);
+            this.uploadButton.Caption = LanguageService.GetString(CommonString.Language.OrganiseListView);
+            this.uploadButton.Hint = LanguageService.GetString(CommonString.Language.OrganiseListView);
+            this.newFolderButton.Caption = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
+            this.newFolderButton.Hint = LanguageService.GetString(CommonString.Language.VersionDocument, LanguageService.GetString(CommonString.Language.Folder));
+            this.categoriesMenu.Caption = LanguageService.GetString(CommonString.Language.SaveAs);
+            this.categoriesMenu.Hint = LanguageService.GetString(CommonString.Language.SaveAs);
+            this.syncCategoryFoldersButton.Caption = LanguageService.GetString(CommonString.Language.SaveLocal);
+            this.syncCategoryFoldersButton.Hint = LanguageService.GetString(CommonString.Language.SaveLocal);
+            this.preferencesButton.Caption = LanguageService.GetString(CommonString.Language.SendEmailAttachment);
+            this.preferencesButton.Hint = LanguageService.GetString(CommonString.Language.SendEmailAttachment);
+            this.viewButton.Caption = LanguageService.GetString(CommonString.Language.DeleteShortcut);
+            this.viewButton.Hint = LanguageService.GetString(CommonString.Language.DeleteShortcut);
+            this.editButton.Caption = LanguageService.GetString(CommonString.Language.CreateShortcut);
+            this.editButton.Hint = LanguageService.GetString(CommonString.Language.CreateShortcut);
+            this.renameButton.Caption = LanguageService.GetString(CommonString.Language.CreateCheckOut);
+            this.renameButton.Hint = LanguageService.GetString(CommonString.Language.CreateCheckOut);
+            this.deleteButton.Caption = LanguageService.GetString(CommonString.Language.Hold);
+            this.deleteButton.Hint = LanguageService.GetString(CommonString.Language.Hold);
+            this.saveAsButton.Caption = LanguageService.GetString(CommonString.Language.CheckInChanges);
+            this.saveAsButton.Hint = LanguageService.GetString(CommonString.Language.CheckInChanges);
+            this.zipButton.Caption = LanguageService.GetString(CommonString.Language.DetachFileServer);
+            this.zipButton.Hint = LanguageService.GetString(CommonString.Language.DetachFileServer);
+            this.checkInButton.Caption = LanguageService.GetString(CommonString.Language.UpdateLatest);
+            this.checkInButton.Hint = LanguageService.GetString(CommonString.Language.UpdateLatest);
+            this.checkOutButton.Caption = LanguageService.GetString(CommonString.Language.NewFolder);
+            this.checkOutButton.Hint = LanguageService.GetString(CommonString.Language.NewFolder);
+            this.revertButton.Caption = LanguageService.GetString(CommonString.Language.DeleteFolders);
+            this.revertButton.Hint = LanguageService.GetString(CommonString.Language.DeleteFolders);
+            this.versionHistoryButton.Caption = LanguageService.GetString(CommonString.Language.RenameFolder);
+            this.versionHistoryButton.Hint = LanguageService.GetString(CommonString.Language.RenameFolder);
+            this.viewAttachmentsButton.Caption = LanguageService.GetString(CommonString.Language.RemoveFromCollection);
+            this.viewAttachmentsButton.Hint = LanguageService.GetString(CommonString.Language.RemoveFromCollection);
+            this.viewFilesButton.Caption = LanguageService.GetString(CommonString.Language.DeleteDocumentCollection);
+            this.viewFilesButton.Hint = LanguageService.GetString(CommonString.Language.DeleteDocumentCollection);
+            this.copyButton.Caption = LanguageService.GetString(CommonString.Language.DeleteFiles);
+            this.copyButton.Hint = LanguageService.GetString(CommonString.Language.DeleteFilesHint);
 
-            this.DepotCommand20.Caption = LanguageService.GetString(CommonString.Language.Properties);
-            this.DepotCommand20.Hint = LanguageService.GetString(CommonString.Language.Properties);
+            this.cutButton.Caption = LanguageService.GetString(CommonString.Language.Properties);
+            this.cutButton.Hint = LanguageService.GetString(CommonString.Language.Properties);
             this.pasteButton.Caption = LanguageService.GetString(CommonString.Language.EmailLink);
             this.pasteButton.Hint = LanguageService.GetString(CommonString.Language.EmailLink);
-            this.DepotCommand19.Caption = LanguageService.GetString(CommonString.Language.SystemLink);
-            this.DepotCommand19.Hint = LanguageService.GetString(CommonString.Language.SystemLink);
-            this.TaskButton.Caption = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
-            this.TaskButton.Description = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
-            this.TaskButton.Hint = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
-            this.TaskActionButton.Caption = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
-            this.TaskActionButton.Description = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
-            this.TaskActionButton.Hint = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
+            this.pasteAsCopyButton.Caption = LanguageService.GetString(CommonString.Language.SystemLink);
+            this.pasteAsCopyButton.Hint = LanguageService.GetString(CommonString.Language.SystemLink);
+            this.createTaskButton.Caption = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
+            this.createTaskButton.Description = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
+            this.createTaskButton.Hint = LanguageService.GetString(CommonString.Language.EntityTask, ItemName.Task);
+            this.openTaskButton.Caption = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
+            this.openTaskButton.Description = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
+            this.openTaskButton.Hint = LanguageService.GetString(CommonString.Language.EntityTaskView, ItemName.Task);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private DepotContents BuildMoveBatch(TreeListNode target, IList<DepotItem> items)
         {
-            DepotContents args = new DepotContents { Folders = new List<Folder>(), Documents = new List<DocumentLong>() };
+            DepotContents batch = new DepotContents { Folders = new List<Folder>(), Documents = new List<DocumentLong>() };
             DepotItem targetParent = TreeList.FindArgs(target);
 
             foreach (DepotItem sourceChild in items)
@@ -116,16 +116,16 @@ namespace PELDEBEX.Client.Document.Depot
                     continue;
                 }
 
-                string type;
+                string originalName;
                 string name;
                 if (sourceChild.Type == DepotItemType.File)
                 {
-                    // For files, the full file name is passed as the type and the name without
-                    // extension as the name. For example, "report.docx" gives type "report.docx"
+                    // For files, the full file name is passed as the originalName and the name without
+                    // extension as the name. For example, "report.docx" gives originalName "report.docx"
                     // and name "report".
-                    type = sourceChild.Document.Name;
+                    originalName = sourceChild.Document.Name;
                     name = System.IO.Path.GetFileNameWithoutExtension(sourceChild.Document.Name);
-                    if (Exist(target, sourceChild.Type, sourceChild.UID, type, name))
+                    if (Exist(target, sourceChild.Type, sourceChild.UID, originalName, name))
                     {
                         PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.DocumentExists, sourceChild.Document.Name), LanguageService.GetString(CommonString.Error.CannotMove), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
@@ -134,11 +134,11 @@ namespace PELDEBEX.Client.Document.Depot
                 }
                 else
                 {
-                    // Folders have no extension, so the type is empty and the whole folder name is
+                    // Folders have no extension, so the originalName is empty and the whole folder name is
                     // compared.
-                    type = string.Empty;
+                    originalName = string.Empty;
                     name = sourceChild.Folder.Name;
-                    if (Exist(target, sourceChild.Type, sourceChild.UID, type, name))
+                    if (Exist(target, sourceChild.Type, sourceChild.UID, originalName, name))
                     {
                         PELDEBEXMessageBox.Show(LanguageService.GetString(CommonString.Error.FolderExists, sourceChild.Folder.Name), LanguageService.GetString(CommonString.Error.CannotMoveFolder), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         continue;
@@ -157,7 +157,7 @@ namespace PELDEBEX.Client.Document.Depot
                         // folder as a direct child of the target.
                         var folder = new Folder { Name = sourceChild.Folder.Name, Id = sourceChild.Folder.FolderId };
                         folder.ParentId = targetParent.Folder.FolderId;
-                        args.Folders.Add(folder);
+                        batch.Folders.Add(folder);
                     }
                     catch (Exception e)
                     {
@@ -184,7 +184,7 @@ namespace PELDEBEX.Client.Document.Depot
                             FolderShort = targetParent.Folder, 
                             ItemRelation = new[] { new ServerCluster.Relation.ItemRelation(sourceChild.EntityOwner.EntityType, sourceChild.EntityOwner.Id, sourceChild.ItemType, sourceChild.ItemId) }
                         };
-                        args.Documents.Add(documentLong);
+                        batch.Documents.Add(documentLong);
                     }
                     catch (Exception e)
                     {
@@ -196,16 +196,16 @@ namespace PELDEBEX.Client.Document.Depot
                 }
             }
 
-            return args;
+            return batch;
         }
 
         /// <summary>
         /// Adds the moved folders and documents under the target in one tree update, then selects
         /// and focuses the first added node. A null batch, which follows a failed move, is ignored.
         /// </summary>
-        private void AddBatchToTree(DepotContents args, DepotItem target)
+        private void AddBatchToTree(DepotContents batch, DepotItem target)
         {
-            if (args == null)
+            if (batch == null)
             {
                 return;
             }
@@ -214,31 +214,31 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Folder nesting is rebuilt from ParentId links, starting at the target folder.
             Guid parentId = target.Folder.FolderId;
-            if (args.Folders != null && args.Folders.Count > 0)
+            if (batch.Folders != null && batch.Folders.Count > 0)
             {
                 // The stack walks the folder hierarchy depth first, so a parent is always added to
                 // the list before its children. A folder whose ParentId does not lead back to the
                 // target is never reached.
-                Stack<Folder> folderDeep = new Stack<Folder>();
-                foreach (Folder folder in GetChildFolders(args.Folders, parentId))
+                Stack<Folder> folderStack = new Stack<Folder>();
+                foreach (Folder folder in GetChildFolders(batch.Folders, parentId))
                 {
-                    folderDeep.Push(folder);
+                    folderStack.Push(folder);
                 }
 
-                while (folderDeep.Count > 0)
+                while (folderStack.Count > 0)
                 {
-                    Folder folder = folderDeep.Pop();
+                    Folder folder = folderStack.Pop();
                     items.Add(GetFolderItem(folder));
-                    foreach (Folder child in GetChildFolders(args.Folders, folder.Id))
+                    foreach (Folder child in GetChildFolders(batch.Folders, folder.Id))
                     {
-                        folderDeep.Push(child);
+                        folderStack.Push(child);
                     }
                 }
             }
 
-            if (args.Documents != null && args.Documents.Count > 0)
+            if (batch.Documents != null && batch.Documents.Count > 0)
             {
-                foreach (DocumentLong document in args.Documents)
+                foreach (DocumentLong document in batch.Documents)
                 {
                     // Null entries are skipped, not treated as errors.
                     if (document != null)
@@ -255,20 +255,20 @@ namespace PELDEBEX.Client.Document.Depot
             // isUpdating is raised around the bulk change, and the finally block always lowers it
             // and ends the update, even if adding throws.
             isUpdating = true;
-            ((DevExpress.XtraTreeList.TreeList)TreeList).BeginUpdate();
+            TreeList.BeginUpdate();
             try
             {
                 // Selection and focus are cleared after the add, so only the first new node ends
                 // up selected.
                 TreeList.AddArgsRange(items.ToArray(), false);
-                ((DevExpress.XtraTreeList.TreeListMultiSelection)((DevExpress.XtraTreeList.TreeList)TreeList).Selection).Clear();
-                ((DevExpress.XtraTreeList.TreeList)TreeList).FocusedNode = (DevExpress.XtraTreeList.Nodes.TreeListNode)null;
+                TreeList.Selection.Clear();
+                TreeList.FocusedNode = null;
                 for (int i = 0; i < items.Count; i++)
                 {
                     DepotItem item = items[i];
                     // Nodes are looked up by UID after the add; an item that got no node is
                     // skipped.
-                    DevExpress.XtraTreeList.Nodes.TreeListNode node = (DevExpress.XtraTreeList.Nodes.TreeListNode)(((DevExpress.XtraTreeList.TreeList)TreeList).FindNodeByKeyID((object)item.UID));
+                    DevExpress.XtraTreeList.Nodes.TreeListNode node = TreeList.FindNodeByKeyID(item.UID);
                     if (node != null)
                     {
                         // A document with a non-empty checkout user gets the tick state image.
@@ -278,15 +278,15 @@ namespace PELDEBEX.Client.Document.Depot
                         // is the first folder popped from the stack.
                         if (i == 0)
                         {
-                            ((DevExpress.XtraTreeList.TreeListMultiSelection)((DevExpress.XtraTreeList.TreeList)TreeList).Selection).Add(node);
-                            ((DevExpress.XtraTreeList.TreeList)TreeList).FocusedNode = node;
+                            TreeList.Selection.Add(node);
+                            TreeList.FocusedNode = node;
                         }
                     }
                 }
             }
             finally
             {
-                ((DevExpress.XtraTreeList.TreeList)TreeList).EndUpdate();
+                TreeList.EndUpdate();
                 isUpdating = false;
             }
 
@@ -294,7 +294,7 @@ namespace PELDEBEX.Client.Document.Depot
             // than once per node.
             OnTreeSelectionChanged(this, null);
             ResetEditMode(this, null);
-            ((Control)TreeList).Focus();
+            TreeList.Focus();
         }
 
         public void AfterInit()
@@ -316,7 +316,7 @@ namespace PELDEBEX.Client.Document.Depot
 
                 // Removing these handlers keeps the shared services from holding on to, and
                 // calling into, this disposed control.
-                LanguageService.LanguageChanged -= HandleDepotChangedAsync;
+                LanguageService.LanguageChanged -= HandleLanguageChanged;
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3668), HandleItemSynced);
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3740), HandleCategoryTreeRequested);
                 ModuleInfoCollection.DefaultModule.RemoveSupportedEvent(StringResources.StringTable.GetString(3814), HandleItemUpdated);

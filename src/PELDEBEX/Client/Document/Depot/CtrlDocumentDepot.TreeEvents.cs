@@ -194,7 +194,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private DepotItem[] GetAncestorItems(TreeListNode focusedNode)
         {
-            var List = new List<DepotItem>();
+            var ancestors = new List<DepotItem>();
             var node = focusedNode.ParentNode;
             while (node != null)
             {
@@ -202,10 +202,10 @@ namespace PELDEBEX.Client.Document.Depot
                 if (item == null)
                     break;
 
-                List.Add(item);
+                ancestors.Add(item);
                 node = node.ParentNode;
             }
-            return List.ToArray();
+            return ancestors.ToArray();
         }
 
         private void UpdatePasteMenuState(object sender, System.EventArgs e)
@@ -255,7 +255,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Pasting a copy (the copy drop) requires the clipboard action to include the Copy flag,
             // and paste must already be visible.
-            DepotCommand19.Visibility
+            pasteAsCopyButton.Visibility
                 = (pasteButton.Visibility == BarItemVisibility.Always
                 && clipBoardData != null
                 && (clipBoardData.DragDropAction & DragDropAction.Copy) > 0
@@ -264,7 +264,7 @@ namespace PELDEBEX.Client.Document.Depot
                    ? BarItemVisibility.Always
                    : BarItemVisibility.Never);
 
-            DepotCommand19.Caption = LanguageService.GetString(Strings.TreeListMoveCurNode) + " " + pasteText;
+            pasteAsCopyButton.Caption = LanguageService.GetString(Strings.TreeListMoveCurNode) + " " + pasteText;
 
             if (clipBoardDepotItems != null && clipBoardDepotItems.SrcEntity == TreeList.LoadingEntity.Entity)  // Only when the copy source is the current TreeList does this operation have meaning.
             {
@@ -279,7 +279,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
             if (dragSrcIdHash.Contains(depotItem.UID))
             {
-                DepotCommand19.Visibility = BarItemVisibility.Never;
+                pasteAsCopyButton.Visibility = BarItemVisibility.Never;
             }
         }
 
@@ -308,7 +308,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Arrow handling is skipped while a cell editor is open so the keys still move the text
         /// cursor.
         /// </summary>
-        private void HandleTreeKeyDown(object sender, KeyEventArgs e)
+        private void HandleTreeKeyUp(object sender, KeyEventArgs e)
         {
             if (this.TreeList.FocusedNode == null)
             {
@@ -413,7 +413,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        void HandleDepotChangedAsync(object sender, string e)
+        void HandleLanguageChanged(object sender, string e)
         {
             // BeginInvoke queues the text refresh without blocking the thread that raised the
             // event.

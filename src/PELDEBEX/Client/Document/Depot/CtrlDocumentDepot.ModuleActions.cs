@@ -195,7 +195,7 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Only the first entity of the selection is queried, over the whole date range from
             // DateTime.MinValue to DateTime.MaxValue.
-            queryParam = new QueryParam(entityArgs.Entities[0].Entity, (PELDEBEX.ServerCluster.Object.Entity)null, DateTime.MinValue, DateTime.MaxValue);
+            queryParam = new QueryParam(entityArgs.Entities[0].Entity, null, DateTime.MinValue, DateTime.MaxValue);
 
             // While a query is running, a new selection does not start a second synchronous run:
             // the first newer selection starts one background run and sets isLoading, and any
@@ -346,11 +346,11 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="sender">The object which is the event's source.</param>
         /// <param name="e">The event in and of itself.</param>
         /// <returns>An eventargs object.</returns>
-        private EventArgs HandleAssociationChanged(string eventName, object sender, EventArgs e)
+        private EventArgs HandleMoveRequested(string eventName, object sender, EventArgs e)
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
-            AssociateDownloadedDocuments(associateArgs);
+            MoveDocuments(associateArgs);
 
             return EventArgs.Empty;
         }
@@ -378,7 +378,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="sender">The object which is the event's source.</param>
         /// <param name="e">The event in and of itself.</param>
         /// <returns>An eventargs object.</returns>
-        private EventArgs HandleAssociateRemoved(string eventName, object sender, EventArgs e)
+        private EventArgs HandleLinkRequested(string eventName, object sender, EventArgs e)
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
@@ -394,7 +394,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// <param name="sender">The object which is the event's source.</param>
         /// <param name="e">The event in and of itself.</param>
         /// <returns>An eventargs object.</returns>
-        private EventArgs HandleAssociateUpdated(string eventName, object sender, EventArgs e)
+        private EventArgs HandleCopyRequested(string eventName, object sender, EventArgs e)
         {
             AssociateEventArgs associateArgs = (AssociateEventArgs)e;
 
@@ -501,10 +501,10 @@ namespace PELDEBEX.Client.Document.Depot
                 return null;
 
             IItemTree tree = PELDEBEX.Client.Access.Cache.Shared.DocumentCategoryDB.ReadTree();
-            DepotItem[] conflictItems = BuildDepotItems(tree.RootItem, TreeList.Nodes[0]);
-            if (conflictItems.Length > 0)
+            DepotItem[] changedFolders = ApplyCategoryIcons(tree.RootItem, TreeList.Nodes[0]);
+            if (changedFolders.Length > 0)
             {
-                RefreshItems(conflictItems);
+                RefreshItems(changedFolders);
             }
 
             return null;
@@ -516,7 +516,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// index in treeNodes and nodes, so a folder's index in nodes gives its category. Returns
         /// the folders whose icon changed.
         /// </summary>
-        private DepotItem[] BuildDepotItems(ItemTreeNode treeNode, TreeListNode node)
+        private DepotItem[] ApplyCategoryIcons(ItemTreeNode treeNode, TreeListNode node)
         {
             IList<ItemTreeNode> treeNodes = new List<ItemTreeNode>();
             IList<TreeListNode> nodes = new List<TreeListNode>();
@@ -558,13 +558,13 @@ namespace PELDEBEX.Client.Document.Depot
 
             foreach (IBaseTreeListArgs args in TreeList.FindAllArgs())
             {
-                TreeListNode node2 = TreeList.FindNode(args.UID);
-                if (node2 != null)
+                TreeListNode itemNode = TreeList.FindNode(args.UID);
+                if (itemNode != null)
                 {
-                    DepotItem depotItem = TreeList.FindArgs(node2);
+                    DepotItem depotItem = TreeList.FindArgs(itemNode);
                     if (depotItem != null && depotItem.Type == DepotItemType.Folder)
                     {
-                        int nodeIndex = nodes.IndexOf(node2);
+                        int nodeIndex = nodes.IndexOf(itemNode);
 
                         // A folder without a category gets the plain folder icon, unless it
                         // already shows the folder or depot icon.

@@ -145,7 +145,7 @@ namespace PELDEBEX.Client.Document.Depot
                 EntityOwner = parentArgs.EntityOwner,
                 OwnerId = Global.Global.LoginUserId,
                 ParentID = parentArgs.UID,
-                ImageIndex = (int)ShellIconList.Folder,
+                ImageIndex = ShellIconList.Folder,
                 FullPath = Path.Combine(parentArgs.FullPath, folder.Name)
             };
             TreeList.AddArgs(args);
@@ -234,7 +234,7 @@ namespace PELDEBEX.Client.Document.Depot
         /// Copying is allowed only onto a folder node. An empty drag or a missing target gives
         /// None.
         /// </summary>
-        private DragDropEffects CopyDragEffectForFolder(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForEmail(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -254,7 +254,7 @@ namespace PELDEBEX.Client.Document.Depot
                 : DragDropEffects.None;
         }
 
-        private DragDropEffects CopyDragEffectForTree(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForOleFile(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -295,7 +295,7 @@ namespace PELDEBEX.Client.Document.Depot
             return DragDropEffects.Move;
         }
 
-        private DragDropEffects CopyDragEffectForList(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForOutlookAttachment(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -315,7 +315,7 @@ namespace PELDEBEX.Client.Document.Depot
                 : DragDropEffects.None;
         }
 
-        private DragDropEffects CopyDragEffectForDrop(object sender, IDragParam param)
+        private DragDropEffects CopyDragEffectForScan(object sender, IDragParam param)
         {
             var treeListParam = (TreeListParam)param;
             if (treeListParam.Count == 0)
@@ -338,9 +338,9 @@ namespace PELDEBEX.Client.Document.Depot
         /// <summary>
         /// handles the "drop get action" event
         /// </summary>
-        private void CopySelected()
+        private void PasteAsCopy()
         {
-            var destNode = TreeList.FocusedNode; ;
+            var destNode = TreeList.FocusedNode;
             var param = new TreeListParam(destNode);
             Facade.DoDropAction(TreeList, param, DragDropAction.Copy);
         }
@@ -366,7 +366,7 @@ namespace PELDEBEX.Client.Document.Depot
                     if (clipBoardObject.SrcEntity != entityArgs.Entities[0].Entity)
                     {
                         var args = CreateAssociateArgs(clipBoardObject, param);
-                        AssociateDownloadedDocuments(args);
+                        MoveDocuments(args);
                         try
                         {
                             isUpdating = true;
@@ -432,12 +432,12 @@ namespace PELDEBEX.Client.Document.Depot
             if (e.Column == TreeList.Columns[Constants.Columns.ModifyDateTime] ||
                 e.Column == TreeList.Columns[Constants.Columns.CreateDateTime])
             {
-                e.RepositoryItem = nameEditor;
+                e.RepositoryItem = dateEditor;
             }
 
             if (e.Column == TreeList.Columns[Constants.Columns.Name])
             {
-                e.RepositoryItem = commentEditor;
+                e.RepositoryItem = nameEditor;
             }
         }
 
@@ -446,61 +446,61 @@ namespace PELDEBEX.Client.Document.Depot
             m_pnlLocalFiles.Visible = false;
             // Both view-toggle buttons are released so the toolbar matches the hidden local files
             // panel.
-            DepotCommand17.Down = false;
-            DepotCommand18.Down = false;
+            viewFilesButton.Down = false;
+            viewAttachmentsButton.Down = false;
         }
 
         private void OnToolbarItemClick(object sender, ItemClickEventArgs e)
         {
-            if (e.Item == DepotCommand01)
+            if (e.Item == viewButton)
             {
                 OpenSelection();
             }
-            else if (e.Item == DepotCommand02)
+            else if (e.Item == editButton)
             {
                 OpenSelectedItems();
             }
-            else if (e.Item == deleteButton)
+            else if (e.Item == renameButton)
             {
                 BeginRename();
             }
-            else if (e.Item == DepotCommand14)
+            else if (e.Item == newFolderButton)
             {
                 CreateFolder();
             }
-            else if (e.Item == DepotCommand13)
+            else if (e.Item == uploadButton)
             {
                 ImportFiles();
             }
-            else if (e.Item == DepotCommand06)
+            else if (e.Item == deleteButton)
             {
                 DeleteSelectedItems();
             }
-            else if (e.Item == DepotCommand07)
+            else if (e.Item == saveAsButton)
             {
                 DownloadSelectedDocuments();
             }
-            else if (e.Item == DepotCommand09)
+            else if (e.Item == checkInButton)
             {
                 CheckInSelectedDocuments();
             }
-            else if (e.Item == DepotCommand10)
+            else if (e.Item == checkOutButton)
             {
-                DeleteItems();
+                CheckOutItems();
             }
-            else if (e.Item == DepotCommand11)
+            else if (e.Item == revertButton)
             {
                 RevertItems();
             }
-            else if (e.Item == DepotCommand12)
+            else if (e.Item == versionHistoryButton)
             {
                 ShowVersionHistory();
             }
-            else if (e.Item == barDockControlOther)
+            else if (e.Item == diffButton)
             {
-                Placeholder();
+                Diff();
             }
-            else if (e.Item == DepotCommand03)
+            else if (e.Item == copyButton)
             {
                 CopyItems();
             }
@@ -508,35 +508,35 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 PasteSelected();
             }
-            else if (e.Item == DepotCommand08)
+            else if (e.Item == zipButton)
             {
                 CompressSelection();
             }
-            else if (e.Item == DepotCommand15)
+            else if (e.Item == syncCategoryFoldersButton)
             {
                 SyncCategoryFolders();
             }
-            else if (e.Item == DepotCommand16)
+            else if (e.Item == preferencesButton)
             {
                 ShowPreferences();
             }
-            else if (e.Item == DepotCommand17 || e.Item == DepotCommand18)
+            else if (e.Item == viewFilesButton || e.Item == viewAttachmentsButton)
             {
                 SwitchView(e.Item);
             }
-            else if (e.Item == DepotCommand19)
+            else if (e.Item == pasteAsCopyButton)
             {
-                CopySelected();
+                PasteAsCopy();
             }
-            else if (e.Item == DepotCommand20)
+            else if (e.Item == cutButton)
             {
                 Cut();
             }
-            else if (e.Item == TaskButton)
+            else if (e.Item == createTaskButton)
             {
                 CreateTaskFromDocument();
             }
-            else if (e.Item == TaskActionButton)
+            else if (e.Item == openTaskButton)
             {
                 OpenTaskOfDocument();
             }
@@ -646,7 +646,7 @@ namespace PELDEBEX.Client.Document.Depot
             }
         }
 
-        private void HandleNewFolderShortcut(object sender, IList<DepotItem> list, KeyEventArgs e)
+        private void HandleOpenKey(object sender, IList<DepotItem> list, KeyEventArgs e)
         {
             // The wait cursor is restored in finally, so an exception while opening cannot leave
             // it stuck.
@@ -654,7 +654,7 @@ namespace PELDEBEX.Client.Document.Depot
             Cursor.Current = Cursors.WaitCursor;
             try
             {
-                if (DepotCommand01.Visibility == BarItemVisibility.Always)
+                if (viewButton.Visibility == BarItemVisibility.Always)
                     OpenSelection();
             }
             finally
@@ -731,9 +731,9 @@ namespace PELDEBEX.Client.Document.Depot
                     // For files, the error shows the typed name plus the old extension. For
                     // example, "report" for "old.pdf" shows "report.pdf".
                     string filename = newValue + System.IO.Path.GetExtension(oldDocumentName);
-                    var msg2 = LanguageService.GetString(Resources.FileExistsMsg, filename);
+                    var fileExistsMsg = LanguageService.GetString(Resources.FileExistsMsg, filename);
                     e.Valid = false;
-                    e.ErrorText = msg2;
+                    e.ErrorText = fileExistsMsg;
                     editMode = EditMode.Disabled;
                     return;
                 }

@@ -61,51 +61,51 @@ namespace PELDEBEX.Client.Document.Depot
         private QueryWorker queryWorker;
         private QueryParam queryParam;
         private bool isLoading;
-        private bool isRefreshing = false;
+        private bool isSwitchingView = false;
         private DepotState depotState;
 
         private IContainer components;
         private BarDockControl barDockControlTop;
-        private BarButtonItem DepotCommand01;
-        private BarButtonItem DepotCommand02;
+        private BarButtonItem viewButton;
+        private BarButtonItem editButton;
         private DevExpress.XtraBars.Docking.DockManager m_dockManager;
         private BarDockControl barDockControlLeft;
-        private BarButtonItem DepotCommand03;
+        private BarButtonItem copyButton;
         private BarDockControl barDockControlRight;
         private BarDockControl barDockControlBottom;
         private OpenFileDialog openFileDialog;
         private BarButtonItem pasteButton;
         private SaveFileDialog saveFileDialog;
         private PopupMenu contextMenu;
+        private BarButtonItem renameButton;
         private BarButtonItem deleteButton;
-        private BarButtonItem DepotCommand06;
-        private BarButtonItem DepotCommand07;
-        private BarButtonItem DepotCommand08;
-        private BarButtonItem DepotCommand09;
-        private BarButtonItem DepotCommand10;
-        private BarButtonItem DepotCommand11;
-        private BarButtonItem barDockControlOther;
-        private BarButtonItem DepotCommand12;
-        private BarButtonItem DepotCommand13;
-        private BarButtonItem DepotCommand14;
+        private BarButtonItem saveAsButton;
+        private BarButtonItem zipButton;
+        private BarButtonItem checkInButton;
+        private BarButtonItem checkOutButton;
+        private BarButtonItem revertButton;
+        private BarButtonItem diffButton;
+        private BarButtonItem versionHistoryButton;
+        private BarButtonItem uploadButton;
+        private BarButtonItem newFolderButton;
         private BarManager m_barManager;
         private Bar mainBar;
-        private BarSubItem DepotSubMenu;
-        private BarButtonItem DepotCommand15;
-        private BarButtonItem DepotCommand16;
-        private BarButtonItem DepotCommand17;
-        private BarButtonItem DepotCommand18;
+        private BarSubItem categoriesMenu;
+        private BarButtonItem syncCategoryFoldersButton;
+        private BarButtonItem preferencesButton;
+        private BarButtonItem viewFilesButton;
+        private BarButtonItem viewAttachmentsButton;
         private BarMdiChildrenListItem windowListItem;
         private DevExpress.Utils.ToolTipController toolTipController;
         private RepositoryItemPictureEdit pictureEdit;
         private PanelControl m_pnlLocalFiles;
         private SplitterControl localFilesSplitter;
-        private BarButtonItem DepotCommand19;
-        private BarButtonItem DepotCommand20;
-        private BarButtonItem TaskButton;
-        private BarButtonItem TaskActionButton;
+        private BarButtonItem pasteAsCopyButton;
+        private BarButtonItem cutButton;
+        private BarButtonItem createTaskButton;
+        private BarButtonItem openTaskButton;
+        private RepositoryItemTextEdit dateEditor;
         private RepositoryItemTextEdit nameEditor;
-        private RepositoryItemTextEdit commentEditor;
 
         public CtrlBaseTreeList<DepotItem> TreeList
         {
@@ -143,29 +143,29 @@ namespace PELDEBEX.Client.Document.Depot
 
             m_barManager.Images = ControlIconList.ImageList;
 
-            DepotCommand13.ImageIndex = ControlIconList.NewUpload;
-            DepotCommand14.ImageIndex = ControlIconList.FolderNew;
-            DepotCommand01.ImageIndex = ControlIconList.ViewDocument;
-            DepotCommand02.ImageIndex = ControlIconList.Edit;
-            DepotCommand11.ImageIndex = ControlIconList.Revert;
-            DepotCommand07.ImageIndex = ControlIconList.CopyLocal;
-            deleteButton.ImageIndex = ControlIconList.Rename;
-            DepotCommand06.ImageIndex = ControlIconList.Delete;
-            DepotCommand09.ImageIndex = ControlIconList.CheckIn;
-            DepotCommand10.ImageIndex = ControlIconList.CheckOut;
-            DepotCommand12.ImageIndex = ControlIconList.VersionHistory;
-            DepotCommand03.ImageIndex = ControlIconList.Copy;
+            uploadButton.ImageIndex = ControlIconList.NewUpload;
+            newFolderButton.ImageIndex = ControlIconList.FolderNew;
+            viewButton.ImageIndex = ControlIconList.ViewDocument;
+            editButton.ImageIndex = ControlIconList.Edit;
+            revertButton.ImageIndex = ControlIconList.Revert;
+            saveAsButton.ImageIndex = ControlIconList.CopyLocal;
+            renameButton.ImageIndex = ControlIconList.Rename;
+            deleteButton.ImageIndex = ControlIconList.Delete;
+            checkInButton.ImageIndex = ControlIconList.CheckIn;
+            checkOutButton.ImageIndex = ControlIconList.CheckOut;
+            versionHistoryButton.ImageIndex = ControlIconList.VersionHistory;
+            copyButton.ImageIndex = ControlIconList.Copy;
             pasteButton.ImageIndex = ControlIconList.Paste;
-            DepotCommand19.ImageIndex = ControlIconList.CopyLocal;
-            DepotCommand20.ImageIndex = ControlIconList.Cut;
+            pasteAsCopyButton.ImageIndex = ControlIconList.CopyLocal;
+            cutButton.ImageIndex = ControlIconList.Cut;
 
-            DepotCommand08.ImageIndex = ControlIconList.Zip;
-            DepotSubMenu.ImageIndex = ControlIconList.DepotFolder;
-            DepotCommand17.ImageIndex = ControlIconList.ThisPC;
-            DepotCommand18.ImageIndex = ControlIconList.Depot;
+            zipButton.ImageIndex = ControlIconList.Zip;
+            categoriesMenu.ImageIndex = ControlIconList.DepotFolder;
+            viewFilesButton.ImageIndex = ControlIconList.ThisPC;
+            viewAttachmentsButton.ImageIndex = ControlIconList.Depot;
 
-            TaskButton.ImageIndex = ControlIconList.Task;
-            TaskActionButton.ImageIndex = ControlIconList.Task;
+            createTaskButton.ImageIndex = ControlIconList.Task;
+            openTaskButton.ImageIndex = ControlIconList.Task;
 
             // Runs before the tree is loaded, so buttons start in the state for an empty
             // selection.
@@ -223,44 +223,44 @@ namespace PELDEBEX.Client.Document.Depot
         {
             this.Load += HideLocalFilesPanel;
 
-            DepotCommand13.ItemClick += OnToolbarItemClick;
-            DepotCommand14.ItemClick += OnToolbarItemClick;
+            uploadButton.ItemClick += OnToolbarItemClick;
+            newFolderButton.ItemClick += OnToolbarItemClick;
+            renameButton.ItemClick += OnToolbarItemClick;
             deleteButton.ItemClick += OnToolbarItemClick;
-            DepotCommand06.ItemClick += OnToolbarItemClick;
-            DepotCommand01.ItemClick += OnToolbarItemClick;
-            DepotCommand02.ItemClick += OnToolbarItemClick;
-            DepotCommand10.ItemClick += OnToolbarItemClick;
-            DepotCommand09.ItemClick += OnToolbarItemClick;
-            DepotCommand12.ItemClick += OnToolbarItemClick;
-            DepotCommand07.ItemClick += OnToolbarItemClick;
-            DepotCommand11.ItemClick += OnToolbarItemClick;
-            DepotCommand03.ItemClick += OnToolbarItemClick;
+            viewButton.ItemClick += OnToolbarItemClick;
+            editButton.ItemClick += OnToolbarItemClick;
+            checkOutButton.ItemClick += OnToolbarItemClick;
+            checkInButton.ItemClick += OnToolbarItemClick;
+            versionHistoryButton.ItemClick += OnToolbarItemClick;
+            saveAsButton.ItemClick += OnToolbarItemClick;
+            revertButton.ItemClick += OnToolbarItemClick;
+            copyButton.ItemClick += OnToolbarItemClick;
             pasteButton.ItemClick += OnToolbarItemClick;
-            DepotCommand19.ItemClick += OnToolbarItemClick;
-            DepotCommand20.ItemClick += OnToolbarItemClick;
-            DepotCommand08.ItemClick += OnToolbarItemClick;
-            DepotCommand16.ItemClick += OnToolbarItemClick;
-            DepotCommand15.ItemClick += OnToolbarItemClick;
+            pasteAsCopyButton.ItemClick += OnToolbarItemClick;
+            cutButton.ItemClick += OnToolbarItemClick;
+            zipButton.ItemClick += OnToolbarItemClick;
+            preferencesButton.ItemClick += OnToolbarItemClick;
+            syncCategoryFoldersButton.ItemClick += OnToolbarItemClick;
 
-            DepotCommand17.DownChanged += OnToolbarItemClick;
-            DepotCommand18.DownChanged += OnToolbarItemClick;
+            viewFilesButton.DownChanged += OnToolbarItemClick;
+            viewAttachmentsButton.DownChanged += OnToolbarItemClick;
 
-            TaskButton.ItemClick += OnToolbarItemClick;
-            TaskActionButton.ItemClick += OnToolbarItemClick;
+            createTaskButton.ItemClick += OnToolbarItemClick;
+            openTaskButton.ItemClick += OnToolbarItemClick;
             
 
             TreeList.AsyncSelectionChanged += OnTreeSelectionChanged;
             TreeList.ShowingEditor += OnNodeEditing;
             TreeList.ValidatingEditor += ValidateEditedName;
             TreeList.CellValueChanged += HandleCellValueChanged;
-            TreeList.KeyUp += HandleTreeKeyDown;
+            TreeList.KeyUp += HandleTreeKeyUp;
             TreeList.FocusedNodeChanged += ResetEditMode;
             TreeList.BeforeDragNode += OnBeforeDragNode;
             TreeList.DragOver += OnTreeListDragOver;
             TreeList.DragLeave += LinkSelectedDocuments;
             TreeList.DragDrop += OnTreeListDragDrop;
-            TreeList.KeyOpen += HandleNewFolderShortcut;
-            TreeList.KeyDelete += HandleKeyDown;
+            TreeList.KeyOpen += HandleOpenKey;
+            TreeList.KeyDelete += HandleDeleteKey;
             TreeList.GetNodeDisplayValue += FormatDateCell;
             TreeList.CustomNodeCellEdit += SetCellRepositoryItem;
 
@@ -271,7 +271,7 @@ namespace PELDEBEX.Client.Document.Depot
             // reachable until it is removed.
             documentWatchManager.DocumentChanged += InvokeRefresh;
             // Static event; the same lifetime rule applies as for the watch manager subscription.
-            LanguageService.LanguageChanged += HandleDepotChangedAsync;
+            LanguageService.LanguageChanged += HandleLanguageChanged;
         }
 
         #endregion
@@ -288,9 +288,9 @@ namespace PELDEBEX.Client.Document.Depot
             AddSupportedAction(StringResources.StringTable.GetString(3026), HandleEntitySelected, false);
             AddSupportedAction(StringResources.StringTable.GetString(3114), RefreshForSingleEntity, false);
             AddSupportedAction(StringResources.StringTable.GetString(3208), HandleAssociateRequested, false);
-            AddSupportedAction(StringResources.StringTable.GetString(3306), HandleAssociateUpdated, false);
-            AddSupportedAction(StringResources.StringTable.GetString(3404), HandleAssociateRemoved, false);
-            AddSupportedAction(StringResources.StringTable.GetString(3492), HandleAssociationChanged, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3306), HandleCopyRequested, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3404), HandleLinkRequested, false);
+            AddSupportedAction(StringResources.StringTable.GetString(3492), HandleMoveRequested, false);
             AddSupportedAction(StringResources.StringTable.GetString(3580), HandleIdRequested, false);          
 
             // Events are registered on the shared default module, not on this instance, so several
@@ -341,77 +341,77 @@ namespace PELDEBEX.Client.Document.Depot
         /// every item needs a UID unique within the table and a ParentID naming an existing row or
         /// the root.
         /// </summary>
-        public bool GetDataRow(DepotItem log, DataRow row)
+        public bool GetDataRow(DepotItem item, DataRow row)
         {
-            row["log_id"] = log.UID;
-            row["type_id"] = log.ParentID;
-            row["custom_image"] = log.ImageIndex;
+            row["log_id"] = item.UID;
+            row["type_id"] = item.ParentID;
+            row["custom_image"] = item.ImageIndex;
 
             // Folders get placeholder values so date and size columns stay typed;
             // DateTime.MinValue stands for no date and is expected to be hidden by the display
             // formatting.
-            if (log.Type == DepotItemType.Folder)
+            if (item.Type == DepotItemType.Folder)
             {
-                row["log_text"] = log.Folder.Name;
+                row["log_text"] = item.Folder.Name;
 
                 // Assigning null to a DataRow column stores DBNull, leaving the size cell empty.
                 row["file_size"] = null;
-                row["file_expand"] = log.Type.ToString();
+                row["file_expand"] = item.Type.ToString();
                 row["creation_time"] = DateTime.MinValue;
                 row["last_write_time"] = DateTime.MinValue;
                 row["user_checkout"] = "";
             }
-            else if (log.Type == DepotItemType.Document)
+            else if (item.Type == DepotItemType.Document)
             {
-                row["log_text"] = log.ToString();
-                row["file_size"] = log.Document.Size.FormatSize();
-                row["file_expand"] = shellIcons.GetFileType(log.Document.Name);
+                row["log_text"] = item.ToString();
+                row["file_size"] = item.Document.Size.FormatSize();
+                row["file_expand"] = shellIcons.GetFileType(item.Document.Name);
 
                 // When the shell gives no type name for the extension, a ".nd" file still gets a
                 // localized type label; comparison ignores surrounding spaces.
                 if (row["file_expand"] == DBNull.Value)
                 {
-                    string ext = Path.GetExtension(log.Document.Name);
+                    string ext = Path.GetExtension(item.Document.Name);
                     if (ext != null && ext.Trim().EqualsInvariant(".nd"))
                         row["file_expand"] = LanguageService.GetString("NetDisk.NdFormat.NdFormatDocument");
                 }
                 // Stored times are converted to local time for display, so the server values are
                 // treated as UTC.
-                row["creation_time"] = log.Document.CreatedOn.ToLocalTime();
-                row["last_write_time"] = log.Document.ModifiedOn.ToLocalTime();
+                row["creation_time"] = item.Document.CreatedOn.ToLocalTime();
+                row["last_write_time"] = item.Document.ModifiedOn.ToLocalTime();
                 
                 UserItem checkOutUser = null;
                 
                 // An empty id means no checkout. A set id whose user cannot be resolved shows a
                 // generic localized label instead of a blank cell, so the checkout is still
                 // visible.
-                if (log.CheckoutUserId == Guid.Empty)
+                if (item.CheckoutUserId == Guid.Empty)
                     row["user_checkout"] = "";
                 else
                 {
-                    checkOutUser = UserDB.UserFromUserId(log.CheckoutUserId);
+                    checkOutUser = UserDB.UserFromUserId(item.CheckoutUserId);
                     row["user_checkout"] = checkOutUser?.ToString() ?? LanguageService.GetString("Core.HistoryView.UserChange");
                 }
 
                 // The checkout icon encodes two things: a tick for the current login user versus a
                 // blue tick for anyone else, each with a dirty variant when the item was modified;
                 // an unchecked-out modified item shows only the dirty mark.
-                if (log.Document.CheckoutUserId != Guid.Empty)
+                if (item.Document.CheckoutUserId != Guid.Empty)
                 {
-                    if (log.Document.CheckoutUserId == Global.Global.LoginUserId)
-                        row["image_here_checkout"] = log.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickDirty] : shellIcons.ImageList.Images[ShellIconList.Tick];
+                    if (item.Document.CheckoutUserId == Global.Global.LoginUserId)
+                        row["image_here_checkout"] = item.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickDirty] : shellIcons.ImageList.Images[ShellIconList.Tick];
                     else
-                        row["image_here_checkout"] = log.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickBlueDirty] : shellIcons.ImageList.Images[ShellIconList.TickBlue];
+                        row["image_here_checkout"] = item.IfModified ? shellIcons.ImageList.Images[ShellIconList.TickBlueDirty] : shellIcons.ImageList.Images[ShellIconList.TickBlue];
                 }
-                else if (log.IfModified)
+                else if (item.IfModified)
                     row["image_here_checkout"] = shellIcons.ImageList.Images[ShellIconList.Dirty];
                 else
                     row["image_here_checkout"] = DBNull.Value;
 
                 // The version count appears only once a document has moved past its first version;
                 // a first version leaves the cell empty rather than showing a count.
-                if (log.Document.Version > 1)
-                    row["version_count"] = log.Document.VersionCount;
+                if (item.Document.Version > 1)
+                    row["version_count"] = item.Document.VersionCount;
                 else
                     row["version_count"] = DBNull.Value;
             }
