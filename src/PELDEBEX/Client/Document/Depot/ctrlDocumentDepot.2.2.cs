@@ -180,7 +180,7 @@ namespace PELDEBEX.Client.Document.Depot {
         private EventArgs OnItemUpdated( string key, object sender, EventArgs e ) {
             // Updates raised by this tree list are ignored, because its items already hold the new
             // values.
-            if( sender == (object)m_lvwList )
+            if( sender == m_lvwList )
                 return null;
             // An exact type match is used, so subclasses of ItemUpdatedEventArgs<DepotItem> are
             // ignored too.
@@ -190,7 +190,7 @@ namespace PELDEBEX.Client.Document.Depot {
             ItemUpdatedEventArgs<DepotItem> args = (ItemUpdatedEventArgs<DepotItem>)e;
             for( int index = 0; index < args.Args.Count; index++ ) {
                 DepotItem depotItem = args.Args[ index ];
-                DepotItem argument = (DepotItem)m_lvwList.FindArgs( depotItem.UID );
+                DepotItem argument = m_lvwList.FindArgs( depotItem.UID );
                 // The updated item may not be in this depot. Such items are skipped.
                 if( argument == null )
                     continue;
@@ -463,12 +463,12 @@ namespace PELDEBEX.Client.Document.Depot {
         }
 
         private void NewFolder() {
-            DepotItem currentArgs = (DepotItem)m_lvwList.FindArgs(m_lvwList.FocusedNode);
+            DepotItem currentArgs = m_lvwList.FindArgs(m_lvwList.FocusedNode);
             // Falls back to the first selected node when no node has focus. If there is no
             // selection either, currentArgs stays null and the property reads below throw.
             if (null == currentArgs && m_lvwList.Selection.Count != 0)
             {
-                currentArgs = (DepotItem)m_lvwList.FindArgs(m_lvwList.Selection[0]);
+                currentArgs = m_lvwList.FindArgs(m_lvwList.Selection[0]);
             }
 
             DepotItem args = new DepotItem {
@@ -539,7 +539,7 @@ namespace PELDEBEX.Client.Document.Depot {
                 // new name may clash with an earlier one. The loop ends when a full pass finds no
                 // clash.
                 foreach( TreeListNode node in parentNode.Nodes ) {
-                    DepotItem args = (DepotItem)m_lvwList.FindArgs( node );
+                    DepotItem args = m_lvwList.FindArgs( node );
 
                     if( args.Type == depotItemType &&
                         args.UID != depotUID ) {
@@ -575,7 +575,7 @@ namespace PELDEBEX.Client.Document.Depot {
                 return false;
 
             foreach( TreeListNode node in parentNode.Nodes ) {
-                DepotItem args = (DepotItem)m_lvwList.FindArgs( node );
+                DepotItem args = m_lvwList.FindArgs( node );
 
                 if( args.Type == depotItemType &&
                     args.UID != depotUID ) {

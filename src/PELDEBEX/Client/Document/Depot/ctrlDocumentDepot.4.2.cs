@@ -625,8 +625,7 @@ namespace PELDEBEX.Client.Document.Depot
                 MoveAssociateWorker workerManager = new MoveAssociateWorker(m_lvwList, m_lastRequest);
 
                 AssociateReturnArgs results =
-                    workerManager.Run(associateItems, true, true, Global.Global.FrmMain) as
-                    AssociateReturnArgs;
+                    workerManager.Run(associateItems, true, true, Global.Global.FrmMain);
 
                 // A null result means the assembly dialog was cancelled, and nothing changes.
                 if (results == null)   // 装配界面被取消
