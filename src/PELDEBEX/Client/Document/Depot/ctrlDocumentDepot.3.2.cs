@@ -414,9 +414,8 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            foreach (DepotItem _item in all_items)
+            foreach (DepotItem item in all_items)
             {
-                DepotItem item = _item;
                 // Paths are cached by parent ID, so each folder's path is worked out only once.
                 // All documents in that folder then share the same zip prefix.
                 if (!prefix.ContainsKey(item.ParentID))

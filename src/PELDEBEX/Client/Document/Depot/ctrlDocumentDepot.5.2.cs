@@ -515,8 +515,7 @@ namespace PELDEBEX.Client.Document.Depot
                         IList<Folder> childs = GetChildFolders(folders, folderGuid);
                         foreach (Folder folder in childs)
                         {
-                            Folder child = folder;
-                            folderStack.Push(child);
+                            folderStack.Push(folder);
                         }
                         //深度查找子目录
                         while (folderStack.Count > 0)

@@ -214,15 +214,12 @@ namespace PELDEBEX.Client.Document.Depot
                 //
                 string message;
                 List<AssociateItem> list = new List<AssociateItem>();
-                AssociateItem associateItem;
 
                 //
                 // find out all items that do not exist in current folder.
                 //
-                foreach (AssociateItem associateItemTemp in associateItemArr)
+                foreach (AssociateItem associateItem in associateItemArr)
                 {
-                    associateItem = associateItemTemp;
-
                     // if the item is folder
                     if (PELDEBEX.Library.CommonLibrary.Disk.IsFolder(associateItem.Path))
                     {
@@ -286,9 +283,8 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     if (ifCopy)
                     {
-                        foreach (AssociateItem associateItemTemp in associateItemArr)
+                        foreach (AssociateItem associateItem in associateItemArr)
                         {
-                            associateItem = associateItemTemp;
                             associateItem.Mode = AssociateMode.Copy;
                         }
                     }
@@ -303,9 +299,8 @@ namespace PELDEBEX.Client.Document.Depot
 
                             if (frm.Mode == AssociateMode.Link)
                             {
-                                foreach (AssociateItem associateItemTemp in associateItemArr)
+                                foreach (AssociateItem associateItem in associateItemArr)
                                 {
-                                    associateItem = associateItemTemp;
                                     associateItem.Mode = AssociateMode.Link;
                                 }
                             }
@@ -369,9 +364,8 @@ namespace PELDEBEX.Client.Document.Depot
                 //
                 if (ifCopy)
                 {
-                    foreach (AssociateItem associateItemTemp in associateItemArr)
+                    foreach (AssociateItem associateItem in associateItemArr)
                     {
-                        associateItem = associateItemTemp;
                         associateItem.Filename = GenerateNewFileName(args.DestNode, DepotItemType.Document, string.Empty, associateItem.Filename);
                         // Plain files, attachments, emails, faxes, recordings and scans carry no
                         // Document; the worker uploads them under Filename.

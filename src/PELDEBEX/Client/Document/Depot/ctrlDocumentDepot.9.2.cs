@@ -291,8 +291,7 @@ namespace PELDEBEX.Client.Document.Depot
                 IList<Folder> childFolders = GetChildFolders(results.Folders, parentFolderId);
                 foreach (Folder folder in childFolders)
                 {
-                    Folder stackFolder1 = folder;
-                    stackFolder.Push(stackFolder1);
+                    stackFolder.Push(folder);
                 }
                 while (stackFolder.Count > 0)
                 {
