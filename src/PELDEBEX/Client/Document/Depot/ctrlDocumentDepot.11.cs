@@ -103,7 +103,7 @@ namespace PELDEBEX.Client.Document.Depot
         private DevExpress.XtraBars.BarButtonItem m_mnuSettingCategories;
         private DevExpress.XtraBars.BarButtonItem m_mnuMyComputer;
         private DevExpress.XtraBars.BarButtonItem m_mnuMyDepot;
-        private DevExpress.XtraBars.BarMdiChildrenListItem barMdiChildrenListItem1;
+        private DevExpress.XtraBars.BarMdiChildrenListItem m_mnuWindowList;
         private DevExpress.Utils.ToolTipController m_toolTipController;
         private PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem> m_lvwList;
         private DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit m_picStatusIcon;

@@ -54,7 +54,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_mnuSettingCategories = new DevExpress.XtraBars.BarButtonItem();
             this.m_mnuMyComputer = new DevExpress.XtraBars.BarButtonItem();
             this.m_mnuMyDepot = new DevExpress.XtraBars.BarButtonItem();
-            this.barMdiChildrenListItem1 = new DevExpress.XtraBars.BarMdiChildrenListItem();
+            this.m_mnuWindowList = new DevExpress.XtraBars.BarMdiChildrenListItem();
             this.m_toolTipController = new DevExpress.Utils.ToolTipController(this.components);
             this.m_lvwList = new PELDEBEX.Library.BaseTreeList.CtrlBaseTreeList<PELDEBEX.Client.Framework.Documents.DocumentDepot.EventArgs.DepotItem>();
             this.m_picStatusIcon = new DevExpress.XtraEditors.Repository.RepositoryItemPictureEdit();
@@ -343,7 +343,7 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_mnuCopy,
             this.m_mnuPaste,
             this.m_mnuSharePointCollaboration,
-            this.barMdiChildrenListItem1,
+            this.m_mnuWindowList,
             this.m_mnuToPDF,
             this.m_mnuArchive,
             this.m_mnuCategories,
@@ -419,11 +419,11 @@ namespace PELDEBEX.Client.Document.Depot
             this.m_mnuMyDepot.Id = 33;
             this.m_mnuMyDepot.Name = "m_mnuLMyDepot";
             // 
-            // barMdiChildrenListItem1
+            // m_mnuWindowList
             // 
-            this.barMdiChildrenListItem1.Caption = "New Session";
-            this.barMdiChildrenListItem1.Id = 22;
-            this.barMdiChildrenListItem1.Name = "barMdiChildrenListItem1";
+            this.m_mnuWindowList.Caption = "New Session";
+            this.m_mnuWindowList.Id = 22;
+            this.m_mnuWindowList.Name = "barMdiChildrenListItem1";
             // 
             // m_lvwList
             // 
