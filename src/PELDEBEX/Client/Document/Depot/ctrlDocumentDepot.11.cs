@@ -337,38 +337,38 @@ namespace PELDEBEX.Client.Document.Depot
 
         }
 
-        public bool GetDataRow(DepotItem log, DataRow row)
+        public bool GetDataRow(DepotItem item, DataRow row)
         {
             // Row keys come first for every item: UID is the table's primary key and ParentID
             // links a row under its folder, so both must be set whatever the item type.
-            row["UID"] = log.UID;
-            row["ParentID"] = log.ParentID;
-            row["ImageIndex"] = log.ImageIndex;
+            row["UID"] = item.UID;
+            row["ParentID"] = item.ParentID;
+            row["ImageIndex"] = item.ImageIndex;
 
-            if (log.Type == DepotItemType.Folder)
+            if (item.Type == DepotItemType.Folder)
             {
-                row["Name"] = log.Folder.Name;
+                row["Name"] = item.Folder.Name;
                 // Folders have no size, type text from the shell, creation date or status icon;
                 // only the columns set here are filled for a folder row.
                 row["Size"] = null;
-                row["Type"] = (log.Type).ToString();
+                row["Type"] = (item.Type).ToString();
                 row["DateModified"] = DBNull.Value;
                 row["CheckedOut"] = "";
             }
-            else if (log.Type == DepotItemType.Document)
+            else if (item.Type == DepotItemType.Document)
             {
                 // Documents show their display string rather than the raw document name, while the
                 // shell type lookup below still uses Document.Name.
-                row["Name"] = log.ToString();
+                row["Name"] = item.ToString();
 
-                row["Size"] = Format.FormatSize(log.Document.Size);
-                row["Type"] = this.m_shellIconList.GetFileType(log.Document.Name);
+                row["Size"] = Format.FormatSize(item.Document.Size);
+                row["Type"] = this.m_shellIconList.GetFileType(item.Document.Name);
 
                 // When the shell icon list returns no type for the file, only a ".eml" extension
                 // gets a localized fallback. The extension is trimmed and lower-cased, so
                 // "Mail.EML" also matches. Any other unknown extension leaves the Type cell empty.
                 if (row["Type"] == DBNull.Value &&
-                    Path.GetExtension(log.Document.Name).Trim().ToLower() == ".eml")
+                    Path.GetExtension(item.Document.Name).Trim().ToLower() == ".eml")
                 {
                     row["Type"] = LanguageService.GetString("Form.Document.Depot.ctrlDocumentDepot.Email.Type");
                 }
@@ -376,17 +376,17 @@ namespace PELDEBEX.Client.Document.Depot
                 // Stored dates are converted to local time for display. The DateCreated and
                 // DateModified columns are DateTime-typed, so the "g" format set in
                 // CustomizeColumns applies and the columns sort by date.
-                row["DateCreated"] = log.Document.CreatedOn.ToLocalTime();
-                row["DateModified"] = log.Document.ModifiedOn.ToLocalTime();
+                row["DateCreated"] = item.Document.CreatedOn.ToLocalTime();
+                row["DateModified"] = item.Document.ModifiedOn.ToLocalTime();
 
                 // The Checked Out column reads CheckoutUserId on the item, but the status icon
                 // below reads it on the Document. The two can differ, so a change to one test does
                 // not carry over to the other.
-                if (log.CheckoutUserId == Guid.Empty)
+                if (item.CheckoutUserId == Guid.Empty)
                     row["CheckedOut"] = "";
                 else
                 {
-                    UserItem user = PELDEBEX.Client.Access.Cache.Shared.UserDB.UserFromUserId(log.CheckoutUserId);
+                    UserItem user = PELDEBEX.Client.Access.Cache.Shared.UserDB.UserFromUserId(item.CheckoutUserId);
                     // The user cache may not hold the checkout user; such a row shows "Unknown"
                     // instead of failing.
                     row["CheckedOut"] = user == null ? "Unknown" : user.ToString();
@@ -396,16 +396,16 @@ namespace PELDEBEX.Client.Document.Depot
                 // and a blue tick when another user holds it. Each tick has a dirty variant when
                 // IfModified is set. A document that is not checked out shows the dirty icon only
                 // if it was modified, and no icon otherwise.
-                if (log.Document.CheckoutUserId != Guid.Empty)
+                if (item.Document.CheckoutUserId != Guid.Empty)
                 {
-                    if (log.Document.CheckoutUserId == PELDEBEX.Client.Global.Global.LoginUserId)
-                        row["StatusIcon"] = log.IfModified ? m_shellIconList.ImageList.Images[ShellIconList.TickDirty] : m_shellIconList.ImageList.Images[ShellIconList.Tick];
+                    if (item.Document.CheckoutUserId == PELDEBEX.Client.Global.Global.LoginUserId)
+                        row["StatusIcon"] = item.IfModified ? m_shellIconList.ImageList.Images[ShellIconList.TickDirty] : m_shellIconList.ImageList.Images[ShellIconList.Tick];
                     else
-                        row["StatusIcon"] = log.IfModified ? m_shellIconList.ImageList.Images[ShellIconList.TickBlueDirty] : m_shellIconList.ImageList.Images[ShellIconList.TickBlue];
+                        row["StatusIcon"] = item.IfModified ? m_shellIconList.ImageList.Images[ShellIconList.TickBlueDirty] : m_shellIconList.ImageList.Images[ShellIconList.TickBlue];
                 }
                 else
                 {
-                    if (log.IfModified)
+                    if (item.IfModified)
                         row["StatusIcon"] = m_shellIconList.ImageList.Images[ShellIconList.Dirty];
                     else
                         row["StatusIcon"] = DBNull.Value;

@@ -101,8 +101,8 @@ namespace PELDEBEX.Client.Document.Depot {
         /// failure the loading flag stays set.
         /// </summary>
         void m_queryWorker_WorkerException( object sender, Exception ex ) {
-            string textFailedKeypress = LanguageService.GetString("Common.Dialog.6");
-            PELDEBEXMessageBox.Show(ex.Message, textFailedKeypress);
+            string caption = LanguageService.GetString("Common.Dialog.6");
+            PELDEBEXMessageBox.Show(ex.Message, caption);
         }
 
         private void FinishedLoading() {
@@ -190,32 +190,32 @@ namespace PELDEBEX.Client.Document.Depot {
             ItemUpdatedEventArgs<DepotItem> args = (ItemUpdatedEventArgs<DepotItem>)e;
             for( int index = 0; index < args.Args.Count; index++ ) {
                 DepotItem depotItem = args.Args[ index ];
-                DepotItem argument = m_lvwList.FindArgs( depotItem.UID );
+                DepotItem listItem = m_lvwList.FindArgs( depotItem.UID );
                 // The updated item may not be in this depot. Such items are skipped.
-                if( argument == null )
+                if( listItem == null )
                     continue;
 
                 switch( args.Type ) {
                     case ItemUpdatedType.Comment:
-                        argument.CommentId = depotItem.CommentId;
-                        m_lvwList.UpdateArgs( argument, false, true );
+                        listItem.CommentId = depotItem.CommentId;
+                        m_lvwList.UpdateArgs( listItem, false, true );
                         break;
                     case ItemUpdatedType.BinaryFilePath:
-                        argument.BinaryFilePath = depotItem.BinaryFilePath;
+                        listItem.BinaryFilePath = depotItem.BinaryFilePath;
                         // Once a binary file path arrives, the document counts as read.
-                        if(!argument.IsRead) {
-                            argument.IsRead = true;
-                            m_lvwList.UpdateArgs( argument, false, false );
+                        if(!listItem.IsRead) {
+                            listItem.IsRead = true;
+                            m_lvwList.UpdateArgs( listItem, false, false );
                         } else
-                            m_lvwList.UpdateArgs( argument, false, false );
+                            m_lvwList.UpdateArgs( listItem, false, false );
                         break;
                     case ItemUpdatedType.IsKnown:
-                        argument.IsKnown = depotItem.IsKnown;
-                        m_lvwList.UpdateArgs( argument, true, false );
+                        listItem.IsKnown = depotItem.IsKnown;
+                        m_lvwList.UpdateArgs( listItem, true, false );
                         break;
                     case ItemUpdatedType.IsRead:
-                        argument.IsRead = depotItem.IsRead;
-                        m_lvwList.UpdateArgs( argument, false, false );
+                        listItem.IsRead = depotItem.IsRead;
+                        m_lvwList.UpdateArgs( listItem, false, false );
                         break;
                     default:
                         continue;
@@ -297,12 +297,12 @@ namespace PELDEBEX.Client.Document.Depot {
             IList<DepotItem> items = m_lvwList.FindAllArgs();
 
             foreach(IBaseTreeListArgs arg in items) {
-                TreeListNode tmpNodeB = m_lvwList.FindNode( arg.UID );
+                TreeListNode node = m_lvwList.FindNode( arg.UID );
 
-                if ( tmpNodeB == null )
+                if ( node == null )
                     continue;
 
-                DepotItem depotItemB = m_lvwList.FindArgs(tmpNodeB);
+                DepotItem depotItemB = m_lvwList.FindArgs(node);
 
                 if ( depotItemB == null ) 
                     continue;
@@ -310,7 +310,7 @@ namespace PELDEBEX.Client.Document.Depot {
                 if(depotItemB.Type == DepotItemType.Folder) {
                     // The index into subNodesB is used to read subNodesA. This depends on both
                     // lists having been filled in step during the walk above.
-                    int idx = subNodesB.IndexOf( tmpNodeB );
+                    int idx = subNodesB.IndexOf( node );
                     // An unmatched folder is reset to the plain folder icon, unless it already
                     // shows the folder or depot icon. This keeps the depot icon on the top node,
                     // which is never paired.
@@ -318,10 +318,10 @@ namespace PELDEBEX.Client.Document.Depot {
                         depotItemB.ImageIndex = ShellIconList.Folder;
                         changedObjs.Add( depotItemB );
                     } else if(idx >= 0) {
-                        DocumentCategoryItem tmpNode = (DocumentCategoryItem)subNodesA[ idx ];
-                        int tmpIconIdx = ShellIconList.InstanceOf().GetFolderIconIndex( tmpNode.IconIndex );
-                        if(depotItemB.ImageIndex != tmpIconIdx) {
-                            depotItemB.ImageIndex = tmpIconIdx;
+                        DocumentCategoryItem category = (DocumentCategoryItem)subNodesA[ idx ];
+                        int iconIndex = ShellIconList.InstanceOf().GetFolderIconIndex( category.IconIndex );
+                        if(depotItemB.ImageIndex != iconIndex) {
+                            depotItemB.ImageIndex = iconIndex;
                             changedObjs.Add( depotItemB );
                         }
                     }
@@ -502,10 +502,10 @@ namespace PELDEBEX.Client.Document.Depot {
             m_lvwList.Selection.Add( newNode );
             m_lvwList.SetFocusedNode( newNode );
 
-            int virtualIndex = m_lvwList.GetVisibleIndexByNode(newNode);
+            int visibleIndex = m_lvwList.GetVisibleIndexByNode(newNode);
             // Scrolls only when the new node lies outside the visible rows. A node that is already
             // visible keeps the scroll position.
-            if (virtualIndex < m_lvwList.TopVisibleNodeIndex || virtualIndex >= m_lvwList.TopVisibleNodeIndex + m_lvwList.ViewInfo.VisibleRowCount)
+            if (visibleIndex < m_lvwList.TopVisibleNodeIndex || visibleIndex >= m_lvwList.TopVisibleNodeIndex + m_lvwList.ViewInfo.VisibleRowCount)
                 m_lvwList.MakeNodeVisible(newNode);
 
             // The mode is set before the editor opens, so the edit handler treats the entered name

@@ -258,11 +258,11 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void ConvertToPDF()
         {
-            string modeName = Path.GetFullPath(Global.Global.MyDepotPath);
+            string myDepotPath = Path.GetFullPath(Global.Global.MyDepotPath);
 
             // PDFs always go to "My PDF Files" under the full depot path. The folder is created on
             // first use.
-            string pdfFilePath = string.Format("{0}{1}{2}", modeName, Path.DirectorySeparatorChar, "My PDF Files");
+            string pdfFilePath = string.Format("{0}{1}{2}", myDepotPath, Path.DirectorySeparatorChar, "My PDF Files");
             if (!Directory.Exists(pdfFilePath))
                 Directory.CreateDirectory(pdfFilePath);
 
@@ -359,19 +359,19 @@ namespace PELDEBEX.Client.Document.Depot
 
         private void Compress()
         {
-            string modeName = Path.GetFullPath(Global.Global.MyDepotPath);
+            string myDepotPath = Path.GetFullPath(Global.Global.MyDepotPath);
 
             // This path ends with a separator because Disk.AutoFilename takes the folder as a
             // prefix.
             string zipFilePath = string.Format("{0}{1}{2}{3}",
-                    modeName, Path.DirectorySeparatorChar, "My Zip Files", Path.DirectorySeparatorChar);
+                    myDepotPath, Path.DirectorySeparatorChar, "My Zip Files", Path.DirectorySeparatorChar);
             if (!Directory.Exists(zipFilePath))
                 Directory.CreateDirectory(zipFilePath);
 
             IDictionary<String, String> prefix = new Dictionary<String, String>();
             IList<DepotItem> args = m_lvwList.SelectionArgs;
             List<DepotItem> Unprocessed_Items = new List<DepotItem>();
-            IList<CompressItem> Items = new List<CompressItem>();
+            IList<CompressItem> compressItems = new List<CompressItem>();
 
             foreach (DepotItem item in args)
             {
@@ -429,41 +429,41 @@ namespace PELDEBEX.Client.Document.Depot
                     while (true)
                     {
                         TreeListNode node = m_lvwList.FindNode(current_item.ParentID);
-                        DepotItem dItem = m_lvwList.FindArgs(node);
+                        DepotItem parentItem = m_lvwList.FindArgs(node);
                         // If an ancestor's path is already cached, that path is prepended and the
                         // climb ends early. Documents in sibling folders therefore reuse the
                         // shared part.
-                        if (prefix.ContainsKey(dItem.UID))
+                        if (prefix.ContainsKey(parentItem.UID))
                         {
                             if (full_path != null)
-                                full_path = prefix[dItem.UID] + @"\" + full_path;
+                                full_path = prefix[parentItem.UID] + @"\" + full_path;
                             else
-                                full_path = prefix[dItem.UID];
+                                full_path = prefix[parentItem.UID];
                             break;
                         }
                         else
                         {
                             if (full_path != null)
-                                full_path = dItem.Folder.Name + @"\" + full_path;
+                                full_path = parentItem.Folder.Name + @"\" + full_path;
                             else
-                                full_path = dItem.Folder.Name;
-                            if (dItem.ParentID == Guid.Empty.ToString())
+                                full_path = parentItem.Folder.Name;
+                            if (parentItem.ParentID == Guid.Empty.ToString())
                             {
                                 break;
                             }
                         }
-                        current_item = dItem;
+                        current_item = parentItem;
                     }
                     prefix[item.ParentID] = full_path;
                 }
-                CompressItem Item = new CompressItem(prefix[item.ParentID], item);
-                Items.Add(Item);
+                CompressItem compressItem = new CompressItem(prefix[item.ParentID], item);
+                compressItems.Add(compressItem);
             }
 
             try
             {
                 CompressWorker worker = new CompressWorker();
-                string resultsLoc = worker.Run(Items, true, false, Global.Global.FrmMain);
+                string resultsLoc = worker.Run(compressItems, true, false, Global.Global.FrmMain);
                 // A null location from the worker means nothing was produced. No file is moved and
                 // no message is shown.
                 if (resultsLoc != null)

@@ -69,37 +69,37 @@ namespace PELDEBEX.Client.Document.Depot
             for (int i = 0; i < m_lvwList.Selection.Count; i++)
                 stack.Push(m_lvwList.Selection[i]);
 
-            IList<TreeListNode> solvedNodes = new List<TreeListNode>();
+            IList<TreeListNode> visitedNodes = new List<TreeListNode>();
             while (stack.Count != 0)
             {
-                TreeListNode temp = stack.Pop();
+                TreeListNode current = stack.Pop();
                 // A node is visited twice when both it and one of its ancestors are selected, for
                 // example a folder and a document inside it. The visited list keeps each node from
                 // being counted twice.
-                if (solvedNodes.Contains(temp))
+                if (visitedNodes.Contains(current))
                     continue;
 
-                solvedNodes.Add(temp);
+                visitedNodes.Add(current);
 
-                for (int i = 0; i < temp.Nodes.Count; i++)
-                    stack.Push(temp.Nodes[i]);
+                for (int i = 0; i < current.Nodes.Count; i++)
+                    stack.Push(current.Nodes[i]);
             }
 
             // The nodes are read back to front, so the last node reached by the walk is checked
             // first. The order only decides which blocking document is hit first; the result is
             // false whenever any such document exists.
-            DepotItem[] argss = new DepotItem[solvedNodes.Count];
-            for (int i = 0; i < argss.Length; i++)
+            DepotItem[] items = new DepotItem[visitedNodes.Count];
+            for (int i = 0; i < items.Length; i++)
             {
-                argss[i] = m_lvwList.FindArgs(solvedNodes[argss.Length - i - 1]);
+                items[i] = m_lvwList.FindArgs(visitedNodes[items.Length - i - 1]);
 
-                if (argss[i].Type == DepotItemType.Document)
+                if (items[i].Type == DepotItemType.Document)
                 {
                     // A document checked out by the logged-in user does not block deletion. Only a
                     // checkout by some other user does, and Guid.Empty means the document is not
                     // checked out.
-                    if (argss[i].Document.CheckoutUserId != Guid.Empty &&
-                        argss[i].Document.CheckoutUserId != Global.Global.LoginUserId)
+                    if (items[i].Document.CheckoutUserId != Guid.Empty &&
+                        items[i].Document.CheckoutUserId != Global.Global.LoginUserId)
                         return false;
                 }
             }
@@ -117,14 +117,14 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private void ViewDocument()
         {
-            IList<DepotItem> argss = m_lvwList.SelectionArgs;
+            IList<DepotItem> items = m_lvwList.SelectionArgs;
 
             // Opening more than three items at once first asks the user to confirm, with the count
             // shown in the message. Answering anything other than Yes opens nothing.
-            if (argss.Count > 3)
+            if (items.Count > 3)
             {
                 if (PELDEBEXMessageBox.Show(this,
-                                       string.Format(LanguageService.GetString("Message.Depot.08"), argss.Count),
+                                       string.Format(LanguageService.GetString("Message.Depot.08"), items.Count),
                                        LanguageService.GetString("Message.Depot.09"),
                                        MessageBoxButtons.YesNo,
                                        MessageBoxIcon.Question) != DialogResult.Yes)
@@ -135,11 +135,11 @@ namespace PELDEBEX.Client.Document.Depot
 
             try
             {
-                OpenWorker workerManager = new OpenWorker(m_lvwList);
+                OpenWorker worker = new OpenWorker(m_lvwList);
 
                 // Any exception from the open worker is logged and shown to the user rather than
                 // propagated, so one failed open does not tear down the panel.
-                workerManager.Run(argss, true, true, Global.Global.FrmMain);
+                worker.Run(items, true, true, Global.Global.FrmMain);
             }
             catch (Exception ex)
             {
@@ -444,24 +444,24 @@ namespace PELDEBEX.Client.Document.Depot
                     // The dragged node's own subtree, including the node itself, is searched for
                     // the target node. Dropping a folder onto itself or onto one of its
                     // descendants would create a cycle, so those targets get no effect.
-                    bool ifOverflow = false;
+                    bool ifTargetInSubtree = false;
                     Stack<TreeListNode> stack = new Stack<TreeListNode>();
 
                     stack.Push(srcNode);
                     while (stack.Count != 0)
                     {
-                        TreeListNode temp = stack.Pop();
-                        if (temp == node)
+                        TreeListNode current = stack.Pop();
+                        if (current == node)
                         {
-                            ifOverflow = true;
+                            ifTargetInSubtree = true;
                             break;
                         }
 
-                        foreach (TreeListNode t_node in temp.Nodes)
-                            stack.Push(t_node);
+                        foreach (TreeListNode child in current.Nodes)
+                            stack.Push(child);
                     }
 
-                    e.Effect = ifOverflow ? DragDropEffects.None : DragDropEffects.Move;
+                    e.Effect = ifTargetInSubtree ? DragDropEffects.None : DragDropEffects.Move;
                     return;
                 }
             }
@@ -477,18 +477,18 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // When a drag leaves the list, the selected documents, and only documents, go to the
             // link worker. Folders in the selection are skipped.
-            IList<DepotItem> argss = new List<DepotItem>();
+            IList<DepotItem> documents = new List<DepotItem>();
             foreach (DepotItem arg in m_lvwList.SelectionArgs)
             {
                 if (arg.Type == DepotItemType.Document)
-                    argss.Add(arg);
+                    documents.Add(arg);
             }
 
             try
             {
-                LinkWorker workerManager = new LinkWorker(m_lvwList);
+                LinkWorker worker = new LinkWorker(m_lvwList);
 
-                workerManager.Run(argss, true, false, Global.Global.FrmMain);
+                worker.Run(documents, true, false, Global.Global.FrmMain);
             }
             catch (Exception ex)
             {
@@ -622,10 +622,10 @@ namespace PELDEBEX.Client.Document.Depot
         {
             try
             {
-                MoveAssociateWorker workerManager = new MoveAssociateWorker(m_lvwList, m_lastRequest);
+                MoveAssociateWorker worker = new MoveAssociateWorker(m_lvwList, m_lastRequest);
 
                 AssociateReturnArgs results =
-                    workerManager.Run(associateItems, true, true, Global.Global.FrmMain);
+                    worker.Run(associateItems, true, true, Global.Global.FrmMain);
 
                 // A null result means the assembly dialog was cancelled, and nothing changes.
                 if (results == null)   // 装配界面被取消
@@ -657,7 +657,7 @@ namespace PELDEBEX.Client.Document.Depot
                     }
                 }
 
-                List<DepotItem> resultss = new List<DepotItem>();
+                List<DepotItem> newItems = new List<DepotItem>();
                 // results is never null at this point because of the return above. A null
                 // DocumentItems list ends the method before the tree is updated.
                 if (results != null)
@@ -671,10 +671,10 @@ namespace PELDEBEX.Client.Document.Depot
                         if (doc == null)
                             continue;
 
-                        DepotItem t_node = CreateDocumentItemNode(doc);
+                        DepotItem newItem = CreateDocumentItemNode(doc);
                         // Every new item is owned by the first entity of the last request.
-                        t_node.EntityOwner = m_lastRequest.Entities[0].Entity;
-                        resultss.Add(t_node);
+                        newItem.EntityOwner = m_lastRequest.Entities[0].Entity;
+                        newItems.Add(newItem);
                     }
                 }
 
@@ -684,14 +684,14 @@ namespace PELDEBEX.Client.Document.Depot
                 m_lvwList.BeginUpdate();
                 try
                 {
-                    m_lvwList.AddArgsRange(resultss.ToArray());
+                    m_lvwList.AddArgsRange(newItems.ToArray());
         
                     m_lvwList.Selection.Clear();
                     m_lvwList.FocusedNode = null;
 
-                    for (int i = 0; i < resultss.Count; i++)
+                    for (int i = 0; i < newItems.Count; i++)
                     {
-                        DepotItem arg = resultss[i];
+                        DepotItem arg = newItems[i];
                         TreeListNode node = m_lvwList.FindNodeByKeyID(arg.UID);
 
                         if (node == null)
@@ -748,73 +748,73 @@ namespace PELDEBEX.Client.Document.Depot
             // The destination is assumed to be a folder node. The file name is the formatted
             // subject with ".eml" appended.
             TreeListNode node = (param as TreeListParam).DestItem;
-            DepotItem arg = m_lvwList.FindArgs(node);
+            DepotItem destItem = m_lvwList.FindArgs(node);
             Framework.Email.Action.DragItems.EmailDragItem dropItem =
                 obj as Framework.Email.Action.DragItems.EmailDragItem;
 
             Framework.Email.Action.EventArgs.NewEmailEventArgs[] args = dropItem.Emails;
 
-            MoveAssociateItem[] mArgs = new MoveAssociateItem[args.Length];
+            MoveAssociateItem[] moveItems = new MoveAssociateItem[args.Length];
             for (int i = 0; i < args.Length; i++)
             {
-                ItemRelation t_relation = new ItemRelation(dropItem.FromEntity.EntityType, dropItem.FromEntity.Id,
+                ItemRelation relation = new ItemRelation(dropItem.FromEntity.EntityType, dropItem.FromEntity.Id,
                                                            ItemType.Email, args[i].Email.Id,
                                                            args[i].ItemDirection);
 
-                mArgs[i] = new MoveAssociateItem(
+                moveItems[i] = new MoveAssociateItem(
                     Format.FormatSubject(args[i].Email.Subject, args[i].Email.Size, true) + ".eml",
                     args[i].BinaryFilePath,
                     args[i].Email.Size,
                     args[i].Email.BinaryFileId,
                     m_lastRequest.Entities[0].Entity,
-                    arg.Folder,
-                    t_relation);
+                    destItem.Folder,
+                    relation);
             }
 
-            if (mArgs.Length == 0)
+            if (moveItems.Length == 0)
                 return;
 
             string message;
 
-            List<MoveAssociateItem> vaildArgs = new List<MoveAssociateItem>();
-            foreach (MoveAssociateItem t_mArg in mArgs)
+            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
+            foreach (MoveAssociateItem moveItem in moveItems)
             {
-                string t_name = Path.GetFileNameWithoutExtension(t_mArg.Filename);
+                string nameWithoutExtension = Path.GetFileNameWithoutExtension(moveItem.Filename);
                 // An item whose name already exists in the target folder is reported and skipped,
                 // while the others carry on. Every accepted item is switched to Copy mode.
-                bool t_exist = IsItemExists(node, DepotItemType.Document, string.Empty, t_mArg.Filename, t_name);
-                if (t_exist)
+                bool ifExists = IsItemExists(node, DepotItemType.Document, string.Empty, moveItem.Filename, nameWithoutExtension);
+                if (ifExists)
                 {
-                    message = string.Format(LanguageService.GetString("Message.Depot.29"), t_mArg.Filename);
+                    message = string.Format(LanguageService.GetString("Message.Depot.29"), moveItem.Filename);
 
                     PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                        MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     continue;
                 }
 
-                t_mArg.Mode = AssociateMode.Copy;
-                vaildArgs.Add(t_mArg);
+                moveItem.Mode = AssociateMode.Copy;
+                validItems.Add(moveItem);
             }
 
-            if (vaildArgs.Count == 0)
+            if (validItems.Count == 0)
                 return;
 
-            if (vaildArgs.Count != mArgs.Length)
-                mArgs = vaildArgs.ToArray();
+            if (validItems.Count != moveItems.Length)
+                moveItems = validItems.ToArray();
 
             // A single item gets a message that names the file; several items get one that gives
             // the count. Both name the entity type, the entity name and the target folder.
-            if (mArgs.Length == 1)
+            if (moveItems.Length == 1)
             {
-                message = string.Format(LanguageService.GetString("Message.Depot.64"), mArgs[0].Filename,
+                message = string.Format(LanguageService.GetString("Message.Depot.64"), moveItems[0].Filename,
                                         Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                        m_lastRequest.Entities[0].Name, arg.Folder.Name);
+                                        m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                message = string.Format(LanguageService.GetString("Message.Depot.65"), mArgs.Length,
+                message = string.Format(LanguageService.GetString("Message.Depot.65"), moveItems.Length,
                                         Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                        m_lastRequest.Entities[0].Name, arg.Folder.Name);
+                                        m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             string title = LanguageService.GetString("Message.Depot.63");
@@ -822,7 +822,7 @@ namespace PELDEBEX.Client.Document.Depot
             if (PELDEBEXMessageBox.Show(this, message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question)
                 == DialogResult.Yes)
             {
-                MoveItems(mArgs);
+                MoveItems(moveItems);
             }
         }
 

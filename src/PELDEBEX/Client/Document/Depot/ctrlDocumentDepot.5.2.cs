@@ -56,28 +56,28 @@ namespace PELDEBEX.Client.Document.Depot
 
             // The drop target node is the folder that receives the recordings; the duplicate check
             // below looks only at this node.
-            TreeListNode fromNode = (param as TreeListParam).DestItem;
+            TreeListNode destNode = (param as TreeListParam).DestItem;
             //获取文件夹节点的类实例
-            DepotItem eventArgs = m_lvwList.FindArgs(fromNode);
+            DepotItem destItem = m_lvwList.FindArgs(destNode);
 
-            RecordingDragItem info = obj as RecordingDragItem;
-            NewRecordingEventArgs[] rows = info.Recordings;
+            RecordingDragItem dragItem = obj as RecordingDragItem;
+            NewRecordingEventArgs[] recordings = dragItem.Recordings;
 
-            MoveAssociateItem[] items = new MoveAssociateItem[rows.Length];
-            for (int i = 0; i < rows.Length; ++i)
+            MoveAssociateItem[] items = new MoveAssociateItem[recordings.Length];
+            for (int i = 0; i < recordings.Length; ++i)
             {
                 // The relation keeps the source entity, the recording id and its direction, so the
                 // copied document stays tied back to the recording it came from.
-                ItemRelation relation = new ItemRelation(info.FromEntity.EntityType, info.FromEntity.Id,
-                                                         ItemType.Recording, rows[i].Recording.Id,
-                                                         rows[i].ItemDirection);
+                ItemRelation relation = new ItemRelation(dragItem.FromEntity.EntityType, dragItem.FromEntity.Id,
+                                                         ItemType.Recording, recordings[i].Recording.Id,
+                                                         recordings[i].ItemDirection);
 
                 // Recordings become documents named after the recording with ".wma" appended, so
                 // the duplicate check compares against that full name, not the bare recording
                 // name.
-                items[i] = new MoveAssociateItem(rows[i].Recording.Name + ".wma", rows[i].BinaryFilePath,
-                                                 rows[i].Recording.Size, rows[i].Recording.BinaryFileId,
-                                                 m_lastRequest.Entities[0].Entity, eventArgs.Folder, relation);
+                items[i] = new MoveAssociateItem(recordings[i].Recording.Name + ".wma", recordings[i].BinaryFilePath,
+                                                 recordings[i].Recording.Size, recordings[i].Recording.BinaryFileId,
+                                                 m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
             if (items.Length == 0)
@@ -85,23 +85,23 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            string filence;
-            List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
+            string message;
+            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
-                String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
+                String nameWithoutExtension = Path.GetFileNameWithoutExtension(item.Filename);
                 // The name is checked both with and without its extension, so an existing "a.wma"
                 // or an existing "a" both count as a clash for a new "a.wma".
-                bool ifMove = IsItemExists(fromNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, nameWithoutExtension);
 
                 // Each clashing name gets its own warning and is dropped; the remaining items are
                 // still offered for copying.
-                if (ifMove == true)
+                if (ifExists == true)
                 {
                     //'{0}'文档已被添加在同一目录下。
-                    filence = "Message.Depot.29";
-                    filence = string.Format(LanguageService.GetString(filence), item.Filename);
-                    PELDEBEXMessageBox.Show(filence, LanguageService.GetString("Message.Depot.30"),
+                    message = "Message.Depot.29";
+                    message = string.Format(LanguageService.GetString(message), item.Filename);
+                    PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning);
                     continue;
@@ -110,20 +110,20 @@ namespace PELDEBEX.Client.Document.Depot
                 // Items dropped from recordings, notes and calendars are always added in copy
                 // mode.
                 item.Mode = AssociateMode.Copy;
-                newLst.Add(item);
+                validItems.Add(item);
             }
 
             // When every item clashed, no confirmation is shown and nothing is moved.
-            if (newLst.Count == 0)
+            if (validItems.Count == 0)
             {
                 return;
             }
 
             // The array is rebuilt only when some items were dropped, so the counts in the
             // messages below match what is actually moved.
-            if (newLst.Count != items.Length)
+            if (validItems.Count != items.Length)
             {
-                items = newLst.ToArray();
+                items = validItems.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
@@ -132,23 +132,23 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 // The single-item message names the file; the plural one shows the count instead.
                 // For three surviving items the count 3 fills the first placeholder.
-                filence = "Message.Depot.64";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.64";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                filence = "Message.Depot.65";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.65";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             //添加文档确认
             string caption = "Message.Depot.63";
             // Any answer other than Yes cancels the whole drop; no item is moved.
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(caption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -171,25 +171,25 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            TreeListNode fromNode = ((TreeListParam)param).DestItem;
+            TreeListNode destNode = ((TreeListParam)param).DestItem;
             //获取文件夹节点的类实例
-            DepotItem eventArgs = m_lvwList.FindArgs(fromNode);
+            DepotItem destItem = m_lvwList.FindArgs(destNode);
 
-            NoteDragItem info = obj as NoteDragItem;
-            NewNoteEventArgs[] rows = info.Notes;
+            NoteDragItem dragItem = obj as NoteDragItem;
+            NewNoteEventArgs[] notes = dragItem.Notes;
 
-            MoveAssociateItem[] items = new MoveAssociateItem[rows.Length];
-            for (int i = 0; i < rows.Length; ++i)
+            MoveAssociateItem[] items = new MoveAssociateItem[notes.Length];
+            for (int i = 0; i < notes.Length; ++i)
             {
-                ItemRelation relation = new ItemRelation(info.FromEntity.EntityType, info.FromEntity.Id, 
-                                                         ItemType.MultimediaNote, rows[i].Note.Id, 
-                                                         rows[i].ItemDirection);
+                ItemRelation relation = new ItemRelation(dragItem.FromEntity.EntityType, dragItem.FromEntity.Id, 
+                                                         ItemType.MultimediaNote, notes[i].Note.Id, 
+                                                         notes[i].ItemDirection);
 
                 // Notes become ".mhtml" documents named after the note subject. Int64.MinValue is
                 // passed as the size because a note carries no size here.
-                items[i] = new MoveAssociateItem(rows[i].Note.Subject + ".mhtml", rows[i].BinaryFilePath,
-                                                 Int64.MinValue, rows[i].Note.BinaryFileId, 
-                                                 m_lastRequest.Entities[0].Entity, eventArgs.Folder, relation);
+                items[i] = new MoveAssociateItem(notes[i].Note.Subject + ".mhtml", notes[i].BinaryFilePath,
+                                                 Int64.MinValue, notes[i].Note.BinaryFileId, 
+                                                 m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
             if (items.Length == 0)
@@ -197,60 +197,60 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            string filence;
-            List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
+            string message;
+            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
-                String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
+                String nameWithoutExtension = Path.GetFileNameWithoutExtension(item.Filename);
                 // The check runs on the full name and on the name without ".mhtml", so a note and
                 // an existing document with the bare subject name clash.
-                bool ifMove = IsItemExists(fromNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, nameWithoutExtension);
 
-                if (ifMove == true)
+                if (ifExists == true)
                 {
                     //'{0}'文档已被添加在同一目录下。
-                    filence = "Message.Depot.29";
-                    filence = string.Format(LanguageService.GetString(filence), item.Filename);
-                    PELDEBEXMessageBox.Show(filence, LanguageService.GetString("Message.Depot.30"),
+                    message = "Message.Depot.29";
+                    message = string.Format(LanguageService.GetString(message), item.Filename);
+                    PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning);
                     continue;
                 }
 
                 item.Mode = AssociateMode.Copy;
-                newLst.Add(item);
+                validItems.Add(item);
             }
 
-            if (newLst.Count == 0)
+            if (validItems.Count == 0)
             {
                 return;
             }
 
-            if (newLst.Count != items.Length)
+            if (validItems.Count != items.Length)
             {
-                items = newLst.ToArray();
+                items = validItems.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
             if (items.Length == 1)
             {
-                filence = "Message.Depot.64";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.64";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                filence = "Message.Depot.65";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.65";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             //添加文档确认
             string caption = "Message.Depot.63";
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(caption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -272,25 +272,25 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            TreeListNode fromNode = (param as TreeListParam).DestItem;
+            TreeListNode destNode = (param as TreeListParam).DestItem;
             //获取文件夹节点的类实例
-            DepotItem eventArgs = m_lvwList.FindArgs(fromNode);
+            DepotItem destItem = m_lvwList.FindArgs(destNode);
 
-            CalendarDragItem info = obj as CalendarDragItem;
-            NewCalendarEventArgs[] rows = info.Calendars;
+            CalendarDragItem dragItem = obj as CalendarDragItem;
+            NewCalendarEventArgs[] calendars = dragItem.Calendars;
 
-            MoveAssociateItem[] items = new MoveAssociateItem[rows.Length];
-            for (int i = 0; i < rows.Length; ++i)
+            MoveAssociateItem[] items = new MoveAssociateItem[calendars.Length];
+            for (int i = 0; i < calendars.Length; ++i)
             {
-                ItemRelation relation = new ItemRelation(info.FromEntity.EntityType, info.FromEntity.Id,
-                                                        ItemType.Calendar, rows[i].Calendar.Id,
-                                                        rows[i].ItemDirection);
+                ItemRelation relation = new ItemRelation(dragItem.FromEntity.EntityType, dragItem.FromEntity.Id,
+                                                        ItemType.Calendar, calendars[i].Calendar.Id,
+                                                        calendars[i].ItemDirection);
 
                 // Calendar entries pass Guid.Empty as the binary file id and Int64.MinValue as the
                 // size; only the binary file path and the subject-based ".mhtml" name describe the
                 // content.
-                items[i] = new MoveAssociateItem(rows[i].Calendar.Subject + ".mhtml", rows[i].BinaryFilePath,
-                                                 Int64.MinValue, Guid.Empty, m_lastRequest.Entities[0].Entity, eventArgs.Folder, relation);
+                items[i] = new MoveAssociateItem(calendars[i].Calendar.Subject + ".mhtml", calendars[i].BinaryFilePath,
+                                                 Int64.MinValue, Guid.Empty, m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
             if (items.Length == 0)
@@ -298,58 +298,58 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            string filence;
-            List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
+            string message;
+            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
-                String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
-                bool ifMove = IsItemExists(fromNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
+                String nameWithoutExtension = Path.GetFileNameWithoutExtension(item.Filename);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, nameWithoutExtension);
 
-                if (ifMove == true)
+                if (ifExists == true)
                 {
                     //'{0}'文档已被添加在同一目录下。
-                    filence = "Message.Depot.29";
-                    filence = string.Format(LanguageService.GetString(filence), item.Filename);
-                    PELDEBEXMessageBox.Show(filence, LanguageService.GetString("Message.Depot.30"),
+                    message = "Message.Depot.29";
+                    message = string.Format(LanguageService.GetString(message), item.Filename);
+                    PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning);
                     continue;
                 }
 
                 item.Mode = AssociateMode.Copy;
-                newLst.Add(item);
+                validItems.Add(item);
             }
 
-            if (newLst.Count == 0)
+            if (validItems.Count == 0)
             {
                 return;
             }
 
-            if (newLst.Count != items.Length)
+            if (validItems.Count != items.Length)
             {
-                items = newLst.ToArray();
+                items = validItems.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
             if (items.Length == 1)
             {
-                filence = "Message.Depot.64";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.64";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                filence = "Message.Depot.65";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.65";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             //添加文档确认
             string caption = "Message.Depot.63";
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(caption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -366,35 +366,35 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // Whether the clipboard data already belongs to the current entity is read before
             // validation, because the validation result depends on it.
-            bool isRelation = IsClipBoardDataRelationToCurrentEntity();
+            bool ifPasteToItself = IsClipBoardDataRelationToCurrentEntity();
 
             SpecialMoveItem[] items;
             // The exact runtime type is compared, so a subclass of either drag item type falls
             // through to the silent return.
             if (args.ItemObj.GetType() == typeof(DepotDocumentDragItem))
             {
-                DepotDocumentDragItem info = (DepotDocumentDragItem)args.ItemObj;
+                DepotDocumentDragItem dragItem = (DepotDocumentDragItem)args.ItemObj;
 
-                IList<DepotItem> rows = info.DepotDocuments;
-                items = new SpecialMoveItem[rows.Count];
-                for (int i = 0; i < rows.Count; ++i)
+                IList<DepotItem> depotDocuments = dragItem.DepotDocuments;
+                items = new SpecialMoveItem[depotDocuments.Count];
+                for (int i = 0; i < depotDocuments.Count; ++i)
                 {
                     // Each special-move item keeps the source owner and source folder beside the
                     // target folder, so the worker knows where the document is coming from.
-                    items[i] = new SpecialMoveItem(rows[i].Document.Name, rows[i].BinaryFilePath,
-                                                    rows[i].Document.Size, Guid.Empty,
+                    items[i] = new SpecialMoveItem(depotDocuments[i].Document.Name, depotDocuments[i].BinaryFilePath,
+                                                    depotDocuments[i].Document.Size, Guid.Empty,
                                                     args.Entity.Entity,
-                                                    rows[i].Document, args.Folder, rows[i].EntityOwner, rows[i].Folder);
+                                                    depotDocuments[i].Document, args.Folder, depotDocuments[i].EntityOwner, depotDocuments[i].Folder);
                 }
             }
             else if (args.ItemObj.GetType() == typeof(DepotItem))
             {
-                DepotItem info = (DepotItem)args.ItemObj;
+                DepotItem depotItem = (DepotItem)args.ItemObj;
 
-                items = new SpecialMoveItem[]{new SpecialMoveItem(info.Document.Name, info.BinaryFilePath,
-                                                       info.Document.Size, Guid.Empty,
+                items = new SpecialMoveItem[]{new SpecialMoveItem(depotItem.Document.Name, depotItem.BinaryFilePath,
+                                                       depotItem.Document.Size, Guid.Empty,
                                                        args.Entity.Entity,
-                                                       info.Document, args.Folder, info.EntityOwner, info.Folder)};
+                                                       depotItem.Document, args.Folder, depotItem.EntityOwner, depotItem.Folder)};
             }
             else
             {
@@ -407,41 +407,41 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             // Validation may remove items; an empty result ends the paste without asking.
-            List<SpecialMoveItem> newLst = ValidateSpecialMoveItems(args, items, isRelation);
+            List<SpecialMoveItem> validItems = ValidateSpecialMoveItems(args, items, ifPasteToItself);
 
-            if (newLst.Count == 0)
+            if (validItems.Count == 0)
             {
                 return;
             }
 
-            if (newLst.Count != items.Length)
+            if (validItems.Count != items.Length)
             {
-                items = newLst.ToArray();
+                items = validItems.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
-            string filence;
+            string message;
             if (items.Length == 1)
             {
                 //"“{0}”被复制{1}“{2}”添加到根文件夹“{3}”。"
-                filence = "Message.Depot.61";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.61";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
             else
             {
                 //"{0}个文档被复制{1}“{2}”添加到根文件夹“{3}”."
-                filence = "Message.Depot.62";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.62";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
 
             //添加文档确认
-            string caption2 = "Message.Depot.63";
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption2),
+            string confirmCaption = "Message.Depot.63";
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(confirmCaption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -463,19 +463,19 @@ namespace PELDEBEX.Client.Document.Depot
                 #region 清除目录下的内容
                 // Temporary copies left by the worker are deleted only when their full path lies
                 // under the depot path, so files outside that directory are never removed.
-                foreach (DocumentLong vl in returnArgs.DocumentItems)
+                foreach (DocumentLong documentLong in returnArgs.DocumentItems)
                 {
-                    string temp = System.IO.Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
-                    string file = System.IO.Path.GetFullPath(vl.TempLoc);
-                    if (file.StartsWith(temp))
+                    string myDepotFullPath = System.IO.Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+                    string tempFullPath = System.IO.Path.GetFullPath(documentLong.TempLoc);
+                    if (tempFullPath.StartsWith(myDepotFullPath))
                     {
-                        if (File.Exists(file))
+                        if (File.Exists(tempFullPath))
                         {
                             try
                             {
                                 // A failed delete is logged and the loop goes on; a leftover temp
                                 // file does not undo the paste.
-                                File.Delete(file);
+                                File.Delete(tempFullPath);
                             }
                             catch (System.Exception ex)
                             {
@@ -505,25 +505,25 @@ namespace PELDEBEX.Client.Document.Depot
                     {
                         // New folders are collected by walking from the destination folder down,
                         // so only folders under the drop target are added to the tree.
-                        DepotItem srcItem = m_lvwList.FindArgs(args.DestNode);
-                        Guid folderGuid = srcItem.Folder.FolderId;
+                        DepotItem destItem = m_lvwList.FindArgs(args.DestNode);
+                        Guid folderGuid = destItem.Folder.FolderId;
 
                         // A stack gives a depth-first walk; each folder is added after the folder
                         // it came from, so a parent node always precedes its children in the list.
                         Stack<Folder> folderStack = new Stack<Folder>();
                         //先查找第一层子目录
-                        IList<Folder> childs = GetChildFolders(folders, folderGuid);
-                        foreach (Folder folder in childs)
+                        IList<Folder> childFolders = GetChildFolders(folders, folderGuid);
+                        foreach (Folder folder in childFolders)
                         {
                             folderStack.Push(folder);
                         }
                         //深度查找子目录
                         while (folderStack.Count > 0)
                         {
-                            Folder junior = folderStack.Pop();
-                            lstItems.Add(CreateFolderNode(junior));
-                            childs = GetChildFolders(folders, junior.Id);
-                            foreach (Folder folder in childs)
+                            Folder currentFolder = folderStack.Pop();
+                            lstItems.Add(CreateFolderNode(currentFolder));
+                            childFolders = GetChildFolders(folders, currentFolder.Id);
+                            foreach (Folder folder in childFolders)
                             {
                                 folderStack.Push(folder);
                             }
@@ -571,23 +571,23 @@ namespace PELDEBEX.Client.Document.Depot
                     m_lvwList.FocusedNode = null;
                     for (int i = 0; i < lstItems.Count; ++i)
                     {
-                        DepotItem treeOwner = lstItems[i];
+                        DepotItem newItem = lstItems[i];
 
                         // A node that cannot be found by its key is skipped rather than failing
                         // the whole refresh.
-                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(treeOwner.UID);
-                        if (cNode == null)
+                        TreeListNode node = m_lvwList.FindNodeByKeyID(newItem.UID);
+                        if (node == null)
                         {
                             continue;
                         }
 
                         //锁定
-                        if (treeOwner.Document != null)
+                        if (newItem.Document != null)
                         {
                             // A document checked out by any user gets the tick state image.
-                            if (treeOwner.Document.CheckoutUserId != Guid.Empty)
+                            if (newItem.Document.CheckoutUserId != Guid.Empty)
                             {
-                                cNode.StateImageIndex = ShellIconList.Tick;
+                                node.StateImageIndex = ShellIconList.Tick;
                             }
                         }
 
@@ -595,8 +595,8 @@ namespace PELDEBEX.Client.Document.Depot
                         // folder tree is the first folder.
                         if (i == 0)
                         {
-                            m_lvwList.Selection.Add(cNode);
-                            m_lvwList.FocusedNode = cNode;
+                            m_lvwList.Selection.Add(node);
+                            m_lvwList.FocusedNode = node;
                         }
                     }
                 }
@@ -630,43 +630,43 @@ namespace PELDEBEX.Client.Document.Depot
         private void AssociateLink(AssociateEventArgs args)
         {
             // The clipboard relation is read before validation, as in the special paste.
-            bool isRelation = IsClipBoardDataRelationToCurrentEntity();
+            bool ifPasteToItself = IsClipBoardDataRelationToCurrentEntity();
 
             AssociateItem[] items;
             if (args.ItemObj.GetType() == typeof(DepotDocumentDragItem))
             {
-                DepotDocumentDragItem info = (DepotDocumentDragItem)args.ItemObj;
+                DepotDocumentDragItem dragItem = (DepotDocumentDragItem)args.ItemObj;
 
-                IList<DepotItem> rows = info.DepotDocuments;
-                items = new AssociateItem[rows.Count];
-                for (int i = 0; i < rows.Count; ++i)
+                IList<DepotItem> depotDocuments = dragItem.DepotDocuments;
+                items = new AssociateItem[depotDocuments.Count];
+                for (int i = 0; i < depotDocuments.Count; ++i)
                 {
-                    items[i] = new AssociateItem(rows[i].Document.Name, rows[i].BinaryFilePath,
-                                                    rows[i].Document.Size, Guid.Empty,
+                    items[i] = new AssociateItem(depotDocuments[i].Document.Name, depotDocuments[i].BinaryFilePath,
+                                                    depotDocuments[i].Document.Size, Guid.Empty,
                                                     args.Entity.Entity,
-                                                    rows[i].Document, args.Folder);
+                                                    depotDocuments[i].Document, args.Folder);
                 }
             }
             else if (args.ItemObj.GetType() == typeof(DepotItem))
             {
-                DepotItem info = (DepotItem)args.ItemObj;
+                DepotItem depotItem = (DepotItem)args.ItemObj;
 
-                items = new AssociateItem[]{new AssociateItem(info.Document.Name, info.BinaryFilePath,
-                                                       info.Document.Size, Guid.Empty,
+                items = new AssociateItem[]{new AssociateItem(depotItem.Document.Name, depotItem.BinaryFilePath,
+                                                       depotItem.Document.Size, Guid.Empty,
                                                        args.Entity.Entity,
-                                                       info.Document, args.Folder)};
+                                                       depotItem.Document, args.Folder)};
             }
             else if (args.ItemObj.GetType() == typeof(DepotItem[]))
             {
-                DepotItem[] infos = (DepotItem[])args.ItemObj;
+                DepotItem[] depotItems = (DepotItem[])args.ItemObj;
 
-                items = new AssociateItem[infos.Length];
-                for (int i = 0; i < infos.Length; ++i)
+                items = new AssociateItem[depotItems.Length];
+                for (int i = 0; i < depotItems.Length; ++i)
                 {
-                    items[i] = new AssociateItem(infos[i].Document.Name, infos[i].BinaryFilePath,
-                                                    infos[i].Document.Size, Guid.Empty,
+                    items[i] = new AssociateItem(depotItems[i].Document.Name, depotItems[i].BinaryFilePath,
+                                                    depotItems[i].Document.Size, Guid.Empty,
                                                     args.Entity.Entity,
-                                                    infos[i].Document, args.Folder);
+                                                    depotItems[i].Document, args.Folder);
                 }
             }
             else
@@ -680,51 +680,51 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             // Validation may remove items; an empty result ends the link without asking.
-            List<AssociateItem> newLst = ValidateAssociatedItems(args, items, isRelation);
+            List<AssociateItem> validItems = ValidateAssociatedItems(args, items, ifPasteToItself);
 
-            if (newLst.Count == 0)
+            if (validItems.Count == 0)
             {
                 return;
             }
 
-            if (newLst.Count != items.Length)
+            if (validItems.Count != items.Length)
             {
-                items = newLst.ToArray();
+                items = validItems.ToArray();
             }
 
             //对于链接的文档，全部设为链接模式
             if (items[0].Document != null)
             {
-                foreach (var itermRelation in items)
+                foreach (var item in items)
                 {
-                    itermRelation.Mode = AssociateMode.Link;
+                    item.Mode = AssociateMode.Link;
                 }
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
-            string filence;
+            string message;
             if (items.Length == 1)
             {
                 //“{0}”文档被链接{1}“{2}”添加到根文件夹“{3}”。
-                filence = "Message.Depot.39";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.39";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
             else
             {
                 //{0}个文档被链接{1}“{2}”添加到根文件夹“{3}”。
-                filence = "Message.Depot.37";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.37";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
 
             //添加文档确认
-            string caption2 = "Message.Depot.60";
+            string confirmCaption = "Message.Depot.60";
             // Any answer other than Yes cancels the link for all items.
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption2),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(confirmCaption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -793,28 +793,28 @@ namespace PELDEBEX.Client.Document.Depot
                     m_lvwList.FocusedNode = null;
                     for (int i = 0; i < lstItems.Count; ++i)
                     {
-                        DepotItem treeOwner = lstItems[i];
+                        DepotItem newItem = lstItems[i];
 
-                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(treeOwner.UID);
-                        if (cNode == null)
+                        TreeListNode node = m_lvwList.FindNodeByKeyID(newItem.UID);
+                        if (node == null)
                         {
                             continue;
                         }
 
                         //锁定
-                        if (treeOwner.Document != null)
+                        if (newItem.Document != null)
                         {
-                            if (treeOwner.Document.CheckoutUserId != Guid.Empty)
+                            if (newItem.Document.CheckoutUserId != Guid.Empty)
                             {
-                                cNode.StateImageIndex = ShellIconList.Tick;
+                                node.StateImageIndex = ShellIconList.Tick;
                             }
                         }
 
                         // Only the first linked document is selected and focused.
                         if (i == 0)
                         {
-                            m_lvwList.Selection.Add(cNode);
-                            m_lvwList.FocusedNode = cNode;
+                            m_lvwList.Selection.Add(node);
+                            m_lvwList.FocusedNode = node;
                         }
                     }
                 }

@@ -69,31 +69,31 @@ namespace PELDEBEX.Client.Document.Depot
                     string[] fileArr = (string[])oleFileDragItem.Data;
 
                     associateItemArr = new AssociateItem[fileArr.Length];
-                    for (int num = 0; num < fileArr.Length; num++)
+                    for (int i = 0; i < fileArr.Length; i++)
                     {
                         // Plain files have no known size or binary id yet. Int64.MinValue and
                         // Guid.Empty mark them for upload, and no Document is attached, so the
                         // copy/link dialog never appears for them.
-                        associateItemArr[num] =
+                        associateItemArr[i] =
                             new AssociateItem
-                                (Path.GetFileName(fileArr[num]), fileArr[num], Int64.MinValue, Guid.Empty, args.Entity.Entity, args.Folder);
+                                (Path.GetFileName(fileArr[i]), fileArr[i], Int64.MinValue, Guid.Empty, args.Entity.Entity, args.Folder);
                     }
                 }
                 else if (args.ItemObj.GetType() == typeof(string[]))
                 {
                     string[] fileArr = (string[])args.ItemObj;
                     associateItemArr = new AssociateItem[fileArr.Length];
-                    for (int num = 0; num < fileArr.Length; num++)
+                    for (int i = 0; i < fileArr.Length; i++)
                     {
-                        associateItemArr[num] =
+                        associateItemArr[i] =
                             new AssociateItem
-                                (Path.GetFileName(fileArr[num]), fileArr[num], Int64.MinValue, Guid.Empty, args.Entity.Entity, args.Folder);
+                                (Path.GetFileName(fileArr[i]), fileArr[i], Int64.MinValue, Guid.Empty, args.Entity.Entity, args.Folder);
                     }
                 }
                 else if (args.ItemObj.GetType() == typeof(OutlookAttachmentDragItem))
                 {
-                    OutlookAttachmentDragItem outlookAttachemntDragItem = (OutlookAttachmentDragItem)args.ItemObj;
-                    OutlookAttachment outlookAttachment = (OutlookAttachment)outlookAttachemntDragItem.Data;
+                    OutlookAttachmentDragItem outlookAttachmentDragItem = (OutlookAttachmentDragItem)args.ItemObj;
+                    OutlookAttachment outlookAttachment = (OutlookAttachment)outlookAttachmentDragItem.Data;
 
                     // The Outlook attachment is first saved into the temp folder under its first
                     // name so it can be uploaded like a file. Only the first attachment name is
@@ -110,16 +110,16 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     DepotDocumentDragItem depotDocumentDragItem = (DepotDocumentDragItem)args.ItemObj;
 
-                    IList<DepotItem> lst = depotDocumentDragItem.DepotDocuments;
-                    associateItemArr = new AssociateItem[lst.Count];
+                    IList<DepotItem> depotDocuments = depotDocumentDragItem.DepotDocuments;
+                    associateItemArr = new AssociateItem[depotDocuments.Count];
                     // Depot documents carry their Document, which makes them eligible for the link
                     // option below.
-                    for (int num = 0; num < lst.Count; num++)
-                        associateItemArr[num] =
+                    for (int i = 0; i < depotDocuments.Count; i++)
+                        associateItemArr[i] =
                             new AssociateItem
-                                (lst[num].Document.Name, lst[num].BinaryFilePath,
-                                lst[num].Document.Size,
-                                Guid.Empty, args.Entity.Entity, lst[num].Document, args.Folder);
+                                (depotDocuments[i].Document.Name, depotDocuments[i].BinaryFilePath,
+                                depotDocuments[i].Document.Size,
+                                Guid.Empty, args.Entity.Entity, depotDocuments[i].Document, args.Folder);
                 }
                 else if (args.ItemObj.GetType() == typeof(DepotItem))
                 {
@@ -136,25 +136,25 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     DepotItem[] depotItemList = (DepotItem[])args.ItemObj;
                     associateItemArr = new AssociateItem[depotItemList.Length];
-                    for (int num = 0; num < depotItemList.Length; num++)
-                        associateItemArr[num] =
-                            new AssociateItem(depotItemList[num].Document.Name, depotItemList[num].BinaryFilePath,
-                                depotItemList[num].Document.Size,
-                                Guid.Empty, args.Entity.Entity, depotItemList[num].Document, args.Folder);
+                    for (int i = 0; i < depotItemList.Length; i++)
+                        associateItemArr[i] =
+                            new AssociateItem(depotItemList[i].Document.Name, depotItemList[i].BinaryFilePath,
+                                depotItemList[i].Document.Size,
+                                Guid.Empty, args.Entity.Entity, depotItemList[i].Document, args.Folder);
                 }
                 else if (args.ItemObj.GetType() == typeof(NewEmailEventArgs[]))
                 {
                     NewEmailEventArgs[] newEmailEventArgsArr = (NewEmailEventArgs[])args.ItemObj;
                     associateItemArr = new AssociateItem[newEmailEventArgsArr.Length];
-                    for (int num = 0; num < newEmailEventArgsArr.Length; num++)
+                    for (int i = 0; i < newEmailEventArgsArr.Length; i++)
                     {
                         // Emails, faxes and recordings get a fixed extension (.eml, .tif, .wma)
                         // added to their subject or name. They reuse their existing BinaryFileId.
-                        associateItemArr[num] =
+                        associateItemArr[i] =
                             new AssociateItem
-                                (Format.FormatSubject(newEmailEventArgsArr[num].Email.Subject, newEmailEventArgsArr[num].Email.Size, true) + ".eml",
-                                newEmailEventArgsArr[num].BinaryFilePath, newEmailEventArgsArr[num].Email.Size,
-                                newEmailEventArgsArr[num].Email.BinaryFileId,
+                                (Format.FormatSubject(newEmailEventArgsArr[i].Email.Subject, newEmailEventArgsArr[i].Email.Size, true) + ".eml",
+                                newEmailEventArgsArr[i].BinaryFilePath, newEmailEventArgsArr[i].Email.Size,
+                                newEmailEventArgsArr[i].Email.BinaryFileId,
                                 args.Entity.Entity, args.Folder);
                     }
                 }
@@ -162,46 +162,46 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     NewFaxEventArgs[] newFaxEventArgsArr = (NewFaxEventArgs[])args.ItemObj;
                     associateItemArr = new AssociateItem[newFaxEventArgsArr.Length];
-                    for (int num = 0; num < newFaxEventArgsArr.Length; num++)
+                    for (int i = 0; i < newFaxEventArgsArr.Length; i++)
                     {
-                        associateItemArr[num] =
+                        associateItemArr[i] =
                             new AssociateItem
-                                (newFaxEventArgsArr[num].Fax.Subject + ".tif",
-                                newFaxEventArgsArr[num].BinaryFilePath, newFaxEventArgsArr[num].Fax.Size,
-                                newFaxEventArgsArr[num].Fax.BinaryFileId, args.Entity.Entity, args.Folder);
+                                (newFaxEventArgsArr[i].Fax.Subject + ".tif",
+                                newFaxEventArgsArr[i].BinaryFilePath, newFaxEventArgsArr[i].Fax.Size,
+                                newFaxEventArgsArr[i].Fax.BinaryFileId, args.Entity.Entity, args.Folder);
                     }
                 }
                 else if (args.ItemObj.GetType() == typeof(NewRecordingEventArgs[]))
                 {
                     NewRecordingEventArgs[] newRecordingEventArgsArr = (NewRecordingEventArgs[])args.ItemObj;
                     associateItemArr = new AssociateItem[newRecordingEventArgsArr.Length];
-                    for (int num = 0; num < newRecordingEventArgsArr.Length; num++)
+                    for (int i = 0; i < newRecordingEventArgsArr.Length; i++)
                     {
-                        associateItemArr[num] =
+                        associateItemArr[i] =
                             new AssociateItem
                                 (
-                                newRecordingEventArgsArr[num].Recording.Name + ".wma",
-                                newRecordingEventArgsArr[num].BinaryFilePath, newRecordingEventArgsArr[num].Recording.Size,
-                                newRecordingEventArgsArr[num].Recording.BinaryFileId, args.Entity.Entity, args.Folder);
+                                newRecordingEventArgsArr[i].Recording.Name + ".wma",
+                                newRecordingEventArgsArr[i].BinaryFilePath, newRecordingEventArgsArr[i].Recording.Size,
+                                newRecordingEventArgsArr[i].Recording.BinaryFileId, args.Entity.Entity, args.Folder);
                     }
                 }
                 else if (args.ItemObj.GetType() == typeof(NewScanEventArgs[]))
                 {
                     NewScanEventArgs[] newScanEventArgsArr = (NewScanEventArgs[])args.ItemObj;
                     associateItemArr = new AssociateItem[newScanEventArgsArr.Length];
-                    for (int num = 0; num < newScanEventArgsArr.Length; num++)
+                    for (int i = 0; i < newScanEventArgsArr.Length; i++)
                     {
                         // A scan keeps the base name from Scan.FileName but takes the extension of
                         // the actual binary file. For example, "Page1.bmp" stored as "x.pdf"
                         // becomes "Page1.pdf". The size is read from disk, so the file must exist.
-                        string fileName = string.Format("{0}{1}", Path.GetFileNameWithoutExtension(newScanEventArgsArr[num].Scan.FileName),
-                                                          Path.GetExtension(newScanEventArgsArr[num].BinaryFilePath));
+                        string fileName = string.Format("{0}{1}", Path.GetFileNameWithoutExtension(newScanEventArgsArr[i].Scan.FileName),
+                                                          Path.GetExtension(newScanEventArgsArr[i].BinaryFilePath));
 
-                        long size = new FileInfo(newScanEventArgsArr[num].BinaryFilePath).Length;
+                        long size = new FileInfo(newScanEventArgsArr[i].BinaryFilePath).Length;
 
-                        associateItemArr[num] =
+                        associateItemArr[i] =
                             new AssociateItem
-                                (fileName, newScanEventArgsArr[num].BinaryFilePath, size, newScanEventArgsArr[num].Scan.BinaryFileId, args.Entity.Entity, args.Folder);
+                                (fileName, newScanEventArgsArr[i].BinaryFilePath, size, newScanEventArgsArr[i].Scan.BinaryFileId, args.Entity.Entity, args.Folder);
                     }
                 }
 
@@ -213,7 +213,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // create some temp variable used to valid files.
                 //
                 string message;
-                List<AssociateItem> list = new List<AssociateItem>();
+                List<AssociateItem> validItems = new List<AssociateItem>();
 
                 //
                 // find out all items that do not exist in current folder.
@@ -260,21 +260,21 @@ namespace PELDEBEX.Client.Document.Depot
                     // Copy is the default mode. Only the copy/link dialog below can switch it to
                     // Link.
                     associateItem.Mode = AssociateMode.Copy;
-                    list.Add(associateItem);
+                    validItems.Add(associateItem);
                 }
 
                 //
                 // if no item left to copy, then quit.
                 //
-                if (list.Count == 0)
+                if (validItems.Count == 0)
                     return;
 
                 //
                 // some item can not be not copy.
                 // reassign the valid items to associateItemArr
                 //
-                if (list.Count != associateItemArr.Length)
-                    associateItemArr = list.ToArray();
+                if (validItems.Count != associateItemArr.Length)
+                    associateItemArr = validItems.ToArray();
 
                 //
                 // popup a window to ask user to choose drag mode.
@@ -391,19 +391,19 @@ namespace PELDEBEX.Client.Document.Depot
 
                     foreach (DocumentLong documentLong in returnArgs.DocumentItems)
                     {
-                        string strMychatPath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-                        string strTempLoc = Path.GetFullPath(documentLong.TempLoc);
+                        string myDepotFullPath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        string tempFullPath = Path.GetFullPath(documentLong.TempLoc);
                         // Only temporary copies that lie under MyDepotPath are deleted. Both paths
                         // go through Path.GetFullPath first, so relative segments or different
                         // separators do not stop the prefix match. Files the user dropped from
                         // elsewhere on disk are never removed.
-                        if (strTempLoc.StartsWith(strMychatPath))
+                        if (tempFullPath.StartsWith(myDepotFullPath))
                         {
-                            if (File.Exists(strTempLoc))
+                            if (File.Exists(tempFullPath))
                             {
                                 try
                                 {
-                                    File.Delete(strTempLoc);
+                                    File.Delete(tempFullPath);
                                 }
                                 catch (Exception ex)
                                 {

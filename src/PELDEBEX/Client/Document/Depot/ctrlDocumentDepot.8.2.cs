@@ -40,15 +40,15 @@ namespace PELDEBEX.Client.Document.Depot
         /// <returns></returns>
         private System.Windows.Forms.DragDropEffects DropOutlookEffect(object obj, IBaseParam param)
         {
-            TreeListParam tParam = (TreeListParam)param;
+            TreeListParam treeListParam = (TreeListParam)param;
             // An empty drag gives no drop effect.
-            if (tParam.Count == 0)
+            if (treeListParam.Count == 0)
             {
                 return DragDropEffects.None;
 
             }
 
-            TreeListNode destNode = tParam.DestItem;
+            TreeListNode destNode = treeListParam.DestItem;
             bool ifValidDest = false;
 
             // Files can be dropped only onto a folder node, and they are always copied. Any other
@@ -73,14 +73,14 @@ namespace PELDEBEX.Client.Document.Depot
         /// <returns></returns>
         private System.Windows.Forms.DragDropEffects DropScanEffect(object obj, IBaseParam param)
         {
-            TreeListParam tParam = (TreeListParam)param;
-            if (tParam.Count == 0)
+            TreeListParam treeListParam = (TreeListParam)param;
+            if (treeListParam.Count == 0)
             {
                 return DragDropEffects.None;
 
             }
 
-            TreeListNode destNode = tParam.DestItem;
+            TreeListNode destNode = treeListParam.DestItem;
             bool ifValidDest = false;
 
             if (destNode != null)
@@ -99,8 +99,8 @@ namespace PELDEBEX.Client.Document.Depot
         #region mnuDepotDocumentPasteMove_Click
         void PasteMove()
         {
-            TreeListNode ttlNode = m_lvwList.FocusedNode;
-            TreeListParam param = new TreeListParam(ttlNode);
+            TreeListNode focusedNode = m_lvwList.FocusedNode;
+            TreeListParam param = new TreeListParam(focusedNode);
 
             Facade.DoDropAction(m_lvwList, param, DropType.Move);
 
@@ -111,8 +111,8 @@ namespace PELDEBEX.Client.Document.Depot
         #region mnuDepotDocumentPasteLink_Click
         void PasteLink()
         {
-            TreeListNode ttlNode = m_lvwList.FocusedNode;
-            TreeListParam param = new TreeListParam(ttlNode);
+            TreeListNode focusedNode = m_lvwList.FocusedNode;
+            TreeListParam param = new TreeListParam(focusedNode);
 
             Facade.DoDropAction(m_lvwList, param, DropType.Link);
 
@@ -124,8 +124,8 @@ namespace PELDEBEX.Client.Document.Depot
         void PasteDuplicate()
         {
 
-            TreeListNode ttlNode = m_lvwList.FocusedNode;
-            TreeListParam param = new TreeListParam(ttlNode);
+            TreeListNode focusedNode = m_lvwList.FocusedNode;
+            TreeListParam param = new TreeListParam(focusedNode);
 
             Facade.DoDropAction(m_lvwList, param, DropType.Duplicate);
         }
@@ -136,8 +136,8 @@ namespace PELDEBEX.Client.Document.Depot
         {
 
 
-            TreeListNode ttlNode = m_lvwList.FocusedNode;
-            TreeListParam param = new TreeListParam(ttlNode);
+            TreeListNode focusedNode = m_lvwList.FocusedNode;
+            TreeListParam param = new TreeListParam(focusedNode);
 
             // A Ref clipboard is pasted as a Move drop. Copy and Move use the facade's default
             // drop type, and any other type does nothing.
@@ -425,9 +425,9 @@ namespace PELDEBEX.Client.Document.Depot
                 if (curItem.Type == DepotItemType.Folder && parentItem != null && parentItem.ImageIndex != ShellIconList.Folder)
                 {
 
-                    DepotItem[] alItems = this.GetAllAncesorItems(m_lvwList.FocusedNode);
+                    DepotItem[] ancestorItems = this.GetAllAncesorItems(m_lvwList.FocusedNode);
 
-                    int iconIndex = this.GetFolderIconIndex(alItems, curItem);
+                    int iconIndex = this.GetFolderIconIndex(ancestorItems, curItem);
                     curItem.ImageIndex = iconIndex;
 
                     m_lvwList.UpdateArgs(curItem, false, true);
@@ -461,8 +461,8 @@ namespace PELDEBEX.Client.Document.Depot
             // by matching folder names against category names, level by level, and returns the
             // icon of the matching category, or the plain folder icon when nothing matches.
             IItemTree tree = PELDEBEX.Client.Access.Cache.Shared.DocumentCategoryDB.ReadTree();
-            ItemTreeNode rootDepotTn = tree.RootItem;
-            ItemTreeNode[] allDepotTn = null;
+            ItemTreeNode categoryNode = tree.RootItem;
+            ItemTreeNode[] childCategories = null;
 
             int length = ancesorItems.Length;
 
@@ -479,19 +479,19 @@ namespace PELDEBEX.Client.Document.Depot
                 // The ancestors run from the nearest parent to the root, so reading from the end
                 // walks down from the root. For example, with ancestors [Invoices, Customers,
                 // Root], the names are matched in the order Root, Customers, Invoices.
-                DepotItem di = ancesorItems[length - 1];
+                DepotItem ancestor = ancesorItems[length - 1];
 
-                allDepotTn = tree.GetChildItems(rootDepotTn);
+                childCategories = tree.GetChildItems(categoryNode);
 
-                // If no category at this level has the ancestor's name, rootDepotTn stays where it
+                // If no category at this level has the ancestor's name, categoryNode stays where it
                 // is and the next ancestor is searched among the same children, so a missing level
                 // does not stop the walk.
-                foreach (ItemTreeNode child in allDepotTn)
+                foreach (ItemTreeNode child in childCategories)
                 {
-                    DocumentCategoryItem dci = (DocumentCategoryItem)child;
-                    if (dci.CategoryName == di.Folder.Name)
+                    DocumentCategoryItem category = (DocumentCategoryItem)child;
+                    if (category.CategoryName == ancestor.Folder.Name)
                     {
-                        rootDepotTn = child;
+                        categoryNode = child;
                         break;
                     }
                 }
@@ -503,13 +503,13 @@ namespace PELDEBEX.Client.Document.Depot
 
             // Only categories directly under the matched ancestor are checked, so a folder gets a
             // category icon only when its name matches a child of the last matched category.
-            allDepotTn = tree.GetChildItems(rootDepotTn);
-            foreach (ItemTreeNode child in allDepotTn)
+            childCategories = tree.GetChildItems(categoryNode);
+            foreach (ItemTreeNode child in childCategories)
             {
-                DocumentCategoryItem dci = (DocumentCategoryItem)child;
-                if (dci.CategoryName == curItem.Folder.Name)
+                DocumentCategoryItem category = (DocumentCategoryItem)child;
+                if (category.CategoryName == curItem.Folder.Name)
                 {
-                    iconIndex = ShellIconList.InstanceOf().GetFolderIconIndex(dci.IconIndex);
+                    iconIndex = ShellIconList.InstanceOf().GetFolderIconIndex(category.IconIndex);
                     break;
                 }
             }
@@ -694,15 +694,15 @@ namespace PELDEBEX.Client.Document.Depot
 
         void DocumentChanged(Guid documentItemId)
         {
-            DevExpress.XtraTreeList.TreeListMultiSelection list = m_lvwList.Selection;
-            if (list == null || list.Count == 0)
+            DevExpress.XtraTreeList.TreeListMultiSelection selection = m_lvwList.Selection;
+            if (selection == null || selection.Count == 0)
                 return;
 
             // Only selected nodes are checked, so a change to a document that is not selected is
             // not shown here.
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < selection.Count; i++)
             {
-                DepotItem childItem = m_lvwList.FindArgs(list[i]);
+                DepotItem childItem = m_lvwList.FindArgs(selection[i]);
 
                 if (childItem.Type == DepotItemType.Document &&
                     childItem.Document.Id == documentItemId)

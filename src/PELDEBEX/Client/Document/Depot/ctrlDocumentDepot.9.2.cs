@@ -116,14 +116,14 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private bool IsClipBoardDataDepotDocument()
         {
-            TreeListNode tlNode = m_lvwList.FocusedNode;
+            TreeListNode focusedNode = m_lvwList.FocusedNode;
 
-            IBaseParam baseParam = new TreeListParam(tlNode);
+            IBaseParam baseParam = new TreeListParam(focusedNode);
 
             DepotDocumentDragItem dragItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotDocumentDragItem;
-            DepotItem dItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotItem;
+            DepotItem depotItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotItem;
 
-            if (dragItem == null && dItem == null)
+            if (dragItem == null && depotItem == null)
                 return false;
             else
                 return true;
