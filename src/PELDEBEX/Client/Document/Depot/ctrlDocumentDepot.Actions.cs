@@ -190,32 +190,32 @@ namespace PELDEBEX.Client.Document.Depot {
             ItemUpdatedEventArgs<DepotItem> args = (ItemUpdatedEventArgs<DepotItem>)e;
             for( int index = 0; index < args.Args.Count; index++ ) {
                 DepotItem depotItem = args.Args[ index ];
-                DepotItem listItem = m_lvwList.FindArgs( depotItem.UID );
+                DepotItem argument = m_lvwList.FindArgs( depotItem.UID );
                 // The updated item may not be in this depot. Such items are skipped.
-                if( listItem == null )
+                if( argument == null )
                     continue;
 
                 switch( args.Type ) {
                     case ItemUpdatedType.Comment:
-                        listItem.CommentId = depotItem.CommentId;
-                        m_lvwList.UpdateArgs( listItem, false, true );
+                        argument.CommentId = depotItem.CommentId;
+                        m_lvwList.UpdateArgs( argument, false, true );
                         break;
                     case ItemUpdatedType.BinaryFilePath:
-                        listItem.BinaryFilePath = depotItem.BinaryFilePath;
+                        argument.BinaryFilePath = depotItem.BinaryFilePath;
                         // Once a binary file path arrives, the document counts as read.
-                        if(!listItem.IsRead) {
-                            listItem.IsRead = true;
-                            m_lvwList.UpdateArgs( listItem, false, false );
+                        if(!argument.IsRead) {
+                            argument.IsRead = true;
+                            m_lvwList.UpdateArgs( argument, false, false );
                         } else
-                            m_lvwList.UpdateArgs( listItem, false, false );
+                            m_lvwList.UpdateArgs( argument, false, false );
                         break;
                     case ItemUpdatedType.IsKnown:
-                        listItem.IsKnown = depotItem.IsKnown;
-                        m_lvwList.UpdateArgs( listItem, true, false );
+                        argument.IsKnown = depotItem.IsKnown;
+                        m_lvwList.UpdateArgs( argument, true, false );
                         break;
                     case ItemUpdatedType.IsRead:
-                        listItem.IsRead = depotItem.IsRead;
-                        m_lvwList.UpdateArgs( listItem, false, false );
+                        argument.IsRead = depotItem.IsRead;
+                        m_lvwList.UpdateArgs( argument, false, false );
                         break;
                     default:
                         continue;
@@ -297,12 +297,12 @@ namespace PELDEBEX.Client.Document.Depot {
             IList<DepotItem> items = m_lvwList.FindAllArgs();
 
             foreach(IBaseTreeListArgs arg in items) {
-                TreeListNode node = m_lvwList.FindNode( arg.UID );
+                TreeListNode tmpNodeB = m_lvwList.FindNode( arg.UID );
 
-                if ( node == null )
+                if ( tmpNodeB == null )
                     continue;
 
-                DepotItem depotItemB = m_lvwList.FindArgs(node);
+                DepotItem depotItemB = m_lvwList.FindArgs(tmpNodeB);
 
                 if ( depotItemB == null ) 
                     continue;
@@ -310,7 +310,7 @@ namespace PELDEBEX.Client.Document.Depot {
                 if(depotItemB.Type == DepotItemType.Folder) {
                     // The index into subNodesB is used to read subNodesA. This depends on both
                     // lists having been filled in step during the walk above.
-                    int idx = subNodesB.IndexOf( node );
+                    int idx = subNodesB.IndexOf( tmpNodeB );
                     // An unmatched folder is reset to the plain folder icon, unless it already
                     // shows the folder or depot icon. This keeps the depot icon on the top node,
                     // which is never paired.
@@ -318,10 +318,10 @@ namespace PELDEBEX.Client.Document.Depot {
                         depotItemB.ImageIndex = ShellIconList.Folder;
                         changedObjs.Add( depotItemB );
                     } else if(idx >= 0) {
-                        DocumentCategoryItem category = (DocumentCategoryItem)subNodesA[ idx ];
-                        int iconIndex = ShellIconList.InstanceOf().GetFolderIconIndex( category.IconIndex );
-                        if(depotItemB.ImageIndex != iconIndex) {
-                            depotItemB.ImageIndex = iconIndex;
+                        DocumentCategoryItem tmpNode = (DocumentCategoryItem)subNodesA[ idx ];
+                        int tmpIconIdx = ShellIconList.InstanceOf().GetFolderIconIndex( tmpNode.IconIndex );
+                        if(depotItemB.ImageIndex != tmpIconIdx) {
+                            depotItemB.ImageIndex = tmpIconIdx;
                             changedObjs.Add( depotItemB );
                         }
                     }

@@ -92,8 +92,8 @@ namespace PELDEBEX.Client.Document.Depot
                 }
                 else if (args.ItemObj.GetType() == typeof(OutlookAttachmentDragItem))
                 {
-                    OutlookAttachmentDragItem outlookAttachmentDragItem = (OutlookAttachmentDragItem)args.ItemObj;
-                    OutlookAttachment outlookAttachment = (OutlookAttachment)outlookAttachmentDragItem.Data;
+                    OutlookAttachmentDragItem outlookAttachemntDragItem = (OutlookAttachmentDragItem)args.ItemObj;
+                    OutlookAttachment outlookAttachment = (OutlookAttachment)outlookAttachemntDragItem.Data;
 
                     // The Outlook attachment is first saved into the temp folder under its first
                     // name so it can be uploaded like a file. Only the first attachment name is
@@ -110,16 +110,16 @@ namespace PELDEBEX.Client.Document.Depot
                 {
                     DepotDocumentDragItem depotDocumentDragItem = (DepotDocumentDragItem)args.ItemObj;
 
-                    IList<DepotItem> depotDocuments = depotDocumentDragItem.DepotDocuments;
-                    associateItemArr = new AssociateItem[depotDocuments.Count];
+                    IList<DepotItem> lst = depotDocumentDragItem.DepotDocuments;
+                    associateItemArr = new AssociateItem[lst.Count];
                     // Depot documents carry their Document, which makes them eligible for the link
                     // option below.
-                    for (int i = 0; i < depotDocuments.Count; i++)
+                    for (int i = 0; i < lst.Count; i++)
                         associateItemArr[i] =
                             new AssociateItem
-                                (depotDocuments[i].Document.Name, depotDocuments[i].BinaryFilePath,
-                                depotDocuments[i].Document.Size,
-                                Guid.Empty, args.Entity.Entity, depotDocuments[i].Document, args.Folder);
+                                (lst[i].Document.Name, lst[i].BinaryFilePath,
+                                lst[i].Document.Size,
+                                Guid.Empty, args.Entity.Entity, lst[i].Document, args.Folder);
                 }
                 else if (args.ItemObj.GetType() == typeof(DepotItem))
                 {
@@ -213,7 +213,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // create some temp variable used to valid files.
                 //
                 string message;
-                List<AssociateItem> validItems = new List<AssociateItem>();
+                List<AssociateItem> list = new List<AssociateItem>();
 
                 //
                 // find out all items that do not exist in current folder.
@@ -260,21 +260,21 @@ namespace PELDEBEX.Client.Document.Depot
                     // Copy is the default mode. Only the copy/link dialog below can switch it to
                     // Link.
                     associateItem.Mode = AssociateMode.Copy;
-                    validItems.Add(associateItem);
+                    list.Add(associateItem);
                 }
 
                 //
                 // if no item left to copy, then quit.
                 //
-                if (validItems.Count == 0)
+                if (list.Count == 0)
                     return;
 
                 //
                 // some item can not be not copy.
                 // reassign the valid items to associateItemArr
                 //
-                if (validItems.Count != associateItemArr.Length)
-                    associateItemArr = validItems.ToArray();
+                if (list.Count != associateItemArr.Length)
+                    associateItemArr = list.ToArray();
 
                 //
                 // popup a window to ask user to choose drag mode.

@@ -72,17 +72,17 @@ namespace PELDEBEX.Client.Document.Depot
             IList<TreeListNode> visitedNodes = new List<TreeListNode>();
             while (stack.Count != 0)
             {
-                TreeListNode current = stack.Pop();
+                TreeListNode temp = stack.Pop();
                 // A node is visited twice when both it and one of its ancestors are selected, for
                 // example a folder and a document inside it. The visited list keeps each node from
                 // being counted twice.
-                if (visitedNodes.Contains(current))
+                if (visitedNodes.Contains(temp))
                     continue;
 
-                visitedNodes.Add(current);
+                visitedNodes.Add(temp);
 
-                for (int i = 0; i < current.Nodes.Count; i++)
-                    stack.Push(current.Nodes[i]);
+                for (int i = 0; i < temp.Nodes.Count; i++)
+                    stack.Push(temp.Nodes[i]);
             }
 
             // The nodes are read back to front, so the last node reached by the walk is checked
@@ -450,14 +450,14 @@ namespace PELDEBEX.Client.Document.Depot
                     stack.Push(srcNode);
                     while (stack.Count != 0)
                     {
-                        TreeListNode current = stack.Pop();
-                        if (current == node)
+                        TreeListNode temp = stack.Pop();
+                        if (temp == node)
                         {
                             ifTargetInSubtree = true;
                             break;
                         }
 
-                        foreach (TreeListNode child in current.Nodes)
+                        foreach (TreeListNode child in temp.Nodes)
                             stack.Push(child);
                     }
 
@@ -748,7 +748,7 @@ namespace PELDEBEX.Client.Document.Depot
             // The destination is assumed to be a folder node. The file name is the formatted
             // subject with ".eml" appended.
             TreeListNode node = (param as TreeListParam).DestItem;
-            DepotItem destItem = m_lvwList.FindArgs(node);
+            DepotItem arg = m_lvwList.FindArgs(node);
             Framework.Email.Action.DragItems.EmailDragItem dropItem =
                 obj as Framework.Email.Action.DragItems.EmailDragItem;
 
@@ -767,7 +767,7 @@ namespace PELDEBEX.Client.Document.Depot
                     args[i].Email.Size,
                     args[i].Email.BinaryFileId,
                     m_lastRequest.Entities[0].Entity,
-                    destItem.Folder,
+                    arg.Folder,
                     relation);
             }
 
@@ -808,13 +808,13 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 message = string.Format(LanguageService.GetString("Message.Depot.64"), moveItems[0].Filename,
                                         Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                        m_lastRequest.Entities[0].Name, destItem.Folder.Name);
+                                        m_lastRequest.Entities[0].Name, arg.Folder.Name);
             }
             else
             {
                 message = string.Format(LanguageService.GetString("Message.Depot.65"), moveItems.Length,
                                         Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                        m_lastRequest.Entities[0].Name, destItem.Folder.Name);
+                                        m_lastRequest.Entities[0].Name, arg.Folder.Name);
             }
 
             string title = LanguageService.GetString("Message.Depot.63");

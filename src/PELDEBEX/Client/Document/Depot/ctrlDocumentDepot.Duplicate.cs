@@ -67,8 +67,8 @@ namespace PELDEBEX.Client.Document.Depot
             // branch and nothing happens.
             if (args.ItemObj.GetType() == typeof (DepotDocumentDragItem))
             {
-                DepotDocumentDragItem dragItem = (DepotDocumentDragItem) args.ItemObj;
-                IList<DepotItem> depotDocuments = dragItem.DepotDocuments;
+                DepotDocumentDragItem dragObj = (DepotDocumentDragItem) args.ItemObj;
+                IList<DepotItem> depotDocuments = dragObj.DepotDocuments;
 
                 associateItems = new AssociateItem[depotDocuments.Count];
                 for (int i = 0; i < depotDocuments.Count; i++)
@@ -85,12 +85,12 @@ namespace PELDEBEX.Client.Document.Depot
             }
             else if (args.ItemObj.GetType() == typeof (DepotItem[]))
             {
-                DepotItem[] depotItems = (DepotItem[]) args.ItemObj;
-                associateItems = new AssociateItem[depotItems.Length];
-                for (int i = 0; i < depotItems.Length; i++)
+                DepotItem[] arrItem = (DepotItem[]) args.ItemObj;
+                associateItems = new AssociateItem[arrItem.Length];
+                for (int i = 0; i < arrItem.Length; i++)
                 {
-                    associateItems[i] = new AssociateItem(depotItems[i].Document.Name, depotItems[i].BinaryFilePath, depotItems[i].Document.Size, Guid.Empty,
-                        args.Entity.Entity, depotItems[i].Document, args.Folder);
+                    associateItems[i] = new AssociateItem(arrItem[i].Document.Name, arrItem[i].BinaryFilePath, arrItem[i].Document.Size, Guid.Empty,
+                        args.Entity.Entity, arrItem[i].Document, args.Folder);
                 }
             }
             else
@@ -144,20 +144,20 @@ namespace PELDEBEX.Client.Document.Depot
 
                 foreach (PELDEBEX.ServerCluster.Document.DocumentLong documentLong in result.DocumentItems)
                 {
-                    string myDepotFullPath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-                    string tempFullPath = Path.GetFullPath(documentLong.TempLoc);
+                    string sBasePath = Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                    string sPath = Path.GetFullPath(documentLong.TempLoc);
                     // Only paths that resolve under the depot path are deleted; a temp location
                     // outside it is left alone. Both sides go through Path.GetFullPath so relative
                     // segments cannot slip a path past the prefix test.
-                    if (tempFullPath.StartsWith(myDepotFullPath))
+                    if (sPath.StartsWith(sBasePath))
                     {
-                        if (File.Exists(tempFullPath))
+                        if (File.Exists(sPath))
                         {
                             // A failed delete is only logged, so one locked leftover file does not
                             // stop the tree update or the other deletions.
                             try
                             {
-                                File.Delete(tempFullPath);
+                                File.Delete(sPath);
                             }
                             catch (Exception exp)
                             {

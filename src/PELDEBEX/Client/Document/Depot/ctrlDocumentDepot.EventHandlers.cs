@@ -40,15 +40,15 @@ namespace PELDEBEX.Client.Document.Depot
         /// <returns></returns>
         private System.Windows.Forms.DragDropEffects DropOutlookEffect(object obj, IBaseParam param)
         {
-            TreeListParam treeListParam = (TreeListParam)param;
+            TreeListParam tParam = (TreeListParam)param;
             // An empty drag gives no drop effect.
-            if (treeListParam.Count == 0)
+            if (tParam.Count == 0)
             {
                 return DragDropEffects.None;
 
             }
 
-            TreeListNode destNode = treeListParam.DestItem;
+            TreeListNode destNode = tParam.DestItem;
             bool ifValidDest = false;
 
             // Files can be dropped only onto a folder node, and they are always copied. Any other
@@ -73,14 +73,14 @@ namespace PELDEBEX.Client.Document.Depot
         /// <returns></returns>
         private System.Windows.Forms.DragDropEffects DropScanEffect(object obj, IBaseParam param)
         {
-            TreeListParam treeListParam = (TreeListParam)param;
-            if (treeListParam.Count == 0)
+            TreeListParam tParam = (TreeListParam)param;
+            if (tParam.Count == 0)
             {
                 return DragDropEffects.None;
 
             }
 
-            TreeListNode destNode = treeListParam.DestItem;
+            TreeListNode destNode = tParam.DestItem;
             bool ifValidDest = false;
 
             if (destNode != null)
@@ -694,15 +694,15 @@ namespace PELDEBEX.Client.Document.Depot
 
         void DocumentChanged(Guid documentItemId)
         {
-            DevExpress.XtraTreeList.TreeListMultiSelection selection = m_lvwList.Selection;
-            if (selection == null || selection.Count == 0)
+            DevExpress.XtraTreeList.TreeListMultiSelection list = m_lvwList.Selection;
+            if (list == null || list.Count == 0)
                 return;
 
             // Only selected nodes are checked, so a change to a document that is not selected is
             // not shown here.
-            for (int i = 0; i < selection.Count; i++)
+            for (int i = 0; i < list.Count; i++)
             {
-                DepotItem childItem = m_lvwList.FindArgs(selection[i]);
+                DepotItem childItem = m_lvwList.FindArgs(list[i]);
 
                 if (childItem.Type == DepotItemType.Document &&
                     childItem.Document.Id == documentItemId)

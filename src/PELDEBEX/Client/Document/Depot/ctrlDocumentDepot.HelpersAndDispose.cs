@@ -121,9 +121,9 @@ namespace PELDEBEX.Client.Document.Depot
             IBaseParam baseParam = new TreeListParam(focusedNode);
 
             DepotDocumentDragItem dragItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotDocumentDragItem;
-            DepotItem depotItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotItem;
+            DepotItem dItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotItem;
 
-            if (dragItem == null && depotItem == null)
+            if (dragItem == null && dItem == null)
                 return false;
             else
                 return true;

@@ -429,30 +429,30 @@ namespace PELDEBEX.Client.Document.Depot
                     while (true)
                     {
                         TreeListNode node = m_lvwList.FindNode(current_item.ParentID);
-                        DepotItem parentItem = m_lvwList.FindArgs(node);
+                        DepotItem dItem = m_lvwList.FindArgs(node);
                         // If an ancestor's path is already cached, that path is prepended and the
                         // climb ends early. Documents in sibling folders therefore reuse the
                         // shared part.
-                        if (prefix.ContainsKey(parentItem.UID))
+                        if (prefix.ContainsKey(dItem.UID))
                         {
                             if (full_path != null)
-                                full_path = prefix[parentItem.UID] + @"\" + full_path;
+                                full_path = prefix[dItem.UID] + @"\" + full_path;
                             else
-                                full_path = prefix[parentItem.UID];
+                                full_path = prefix[dItem.UID];
                             break;
                         }
                         else
                         {
                             if (full_path != null)
-                                full_path = parentItem.Folder.Name + @"\" + full_path;
+                                full_path = dItem.Folder.Name + @"\" + full_path;
                             else
-                                full_path = parentItem.Folder.Name;
-                            if (parentItem.ParentID == Guid.Empty.ToString())
+                                full_path = dItem.Folder.Name;
+                            if (dItem.ParentID == Guid.Empty.ToString())
                             {
                                 break;
                             }
                         }
-                        current_item = parentItem;
+                        current_item = dItem;
                     }
                     prefix[item.ParentID] = full_path;
                 }

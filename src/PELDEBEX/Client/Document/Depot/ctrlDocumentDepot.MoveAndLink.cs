@@ -60,23 +60,23 @@ namespace PELDEBEX.Client.Document.Depot
             //获取文件夹节点的类实例
             DepotItem destItem = m_lvwList.FindArgs(destNode);
 
-            RecordingDragItem dragItem = obj as RecordingDragItem;
-            NewRecordingEventArgs[] recordings = dragItem.Recordings;
+            RecordingDragItem info = obj as RecordingDragItem;
+            NewRecordingEventArgs[] rows = info.Recordings;
 
-            MoveAssociateItem[] items = new MoveAssociateItem[recordings.Length];
-            for (int i = 0; i < recordings.Length; ++i)
+            MoveAssociateItem[] items = new MoveAssociateItem[rows.Length];
+            for (int i = 0; i < rows.Length; ++i)
             {
                 // The relation keeps the source entity, the recording id and its direction, so the
                 // copied document stays tied back to the recording it came from.
-                ItemRelation relation = new ItemRelation(dragItem.FromEntity.EntityType, dragItem.FromEntity.Id,
-                                                         ItemType.Recording, recordings[i].Recording.Id,
-                                                         recordings[i].ItemDirection);
+                ItemRelation relation = new ItemRelation(info.FromEntity.EntityType, info.FromEntity.Id,
+                                                         ItemType.Recording, rows[i].Recording.Id,
+                                                         rows[i].ItemDirection);
 
                 // Recordings become documents named after the recording with ".wma" appended, so
                 // the duplicate check compares against that full name, not the bare recording
                 // name.
-                items[i] = new MoveAssociateItem(recordings[i].Recording.Name + ".wma", recordings[i].BinaryFilePath,
-                                                 recordings[i].Recording.Size, recordings[i].Recording.BinaryFileId,
+                items[i] = new MoveAssociateItem(rows[i].Recording.Name + ".wma", rows[i].BinaryFilePath,
+                                                 rows[i].Recording.Size, rows[i].Recording.BinaryFileId,
                                                  m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
@@ -86,13 +86,13 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             string message;
-            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
+            List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
-                String nameWithoutExtension = Path.GetFileNameWithoutExtension(item.Filename);
+                String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
                 // The name is checked both with and without its extension, so an existing "a.wma"
                 // or an existing "a" both count as a clash for a new "a.wma".
-                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, nameWithoutExtension);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
 
                 // Each clashing name gets its own warning and is dropped; the remaining items are
                 // still offered for copying.
@@ -110,20 +110,20 @@ namespace PELDEBEX.Client.Document.Depot
                 // Items dropped from recordings, notes and calendars are always added in copy
                 // mode.
                 item.Mode = AssociateMode.Copy;
-                validItems.Add(item);
+                newLst.Add(item);
             }
 
             // When every item clashed, no confirmation is shown and nothing is moved.
-            if (validItems.Count == 0)
+            if (newLst.Count == 0)
             {
                 return;
             }
 
             // The array is rebuilt only when some items were dropped, so the counts in the
             // messages below match what is actually moved.
-            if (validItems.Count != items.Length)
+            if (newLst.Count != items.Length)
             {
-                items = validItems.ToArray();
+                items = newLst.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
@@ -175,20 +175,20 @@ namespace PELDEBEX.Client.Document.Depot
             //获取文件夹节点的类实例
             DepotItem destItem = m_lvwList.FindArgs(destNode);
 
-            NoteDragItem dragItem = obj as NoteDragItem;
-            NewNoteEventArgs[] notes = dragItem.Notes;
+            NoteDragItem info = obj as NoteDragItem;
+            NewNoteEventArgs[] rows = info.Notes;
 
-            MoveAssociateItem[] items = new MoveAssociateItem[notes.Length];
-            for (int i = 0; i < notes.Length; ++i)
+            MoveAssociateItem[] items = new MoveAssociateItem[rows.Length];
+            for (int i = 0; i < rows.Length; ++i)
             {
-                ItemRelation relation = new ItemRelation(dragItem.FromEntity.EntityType, dragItem.FromEntity.Id, 
-                                                         ItemType.MultimediaNote, notes[i].Note.Id, 
-                                                         notes[i].ItemDirection);
+                ItemRelation relation = new ItemRelation(info.FromEntity.EntityType, info.FromEntity.Id, 
+                                                         ItemType.MultimediaNote, rows[i].Note.Id, 
+                                                         rows[i].ItemDirection);
 
                 // Notes become ".mhtml" documents named after the note subject. Int64.MinValue is
                 // passed as the size because a note carries no size here.
-                items[i] = new MoveAssociateItem(notes[i].Note.Subject + ".mhtml", notes[i].BinaryFilePath,
-                                                 Int64.MinValue, notes[i].Note.BinaryFileId, 
+                items[i] = new MoveAssociateItem(rows[i].Note.Subject + ".mhtml", rows[i].BinaryFilePath,
+                                                 Int64.MinValue, rows[i].Note.BinaryFileId, 
                                                  m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
@@ -198,13 +198,13 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             string message;
-            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
+            List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
-                String nameWithoutExtension = Path.GetFileNameWithoutExtension(item.Filename);
+                String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
                 // The check runs on the full name and on the name without ".mhtml", so a note and
                 // an existing document with the bare subject name clash.
-                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, nameWithoutExtension);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
 
                 if (ifExists == true)
                 {
@@ -218,17 +218,17 @@ namespace PELDEBEX.Client.Document.Depot
                 }
 
                 item.Mode = AssociateMode.Copy;
-                validItems.Add(item);
+                newLst.Add(item);
             }
 
-            if (validItems.Count == 0)
+            if (newLst.Count == 0)
             {
                 return;
             }
 
-            if (validItems.Count != items.Length)
+            if (newLst.Count != items.Length)
             {
-                items = validItems.ToArray();
+                items = newLst.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
@@ -276,20 +276,20 @@ namespace PELDEBEX.Client.Document.Depot
             //获取文件夹节点的类实例
             DepotItem destItem = m_lvwList.FindArgs(destNode);
 
-            CalendarDragItem dragItem = obj as CalendarDragItem;
-            NewCalendarEventArgs[] calendars = dragItem.Calendars;
+            CalendarDragItem info = obj as CalendarDragItem;
+            NewCalendarEventArgs[] rows = info.Calendars;
 
-            MoveAssociateItem[] items = new MoveAssociateItem[calendars.Length];
-            for (int i = 0; i < calendars.Length; ++i)
+            MoveAssociateItem[] items = new MoveAssociateItem[rows.Length];
+            for (int i = 0; i < rows.Length; ++i)
             {
-                ItemRelation relation = new ItemRelation(dragItem.FromEntity.EntityType, dragItem.FromEntity.Id,
-                                                        ItemType.Calendar, calendars[i].Calendar.Id,
-                                                        calendars[i].ItemDirection);
+                ItemRelation relation = new ItemRelation(info.FromEntity.EntityType, info.FromEntity.Id,
+                                                        ItemType.Calendar, rows[i].Calendar.Id,
+                                                        rows[i].ItemDirection);
 
                 // Calendar entries pass Guid.Empty as the binary file id and Int64.MinValue as the
                 // size; only the binary file path and the subject-based ".mhtml" name describe the
                 // content.
-                items[i] = new MoveAssociateItem(calendars[i].Calendar.Subject + ".mhtml", calendars[i].BinaryFilePath,
+                items[i] = new MoveAssociateItem(rows[i].Calendar.Subject + ".mhtml", rows[i].BinaryFilePath,
                                                  Int64.MinValue, Guid.Empty, m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
@@ -299,11 +299,11 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             string message;
-            List<MoveAssociateItem> validItems = new List<MoveAssociateItem>();
+            List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
-                String nameWithoutExtension = Path.GetFileNameWithoutExtension(item.Filename);
-                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, nameWithoutExtension);
+                String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
 
                 if (ifExists == true)
                 {
@@ -317,17 +317,17 @@ namespace PELDEBEX.Client.Document.Depot
                 }
 
                 item.Mode = AssociateMode.Copy;
-                validItems.Add(item);
+                newLst.Add(item);
             }
 
-            if (validItems.Count == 0)
+            if (newLst.Count == 0)
             {
                 return;
             }
 
-            if (validItems.Count != items.Length)
+            if (newLst.Count != items.Length)
             {
-                items = validItems.ToArray();
+                items = newLst.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
@@ -366,35 +366,35 @@ namespace PELDEBEX.Client.Document.Depot
         {
             // Whether the clipboard data already belongs to the current entity is read before
             // validation, because the validation result depends on it.
-            bool ifPasteToItself = IsClipBoardDataRelationToCurrentEntity();
+            bool isRelation = IsClipBoardDataRelationToCurrentEntity();
 
             SpecialMoveItem[] items;
             // The exact runtime type is compared, so a subclass of either drag item type falls
             // through to the silent return.
             if (args.ItemObj.GetType() == typeof(DepotDocumentDragItem))
             {
-                DepotDocumentDragItem dragItem = (DepotDocumentDragItem)args.ItemObj;
+                DepotDocumentDragItem info = (DepotDocumentDragItem)args.ItemObj;
 
-                IList<DepotItem> depotDocuments = dragItem.DepotDocuments;
-                items = new SpecialMoveItem[depotDocuments.Count];
-                for (int i = 0; i < depotDocuments.Count; ++i)
+                IList<DepotItem> rows = info.DepotDocuments;
+                items = new SpecialMoveItem[rows.Count];
+                for (int i = 0; i < rows.Count; ++i)
                 {
                     // Each special-move item keeps the source owner and source folder beside the
                     // target folder, so the worker knows where the document is coming from.
-                    items[i] = new SpecialMoveItem(depotDocuments[i].Document.Name, depotDocuments[i].BinaryFilePath,
-                                                    depotDocuments[i].Document.Size, Guid.Empty,
+                    items[i] = new SpecialMoveItem(rows[i].Document.Name, rows[i].BinaryFilePath,
+                                                    rows[i].Document.Size, Guid.Empty,
                                                     args.Entity.Entity,
-                                                    depotDocuments[i].Document, args.Folder, depotDocuments[i].EntityOwner, depotDocuments[i].Folder);
+                                                    rows[i].Document, args.Folder, rows[i].EntityOwner, rows[i].Folder);
                 }
             }
             else if (args.ItemObj.GetType() == typeof(DepotItem))
             {
-                DepotItem depotItem = (DepotItem)args.ItemObj;
+                DepotItem info = (DepotItem)args.ItemObj;
 
-                items = new SpecialMoveItem[]{new SpecialMoveItem(depotItem.Document.Name, depotItem.BinaryFilePath,
-                                                       depotItem.Document.Size, Guid.Empty,
+                items = new SpecialMoveItem[]{new SpecialMoveItem(info.Document.Name, info.BinaryFilePath,
+                                                       info.Document.Size, Guid.Empty,
                                                        args.Entity.Entity,
-                                                       depotItem.Document, args.Folder, depotItem.EntityOwner, depotItem.Folder)};
+                                                       info.Document, args.Folder, info.EntityOwner, info.Folder)};
             }
             else
             {
@@ -407,16 +407,16 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             // Validation may remove items; an empty result ends the paste without asking.
-            List<SpecialMoveItem> validItems = ValidateSpecialMoveItems(args, items, ifPasteToItself);
+            List<SpecialMoveItem> newLst = ValidateSpecialMoveItems(args, items, isRelation);
 
-            if (validItems.Count == 0)
+            if (newLst.Count == 0)
             {
                 return;
             }
 
-            if (validItems.Count != items.Length)
+            if (newLst.Count != items.Length)
             {
-                items = validItems.ToArray();
+                items = newLst.ToArray();
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
@@ -512,8 +512,8 @@ namespace PELDEBEX.Client.Document.Depot
                         // it came from, so a parent node always precedes its children in the list.
                         Stack<Folder> folderStack = new Stack<Folder>();
                         //先查找第一层子目录
-                        IList<Folder> childFolders = GetChildFolders(folders, folderGuid);
-                        foreach (Folder folder in childFolders)
+                        IList<Folder> childs = GetChildFolders(folders, folderGuid);
+                        foreach (Folder folder in childs)
                         {
                             folderStack.Push(folder);
                         }
@@ -522,8 +522,8 @@ namespace PELDEBEX.Client.Document.Depot
                         {
                             Folder currentFolder = folderStack.Pop();
                             lstItems.Add(CreateFolderNode(currentFolder));
-                            childFolders = GetChildFolders(folders, currentFolder.Id);
-                            foreach (Folder folder in childFolders)
+                            childs = GetChildFolders(folders, currentFolder.Id);
+                            foreach (Folder folder in childs)
                             {
                                 folderStack.Push(folder);
                             }
@@ -575,8 +575,8 @@ namespace PELDEBEX.Client.Document.Depot
 
                         // A node that cannot be found by its key is skipped rather than failing
                         // the whole refresh.
-                        TreeListNode node = m_lvwList.FindNodeByKeyID(newItem.UID);
-                        if (node == null)
+                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(newItem.UID);
+                        if (cNode == null)
                         {
                             continue;
                         }
@@ -587,7 +587,7 @@ namespace PELDEBEX.Client.Document.Depot
                             // A document checked out by any user gets the tick state image.
                             if (newItem.Document.CheckoutUserId != Guid.Empty)
                             {
-                                node.StateImageIndex = ShellIconList.Tick;
+                                cNode.StateImageIndex = ShellIconList.Tick;
                             }
                         }
 
@@ -595,8 +595,8 @@ namespace PELDEBEX.Client.Document.Depot
                         // folder tree is the first folder.
                         if (i == 0)
                         {
-                            m_lvwList.Selection.Add(node);
-                            m_lvwList.FocusedNode = node;
+                            m_lvwList.Selection.Add(cNode);
+                            m_lvwList.FocusedNode = cNode;
                         }
                     }
                 }
@@ -630,43 +630,43 @@ namespace PELDEBEX.Client.Document.Depot
         private void AssociateLink(AssociateEventArgs args)
         {
             // The clipboard relation is read before validation, as in the special paste.
-            bool ifPasteToItself = IsClipBoardDataRelationToCurrentEntity();
+            bool isRelation = IsClipBoardDataRelationToCurrentEntity();
 
             AssociateItem[] items;
             if (args.ItemObj.GetType() == typeof(DepotDocumentDragItem))
             {
-                DepotDocumentDragItem dragItem = (DepotDocumentDragItem)args.ItemObj;
+                DepotDocumentDragItem info = (DepotDocumentDragItem)args.ItemObj;
 
-                IList<DepotItem> depotDocuments = dragItem.DepotDocuments;
-                items = new AssociateItem[depotDocuments.Count];
-                for (int i = 0; i < depotDocuments.Count; ++i)
+                IList<DepotItem> rows = info.DepotDocuments;
+                items = new AssociateItem[rows.Count];
+                for (int i = 0; i < rows.Count; ++i)
                 {
-                    items[i] = new AssociateItem(depotDocuments[i].Document.Name, depotDocuments[i].BinaryFilePath,
-                                                    depotDocuments[i].Document.Size, Guid.Empty,
+                    items[i] = new AssociateItem(rows[i].Document.Name, rows[i].BinaryFilePath,
+                                                    rows[i].Document.Size, Guid.Empty,
                                                     args.Entity.Entity,
-                                                    depotDocuments[i].Document, args.Folder);
+                                                    rows[i].Document, args.Folder);
                 }
             }
             else if (args.ItemObj.GetType() == typeof(DepotItem))
             {
-                DepotItem depotItem = (DepotItem)args.ItemObj;
+                DepotItem info = (DepotItem)args.ItemObj;
 
-                items = new AssociateItem[]{new AssociateItem(depotItem.Document.Name, depotItem.BinaryFilePath,
-                                                       depotItem.Document.Size, Guid.Empty,
+                items = new AssociateItem[]{new AssociateItem(info.Document.Name, info.BinaryFilePath,
+                                                       info.Document.Size, Guid.Empty,
                                                        args.Entity.Entity,
-                                                       depotItem.Document, args.Folder)};
+                                                       info.Document, args.Folder)};
             }
             else if (args.ItemObj.GetType() == typeof(DepotItem[]))
             {
-                DepotItem[] depotItems = (DepotItem[])args.ItemObj;
+                DepotItem[] infos = (DepotItem[])args.ItemObj;
 
-                items = new AssociateItem[depotItems.Length];
-                for (int i = 0; i < depotItems.Length; ++i)
+                items = new AssociateItem[infos.Length];
+                for (int i = 0; i < infos.Length; ++i)
                 {
-                    items[i] = new AssociateItem(depotItems[i].Document.Name, depotItems[i].BinaryFilePath,
-                                                    depotItems[i].Document.Size, Guid.Empty,
+                    items[i] = new AssociateItem(infos[i].Document.Name, infos[i].BinaryFilePath,
+                                                    infos[i].Document.Size, Guid.Empty,
                                                     args.Entity.Entity,
-                                                    depotItems[i].Document, args.Folder);
+                                                    infos[i].Document, args.Folder);
                 }
             }
             else
@@ -680,16 +680,16 @@ namespace PELDEBEX.Client.Document.Depot
             }
 
             // Validation may remove items; an empty result ends the link without asking.
-            List<AssociateItem> validItems = ValidateAssociatedItems(args, items, ifPasteToItself);
+            List<AssociateItem> newLst = ValidateAssociatedItems(args, items, isRelation);
 
-            if (validItems.Count == 0)
+            if (newLst.Count == 0)
             {
                 return;
             }
 
-            if (validItems.Count != items.Length)
+            if (newLst.Count != items.Length)
             {
-                items = validItems.ToArray();
+                items = newLst.ToArray();
             }
 
             //对于链接的文档，全部设为链接模式
@@ -795,8 +795,8 @@ namespace PELDEBEX.Client.Document.Depot
                     {
                         DepotItem newItem = lstItems[i];
 
-                        TreeListNode node = m_lvwList.FindNodeByKeyID(newItem.UID);
-                        if (node == null)
+                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(newItem.UID);
+                        if (cNode == null)
                         {
                             continue;
                         }
@@ -806,15 +806,15 @@ namespace PELDEBEX.Client.Document.Depot
                         {
                             if (newItem.Document.CheckoutUserId != Guid.Empty)
                             {
-                                node.StateImageIndex = ShellIconList.Tick;
+                                cNode.StateImageIndex = ShellIconList.Tick;
                             }
                         }
 
                         // Only the first linked document is selected and focused.
                         if (i == 0)
                         {
-                            m_lvwList.Selection.Add(node);
-                            m_lvwList.FocusedNode = node;
+                            m_lvwList.Selection.Add(cNode);
+                            m_lvwList.FocusedNode = cNode;
                         }
                     }
                 }
