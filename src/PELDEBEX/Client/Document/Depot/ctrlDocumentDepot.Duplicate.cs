@@ -185,9 +185,9 @@ namespace PELDEBEX.Client.Document.Depot
                         // Null entries in the result are skipped, so items may be fewer than the
                         // returned documents.
                         if (document == null) continue;
-                        DepotItem node = CreateDocumentItemNode(document);
-                        node.EntityOwner = args.Entity.Entity;
-                        items.Add(node);
+                        DepotItem newItem = CreateDocumentItemNode(document);
+                        newItem.EntityOwner = args.Entity.Entity;
+                        items.Add(newItem);
                     }
                 }
 

@@ -116,9 +116,9 @@ namespace PELDEBEX.Client.Document.Depot
         /// </summary>
         private bool IsClipBoardDataDepotDocument()
         {
-            TreeListNode tlNode = m_lvwList.FocusedNode;
+            TreeListNode focusedNode = m_lvwList.FocusedNode;
 
-            IBaseParam baseParam = new TreeListParam(tlNode);
+            IBaseParam baseParam = new TreeListParam(focusedNode);
 
             DepotDocumentDragItem dragItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotDocumentDragItem;
             DepotItem dItem = DragDropFacade.GetClipBoardObject(m_lvwList, baseParam) as DepotItem;
@@ -291,8 +291,7 @@ namespace PELDEBEX.Client.Document.Depot
                 IList<Folder> childFolders = GetChildFolders(results.Folders, parentFolderId);
                 foreach (Folder folder in childFolders)
                 {
-                    Folder stackFolder1 = folder;
-                    stackFolder.Push(stackFolder1);
+                    stackFolder.Push(folder);
                 }
                 while (stackFolder.Count > 0)
                 {

@@ -56,9 +56,9 @@ namespace PELDEBEX.Client.Document.Depot
 
             // The drop target node is the folder that receives the recordings; the duplicate check
             // below looks only at this node.
-            TreeListNode fromNode = (param as TreeListParam).DestItem;
+            TreeListNode destNode = (param as TreeListParam).DestItem;
             //获取文件夹节点的类实例
-            DepotItem eventArgs = m_lvwList.FindArgs(fromNode);
+            DepotItem destItem = m_lvwList.FindArgs(destNode);
 
             RecordingDragItem info = obj as RecordingDragItem;
             NewRecordingEventArgs[] rows = info.Recordings;
@@ -77,7 +77,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // name.
                 items[i] = new MoveAssociateItem(rows[i].Recording.Name + ".wma", rows[i].BinaryFilePath,
                                                  rows[i].Recording.Size, rows[i].Recording.BinaryFileId,
-                                                 m_lastRequest.Entities[0].Entity, eventArgs.Folder, relation);
+                                                 m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
             if (items.Length == 0)
@@ -85,23 +85,23 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            string filence;
+            string message;
             List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
                 String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
                 // The name is checked both with and without its extension, so an existing "a.wma"
                 // or an existing "a" both count as a clash for a new "a.wma".
-                bool ifMove = IsItemExists(fromNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
 
                 // Each clashing name gets its own warning and is dropped; the remaining items are
                 // still offered for copying.
-                if (ifMove == true)
+                if (ifExists == true)
                 {
                     //'{0}'文档已被添加在同一目录下。
-                    filence = "Message.Depot.29";
-                    filence = string.Format(LanguageService.GetString(filence), item.Filename);
-                    PELDEBEXMessageBox.Show(filence, LanguageService.GetString("Message.Depot.30"),
+                    message = "Message.Depot.29";
+                    message = string.Format(LanguageService.GetString(message), item.Filename);
+                    PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning);
                     continue;
@@ -132,23 +132,23 @@ namespace PELDEBEX.Client.Document.Depot
             {
                 // The single-item message names the file; the plural one shows the count instead.
                 // For three surviving items the count 3 fills the first placeholder.
-                filence = "Message.Depot.64";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.64";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                filence = "Message.Depot.65";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.65";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             //添加文档确认
             string caption = "Message.Depot.63";
             // Any answer other than Yes cancels the whole drop; no item is moved.
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(caption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -171,9 +171,9 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            TreeListNode fromNode = ((TreeListParam)param).DestItem;
+            TreeListNode destNode = ((TreeListParam)param).DestItem;
             //获取文件夹节点的类实例
-            DepotItem eventArgs = m_lvwList.FindArgs(fromNode);
+            DepotItem destItem = m_lvwList.FindArgs(destNode);
 
             NoteDragItem info = obj as NoteDragItem;
             NewNoteEventArgs[] rows = info.Notes;
@@ -189,7 +189,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // passed as the size because a note carries no size here.
                 items[i] = new MoveAssociateItem(rows[i].Note.Subject + ".mhtml", rows[i].BinaryFilePath,
                                                  Int64.MinValue, rows[i].Note.BinaryFileId, 
-                                                 m_lastRequest.Entities[0].Entity, eventArgs.Folder, relation);
+                                                 m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
             if (items.Length == 0)
@@ -197,21 +197,21 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            string filence;
+            string message;
             List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
                 String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
                 // The check runs on the full name and on the name without ".mhtml", so a note and
                 // an existing document with the bare subject name clash.
-                bool ifMove = IsItemExists(fromNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
 
-                if (ifMove == true)
+                if (ifExists == true)
                 {
                     //'{0}'文档已被添加在同一目录下。
-                    filence = "Message.Depot.29";
-                    filence = string.Format(LanguageService.GetString(filence), item.Filename);
-                    PELDEBEXMessageBox.Show(filence, LanguageService.GetString("Message.Depot.30"),
+                    message = "Message.Depot.29";
+                    message = string.Format(LanguageService.GetString(message), item.Filename);
+                    PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning);
                     continue;
@@ -235,22 +235,22 @@ namespace PELDEBEX.Client.Document.Depot
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
             if (items.Length == 1)
             {
-                filence = "Message.Depot.64";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.64";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                filence = "Message.Depot.65";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.65";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             //添加文档确认
             string caption = "Message.Depot.63";
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(caption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -272,9 +272,9 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            TreeListNode fromNode = (param as TreeListParam).DestItem;
+            TreeListNode destNode = (param as TreeListParam).DestItem;
             //获取文件夹节点的类实例
-            DepotItem eventArgs = m_lvwList.FindArgs(fromNode);
+            DepotItem destItem = m_lvwList.FindArgs(destNode);
 
             CalendarDragItem info = obj as CalendarDragItem;
             NewCalendarEventArgs[] rows = info.Calendars;
@@ -290,7 +290,7 @@ namespace PELDEBEX.Client.Document.Depot
                 // size; only the binary file path and the subject-based ".mhtml" name describe the
                 // content.
                 items[i] = new MoveAssociateItem(rows[i].Calendar.Subject + ".mhtml", rows[i].BinaryFilePath,
-                                                 Int64.MinValue, Guid.Empty, m_lastRequest.Entities[0].Entity, eventArgs.Folder, relation);
+                                                 Int64.MinValue, Guid.Empty, m_lastRequest.Entities[0].Entity, destItem.Folder, relation);
             }
 
             if (items.Length == 0)
@@ -298,19 +298,19 @@ namespace PELDEBEX.Client.Document.Depot
                 return;
             }
 
-            string filence;
+            string message;
             List<MoveAssociateItem> newLst = new List<MoveAssociateItem>();
             foreach (MoveAssociateItem item in items)
             {
                 String fileNamefromOldFile = Path.GetFileNameWithoutExtension(item.Filename);
-                bool ifMove = IsItemExists(fromNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
+                bool ifExists = IsItemExists(destNode, DepotItemType.Document, String.Empty, item.Filename, fileNamefromOldFile);
 
-                if (ifMove == true)
+                if (ifExists == true)
                 {
                     //'{0}'文档已被添加在同一目录下。
-                    filence = "Message.Depot.29";
-                    filence = string.Format(LanguageService.GetString(filence), item.Filename);
-                    PELDEBEXMessageBox.Show(filence, LanguageService.GetString("Message.Depot.30"),
+                    message = "Message.Depot.29";
+                    message = string.Format(LanguageService.GetString(message), item.Filename);
+                    PELDEBEXMessageBox.Show(message, LanguageService.GetString("Message.Depot.30"),
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Warning);
                     continue;
@@ -334,22 +334,22 @@ namespace PELDEBEX.Client.Document.Depot
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
             if (items.Length == 1)
             {
-                filence = "Message.Depot.64";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.64";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
             else
             {
-                filence = "Message.Depot.65";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.65";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(m_lastRequest.Entities[0].EntityType, true, false),
-                                m_lastRequest.Entities[0].Name, eventArgs.Folder.Name);
+                                m_lastRequest.Entities[0].Name, destItem.Folder.Name);
             }
 
             //添加文档确认
             string caption = "Message.Depot.63";
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(caption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -421,27 +421,27 @@ namespace PELDEBEX.Client.Document.Depot
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
-            string filence;
+            string message;
             if (items.Length == 1)
             {
                 //"“{0}”被复制{1}“{2}”添加到根文件夹“{3}”。"
-                filence = "Message.Depot.61";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.61";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
             else
             {
                 //"{0}个文档被复制{1}“{2}”添加到根文件夹“{3}”."
-                filence = "Message.Depot.62";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.62";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
 
             //添加文档确认
-            string caption2 = "Message.Depot.63";
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption2),
+            string confirmCaption = "Message.Depot.63";
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(confirmCaption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -463,19 +463,19 @@ namespace PELDEBEX.Client.Document.Depot
                 #region 清除目录下的内容
                 // Temporary copies left by the worker are deleted only when their full path lies
                 // under the depot path, so files outside that directory are never removed.
-                foreach (DocumentLong vl in returnArgs.DocumentItems)
+                foreach (DocumentLong documentLong in returnArgs.DocumentItems)
                 {
-                    string temp = System.IO.Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
-                    string file = System.IO.Path.GetFullPath(vl.TempLoc);
-                    if (file.StartsWith(temp))
+                    string myDepotFullPath = System.IO.Path.GetFullPath(Global.Global.MyDepotPath).TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+                    string tempFullPath = System.IO.Path.GetFullPath(documentLong.TempLoc);
+                    if (tempFullPath.StartsWith(myDepotFullPath))
                     {
-                        if (File.Exists(file))
+                        if (File.Exists(tempFullPath))
                         {
                             try
                             {
                                 // A failed delete is logged and the loop goes on; a leftover temp
                                 // file does not undo the paste.
-                                File.Delete(file);
+                                File.Delete(tempFullPath);
                             }
                             catch (System.Exception ex)
                             {
@@ -505,8 +505,8 @@ namespace PELDEBEX.Client.Document.Depot
                     {
                         // New folders are collected by walking from the destination folder down,
                         // so only folders under the drop target are added to the tree.
-                        DepotItem srcItem = m_lvwList.FindArgs(args.DestNode);
-                        Guid folderGuid = srcItem.Folder.FolderId;
+                        DepotItem destItem = m_lvwList.FindArgs(args.DestNode);
+                        Guid folderGuid = destItem.Folder.FolderId;
 
                         // A stack gives a depth-first walk; each folder is added after the folder
                         // it came from, so a parent node always precedes its children in the list.
@@ -515,15 +515,14 @@ namespace PELDEBEX.Client.Document.Depot
                         IList<Folder> childs = GetChildFolders(folders, folderGuid);
                         foreach (Folder folder in childs)
                         {
-                            Folder child = folder;
-                            folderStack.Push(child);
+                            folderStack.Push(folder);
                         }
                         //深度查找子目录
                         while (folderStack.Count > 0)
                         {
-                            Folder junior = folderStack.Pop();
-                            lstItems.Add(CreateFolderNode(junior));
-                            childs = GetChildFolders(folders, junior.Id);
+                            Folder currentFolder = folderStack.Pop();
+                            lstItems.Add(CreateFolderNode(currentFolder));
+                            childs = GetChildFolders(folders, currentFolder.Id);
                             foreach (Folder folder in childs)
                             {
                                 folderStack.Push(folder);
@@ -572,21 +571,21 @@ namespace PELDEBEX.Client.Document.Depot
                     m_lvwList.FocusedNode = null;
                     for (int i = 0; i < lstItems.Count; ++i)
                     {
-                        DepotItem treeOwner = lstItems[i];
+                        DepotItem newItem = lstItems[i];
 
                         // A node that cannot be found by its key is skipped rather than failing
                         // the whole refresh.
-                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(treeOwner.UID);
+                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(newItem.UID);
                         if (cNode == null)
                         {
                             continue;
                         }
 
                         //锁定
-                        if (treeOwner.Document != null)
+                        if (newItem.Document != null)
                         {
                             // A document checked out by any user gets the tick state image.
-                            if (treeOwner.Document.CheckoutUserId != Guid.Empty)
+                            if (newItem.Document.CheckoutUserId != Guid.Empty)
                             {
                                 cNode.StateImageIndex = ShellIconList.Tick;
                             }
@@ -696,36 +695,36 @@ namespace PELDEBEX.Client.Document.Depot
             //对于链接的文档，全部设为链接模式
             if (items[0].Document != null)
             {
-                foreach (var itermRelation in items)
+                foreach (var item in items)
                 {
-                    itermRelation.Mode = AssociateMode.Link;
+                    item.Mode = AssociateMode.Link;
                 }
             }
 
             //“{0}”文档被{1}“{2}”添加到根文件夹“{3}”。
             //{0}个文档已被{1}“{2}”添加到根文件夹“{3}”。
-            string filence;
+            string message;
             if (items.Length == 1)
             {
                 //“{0}”文档被链接{1}“{2}”添加到根文件夹“{3}”。
-                filence = "Message.Depot.39";
-                filence = string.Format(LanguageService.GetString(filence), items[0].Filename,
+                message = "Message.Depot.39";
+                message = string.Format(LanguageService.GetString(message), items[0].Filename,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
             else
             {
                 //{0}个文档被链接{1}“{2}”添加到根文件夹“{3}”。
-                filence = "Message.Depot.37";
-                filence = string.Format(LanguageService.GetString(filence), items.Length,
+                message = "Message.Depot.37";
+                message = string.Format(LanguageService.GetString(message), items.Length,
                             Entity.GetCurrentEntityName(args.Entity.EntityType, true, false),
                                 args.EntityName, args.Folder.Name);
             }
 
             //添加文档确认
-            string caption2 = "Message.Depot.60";
+            string confirmCaption = "Message.Depot.60";
             // Any answer other than Yes cancels the link for all items.
-            if (PELDEBEXMessageBox.Show(this, filence, LanguageService.GetString(caption2),
+            if (PELDEBEXMessageBox.Show(this, message, LanguageService.GetString(confirmCaption),
                                         MessageBoxButtons.YesNo,
                                         MessageBoxIcon.Question) != DialogResult.Yes)
             {
@@ -794,18 +793,18 @@ namespace PELDEBEX.Client.Document.Depot
                     m_lvwList.FocusedNode = null;
                     for (int i = 0; i < lstItems.Count; ++i)
                     {
-                        DepotItem treeOwner = lstItems[i];
+                        DepotItem newItem = lstItems[i];
 
-                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(treeOwner.UID);
+                        TreeListNode cNode = m_lvwList.FindNodeByKeyID(newItem.UID);
                         if (cNode == null)
                         {
                             continue;
                         }
 
                         //锁定
-                        if (treeOwner.Document != null)
+                        if (newItem.Document != null)
                         {
-                            if (treeOwner.Document.CheckoutUserId != Guid.Empty)
+                            if (newItem.Document.CheckoutUserId != Guid.Empty)
                             {
                                 cNode.StateImageIndex = ShellIconList.Tick;
                             }
